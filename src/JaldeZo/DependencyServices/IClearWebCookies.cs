@@ -1,0 +1,7 @@
+namespace JaldeZo.DependencyServices
+{
+    public interface IClearWebCookies
+    {
+        bool ClearData();
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaldeZo.Enums
+{
+    public enum AlertTypeEnum
+    {
+        Attention,
+        Error,
+        Success,
+        None
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaldeZo.Enums
+{
+    public enum DashbordType
+    {
+        All,
+        active,
+        Complete,
+    }
+}

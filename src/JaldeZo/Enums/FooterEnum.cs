@@ -1,0 +1,8 @@
+namespace JaldeZo.Enums {
+    public enum FooterPages {
+        Home,
+        Search,
+        Notifications,
+        Media
+    }
+}

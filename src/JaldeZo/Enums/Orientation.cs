@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+
+namespace JaldeZo.Enums {
+    public enum Orientation {
+        TopBottom,
+        BottomTop,
+        LeftRight,
+        RightLeft
+    }
+}

@@ -1,0 +1,13 @@
+namespace JaldeZo.Enums
+{
+    public enum PickMediaOptionsEnum
+    {
+        All,
+        ScanDocumentOnly,
+        GalleryOnly,
+        FilesOnly,
+        ScanAndGallery,
+        FilesAndGallery,
+        ScanAndFiles
+    }
+}

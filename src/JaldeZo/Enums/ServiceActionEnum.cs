@@ -1,0 +1,9 @@
+namespace JaldeZo.Enums
+{
+    public enum ServiceActionEnum
+    {
+        NEW,
+        EDIT,
+        VIEW
+    }
+}

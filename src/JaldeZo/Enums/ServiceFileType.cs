@@ -1,0 +1,8 @@
+namespace JaldeZo.Enums
+{
+    public enum ServiceFileType
+    {
+        image,
+        file
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaldeZo.Controls
+{
+    internal class SemesterNumericValidationBehavior
+    {
+        public SemesterNumericValidationBehavior()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace JaldeZo.Controls
+{
+    public class ShadowFrame : Frame
+    {
+        public ShadowFrame()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldeZo.Model.JsonModels
+{
+    public class ComplainJsonmodel
+    {
+    }
+}

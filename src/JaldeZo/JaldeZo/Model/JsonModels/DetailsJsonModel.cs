@@ -1,0 +1,7 @@
+namespace JaldeZo.Model.JsonModels
+{
+    public class DetailsJsonModel
+    {
+        public string id { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace JaldeZo.Model.JsonModels
+{
+    public class StudentHealthDetailsJsonModel
+    {
+
+        public DetailsJsonModel details { get; set; }
+        public DateTime timeStamp { get; set; }
+        public string status { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeZo.Model.UiModels
+{
+    public class GradeLevel
+    {
+        public string name { get; set; }
+        public int id { get; set; }
+    }
+}

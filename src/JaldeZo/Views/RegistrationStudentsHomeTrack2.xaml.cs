@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JaldeZo.Views
+{  
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegistrationStudentsHomeTrack2 : BaseView
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldeZo.API.BL
+{
+    public class SearchKeywordsBl
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeZo.Abstractions
+{
+    public interface IAppVersion
+    {
+        string GetVersion();
+        int GetBuild();
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeZo
+{
+    public interface IProgressInterface
+    {
+        void Show(string title= "Loading");
+        void Hide();
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaldeZo.Abstractions
+{
+    public interface ISpecificFeature
+    {
+        void CloseApp();
+    }
+}

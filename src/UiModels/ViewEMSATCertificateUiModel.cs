@@ -1,0 +1,6 @@
+namespace JaldeZo.Model.UiModels
+{
+    public class ViewEMSATCertificateUiModel
+    {
+    }
+}

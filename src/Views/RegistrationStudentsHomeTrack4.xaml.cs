@@ -1,0 +1,50 @@
+using JaldeZo.Controls;
+using JaldeZo.Helpers;
+using JaldeZo.Interfaces;
+using JaldeZo.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JaldeZo.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegistrationStudentsHomeTrack4 : BaseView
+    {
+        private RegistrationStudentsHomeTrackVM _registrationStudentsHomeTrackVM;
+
+        public RegistrationStudentsHomeTrack4(RegistrationStudentsHomeTrackVM registrationStudentsHomeTrackVM)
+        {
+            InitializeComponent();
+            this.FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+
+            _registrationStudentsHomeTrackVM = registrationStudentsHomeTrackVM;
+        }
+
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            newBaseViewModel.WireViewModel(this, _registrationStudentsHomeTrackVM);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            DependencyService.Get<ITextToSpeech>().Stop();
+        }
+        private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            try
+            {
+                gridHeaderView.OnCornerChangeing((float)e.ScrollY);
+
+            }
+            catch (System.Exception ex)
+            {
+                gridHeaderView.OnCornerChangeing(0);
+
+                System.Console.WriteLine(ex.Message);
+            }
+        }
+    }
+}

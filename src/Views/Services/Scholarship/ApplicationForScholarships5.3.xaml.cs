@@ -1,0 +1,13 @@
+using JaldeZo.ViewModels;
+
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JaldeZo.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ApplicationForScholarships5 : BaseView
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldeZo.ViewModels
+{
+    class MinistersViewModel
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using JaldeZo.Controls;
+using JaldeZo.Helpers;
+using JaldeZo.Interfaces;
+using JaldeZo.ViewModels;
+using JaldeZo.Views;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ApplicationResource = JaldeZo.Resources.ApplicationResource;
+
+namespace JaldeZo.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EquivalencyApplicationFollowUp : BaseView
+    {
+        public EquivalencyApplicationFollowUp()
+        {
+            InitializeComponent();
+
+            FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+            newBaseViewModel.WireViewModel(this, new EquivalencyApplicationFollowUpVM());
+        }
+        private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            try
+            {
+                try
+                {
+                    gridHeaderView.OnCornerChangeing((float)e.ScrollY);
+                }
+                catch (Exception x)
+                {
+                    gridHeaderView.OnCornerChangeing(0);
+                    Console.WriteLine(x.Message);
+                }
+            }
+            catch (Exception ex)
+            {
+                newBaseViewModel.ShowDialog(ApplicationResource.servererror, true);
+            }
+        }
+        private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+        }
+        private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
+        {
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            DependencyService.Get<ITextToSpeech>().Stop();
+        }
+    }
+}
