@@ -9,16 +9,16 @@ using System.Collections.Generic;
 
 namespace JaldeZo.Helpers
 {
-    public static class Constants
+    public static partial class Constants
     {
         #region Server URLs
-        public static string MainServerurl = Settings.IsStaging ? "https://api-gateway.edu-portal.example/v6/" : "https://api-gateway.edu-portal.example/v6/";
+        public static string MainServerurl = Settings.ServerAddress + "v6/";
 
         // new urls
-        public static string NewMainServerUrl = Settings.IsStaging ? "https://usp-api-uat.edu-portal.example/" : "https://usp-api.edu-portal.example/";
+        public static string NewMainServerUrl = Settings.ServerAddress;
         public static string NewAPIsUrl = NewMainServerUrl + "api";
 
-        public static string EmsatLogin = Settings.IsStaging ? "https://emsat-stg.edu-portal.example/" : "https://emsat-uat.edu-portal.example/";
+        public static string EmsatLogin = Settings.ServerAddress;
 
         #endregion
 
@@ -76,7 +76,7 @@ namespace JaldeZo.Helpers
        
         public static string AttestationsHEUrl = MainServerurl + "grad-att/api/v1/";
         public static string IssueEmsatCertificateNonCurrentGrade12Url = MainServerurl + "api/CCC/";
-        public static string ChatbotUrl = "http://10.223.104.149/pwa/live/x1604573115738";
+        public static string ChatbotUrl = Settings.ServerAddress + "pwa/live/x1604573115738";
         #region AttestationGENonELLATEC
         public static string AttestationGEUrl = MainServerurl + "twimc/api/v1/";
         #endregion

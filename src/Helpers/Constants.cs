@@ -1,6 +1,6 @@
 namespace JaldeZo.Helpers
 {
-    public static class Constants
+    public static partial class Constants
     {
         #region ----- Constants -----
         public static readonly string SecurityKey = "<SECURITY_KEY>";

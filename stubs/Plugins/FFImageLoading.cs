@@ -23,6 +23,13 @@ namespace FFImageLoading.Forms
     public class CachedImage : Image
     {
         public List<FFImageLoading.Work.ITransformation> Transformations { get; set; } = new List<FFImageLoading.Work.ITransformation>();
+
+        public void ReloadImage()
+        {
+            var source = Source;
+            Source = null;
+            Source = source;
+        }
     }
 }
 

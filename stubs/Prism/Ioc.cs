@@ -18,7 +18,6 @@ namespace Prism.Ioc
     public interface IContainerProvider
     {
         object Resolve(Type type);
-        object Resolve(Type type, string name);
     }
 
     public interface IContainerRegistry
@@ -26,7 +25,6 @@ namespace Prism.Ioc
         IContainerRegistry RegisterInstance(Type type, object instance);
         IContainerRegistry RegisterSingleton(Type from, Type to);
         IContainerRegistry Register(Type from, Type to);
-        IContainerRegistry Register(Type from, Type to, string name);
         bool IsRegistered(Type type);
     }
 
@@ -39,11 +37,6 @@ namespace Prism.Ioc
         public static T Resolve<T>(this IContainerProvider provider)
         {
             return (T)provider.Resolve(typeof(T));
-        }
-
-        public static T Resolve<T>(this IContainerProvider provider, string name)
-        {
-            return (T)provider.Resolve(typeof(T), name);
         }
     }
 
@@ -69,11 +62,6 @@ namespace Prism.Ioc
             return registry.Register(typeof(TFrom), typeof(TTo));
         }
 
-        public static IContainerRegistry Register<TFrom, TTo>(this IContainerRegistry registry, string name) where TTo : TFrom
-        {
-            return registry.Register(typeof(TFrom), typeof(TTo), name);
-        }
-
         public static IContainerRegistry Register<T>(this IContainerRegistry registry)
         {
             return registry.Register(typeof(T), typeof(T));
@@ -87,18 +75,13 @@ namespace Prism.Ioc
         // A page opened by NavigateAsync under its name (the type's name when none is given).
         public static void RegisterForNavigation<TView>(this IContainerRegistry registry, string name = null)
         {
-            RegisterForNavigation(registry, typeof(TView), name);
+            PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView));
         }
 
         public static void RegisterForNavigation<TView, TViewModel>(this IContainerRegistry registry, string name = null)
         {
             ViewModelLocationProvider.Register(typeof(TView), typeof(TViewModel));
-            RegisterForNavigation(registry, typeof(TView), name);
-        }
-
-        public static void RegisterForNavigation(this IContainerRegistry registry, Type viewType, string name = null)
-        {
-            PageNavigationRegistry.Register(name ?? viewType.Name, viewType);
+            RegisterForNavigation<TView>(registry, name);
         }
     }
 }
@@ -125,11 +108,6 @@ namespace Prism.Unity
             return Instance.Resolve(type);
         }
 
-        public object Resolve(Type type, string name)
-        {
-            return Instance.Resolve(type, name);
-        }
-
         public IContainerRegistry RegisterInstance(Type type, object instance)
         {
             Instance.RegisterInstance(type, instance);
@@ -145,12 +123,6 @@ namespace Prism.Unity
         public IContainerRegistry Register(Type from, Type to)
         {
             Instance.RegisterType(from, to);
-            return this;
-        }
-
-        public IContainerRegistry Register(Type from, Type to, string name)
-        {
-            Instance.RegisterType(from, to, name);
             return this;
         }
 

@@ -16,10 +16,8 @@ namespace Prism.Navigation
     public interface INavigationParameters : IEnumerable<KeyValuePair<string, object>>
     {
         void Add(string key, object value);
-        bool ContainsKey(string key);
         int Count { get; }
         object this[string key] { get; }
-        T GetValue<T>(string key);
     }
 
     public class NavigationParameters : INavigationParameters
@@ -47,22 +45,6 @@ namespace Prism.Navigation
         public void Add(string key, object value)
         {
             _entries.Add(new KeyValuePair<string, object>(key, value));
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return _entries.Any(e => e.Key == key);
-        }
-
-        public T GetValue<T>(string key)
-        {
-            object value = this[key];
-            if (value == null || value is T)
-            {
-                return value == null ? default : (T)value;
-            }
-            Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            return (T)(target.IsEnum ? Enum.Parse(target, value.ToString()) : Convert.ChangeType(value, target));
         }
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator()

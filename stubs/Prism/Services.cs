@@ -8,39 +8,20 @@ namespace Prism.Services
 {
     public interface IPageDialogService
     {
-        Task DisplayAlertAsync(string title, string message, string cancelButton);
-        Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton);
         Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons);
     }
 
     public class PageDialogService : IPageDialogService
     {
-        public Task DisplayAlertAsync(string title, string message, string cancelButton)
-        {
-            return Show("alert", title, message, cancelButton);
-        }
-
-        public async Task<bool> DisplayAlertAsync(string title, string message, string acceptButton, string cancelButton)
-        {
-            return await Show("alert", title, message, acceptButton, cancelButton) == acceptButton;
-        }
-
+        // Buttons in the order Page.DisplayActionSheet uses: the choices, then destruction, then cancel.
         public Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons)
         {
-            var buttons = new List<string> { destroyButton };
-            buttons.AddRange(otherButtons ?? new string[0]);
-            buttons.Add(cancelButton);
-            return Show("actionsheet", title, null, buttons.ToArray());
-        }
-
-        static Task<string> Show(string kind, string title, string message, params string[] buttons)
-        {
+            var buttons = new List<string>(otherButtons ?? new string[0]) { destroyButton, cancelButton };
             return Dialogs.Show(new DialogRequest
             {
-                Kind = kind,
+                Kind = "actionsheet",
                 Title = title,
-                Message = message,
-                Buttons = buttons.Where(b => !string.IsNullOrEmpty(b)).ToList(),
+                Buttons = buttons.Where(b => b != null).ToList(),
             });
         }
     }

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.ConsoleRenderer
@@ -16,10 +15,7 @@ namespace Xamarin.Forms.ConsoleRenderer
         // Prints the screen, then runs each input line and prints the screen after it, until "quit" or the end of input.
         public void Run(TextReader input)
         {
-            foreach (string error in Settle())
-            {
-                _output.WriteLine(error);
-            }
+            Settle().ForEach(_output.WriteLine);
             _output.Write(Screen());
             bool echo = input != Console.In || Console.IsInputRedirected;
             string line;
@@ -44,7 +40,7 @@ namespace Xamarin.Forms.ConsoleRenderer
             }
         }
 
-        // Runs one command line, lets the app settle and returns the screen (after the error lines, if any).
+        // Runs one command line, lets the app settle and returns the screen (after "! ..." error lines, if any).
         public string Execute(string command)
         {
             List<string> errors = new List<string>();
@@ -66,26 +62,53 @@ namespace Xamarin.Forms.ConsoleRenderer
             {
                 screen = Error(ex) + Environment.NewLine;
             }
-            return errors.Count == 0 ? screen : string.Join(Environment.NewLine, errors) + Environment.NewLine + screen;
+            return string.Concat(errors.Select(e => e + Environment.NewLine)) + screen;
         }
 
-        // Pumps the main thread until it is quiet; errors thrown by the app's handlers meanwhile are returned as "! ..." lines.
-        private List<string> Settle()
+        // Pumps the main thread until it is quiet; what the app's posted work threw meanwhile comes back as "! ..." lines.
+        private static List<string> Settle()
         {
             List<string> errors = new List<string>();
-            for (int i = 0; i < 50; i++)
+            TextWriter stderr = Console.Error;
+            Console.SetError(new ErrorCatcher(stderr, errors));
+            try
             {
-                try
-                {
-                    UiDispatcher.RunUntilIdle();
-                    break;
-                }
-                catch (Exception ex)
-                {
-                    errors.Add(Error(ex));
-                }
+                UiDispatcher.RunUntilIdle();
+            }
+            catch (Exception ex)
+            {
+                errors.Add(Error(ex));
+            }
+            finally
+            {
+                Console.SetError(stderr);
             }
             return errors;
+        }
+
+        // The dispatcher reports an exception of posted work (an async handler's) on standard error: the report goes on
+        // there, and its message becomes one of the command's "! ..." lines.
+        private sealed class ErrorCatcher(TextWriter inner, List<string> errors) : TextWriter
+        {
+            private const string Prefix = "Unhandled exception on the main thread: ";
+
+            public override System.Text.Encoding Encoding => inner.Encoding;
+
+            public override void Write(char value)
+            {
+                inner.Write(value);
+            }
+
+            public override void WriteLine(string value)
+            {
+                if (value != null && value.StartsWith(Prefix))
+                {
+                    string first = value.Substring(Prefix.Length).Split('\n')[0].Trim();
+                    int colon = first.IndexOf(": ", StringComparison.Ordinal);
+                    errors.Add("! " + (colon >= 0 ? first.Substring(colon + 2) : first));
+                }
+                inner.WriteLine(value);
+            }
         }
 
         private static string Error(Exception ex)
@@ -94,13 +117,22 @@ namespace Xamarin.Forms.ConsoleRenderer
             {
                 ex = ex.InnerException;
             }
-            return "! " + (string.IsNullOrEmpty(ex.Message) ? ex.GetType().Name : ex.Message.Replace(Environment.NewLine, " "));
+            return "! " + (string.IsNullOrEmpty(ex.Message) ? ex.GetType().Name : Clean(ex.Message));
+        }
+
+        private static void Require(bool condition, string message)
+        {
+            if (!condition)
+            {
+                throw new InvalidOperationException(message);
+            }
         }
 
         private void Do(string line)
         {
             string rest = line;
             string verb = Word(ref rest).ToLowerInvariant();
+            object target = verb == "tap" || verb == "type" || verb == "pick" || verb == "go" ? Find(Word(ref rest)) : null;
             switch (verb)
             {
                 case "":
@@ -109,24 +141,16 @@ namespace Xamarin.Forms.ConsoleRenderer
                 case "exit":
                     return;
                 case "tap":
-                {
-                    object target = Find(Word(ref rest));
                     string n = Word(ref rest);
-                    Tap(target, n.Length > 0 ? Int(n) : 0, Unquote(rest));
+                    Require(n.Length == 0 || int.TryParse(n, out _), "tap <ref> [n]: n is a number");
+                    Tap(target, n.Length > 0 ? int.Parse(n) : 0, Unquote(rest));
                     return;
-                }
                 case "type":
-                {
-                    object target = Find(Word(ref rest));
                     TypeText(target, Unquote(rest));
                     return;
-                }
                 case "pick":
-                {
-                    object target = Find(Word(ref rest));
                     Pick(target, Unquote(rest));
                     return;
-                }
                 case "answer":
                     Answer(Unquote(rest));
                     return;
@@ -134,11 +158,8 @@ namespace Xamarin.Forms.ConsoleRenderer
                     PickFile(Unquote(rest));
                     return;
                 case "go":
-                {
-                    object target = Find(Word(ref rest));
                     Go(target, Unquote(rest));
                     return;
-                }
                 case "back":
                     Back();
                     return;
@@ -162,85 +183,48 @@ namespace Xamarin.Forms.ConsoleRenderer
             return text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"' ? text.Substring(1, text.Length - 2) : text;
         }
 
-        private static int Int(string text)
-        {
-            if (!int.TryParse(text, out int n))
-            {
-                throw new InvalidOperationException("not a number: " + text);
-            }
-            return n;
-        }
-
-        // <ref>: a number of the last printout, an element's x:Name (StyleId), or a numbered element's text.
+        // <ref>: a number of the last printout, an element's x:Name (StyleId), or a numbered element's text (or the one text holding it).
         private object Find(string reference)
         {
-            if (reference.Length == 0)
-            {
-                throw new InvalidOperationException("which element?");
-            }
+            Require(reference.Length > 0, "which element?");
             if (_refs.Count == 0)
             {
                 Screen();
             }
             if (int.TryParse(reference, out int n))
             {
-                if (n < 1 || n > _refs.Count)
-                {
-                    throw new InvalidOperationException("no [" + n + "] on the screen");
-                }
+                Require(n >= 1 && n <= _refs.Count, "no [" + n + "] on the screen");
                 return _refs[n - 1].Target;
             }
+            List<Ref> holding = _refs.Where(r => r.Text != null && r.Text.IndexOf(reference, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
             object found = _refs.Select(r => r.Target).OfType<Element>().FirstOrDefault(e => e.StyleId == reference)
-                ?? (_top == null ? null : Search(_top, reference))
-                ?? _refs.FirstOrDefault(r => string.Equals(r.Text, reference, StringComparison.OrdinalIgnoreCase))?.Target;
-            if (found == null)
-            {
-                throw new InvalidOperationException("no " + reference + " on the screen");
-            }
+                ?? (_top == null ? null : Search(_top, reference, false))
+                ?? _refs.FirstOrDefault(r => string.Equals(r.Text, reference, StringComparison.OrdinalIgnoreCase))?.Target
+                ?? (holding.Count == 1 ? holding[0].Target : null);
+            Require(found != null, "no " + reference + " on the screen");
             return found;
         }
 
-        // A visible element named name (or, failing that, showing that text) at or below e.
-        private static Element Search(Element e, string name, bool byText = false)
+        // A visible element at or below e with that StyleId (or showing that text).
+        private static Element Search(Element e, string name, bool byText)
         {
             if (e is VisualElement ve && !ve.IsVisible)
             {
                 return null;
             }
-            if (e.StyleId == name || byText && Shows(e, name))
+            if (e.StyleId == name || byText && string.Equals(Shown(e), name, StringComparison.OrdinalIgnoreCase))
             {
                 return e;
             }
-            foreach (Element child in e.VisualChildren.ToList())
-            {
-                Element found = child == null ? null : Search(child, name, byText);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        private static bool Shows(Element e, string text)
-        {
-            List<string> texts = new List<string>();
-            if (e is Label || e is Button || e is Entry || e is Editor)
-            {
-                Texts(e, texts);
-            }
-            return texts.Any(t => string.Equals(t.Trim('[', ']', '"'), text, StringComparison.OrdinalIgnoreCase));
+            return e.VisualChildren.Where(c => c != null).ToList().Select(c => Search(c, name, byText)).FirstOrDefault(f => f != null);
         }
 
         private void Tap(object target, int n, string inner)
         {
             if (n > 0)
             {
-                if (!IsList(target))
-                {
-                    throw new InvalidOperationException("only a list or collection view takes an item number");
-                }
-                TapItem((Element)target, n, inner);
+                Require(target is ItemsView, "only a list or collection view takes an item number");
+                TapItem((ItemsView)target, n, inner);
                 return;
             }
             switch (target)
@@ -252,13 +236,9 @@ namespace Xamarin.Forms.ConsoleRenderer
                     flyout.IsPresented = true;
                     return;
                 case ToolbarItem item:
-                    if (!item.IsEnabled)
-                    {
-                        throw new InvalidOperationException(item.Text + " is disabled");
-                    }
                     item.SendClicked();
                     return;
-                case Element list when IsList(list):
+                case ItemsView _:
                     throw new InvalidOperationException("tap <list> <n>: which item?");
                 case Element element:
                     TapElement(element);
@@ -266,12 +246,11 @@ namespace Xamarin.Forms.ConsoleRenderer
             }
         }
 
-        private void TapElement(Element e)
+        // A touch: buttons click, check boxes/switches toggle, radio buttons check, else the nearest tap gesture at or above it.
+        private static void TapElement(Element e)
         {
-            if (e is VisualElement ve && !ve.IsEnabled)
-            {
-                throw new InvalidOperationException((e.StyleId ?? e.GetType().Name) + " is disabled");
-            }
+            string what = e.StyleId ?? e.GetType().Name;
+            Require(!(e is VisualElement ve) || ve.IsEnabled, what + " is disabled");
             switch (e)
             {
                 case Button button:
@@ -295,38 +274,26 @@ namespace Xamarin.Forms.ConsoleRenderer
                 List<TapGestureRecognizer> taps = Taps(a);
                 if (taps.Count > 0)
                 {
-                    foreach (TapGestureRecognizer tap in taps)
-                    {
-                        tap.SendTapped((View)a);
-                    }
+                    taps.ForEach(t => t.SendTapped((View)a));
                     return;
                 }
             }
-            PropertyInfo isChecked = e.GetType().GetProperty("IsChecked", typeof(bool));
-            if (isChecked != null && isChecked.CanWrite)
-            {
-                isChecked.SetValue(e, e.GetType().Name.Contains("Radio") || !(bool)isChecked.GetValue(e));
-                return;
-            }
-            throw new InvalidOperationException((string.IsNullOrEmpty(e.StyleId) ? e.GetType().Name : e.StyleId) + " takes no touch");
+            PropertyInfo isChecked = CheckProperty(e);
+            Require(isChecked != null && isChecked.CanWrite, what + " takes no touch");
+            isChecked.SetValue(e, e.GetType().Name.Contains("Radio") || !(bool)isChecked.GetValue(e));
         }
 
-        // Item n of a list: a touch on the whole item's view, else selection, else the item's only touchable element.
-        private void TapItem(Element view, int n, string inner)
+        // Item n of a list: a touch on an element in it (by name or text), else on the whole item's view, else what the
+        // control does with a touched item (select, ItemTapped), else the item's first touchable element.
+        private void TapItem(ItemsView view, int n, string inner)
         {
             List<Row> rows = Rows(view).Where(r => !r.IsGroup).ToList();
-            if (n < 1 || n > rows.Count)
-            {
-                throw new InvalidOperationException("no item " + n + " (" + rows.Count + " items)");
-            }
+            Require(n >= 1 && n <= rows.Count, "no item " + n + " (" + rows.Count + " items)");
             Row row = rows[n - 1];
             if (inner.Length > 0)
             {
-                Element target = row.View == null ? null : Search(row.View, inner) ?? Search(row.View, inner, true);
-                if (target == null)
-                {
-                    throw new InvalidOperationException("no " + inner + " in item " + n);
-                }
+                Element target = row.View == null ? null : Search(row.View, inner, false) ?? Search(row.View, inner, true);
+                Require(target != null, "no " + inner + " in item " + n);
                 TapElement(target);
                 return;
             }
@@ -338,61 +305,25 @@ namespace Xamarin.Forms.ConsoleRenderer
                     return;
                 }
             }
-            if (Select(view, row.Item))
+            if (ItemsViewHelpers.TapItem(view, row.Item))
             {
                 return;
             }
-            List<Element> touchable = row.View == null ? new List<Element>() : row.View.Descendants()
-                .Where(d => Taps(d).Count > 0 || d is Button || d is ImageButton || d is CheckBox || d is Switch || d is RadioButton).ToList();
-            if (touchable.Count == 0)
-            {
-                throw new InvalidOperationException("item " + n + " takes no touch");
-            }
-            TapElement(touchable[0]);
+            Element touchable = row.View?.Descendants().FirstOrDefault(d => Taps(d).Count > 0 || d is Button || d is ImageButton || d is CheckBox || d is Switch || d is RadioButton);
+            Require(touchable != null, "item " + n + " takes no touch");
+            TapElement(touchable);
         }
 
-        private static bool Select(Element view, object item)
+        // Typing: focus, the text (TextChanged), the return key (Completed), focus leaves.
+        private static void TypeText(object target, string text)
         {
-            if (view is ListView list)
-            {
-                list.SelectedItem = item;
-                return true;
-            }
-            if (view is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None)
-            {
-                selectable.SelectedItem = item;
-                return true;
-            }
-            return false;
-        }
-
-        private void TypeText(object target, string text)
-        {
-            if (target is VisualElement ve && !ve.IsEnabled)
-            {
-                throw new InvalidOperationException("it is disabled");
-            }
-            switch (target)
-            {
-                case Entry entry:
-                    entry.SendFocused(true);
-                    entry.Text = text;
-                    entry.SendCompleted();
-                    entry.SendFocused(false);
-                    return;
-                case Editor editor:
-                    editor.SendFocused(true);
-                    editor.Text = text;
-                    editor.SendCompleted();
-                    editor.SendFocused(false);
-                    return;
-                case SearchBar search:
-                    search.Text = text;
-                    search.SendCompleted();
-                    return;
-                default:
-                    throw new InvalidOperationException("can only type into an entry, editor or search bar");
-            }
+            Require(target is InputView, "can only type into an entry, editor or search bar");
+            InputView input = (InputView)target;
+            Require(input.IsEnabled && !input.IsReadOnly, (input.StyleId ?? "it") + " is disabled");
+            input.SendFocused(true);
+            input.Text = text;
+            input.SendCompleted();
+            input.SendFocused(false);
         }
 
         private void Pick(object target, string choice)
@@ -402,63 +333,37 @@ namespace Xamarin.Forms.ConsoleRenderer
                 case Picker picker:
                     IList items = PickerItems(picker);
                     int index = int.TryParse(choice, out int n) ? n - 1 : IndexOf(items.Cast<object>().Select(i => i?.ToString()).ToList(), choice);
-                    if (index < 0 || index >= items.Count)
-                    {
-                        throw new InvalidOperationException("no choice " + choice + " (" + items.Count + " items)");
-                    }
+                    Require(index >= 0 && index < items.Count, "no choice " + choice + " (" + items.Count + " items)");
+                    Require(picker.IsEnabled, (picker.StyleId ?? "the picker") + " is disabled");
                     picker.SelectedIndex = index;
                     return;
                 case DatePicker date:
-                    if (!DateTime.TryParseExact(choice, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day))
-                    {
-                        throw new InvalidOperationException("a date is yyyy-MM-dd");
-                    }
-                    if (day < date.MinimumDate || day > date.MaximumDate)
-                    {
-                        throw new InvalidOperationException("the date must be between " + date.MinimumDate.ToString("yyyy-MM-dd") + " and " + date.MaximumDate.ToString("yyyy-MM-dd"));
-                    }
+                    Require(DateTime.TryParseExact(choice, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime day), "a date is yyyy-MM-dd");
+                    Require(day >= date.MinimumDate && day <= date.MaximumDate,
+                        "the date must be between " + date.MinimumDate.ToString("yyyy-MM-dd") + " and " + date.MaximumDate.ToString("yyyy-MM-dd"));
                     date.Date = day;
                     return;
-                case Element list when IsList(list):
+                case ItemsView list:
                     List<Row> rows = Rows(list).Where(r => !r.IsGroup).ToList();
-                    int item = int.TryParse(choice, out int k) ? k : IndexOf(rows.Select(r => ItemText(r)).ToList(), choice) + 1;
-                    TapItem(list, item, "");
+                    TapItem(list, int.TryParse(choice, out int k) ? k : IndexOf(rows.Select(ItemText).ToList(), choice) + 1, "");
                     return;
                 default:
                     throw new InvalidOperationException("can only pick from a picker, date picker or list");
             }
         }
 
-        private static string ItemText(Row row)
-        {
-            List<string> texts = new List<string>();
-            if (row.View != null)
-            {
-                Texts(row.View, texts);
-            }
-            return texts.Count > 0 ? string.Join(" | ", texts) : row.Item?.ToString();
-        }
-
         // Exact text first, then the first choice that contains it (case ignored); -1 when none does.
-        private static int IndexOf(IList<string> choices, string text)
+        private static int IndexOf(List<string> choices, string text)
         {
-            int index = choices.ToList().FindIndex(c => string.Equals(c?.Trim(), text, StringComparison.OrdinalIgnoreCase));
-            return index >= 0 ? index : choices.ToList().FindIndex(c => c != null && c.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            int index = choices.FindIndex(c => string.Equals(c?.Trim(), text, StringComparison.OrdinalIgnoreCase));
+            return index >= 0 ? index : choices.FindIndex(c => c != null && c.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
         }
 
-        private static DialogRequest OpenDialog()
-        {
-            DialogRequest dialog = Dialogs.Current;
-            if (dialog == null)
-            {
-                throw new InvalidOperationException("no dialog is open");
-            }
-            return dialog;
-        }
-
+        // An alert or action sheet takes a button's number or text; a prompt takes the text.
         private static void Answer(string text)
         {
-            DialogRequest dialog = OpenDialog();
+            DialogRequest dialog = Dialogs.Current;
+            Require(dialog != null, "no dialog is open");
             if (dialog.Kind == "prompt")
             {
                 Dialogs.Answer(text);
@@ -466,34 +371,23 @@ namespace Xamarin.Forms.ConsoleRenderer
             }
             List<string> buttons = dialog.Buttons ?? new List<string>();
             int index = int.TryParse(text, out int n) ? n - 1 : IndexOf(buttons, text);
-            if (index < 0 || index >= buttons.Count)
-            {
-                throw new InvalidOperationException("no choice " + text + " in the dialog");
-            }
+            Require(index >= 0 && index < buttons.Count, "no choice " + text + " in the dialog");
             Dialogs.Answer(buttons[index]);
         }
 
         private static void PickFile(string path)
         {
-            DialogRequest dialog = OpenDialog();
-            if (dialog.Kind != "file")
-            {
-                throw new InvalidOperationException("no file picker is open");
-            }
+            Require(Dialogs.Current?.Kind == "file", "no file picker is open");
             string full = Path.GetFullPath(path);
-            if (!File.Exists(full))
-            {
-                throw new InvalidOperationException("no file " + full);
-            }
+            Require(File.Exists(full), "no file " + full);
             Dialogs.Answer(full);
         }
 
+        // The web view is sent to url: Navigating, then (unless cancelled) the new address and Navigated.
         private static void Go(object target, string url)
         {
-            if (!(target is WebView web))
-            {
-                throw new InvalidOperationException("go needs a web view");
-            }
+            Require(target is WebView, "go needs a web view");
+            WebView web = (WebView)target;
             UrlWebViewSource source = new UrlWebViewSource { Url = url };
             WebNavigatingEventArgs navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
             web.SendNavigating(navigating);
@@ -504,7 +398,7 @@ namespace Xamarin.Forms.ConsoleRenderer
             }
         }
 
-        // The device's back button: closes the open dialog, else goes to the app (flyout, page, navigation stack, modal page).
+        // The device's back button: cancels the open dialog, else goes to the app (flyout, page, navigation stack, modal page).
         private static void Back()
         {
             DialogRequest dialog = Dialogs.Current;
@@ -513,10 +407,7 @@ namespace Xamarin.Forms.ConsoleRenderer
                 Dialogs.Answer(dialog.Kind == "alert" && dialog.Buttons.Count > 0 ? dialog.Buttons[dialog.Buttons.Count - 1] : null);
                 return;
             }
-            if (Application.Current == null || !Application.Current.SendBackButtonPressed())
-            {
-                throw new InvalidOperationException("this is the first page (the app would close)");
-            }
+            Require(Application.Current != null && Application.Current.SendBackButtonPressed(), "this is the first page (the app would close)");
         }
     }
 }

@@ -21,18 +21,11 @@ namespace Xamarin.Forms.ConsoleRenderer
         private TabbedPage _tabs;
         private FlyoutPage _flyout;
 
-        private class Ref
-        {
-            public object Target;
-            public string Text;
-        }
+        // A numbered thing of the last printout (element, tab page, toolbar item, flyout menu) and the text it showed.
+        private sealed record Ref(object Target, string Text);
 
-        private class Row
-        {
-            public object Item;
-            public View View;
-            public bool IsGroup;
-        }
+        // A list's row: an item (or a group) and the view made for it.
+        private sealed record Row(object Item, View View, bool IsGroup);
 
         public Renderer(TextWriter output = null)
         {
@@ -46,56 +39,42 @@ namespace Xamarin.Forms.ConsoleRenderer
             _rows.Clear();
             StringBuilder sb = new StringBuilder();
             _top = TopPage();
-            if (_top == null)
+            sb.Append("== ").Append(_top == null ? "(no page)" : Clean(string.IsNullOrEmpty(_top.Title) ? _top.GetType().Name : _top.Title)).AppendLine(" ==");
+            if (_tabs != null)
             {
-                sb.AppendLine("== (no page) ==");
+                sb.Append("tabs:");
+                foreach (Page tab in _tabs.Children)
+                {
+                    string title = Clean(string.IsNullOrEmpty(tab.Title) ? tab.GetType().Name : tab.Title);
+                    sb.Append(' ').Append(Number(tab, title)).Append(' ').Append(title).Append(tab == _tabs.CurrentPage ? "*" : "");
+                }
+                sb.AppendLine();
             }
-            else
+            if (_flyout != null)
             {
-                sb.Append("== ").Append(Clean(string.IsNullOrEmpty(_top.Title) ? _top.GetType().Name : _top.Title)).AppendLine(" ==");
-                if (_tabs != null)
-                {
-                    sb.Append("tabs:");
-                    foreach (Page tab in _tabs.Children)
-                    {
-                        string title = Clean(string.IsNullOrEmpty(tab.Title) ? tab.GetType().Name : tab.Title);
-                        sb.Append(' ').Append(Number(tab, title)).Append(' ').Append(title).Append(tab == _tabs.CurrentPage ? "*" : "");
-                    }
-                    sb.AppendLine();
-                }
-                if (_flyout != null)
-                {
-                    sb.Append(Number(_flyout, "menu")).AppendLine(" menu");
-                }
-                foreach (Page holder in new[] { _tabs, _top }.Where(p => p != null))
-                {
-                    foreach (ToolbarItem item in holder.ToolbarItems)
-                    {
-                        string text = Clean(item.Text);
-                        string name = string.IsNullOrEmpty(item.StyleId) ? "" : " " + item.StyleId;
-                        sb.Append(Number(item, text)).Append(" toolbar").Append(name).Append(' ').Append(Quote(text))
-                            .AppendLine(item.IsEnabled ? "" : " (disabled)");
-                    }
-                }
+                sb.Append(Number(_flyout, "menu")).AppendLine(" menu");
+            }
+            foreach (ToolbarItem item in new[] { _tabs, _top }.Where(p => p != null).SelectMany(p => p.ToolbarItems))
+            {
+                string text = Clean(item.Text);
+                sb.Append(Number(item, text)).Append(" toolbar").Append(Name(item)).Append(' ').AppendLine(Quote(text));
+            }
+            if (_top != null)
+            {
                 Walk(_top, sb);
             }
-            sb.Append(DialogText());
+            DialogText(sb);
             return sb.ToString();
         }
 
-        // The page on top: the last modal page, else the main page through navigation, tabs and flyout.
+        // The page on top: the last modal page, else the main page, through navigation, tabs and flyout.
         private Page TopPage()
         {
             _tabs = null;
             _flyout = null;
-            Application app = Application.Current;
-            Page page = app?.MainPage;
-            if (page == null)
-            {
-                return null;
-            }
-            IReadOnlyList<Page> modal = page.Navigation.ModalStack;
-            if (modal.Count > 0)
+            Page page = Application.Current?.MainPage;
+            IReadOnlyList<Page> modal = page?.Navigation.ModalStack;
+            if (modal != null && modal.Count > 0)
             {
                 page = modal[modal.Count - 1];
             }
@@ -110,10 +89,10 @@ namespace Xamarin.Forms.ConsoleRenderer
                     _tabs = tabs;
                     page = tabs.CurrentPage;
                 }
-                else if (page is FlyoutPage md && (md.IsPresented ? md.Flyout : md.Detail) != null)
+                else if (page is FlyoutPage flyout && (flyout.IsPresented ? flyout.Flyout : flyout.Detail) != null)
                 {
-                    _flyout = md.IsPresented ? null : md;
-                    page = md.IsPresented ? md.Flyout : md.Detail;
+                    _flyout = flyout.IsPresented ? null : flyout;
+                    page = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
                 }
                 else
                 {
@@ -124,7 +103,7 @@ namespace Xamarin.Forms.ConsoleRenderer
 
         private string Number(object target, string text)
         {
-            _refs.Add(new Ref { Target = target, Text = text });
+            _refs.Add(new Ref(target, text));
             return "[" + _refs.Count + "]";
         }
 
@@ -139,89 +118,80 @@ namespace Xamarin.Forms.ConsoleRenderer
             {
                 sb.Append(Number(e, text)).Append(' ').AppendLine(desc);
             }
-            if (IsList(e))
+            if (e is ItemsView)
             {
                 ItemLines(e, sb);
                 return;
             }
-            foreach (Element child in e.VisualChildren.ToList())
+            if (CheckProperty(e) != null)
             {
-                if (child != null)
-                {
-                    Walk(child, sb);
-                }
+                return;
+            }
+            foreach (Element child in e.VisualChildren.Where(c => c != null).ToList())
+            {
+                Walk(child, sb);
             }
         }
 
-        private static bool IsList(object e)
+        private static string Name(Element e)
         {
-            return e is ListView || e is ItemsView;
+            return string.IsNullOrEmpty(e.StyleId) ? "" : " " + e.StyleId;
         }
 
-        // One element's line (without its number), or null when it shows no text and takes no touch.
+        // One element's line (without its number), or null when it shows no text and takes no touch; text is what a <ref> may match.
         private string Describe(Element e, out string text)
         {
-            text = null;
-            string name = string.IsNullOrEmpty(e.StyleId) ? "" : " " + e.StyleId;
+            string name = Name(e);
             bool tap = Taps(e).Count > 0;
-            string desc = null;
+            string desc;
+            text = Shown(e);
             switch (e)
             {
-                case Label label:
-                    text = LabelText(label);
+                case Label _:
                     desc = text.Length > 0 || tap ? "label" + name + " " + Quote(text) : null;
                     break;
                 case Button button:
-                    text = Clean(button.Text);
                     desc = "button" + name + (text.Length > 0 ? " " + Quote(text) : name.Length > 0 ? "" : " (" + SourceName(button.ImageSource) + ")");
                     break;
                 case ImageButton imageButton:
                     desc = "imagebutton" + name + (name.Length > 0 ? "" : " (" + SourceName(imageButton.Source) + ")");
                     break;
-                case Entry entry:
-                    desc = Input("entry", name, entry.Text, entry.Placeholder, entry.IsPassword, out text);
-                    break;
-                case Editor editor:
-                    desc = Input("editor", name, editor.Text, editor.Placeholder, false, out text);
-                    break;
-                case SearchBar search:
-                    desc = Input("search", name, search.Text, search.Placeholder, false, out text);
+                case InputView input:
+                    string value = input is Entry entry && entry.IsPassword ? new string('*', (input.Text ?? "").Length) : Clean(input.Text);
+                    text = Clean(input.Placeholder);
+                    desc = (e is Entry ? "entry" : e is Editor ? "editor" : "search") + name + ": " + Quote(value) + (text.Length > 0 ? " (" + text + ")" : "");
                     break;
                 case Picker picker:
-                    IList items = PickerItems(picker);
-                    text = Clean(picker.Title);
-                    string choice = picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? Quote(Clean(items[picker.SelectedIndex]?.ToString())) : "none";
-                    desc = "picker" + name + (text.Length > 0 ? " " + Quote(text) : "") + ": " + choice + " (" + items.Count + " items)";
+                    string title = Clean(picker.Title);
+                    desc = "picker" + name + (title.Length > 0 ? " " + Quote(title) : "") + ": "
+                        + (picker.SelectedIndex >= 0 && text.Length > 0 ? Quote(text) : "none") + " (" + PickerItems(picker).Count + " items)";
+                    text = title;
                     break;
-                case DatePicker date:
-                    desc = "date" + name + ": " + date.Date.ToString("yyyy-MM-dd");
+                case DatePicker _:
+                    desc = "date" + name + ": " + text;
                     break;
-                case CheckBox check:
-                    desc = "checkbox" + name + (check.IsChecked ? " [x]" : " [ ]");
+                case CheckBox _:
+                    desc = "checkbox" + name + " " + text;
                     break;
-                case Switch toggle:
-                    desc = "switch" + name + (toggle.IsToggled ? " on" : " off");
+                case Switch _:
+                    desc = "switch" + name + " " + text;
                     break;
                 case RadioButton radio:
                     text = Clean(radio.Content as string ?? radio.Value?.ToString());
                     desc = "radio" + name + (text.Length > 0 ? " " + Quote(text) : "") + (radio.IsChecked ? " (o)" : " ( )");
                     break;
-                case ListView _:
-                case ItemsView _:
+                case ItemsView items:
                     desc = (e is ListView ? "list" : e is CarouselView ? "carousel" : "collection") + name + ": " + Rows(e).Count(r => !r.IsGroup) + " items";
-                    if (e is ItemsView iv && iv.EmptyView is string empty && Rows(e).Count == 0)
-                    {
-                        desc += " (" + Clean(empty) + ")";
-                    }
+                    desc += items.EmptyView is string empty && Rows(e).Count == 0 ? " (" + Clean(empty) + ")" : "";
                     break;
                 case WebView web:
-                    desc = "web" + name + ": " + WebAddress(web.Source);
+                    desc = "web" + name + ": " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource ? "(html)" : "(blank)");
                     break;
                 default:
                     desc = Other(e, name, tap, out text);
                     break;
             }
-            if (desc != null && tap && !(e is Button || e is ImageButton))
+            if (desc != null && tap && !(e is Button || e is ImageButton) && CheckProperty(e) == null)
             {
                 desc += " (tap)";
             }
@@ -232,17 +202,18 @@ namespace Xamarin.Forms.ConsoleRenderer
             return desc;
         }
 
-        // Controls from outside Xamarin.Forms (check boxes, radio buttons of plugins) by their Text/IsChecked; any tappable element.
+        // Controls from outside Xamarin.Forms with Text and IsChecked (plugins' check boxes and radio buttons) show as one line
+        // (their own parts are not walked); any other element shows when it takes a touch.
         private static string Other(Element e, string name, bool tap, out string text)
         {
             text = null;
             string kind = e.GetType().Name.ToLowerInvariant();
-            PropertyInfo isChecked = e.GetType().GetProperty("IsChecked", typeof(bool));
-            if (isChecked != null && e.GetType().Assembly != typeof(Element).Assembly)
+            PropertyInfo isChecked = CheckProperty(e);
+            if (isChecked != null)
             {
-                PropertyInfo textProperty = e.GetType().GetProperty("Text", typeof(string));
-                text = Clean(textProperty?.GetValue(e) as string);
-                return kind + name + (text.Length > 0 ? " " + Quote(text) : "") + ((bool)isChecked.GetValue(e) ? " [x]" : " [ ]");
+                text = Clean(e.GetType().GetProperty("Text", typeof(string))?.GetValue(e) as string);
+                bool on = (bool)isChecked.GetValue(e);
+                return kind + name + (text.Length > 0 ? " " + Quote(text) : "") + (kind.Contains("radio") ? (on ? " (o)" : " ( )") : on ? " [x]" : " [ ]");
             }
             if (!tap)
             {
@@ -251,69 +222,47 @@ namespace Xamarin.Forms.ConsoleRenderer
             return kind + name + (e is Image image && name.Length == 0 ? " (" + SourceName(image.Source) + ")" : "");
         }
 
-        private static string Input(string kind, string name, string value, string placeholder, bool password, out string text)
+        private static PropertyInfo CheckProperty(Element e)
         {
-            text = Clean(placeholder);
-            string shown = password ? new string('*', (value ?? "").Length) : Clean(value);
-            return kind + name + ": " + Quote(shown) + (text.Length > 0 ? " (" + text + ")" : "");
+            return e.GetType().Assembly == typeof(Element).Assembly ? null : e.GetType().GetProperty("IsChecked", typeof(bool));
         }
 
-        private static string LabelText(Label label)
+        // The short text an element shows (also used for the texts of a list item's line).
+        private static string Shown(Element e)
         {
-            if (label.FormattedText != null && label.FormattedText.Spans.Count > 0)
+            return e switch
             {
-                return Clean(string.Concat(label.FormattedText.Spans.Select(s => s.Text)));
-            }
-            return Clean(label.Text);
+                Label label when label.FormattedText != null && label.FormattedText.Spans.Count > 0 => Clean(string.Concat(label.FormattedText.Spans.Select(s => s.Text))),
+                Label label => Clean(label.Text),
+                Button button => Clean(button.Text),
+                Entry entry when entry.IsPassword && !string.IsNullOrEmpty(entry.Text) => "***",
+                InputView input => Clean(input.Text),
+                Picker picker => picker.SelectedIndex >= 0 && picker.SelectedIndex < PickerItems(picker).Count ? Clean(PickerItems(picker)[picker.SelectedIndex]?.ToString()) : "",
+                DatePicker date => date.Date.ToString("yyyy-MM-dd"),
+                CheckBox check => check.IsChecked ? "[x]" : "[ ]",
+                Switch toggle => toggle.IsToggled ? "on" : "off",
+                _ => "",
+            };
         }
 
         private static IList PickerItems(Picker picker)
         {
-            if (picker.Items != null && picker.Items.Count > 0)
-            {
-                return (IList)picker.Items;
-            }
-            return picker.ItemsSource ?? new List<string>();
+            return picker.Items.Count > 0 ? (IList)picker.Items : picker.ItemsSource ?? new List<string>();
         }
 
         private static string SourceName(ImageSource source)
         {
-            switch (source)
-            {
-                case null:
-                    return "image";
-                case FileImageSource file:
-                    return file.File;
-                case UriImageSource uri:
-                    return uri.Uri?.ToString();
-                case FontImageSource font:
-                    return "icon";
-                default:
-                    return source.GetType().Name;
-            }
+            return source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source is FontImageSource ? "icon" : "image";
         }
 
-        private static string WebAddress(WebViewSource source)
-        {
-            switch (source)
-            {
-                case UrlWebViewSource url:
-                    return url.Url;
-                case HtmlWebViewSource _:
-                    return "(html)";
-                default:
-                    return "(blank)";
-            }
-        }
-
-        // The tap recognizers a touch fires: the single-tap ones (or all, if none is single).
+        // The tap recognizers a touch fires (a label's spans included): the single-tap ones, or all if none is.
         private static List<TapGestureRecognizer> Taps(Element e)
         {
-            if (!(e is View view))
+            List<TapGestureRecognizer> taps = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList() ?? new List<TapGestureRecognizer>();
+            if (e is Label label && label.FormattedText != null)
             {
-                return new List<TapGestureRecognizer>();
+                taps.AddRange(label.FormattedText.Spans.SelectMany(s => s.GestureRecognizers.OfType<TapGestureRecognizer>()));
             }
-            List<TapGestureRecognizer> taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
             List<TapGestureRecognizer> single = taps.Where(t => t.NumberOfTapsRequired <= 1).ToList();
             return single.Count > 0 ? single : taps;
         }
@@ -326,73 +275,41 @@ namespace Xamarin.Forms.ConsoleRenderer
                 return rows;
             }
             rows = new List<Row>();
-            IEnumerable source;
-            bool grouped;
-            DataTemplate header;
-            if (view is ListView list)
-            {
-                source = list.ItemsSource;
-                grouped = list.IsGrouped;
-                header = list.GroupHeaderTemplate;
-            }
-            else
-            {
-                source = ((ItemsView)view).ItemsSource;
-                GroupableItemsView groupable = view as GroupableItemsView;
-                grouped = groupable != null && groupable.IsGrouped;
-                header = groupable?.GroupHeaderTemplate;
-            }
-            foreach (object item in source?.Cast<object>().ToList() ?? new List<object>())
+            bool grouped = view is ListView list ? list.IsGroupingEnabled : view is GroupableItemsView groupable && groupable.IsGrouped;
+            DataTemplate header = view is ListView lv ? lv.GroupHeaderTemplate : (view as GroupableItemsView)?.GroupHeaderTemplate;
+            foreach (object item in ((ItemsView)view).ItemsSource?.Cast<object>().ToList() ?? new List<object>())
             {
                 if (grouped && item is IEnumerable group && !(item is string))
                 {
-                    rows.Add(new Row { Item = item, IsGroup = true, View = HeaderView(view, header, item) });
-                    foreach (object child in group.Cast<object>().ToList())
-                    {
-                        rows.Add(new Row { Item = child, View = ItemsViewHelpers.CreateItemView(view, child) });
-                    }
+                    rows.Add(new Row(item, header == null ? null : ItemsViewHelpers.CreateHeaderView(item, header, view), true));
+                    rows.AddRange(group.Cast<object>().ToList().Select(child => new Row(child, ItemsViewHelpers.CreateItemView(view, child), false)));
                 }
                 else
                 {
-                    rows.Add(new Row { Item = item, View = ItemsViewHelpers.CreateItemView(view, item) });
+                    rows.Add(new Row(item, ItemsViewHelpers.CreateItemView(view, item), false));
                 }
             }
             _rows[view] = rows;
             return rows;
         }
 
-        private static View HeaderView(Element view, DataTemplate template, object group)
-        {
-            if (template is DataTemplateSelector selector)
-            {
-                template = selector.SelectTemplate(group, view);
-            }
-            object content = template?.CreateContent();
-            View header = content as View ?? (content as ViewCell)?.View;
-            if (header != null)
-            {
-                header.BindingContext = group;
-                header.Parent = view;
-            }
-            return header;
-        }
-
+        // A list's header, its items (one line each, numbered within the list; * marks the selected one), its empty view, its footer.
         private void ItemLines(Element view, StringBuilder sb)
         {
-            object selected = view is ListView list ? list.SelectedItem : (view as SelectableItemsView)?.SelectedItem;
+            ListView list = view as ListView;
+            StructuredItemsView structured = view as StructuredItemsView;
+            ItemsView items = (ItemsView)view;
+            View header = ItemsViewHelpers.CreateHeaderView(list != null ? list.Header : structured?.Header, list != null ? list.HeaderTemplate : structured?.HeaderTemplate, view);
+            View footer = ItemsViewHelpers.CreateHeaderView(list != null ? list.Footer : structured?.Footer, list != null ? list.FooterTemplate : structured?.FooterTemplate, view);
+            if (header != null)
+            {
+                Walk(header, sb);
+            }
+            object selected = list != null ? list.SelectedItem : (view as SelectableItemsView)?.SelectedItem;
             int n = 0;
             foreach (Row row in Rows(view))
             {
-                List<string> texts = new List<string>();
-                if (row.View != null)
-                {
-                    Texts(row.View, texts);
-                }
-                else if (!row.IsGroup)
-                {
-                    texts.Add(Clean(row.Item?.ToString()));
-                }
-                string line = Clean(string.Join(" | ", texts));
+                string line = ItemText(row);
                 if (row.IsGroup)
                 {
                     sb.Append("      -- ").AppendLine(line.Length > 0 ? line : "group");
@@ -401,93 +318,62 @@ namespace Xamarin.Forms.ConsoleRenderer
                 n++;
                 sb.Append("      ").Append(n).Append(": ").Append(Quote(line)).AppendLine(row.Item != null && Equals(row.Item, selected) ? " *" : "");
             }
+            View empty = n == 0 && !(items.EmptyView is string) ? ItemsViewHelpers.CreateHeaderView(items.EmptyView, items.EmptyViewTemplate, view) : null;
+            foreach (View extra in new[] { empty, footer }.Where(x => x != null))
+            {
+                Walk(extra, sb);
+            }
         }
 
-        // The texts an item's view shows, in order.
+        private static string ItemText(Row row)
+        {
+            List<string> texts = new List<string>();
+            Texts(row.View, texts);
+            return Clean(texts.Count > 0 || row.IsGroup ? string.Join(" | ", texts) : row.Item?.ToString());
+        }
+
+        // The texts an item's view shows, in order (buttons in brackets).
         private static void Texts(Element e, List<string> texts)
         {
-            if (e is VisualElement ve && !ve.IsVisible)
+            if (e == null || e is VisualElement ve && !ve.IsVisible)
             {
                 return;
             }
-            string text = null;
-            switch (e)
+            string text = Shown(e);
+            if (e is InputView input && text.Length == 0)
             {
-                case Label label:
-                    text = LabelText(label);
-                    break;
-                case Button button:
-                    text = Clean(button.Text).Length > 0 ? "[" + Clean(button.Text) + "]" : null;
-                    break;
-                case Entry entry:
-                    text = Clean(entry.Text).Length > 0 ? Quote(entry.IsPassword ? "***" : Clean(entry.Text)) : Clean(entry.Placeholder);
-                    break;
-                case Editor editor:
-                    text = Clean(editor.Text).Length > 0 ? Quote(Clean(editor.Text)) : Clean(editor.Placeholder);
-                    break;
-                case CheckBox check:
-                    text = check.IsChecked ? "[x]" : "[ ]";
-                    break;
-                case Switch toggle:
-                    text = toggle.IsToggled ? "on" : "off";
-                    break;
-                case Picker picker:
-                    IList items = PickerItems(picker);
-                    text = picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? Clean(items[picker.SelectedIndex]?.ToString()) : Clean(picker.Title);
-                    break;
-                case DatePicker date:
-                    text = date.Date.ToString("yyyy-MM-dd");
-                    break;
+                text = Clean(input.Placeholder);
             }
-            if (!string.IsNullOrEmpty(text))
+            if (text.Length > 0)
             {
-                texts.Add(text);
+                texts.Add(e is Button ? "[" + text + "]" : text);
             }
             foreach (Element child in e.VisualChildren.ToList())
             {
-                if (child != null)
-                {
-                    Texts(child, texts);
-                }
+                Texts(child, texts);
             }
         }
 
-        private static string DialogText()
+        private static void DialogText(StringBuilder sb)
         {
             DialogRequest dialog = Dialogs.Current;
             if (dialog == null)
             {
-                return "";
+                return;
             }
-            StringBuilder sb = new StringBuilder("-- ").Append(dialog.Kind);
-            if (!string.IsNullOrEmpty(dialog.Title))
-            {
-                sb.Append(' ').Append(Quote(Clean(dialog.Title)));
-            }
-            if (!string.IsNullOrEmpty(dialog.Message))
-            {
-                sb.Append(": ").Append(Clean(dialog.Message));
-            }
-            sb.Append(dialog.Kind == "prompt" ? "  (answer <text>)" : dialog.Kind == "file" ? "  (file <path>)" : "").AppendLine();
+            sb.Append("-- ").Append(dialog.Kind);
+            sb.Append(string.IsNullOrEmpty(dialog.Title) ? "" : " " + Quote(Clean(dialog.Title)));
+            sb.Append(string.IsNullOrEmpty(dialog.Message) ? "" : ": " + Clean(dialog.Message));
+            sb.AppendLine(dialog.Kind == "prompt" ? "  (answer <text>)" : dialog.Kind == "file" ? "  (file <path>)" : "");
             if (dialog.Buttons != null && dialog.Buttons.Count > 0)
             {
-                sb.Append("  ");
-                for (int i = 0; i < dialog.Buttons.Count; i++)
-                {
-                    sb.Append(' ').Append(i + 1).Append(") ").Append(Clean(dialog.Buttons[i]));
-                }
-                sb.AppendLine();
+                sb.Append("  ").AppendLine(string.Concat(dialog.Buttons.Select((b, i) => " " + (i + 1) + ") " + Clean(b))));
             }
-            return sb.ToString();
         }
 
         private static string Clean(string text)
         {
-            if (string.IsNullOrEmpty(text))
-            {
-                return "";
-            }
-            text = Regex.Replace(text, @"\s+", " ").Trim();
+            text = Regex.Replace(text ?? "", @"\s+", " ").Trim();
             return text.Length > MaxText ? text.Substring(0, MaxText) + "..." : text;
         }
 

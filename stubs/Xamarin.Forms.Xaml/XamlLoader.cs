@@ -15,7 +15,7 @@ namespace Xamarin.Forms.Xaml
         private static readonly ConditionalWeakTable<object, NameScope> Scopes = new ConditionalWeakTable<object, NameScope>();
         private static readonly bool Debug = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALDEZO_XAML_DEBUG"));
 
-        // Applies the XAML to root: the root element's attributes and children go to root, the rest is created.
+        // Applies the XAML to root: the root element's attributes and children go to root, the other elements are created.
         public static void Load(object root, string xaml)
         {
             XElement element = XDocument.Parse(xaml).Root;
@@ -60,7 +60,7 @@ namespace Xamarin.Forms.Xaml
         }
     }
 
-    // Thrown when {x:Reference} names an element not built yet; the assignment is retried at the end of the load.
+    // Thrown when {x:Reference} names an element not built yet; the assignment is tried again at the end of the load.
     internal sealed class PendingReferenceException : Exception
     {
         public PendingReferenceException(string name) : base("x:Reference " + name + " not found")
@@ -72,6 +72,7 @@ namespace Xamarin.Forms.Xaml
     {
         internal const string X2006 = "http://schemas.microsoft.com/winfx/2006/xaml";
         internal const string X2009 = "http://schemas.microsoft.com/winfx/2009/xaml";
+        internal const string Forms = "http://xamarin.com/schemas/2014/forms";
         internal static readonly object Skip = new object();
         private static readonly string[] Ignored =
         {
@@ -107,13 +108,9 @@ namespace Xamarin.Forms.Xaml
 
         private static bool IsIgnored(XElement scope, string ns)
         {
-            if (Ignored.Contains(ns))
-            {
-                return true;
-            }
             XElement root = scope.Document?.Root ?? scope;
             string ignorable = (string)root.Attribute(XName.Get("Ignorable", Ignored[1]));
-            return ignorable != null && ignorable.Split(' ').Any(p => p.Length > 0 && root.GetNamespaceOfPrefix(p)?.NamespaceName == ns);
+            return Ignored.Contains(ns) || (ignorable != null && ignorable.Split(' ').Any(p => p.Length > 0 && root.GetNamespaceOfPrefix(p)?.NamespaceName == ns));
         }
 
         internal void RunPending()
@@ -126,6 +123,7 @@ namespace Xamarin.Forms.Xaml
             _pending.Clear();
         }
 
+        // Runs one assignment; a failure only skips it (and a forward x:Reference waits for the end of the load).
         private void Try(Action action, string what)
         {
             try
@@ -145,17 +143,14 @@ namespace Xamarin.Forms.Xaml
         internal void RegisterName(XElement el, object obj)
         {
             string name = XAttr(el, "Name");
-            if (name == null || obj == null)
+            if (name == null || obj == null || obj == Skip)
             {
                 return;
             }
             _scope.RegisterName(name, obj);
             if (obj is Element element)
             {
-                if (string.IsNullOrEmpty(element.StyleId))
-                {
-                    element.StyleId = name;
-                }
+                element.StyleId = string.IsNullOrEmpty(element.StyleId) ? name : element.StyleId;
             }
             else if (obj.GetType().GetProperty("Name") is PropertyInfo p && p.PropertyType == typeof(string) && p.CanWrite
                 && string.IsNullOrEmpty((string)p.GetValue(obj)))
@@ -164,21 +159,13 @@ namespace Xamarin.Forms.Xaml
             }
         }
 
-        internal object FindName(string name)
+        private object FindName(string name)
         {
-            for (XamlBuilder b = this; b != null; b = b._outer)
-            {
-                object found = b._scope.FindByName(name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return _scope.FindByName(name) ?? _outer?.FindName(name);
         }
 
         // Creates the object an element stands for, with its attributes and children applied; Skip when it can't be made.
-        internal object Build(XElement el)
+        private object Build(XElement el)
         {
             try
             {
@@ -191,7 +178,7 @@ namespace Xamarin.Forms.Xaml
                 if (IsX(ns))
                 {
                     object xv = BuildX(el);
-                    RegisterName(el, xv == Skip ? null : xv);
+                    RegisterName(el, xv);
                     return xv;
                 }
                 if (local == "OnPlatform" || local == "OnIdiom")
@@ -199,12 +186,12 @@ namespace Xamarin.Forms.Xaml
                     return Choose(el);
                 }
                 Type type = ResolveType(el.Name, XAttr(el, "TypeArguments"), el);
+                if (type == null && (local == "StaticResource" || local == "DynamicResource"))
+                {
+                    return Extension(el.Name, el.Attributes().Select(a => new KeyValuePair<string, object>(a.Name.LocalName, a.Value)).ToList(), el, null, null);
+                }
                 if (type == null)
                 {
-                    if (local == "StaticResource" || local == "DynamicResource")
-                    {
-                        return Extension(local, el.Attributes().Select(a => new KeyValuePair<string, object>(a.Name.LocalName, a.Value)).ToList(), el, null, null);
-                    }
                     XamlLoader.Warn("unknown type " + el.Name);
                     return Skip;
                 }
@@ -214,79 +201,57 @@ namespace Xamarin.Forms.Xaml
                 }
                 HashSet<string> consumed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 object obj = Create(type, el, consumed);
-                if (obj == Skip)
+                if (obj != Skip)
                 {
-                    return Skip;
+                    RegisterName(el, obj);
+                    Apply(obj, el, consumed);
                 }
-                RegisterName(el, obj);
-                Apply(obj, el, consumed);
                 return obj;
             }
-            catch (PendingReferenceException)
-            {
-                throw;
-            }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is PendingReferenceException))
             {
                 XamlLoader.Warn("element " + el.Name.LocalName + ": " + (ex.InnerException ?? ex).Message);
                 return Skip;
             }
         }
 
+        // Default constructor, x:Arguments, x:FactoryMethod, or a constructor whose parameters attributes name (Style TargetType=...).
         private object Create(Type type, XElement el, HashSet<string> consumed)
         {
             XElement args = el.Elements().FirstOrDefault(c => IsX(c.Name.NamespaceName) && c.Name.LocalName == "Arguments");
             string factory = XAttr(el, "FactoryMethod");
-            if (args != null || factory != null)
+            bool byName = args == null && factory == null;
+            if (byName && (type.IsValueType || type == typeof(string)) && !el.HasElements && el.Value.Trim().Length > 0)
             {
-                object[] values = args == null ? new object[0] : args.Elements().Select(Build).Where(v => v != Skip).ToArray();
-                IEnumerable<MethodBase> candidates = factory != null
-                    ? type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(m => m.Name == factory)
-                    : (IEnumerable<MethodBase>)type.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                foreach (MethodBase m in candidates.Where(c => c.GetParameters().Length == values.Length))
-                {
-                    object[] converted = m.GetParameters().Select((p, i) => Convert(values[i], p.ParameterType, null, el, null)).ToArray();
-                    if (!converted.Contains(Skip))
-                    {
-                        return m is ConstructorInfo ctor ? ctor.Invoke(converted) : m.Invoke(null, converted);
-                    }
-                }
-                XamlLoader.Warn("no constructor for " + type.Name + " with " + values.Length + " arguments");
-                return Skip;
+                return ConvertString(el.Value, type, null, el, null);
             }
-            if ((type.IsValueType || type == typeof(string)) && !el.HasElements && !string.IsNullOrWhiteSpace(el.Value))
-            {
-                return ConvertString(el.Value.Trim(), type, null, el, null);
-            }
-            if (type.IsValueType || type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null)
+            if (byName && (type.IsValueType || type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null))
             {
                 return Activator.CreateInstance(type, true);
             }
-            // No default constructor: take the constructor whose parameters are named by attributes (Style TargetType=...).
-            Dictionary<string, XAttribute> attrs = el.Attributes().Where(a => a.Name.Namespace == XNamespace.None)
-                .GroupBy(a => a.Name.LocalName.ToLowerInvariant()).ToDictionary(g => g.Key, g => g.First());
-            foreach (ConstructorInfo ctor in type.GetConstructors().OrderByDescending(c => c.GetParameters().Length))
+            object[] values = args?.Elements().Select(Build).Where(v => v != Skip).ToArray() ?? new object[0];
+            Dictionary<string, string> named = el.Attributes().Where(a => a.Name.Namespace == XNamespace.None)
+                .GroupBy(a => a.Name.LocalName.ToLowerInvariant()).ToDictionary(g => g.Key, g => g.First().Value);
+            IEnumerable<MethodBase> candidates = factory != null
+                ? type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(m => m.Name == factory)
+                : (IEnumerable<MethodBase>)type.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (MethodBase m in candidates.OrderByDescending(c => c.GetParameters().Length))
             {
-                ParameterInfo[] ps = ctor.GetParameters();
-                if (ps.All(p => attrs.ContainsKey(p.Name.ToLowerInvariant()) || p.HasDefaultValue))
+                ParameterInfo[] ps = m.GetParameters();
+                object[] converted = !byName ? (ps.Length == values.Length ? ps.Select((p, i) => Convert(values[i], p.ParameterType, null, el, null)).ToArray() : null)
+                    : ps.All(p => named.ContainsKey(p.Name.ToLowerInvariant()))
+                        ? ps.Select(p => Value(named[p.Name.ToLowerInvariant()], p.ParameterType, el, null)).ToArray() : null;
+                if (converted != null && !converted.Contains(Skip))
                 {
-                    object[] values = ps.Select(p => attrs.TryGetValue(p.Name.ToLowerInvariant(), out XAttribute a)
-                        ? Value(a.Value, p.ParameterType, null, el, null) : p.DefaultValue).ToArray();
-                    if (!values.Contains(Skip))
-                    {
-                        foreach (ParameterInfo p in ps)
-                        {
-                            consumed.Add(p.Name);
-                        }
-                        return ctor.Invoke(values);
-                    }
+                    consumed.UnionWith(byName ? ps.Select(p => p.Name) : new string[0]);
+                    return m is ConstructorInfo ctor ? ctor.Invoke(converted) : m.Invoke(null, converted);
                 }
             }
             XamlLoader.Warn("cannot create " + type.Name);
             return Skip;
         }
 
-        // Applies attributes, property elements and content of el to obj.
+        // Applies the attributes, property elements and content of el to obj.
         internal void Apply(object obj, XElement el, HashSet<string> consumed)
         {
             _ancestors.Add(obj);
@@ -297,19 +262,11 @@ namespace Xamarin.Forms.Xaml
                 {
                     string ns = a.Name.NamespaceName;
                     string name = a.Name.LocalName;
-                    if (IsX(ns) || IsIgnored(el, ns))
-                    {
-                        continue;
-                    }
                     int dot = name.IndexOf('.');
-                    if (dot > 0)
+                    if (!IsX(ns) && !IsIgnored(el, ns) && (dot > 0 || ns.Length == 0))
                     {
-                        XName owner = XName.Get(name.Substring(0, dot), ns.Length > 0 ? ns : el.GetDefaultNamespace().NamespaceName);
-                        Try(() => SetAttached(obj, el, owner, name.Substring(dot + 1), a.Value, true), name);
-                    }
-                    else if (ns.Length == 0)
-                    {
-                        Try(() => SetMember(obj, el, name, a.Value, true), name);
+                        XName owner = dot < 0 ? null : XName.Get(name.Substring(0, dot), ns.Length > 0 ? ns : el.GetDefaultNamespace().NamespaceName);
+                        Try(() => SetText(obj, el, owner, name.Substring(dot + 1), a.Value), name);
                     }
                 }
                 bool hasContent = false;
@@ -320,16 +277,14 @@ namespace Xamarin.Forms.Xaml
                     {
                         continue;
                     }
-                    if (local.Contains("."))
-                    {
-                        Try(() => PropertyElement(obj, el, child), local);
-                        continue;
-                    }
-                    hasContent = true;
+                    hasContent |= !local.Contains(".");
                     Try(() =>
                     {
-                        object value = Build(child);
-                        if (value != Skip)
+                        if (local.Contains("."))
+                        {
+                            PropertyElement(obj, el, child);
+                        }
+                        else if (Build(child) is object value && value != Skip)
                         {
                             AddContent(obj, el, child, value);
                         }
@@ -338,7 +293,7 @@ namespace Xamarin.Forms.Xaml
                 string text = string.Concat(el.Nodes().OfType<XText>().Select(t => t.Value)).Trim();
                 if (!hasContent && text.Length > 0 && !obj.GetType().IsValueType && !(obj is string) && ContentPropertyName(obj.GetType()) is string cp)
                 {
-                    Try(() => SetMember(obj, el, cp, text, true), cp);
+                    Try(() => SetText(obj, el, null, cp, text), cp);
                 }
             }
             finally
@@ -347,29 +302,25 @@ namespace Xamarin.Forms.Xaml
             }
         }
 
+        // <Owner.Property>: a property of obj, or an attached property (Grid.RowDefinitions, VisualStateManager.VisualStateGroups).
         private void PropertyElement(object obj, XElement el, XElement child)
         {
             string local = child.Name.LocalName;
             int dot = local.IndexOf('.');
-            string prop = local.Substring(dot + 1);
-            XName ownerName = XName.Get(local.Substring(0, dot), child.Name.NamespaceName);
-            Type owner = ResolveType(ownerName, null, child);
-            bool own = (owner == null || owner.IsInstanceOfType(obj)) && (FindProperty(obj.GetType(), prop) != null || FindBindable(obj.GetType(), prop) != null);
+            XName owner = XName.Get(local.Substring(0, dot), child.Name.NamespaceName);
+            string name = local.Substring(dot + 1);
             List<XElement> items = child.Elements().ToList();
             if (items.Count == 0)
             {
-                if (child.Value.Trim().Length == 0)
+                if (child.Value.Trim().Length > 0)
                 {
-                    return;
+                    SetText(obj, el, owner, name, child.Value.Trim());
                 }
-                if (own)
-                {
-                    SetMember(obj, el, prop, child.Value.Trim(), true);
-                }
-                else
-                {
-                    SetAttached(obj, el, ownerName, prop, child.Value.Trim(), true);
-                }
+                return;
+            }
+            Member member = FindMember(obj, el, owner, name);
+            if (member == null)
+            {
                 return;
             }
             _ancestors.Add(obj);
@@ -380,17 +331,9 @@ namespace Xamarin.Forms.Xaml
                     Try(() =>
                     {
                         object value = Build(item);
-                        if (value == Skip)
+                        if (value != Skip)
                         {
-                            return;
-                        }
-                        if (own)
-                        {
-                            SetOrAdd(obj, el, item, prop, value);
-                        }
-                        else
-                        {
-                            SetAttachedOrAdd(obj, el, ownerName, prop, item, value);
+                            SetOrAdd(member, item, value, el);
                         }
                     }, local);
                 }
@@ -403,15 +346,14 @@ namespace Xamarin.Forms.Xaml
 
         private void AddContent(object obj, XElement el, XElement child, object value)
         {
+            string name = obj is ResourceDictionary ? null : ContentPropertyName(obj.GetType());
             if (obj is ResourceDictionary rd)
             {
                 AddResource(rd, child, value);
-                return;
             }
-            string name = ContentPropertyName(obj.GetType());
-            if (name != null)
+            else if (name != null)
             {
-                SetOrAdd(obj, el, child, name, value);
+                SetOrAdd(FindMember(obj, el, null, name), child, value, el);
             }
             else if (!TryAdd(obj, value))
             {
@@ -419,7 +361,7 @@ namespace Xamarin.Forms.Xaml
             }
         }
 
-        private void AddResource(ResourceDictionary rd, XElement child, object value)
+        private static void AddResource(ResourceDictionary rd, XElement child, object value)
         {
             string key = XAttr(child, "Key");
             if (key != null)
@@ -440,36 +382,34 @@ namespace Xamarin.Forms.Xaml
             }
         }
 
-        // Sets a property to value, or adds value to the collection the property holds.
-        private void SetOrAdd(object obj, XElement el, XElement child, string name, object value)
+        // Sets the member to value, or adds value to the collection (or resource dictionary) the member holds.
+        private void SetOrAdd(Member m, XElement child, object value, XElement el)
         {
-            Type type = obj.GetType();
-            PropertyInfo pi = FindProperty(type, name);
-            BindableProperty bp = FindBindable(type, name);
-            object current = pi != null && pi.GetMethod != null ? pi.GetValue(obj) : bp != null && obj is BindableObject b ? b.GetValue(bp) : null;
-            Type memberType = pi?.PropertyType ?? bp?.ReturnType ?? typeof(object);
+            if (m == null)
+            {
+                return;
+            }
+            object current = m.Get();
             if (current is ResourceDictionary rd && !(value is ResourceDictionary))
             {
                 AddResource(rd, child, value);
                 return;
             }
-            bool settable = (pi != null && pi.SetMethod != null) || (bp != null && !bp.IsReadOnly && obj is BindableObject);
-            bool fits = memberType.IsInstanceOfType(value) || ((value is BindingBase || value is DynamicResource || value is string)
-                && !(current is IEnumerable && !(current is string)));
-            if (current != null && !(current is string) && (!fits || !settable) && TryAdd(current, value))
+            bool isList = current is IEnumerable && !(current is string);
+            bool fits = m.Type.IsInstanceOfType(value) || (!isList && (value is BindingBase || value is DynamicResource || value is string));
+            if (isList && (!fits || !m.CanSet) && TryAdd(current, value))
             {
                 return;
             }
-            if (current == null && !fits && !memberType.IsAbstract && !memberType.IsInterface && typeof(IEnumerable).IsAssignableFrom(memberType))
+            if (current == null && !fits && !m.Type.IsAbstract && !m.Type.IsInterface && typeof(IEnumerable).IsAssignableFrom(m.Type))
             {
-                object list = Activator.CreateInstance(memberType);
+                object list = Activator.CreateInstance(m.Type);
                 if (TryAdd(list, value))
                 {
-                    Assign(obj, bp, pi, memberType, list, el);
-                    return;
+                    value = list;
                 }
             }
-            Assign(obj, bp, pi, memberType, value, el);
+            Assign(m, value, el);
         }
 
         private static bool TryAdd(object collection, object value)
@@ -481,12 +421,8 @@ namespace Xamarin.Forms.Xaml
             }
             MethodInfo add = collection.GetType().GetMethods().Concat(collection.GetType().GetInterfaces().SelectMany(i => i.GetMethods()))
                 .FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == 1 && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)));
-            if (add == null)
-            {
-                return false;
-            }
-            add.Invoke(collection, new[] { value });
-            return true;
+            add?.Invoke(collection, new[] { value });
+            return add != null;
         }
 
         private static string ContentPropertyName(Type type)
@@ -498,14 +434,10 @@ namespace Xamarin.Forms.Xaml
                     return name;
                 }
             }
-            if (typeof(IList).IsAssignableFrom(type))
-            {
-                return null;
-            }
-            return ContentConventions.FirstOrDefault(n => FindProperty(type, n) != null);
+            return typeof(IList).IsAssignableFrom(type) ? null : ContentConventions.FirstOrDefault(n => FindProperty(type, n) != null);
         }
 
-        // A DataTemplate's body is built again for each item, in its own name scope, with the page's resources in reach.
+        // A DataTemplate's body is built again for each item, in its own name scope, with the page's resources and names in reach.
         private object Template(XElement el)
         {
             XElement body = el.Elements().First(c => !c.Name.LocalName.Contains(".") && !IsIgnored(c, c.Name.NamespaceName));
@@ -525,14 +457,11 @@ namespace Xamarin.Forms.Xaml
             return template;
         }
 
+        // Event="Handler": the root's method of that name, of any access.
         private void WireEvent(object obj, EventInfo ev, string handler)
         {
-            MethodInfo method = null;
-            for (Type t = _root.GetType(); t != null && method == null; t = t.BaseType)
-            {
-                method = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
-                    .Where(m => m.Name == handler).OrderBy(m => m.GetParameters().Length == 2 ? 0 : 1).FirstOrDefault();
-            }
+            MethodInfo method = Walk(_root.GetType(), t => t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance
+                | BindingFlags.Static | BindingFlags.DeclaredOnly).Where(m => m.Name == handler).OrderBy(m => m.GetParameters().Length == 2 ? 0 : 1).FirstOrDefault());
             Delegate d = method == null ? null : Delegate.CreateDelegate(ev.EventHandlerType, method.IsStatic ? null : _root, method, false);
             if (d == null)
             {

@@ -30,42 +30,53 @@ namespace Xamarin.Forms.Xaml
         private static readonly Dictionary<string, Type> TypeCache = new Dictionary<string, Type>();
         private static bool _loadedAll;
 
-        internal static PropertyInfo FindProperty(Type type, string name)
+        // A settable thing of an object: its property (bindable or plain), its event, or an attached property Owner.Name.
+        private sealed class Member
+        {
+            public object Obj;
+            public string Name;
+            public Type Type;
+            public BindableProperty Bindable;
+            public PropertyInfo Property;
+            public MethodInfo Setter;
+            public MethodInfo Getter;
+            public EventInfo Event;
+
+            public bool CanSet => Property?.SetMethod != null || Setter != null || (Bindable != null && !Bindable.IsReadOnly && Obj is BindableObject);
+
+            public object Get()
+            {
+                return Property?.GetMethod != null ? Property.GetValue(Obj) : Bindable != null && Obj is BindableObject b ? b.GetValue(Bindable)
+                    : Getter?.Invoke(null, new[] { Obj });
+            }
+        }
+
+        // The first non-null answer of find over type and its base types.
+        private static T Walk<T>(Type type, Func<Type, T> find) where T : class
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
-                PropertyInfo p = t.GetProperties(AnyInstance).FirstOrDefault(x => x.Name == name && x.GetIndexParameters().Length == 0);
-                if (p != null)
+                if (find(t) is T found)
                 {
-                    return p;
+                    return found;
                 }
             }
             return null;
+        }
+
+        internal static PropertyInfo FindProperty(Type type, string name)
+        {
+            return Walk(type, t => t.GetProperties(AnyInstance).FirstOrDefault(x => x.Name == name && x.GetIndexParameters().Length == 0));
         }
 
         internal static BindableProperty FindBindable(Type type, string name)
         {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                if (t.GetField(name + "Property", AnyStatic) is FieldInfo f && f.FieldType == typeof(BindableProperty))
-                {
-                    return (BindableProperty)f.GetValue(null);
-                }
-            }
-            return null;
+            return Walk(type, t => t.GetField(name + "Property", AnyStatic) is FieldInfo f && f.FieldType == typeof(BindableProperty) ? (BindableProperty)f.GetValue(null) : null);
         }
 
         private static EventInfo FindEvent(Type type, string name)
         {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                EventInfo e = t.GetEvent(name, AnyInstance);
-                if (e != null)
-                {
-                    return e;
-                }
-            }
-            return null;
+            return Walk(type, t => t.GetEvent(name, AnyInstance));
         }
 
         private static bool IsMarkup(string text)
@@ -73,182 +84,105 @@ namespace Xamarin.Forms.Xaml
             return text != null && text.TrimStart().StartsWith("{", StringComparison.Ordinal);
         }
 
-        private void SetMember(object obj, XElement el, string name, string text, bool fromText)
+        // The member name of obj, or the attached property owner.name when obj doesn't have it itself.
+        private Member FindMember(object obj, XElement el, XName owner, string name)
         {
             Type type = obj.GetType();
-            if (!IsMarkup(text) && FindEvent(type, name) is EventInfo ev)
+            Type ownerType = owner == null ? null : ResolveType(owner, null, el);
+            Member m = new Member { Obj = obj, Name = name };
+            if (owner == null || ((ownerType == null || ownerType.IsInstanceOfType(obj))
+                && (FindProperty(type, name) != null || FindBindable(type, name) != null || FindEvent(type, name) != null)))
             {
-                WireEvent(obj, ev, text.Trim());
+                m.Property = FindProperty(type, name);
+                m.Bindable = FindBindable(type, name);
+                m.Event = FindEvent(type, name);
+                m.Type = m.Property?.PropertyType ?? m.Bindable?.ReturnType;
+                if (name == "Value" && FindProperty(type, "Property") is PropertyInfo pp && pp.PropertyType == typeof(BindableProperty)
+                    && pp.GetValue(obj) is BindableProperty target)
+                {
+                    m.Type = target.ReturnType;
+                }
+            }
+            else if (ownerType != null)
+            {
+                MethodInfo[] methods = ownerType.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+                m.Bindable = FindBindable(ownerType, name);
+                m.Setter = methods.FirstOrDefault(x => x.Name == "Set" + name && x.GetParameters().Length == 2);
+                m.Getter = methods.FirstOrDefault(x => x.Name == "Get" + name && x.GetParameters().Length == 1);
+                m.Type = m.Setter?.GetParameters()[1].ParameterType ?? m.Bindable?.ReturnType;
+            }
+            if (m.Type == null && m.Event == null)
+            {
+                XamlLoader.Warn("no property " + (owner?.LocalName ?? type.Name) + "." + name);
+                return null;
+            }
+            return m;
+        }
+
+        private void SetText(object obj, XElement el, XName owner, string name, string text)
+        {
+            Member m = FindMember(obj, el, owner, name);
+            if (m?.Event != null && !IsMarkup(text))
+            {
+                WireEvent(obj, m.Event, text.Trim());
                 return;
             }
-            PropertyInfo pi = FindProperty(type, name);
-            BindableProperty bp = FindBindable(type, name);
-            if (pi == null && bp == null)
-            {
-                XamlLoader.Warn("no property " + type.Name + "." + name);
-                return;
-            }
-            Type memberType = pi?.PropertyType ?? bp.ReturnType;
-            if (name == "Value" && FindProperty(type, "Property") is PropertyInfo pp && pp.PropertyType == typeof(BindableProperty)
-                && pp.GetValue(obj) is BindableProperty target)
-            {
-                memberType = target.ReturnType;
-            }
-            object value = IsMarkup(text) ? Eval(text, el, obj, memberType) : text;
+            object value = m?.Type == null ? Skip : IsMarkup(text) ? Eval(text, el, obj, m.Type) : text;
             if (value != Skip)
             {
-                Assign(obj, bp, pi, memberType, value, el);
+                Assign(m, value, el);
             }
         }
 
-        private object Value(string text, Type type, MemberInfo member, XElement el, object target)
+        private void Assign(Member m, object value, XElement el)
         {
-            object v = IsMarkup(text) ? Eval(text, el, target, type) : text;
-            return v is BindingBase || v is DynamicResource ? v : Convert(v, type, member, el, target);
-        }
-
-        private void Assign(object obj, BindableProperty bp, PropertyInfo pi, Type memberType, object value, XElement el)
-        {
-            BindableObject bindable = obj as BindableObject;
-            if (obj is Setter && (value is BindingBase || value is DynamicResource))
+            BindableObject bindable = m.Obj as BindableObject;
+            if (m.Obj is Setter && (value is BindingBase || value is DynamicResource))
             {
-                pi.SetValue(obj, value);
+                m.Property.SetValue(m.Obj, value);
                 return;
             }
-            if (value is BindingBase binding && !typeof(BindingBase).IsAssignableFrom(memberType))
+            if (value is BindingBase binding && !typeof(BindingBase).IsAssignableFrom(m.Type))
             {
-                if (bp != null && bindable != null)
+                if (m.Bindable != null && bindable != null)
                 {
-                    bindable.SetBinding(bp, binding);
+                    bindable.SetBinding(m.Bindable, binding);
                 }
                 else
                 {
-                    XamlLoader.Warn("cannot bind " + obj.GetType().Name + "." + pi?.Name);
+                    XamlLoader.Warn("cannot bind " + m.Obj.GetType().Name + "." + m.Name);
                 }
                 return;
             }
             if (value is DynamicResource dynamic)
             {
-                if (bp != null && obj is Element element)
+                if (m.Bindable != null && m.Obj is Element element)
                 {
-                    element.SetDynamicResource(bp, dynamic.Key);
+                    element.SetDynamicResource(m.Bindable, dynamic.Key);
                     return;
                 }
                 value = Resource(dynamic.Key);
             }
-            value = Convert(value, memberType, pi, el, obj);
+            value = Convert(value, m.Type, (MemberInfo)m.Property ?? m.Getter, el, m.Obj);
             if (value == Skip)
             {
                 return;
             }
-            if (bp != null && bindable != null && !bp.IsReadOnly)
+            if (m.Bindable != null && bindable != null && !m.Bindable.IsReadOnly)
             {
-                bindable.SetValue(bp, value);
+                bindable.SetValue(m.Bindable, value);
             }
-            else if (pi?.SetMethod != null)
+            else if (m.Property?.SetMethod != null)
             {
-                pi.SetMethod.Invoke(obj, new[] { value });
+                m.Property.SetMethod.Invoke(m.Obj, new[] { value });
+            }
+            else if (m.Setter != null)
+            {
+                m.Setter.Invoke(null, new[] { m.Obj, value });
             }
             else
             {
-                XamlLoader.Warn("read-only " + obj.GetType().Name + "." + pi?.Name);
-            }
-        }
-
-        private static Type AttachedType(Type owner, string prop, out BindableProperty bp, out MethodInfo setter)
-        {
-            bp = FindBindable(owner, prop);
-            setter = owner.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy)
-                .FirstOrDefault(m => m.Name == "Set" + prop && m.GetParameters().Length == 2);
-            return setter?.GetParameters()[1].ParameterType ?? bp?.ReturnType;
-        }
-
-        private void SetAttached(object obj, XElement el, XName ownerName, string prop, string text, bool fromText)
-        {
-            Type owner = ResolveType(ownerName, null, el);
-            if (owner != null && owner.IsInstanceOfType(obj) && (FindProperty(obj.GetType(), prop) != null || FindEvent(obj.GetType(), prop) != null))
-            {
-                SetMember(obj, el, prop, text, true);
-                return;
-            }
-            if (owner == null)
-            {
-                XamlLoader.Warn("unknown attached property owner " + ownerName.LocalName);
-                return;
-            }
-            Type valueType = AttachedType(owner, prop, out BindableProperty bp, out MethodInfo setter);
-            if (valueType == null)
-            {
-                XamlLoader.Warn("unknown attached property " + ownerName.LocalName + "." + prop);
-                return;
-            }
-            object value = IsMarkup(text) ? Eval(text, el, obj, valueType) : text;
-            if (value != Skip)
-            {
-                AssignAttached(obj, bp, setter, valueType, value, el);
-            }
-        }
-
-        private void SetAttachedOrAdd(object obj, XElement el, XName ownerName, string prop, XElement item, object value)
-        {
-            Type owner = ResolveType(ownerName, null, el);
-            if (owner == null)
-            {
-                XamlLoader.Warn("unknown attached property owner " + ownerName.LocalName);
-                return;
-            }
-            Type valueType = AttachedType(owner, prop, out BindableProperty bp, out MethodInfo setter);
-            if (valueType == null)
-            {
-                XamlLoader.Warn("unknown attached property " + ownerName.LocalName + "." + prop);
-                return;
-            }
-            if (!valueType.IsInstanceOfType(value) && !(value is BindingBase) && !(value is string))
-            {
-                object current = bp != null && obj is BindableObject b ? b.GetValue(bp)
-                    : owner.GetMethod("Get" + prop, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, new[] { obj });
-                if (current == null && !valueType.IsAbstract && !valueType.IsInterface && typeof(System.Collections.IEnumerable).IsAssignableFrom(valueType))
-                {
-                    current = Activator.CreateInstance(valueType);
-                    AssignAttached(obj, bp, setter, valueType, current, el);
-                }
-                if (current != null && TryAdd(current, value))
-                {
-                    return;
-                }
-            }
-            AssignAttached(obj, bp, setter, valueType, value, el);
-        }
-
-        private void AssignAttached(object obj, BindableProperty bp, MethodInfo setter, Type valueType, object value, XElement el)
-        {
-            BindableObject bindable = obj as BindableObject;
-            if (value is BindingBase binding && bp != null && bindable != null)
-            {
-                bindable.SetBinding(bp, binding);
-                return;
-            }
-            if (value is DynamicResource dynamic)
-            {
-                if (bp != null && obj is Element element)
-                {
-                    element.SetDynamicResource(bp, dynamic.Key);
-                    return;
-                }
-                value = Resource(dynamic.Key);
-            }
-            value = Convert(value, valueType, setter, el, obj);
-            if (value == Skip)
-            {
-                return;
-            }
-            if (bp != null && bindable != null)
-            {
-                bindable.SetValue(bp, value);
-            }
-            else if (setter != null && setter.GetParameters()[0].ParameterType.IsInstanceOfType(obj))
-            {
-                setter.Invoke(null, new[] { obj, value });
+                XamlLoader.Warn("read-only " + m.Obj.GetType().Name + "." + m.Name);
             }
         }
 
@@ -264,15 +198,8 @@ namespace Xamarin.Forms.Xaml
                 }
             }
             string[] args = typeArgs?.Split(',').Select(a => a.Trim()).ToArray();
-            Type found = null;
-            foreach (string ns in Namespaces(name.NamespaceName))
-            {
-                found = FindType(ns + "." + name.LocalName + (args != null ? "`" + args.Length : ""));
-                if (found != null)
-                {
-                    break;
-                }
-            }
+            Type found = Namespaces(name.NamespaceName).Select(ns => FindType(ns + "." + name.LocalName + (args != null ? "`" + args.Length : "")))
+                .FirstOrDefault(t => t != null);
             if (found != null && args != null)
             {
                 Type[] types = args.Select(a => ResolveTypeName(a, scope)).ToArray();
@@ -285,23 +212,17 @@ namespace Xamarin.Forms.Xaml
             return found;
         }
 
+        // "prefix:Name" (or "Name" in the default xmlns, or "prefix:Outer.Nested").
         internal static Type ResolveTypeName(string name, XElement scope)
         {
             name = name.Trim();
             int colon = name.IndexOf(':');
             XNamespace ns = colon < 0 ? scope.GetDefaultNamespace() : scope.GetNamespaceOfPrefix(name.Substring(0, colon));
-            if (ns == null)
-            {
-                return null;
-            }
             string local = name.Substring(colon + 1);
-            Type type = ResolveType(XName.Get(local, ns.NamespaceName), null, scope);
+            Type type = ns == null ? null : ResolveType(XName.Get(local, ns.NamespaceName), null, scope);
             int dot = local.LastIndexOf('.');
-            if (type == null && dot > 0)
-            {
-                type = ResolveTypeName(name.Substring(0, colon + 1 + dot), scope)?.GetNestedType(local.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic);
-            }
-            return type;
+            return type ?? (ns == null || dot < 0 ? null
+                : ResolveTypeName(name.Substring(0, colon + 1 + dot), scope)?.GetNestedType(local.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic));
         }
 
         private static IEnumerable<string> Namespaces(string xmlns)
@@ -309,12 +230,11 @@ namespace Xamarin.Forms.Xaml
             if (xmlns.StartsWith("clr-namespace:", StringComparison.Ordinal) || xmlns.StartsWith("using:", StringComparison.Ordinal))
             {
                 string rest = xmlns.Substring(xmlns.IndexOf(':') + 1);
-                int semi = rest.IndexOf(';');
-                return new[] { (semi < 0 ? rest : rest.Substring(0, semi)).Trim() };
+                return new[] { rest.Split(';')[0].Trim() };
             }
             switch (xmlns)
             {
-                case "http://xamarin.com/schemas/2014/forms":
+                case Forms:
                     return new[] { "Xamarin.Forms", "Xamarin.Forms.Maps", "Xamarin.Forms.Shapes" };
                 case "http://xamarin.com/schemas/2020/toolkit":
                     return new[] { "UI.Views", "Effects", "Behaviors", "Converters", "Markup", "ObjectModel", "Extensions" }.Select(s => "Xamarin.CommunityToolkit." + s);
@@ -331,33 +251,23 @@ namespace Xamarin.Forms.Xaml
         {
             while (true)
             {
-                foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+                Type found = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null);
+                if (found != null || _loadedAll)
                 {
-                    Type t = asm.GetType(fullName, false);
-                    if (t != null)
-                    {
-                        return t;
-                    }
-                }
-                if (_loadedAll)
-                {
-                    return null;
+                    return found;
                 }
                 // Assemblies load lazily: on the first miss, load the application's own ones from its folder.
                 _loadedAll = true;
                 string[] skip = { "System.", "Microsoft.", "netstandard", "mscorlib", "xunit", "testhost", "NuGet." };
-                foreach (string path in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                foreach (string name in Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(Path.GetFileNameWithoutExtension)
+                    .Where(n => !skip.Any(s => n.StartsWith(s, StringComparison.OrdinalIgnoreCase))))
                 {
-                    string name = Path.GetFileNameWithoutExtension(path);
-                    if (!skip.Any(s => name.StartsWith(s, StringComparison.OrdinalIgnoreCase)))
+                    try
                     {
-                        try
-                        {
-                            Assembly.Load(new AssemblyName(name));
-                        }
-                        catch (Exception)
-                        {
-                        }
+                        Assembly.Load(new AssemblyName(name));
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
             }
@@ -367,19 +277,15 @@ namespace Xamarin.Forms.Xaml
         private object BuildX(XElement el)
         {
             string local = el.Name.LocalName;
-            if (local == "Null")
-            {
-                return null;
-            }
             if (local == "Array")
             {
                 Type itemType = ResolveTypeName((string)el.Attribute("Type") ?? "x:Object", el) ?? typeof(object);
-                object[] items = el.Elements().Select(Build).Where(v => v != Skip).Select(v => Convert(v, itemType, null, el, null)).Where(v => v != Skip).ToArray();
+                object[] items = el.Elements().Select(Build).Select(v => Convert(v, itemType, null, el, null)).Where(v => v != Skip).ToArray();
                 Array array = Array.CreateInstance(itemType, items.Length);
                 Array.Copy(items, array, items.Length);
                 return array;
             }
-            if (local == "Static" || local == "Type" || local == "Reference")
+            if (local == "Null" || local == "Static" || local == "Type" || local == "Reference")
             {
                 return Extension(el.Name, el.Attributes().Where(a => a.Name.Namespace == XNamespace.None)
                     .Select(a => new KeyValuePair<string, object>(a.Name.LocalName, a.Value)).ToList(), el, null, null);
@@ -393,43 +299,33 @@ namespace Xamarin.Forms.Xaml
             return type == typeof(object) ? new object() : ConvertString(el.Value, type, null, el, null);
         }
 
-        // <OnPlatform x:TypeArguments="T" Android="..."> / <On Platform="iOS, Android" Value="..."/> and <OnIdiom ...>.
+        // <OnPlatform x:TypeArguments="T" Android="..."> or <On Platform="iOS, Android" Value="..."/> children; <OnIdiom Phone="..."> alike.
         private object Choose(XElement el)
         {
             string typeArgs = XAttr(el, "TypeArguments");
             Type type = typeArgs == null ? null : ResolveTypeName(typeArgs, el);
             string want = el.Name.LocalName == "OnPlatform" ? Device.RuntimePlatform : Device.Idiom.ToString();
-            object chosen = Skip;
-            object fallback = Skip;
-            foreach (XAttribute a in el.Attributes().Where(a => a.Name.Namespace == XNamespace.None))
+            object value = (string)el.Attribute(want);
+            foreach (XElement on in el.Elements().SelectMany(c => c.Name.LocalName == "On" ? new[] { c } : c.Elements()).Where(c => c.Name.LocalName == "On"))
             {
-                if (a.Name.LocalName.Equals(want, StringComparison.OrdinalIgnoreCase))
+                if (value == null && ((string)on.Attribute("Platform") ?? "").Split(',').Any(p => p.Trim() == want))
                 {
-                    chosen = a.Value;
-                }
-                else if (a.Name.LocalName == "Default")
-                {
-                    fallback = a.Value;
+                    XElement body = on.Descendants().FirstOrDefault(d => !d.Name.LocalName.Contains("."));
+                    value = (string)on.Attribute("Value") ?? (body != null ? Build(body) : on.Value);
                 }
             }
-            foreach (XElement child in el.Elements().SelectMany(c => c.Name.LocalName.Contains(".") && !c.Name.LocalName.EndsWith(".Platforms") ? new[] { c } : c.Elements().Prepend(c)))
-            {
-                string local = child.Name.LocalName;
-                bool match = local == "On" ? ((string)child.Attribute("Platform") ?? "").Split(',').Any(p => p.Trim().Equals(want, StringComparison.OrdinalIgnoreCase))
-                    : local.EndsWith("." + want, StringComparison.OrdinalIgnoreCase);
-                if (match && chosen == Skip)
-                {
-                    XElement body = child.Elements().FirstOrDefault(c => !c.Name.LocalName.EndsWith(".Value")) ?? child.Elements().FirstOrDefault()?.Elements().FirstOrDefault();
-                    chosen = (string)child.Attribute("Value") ?? (body != null ? Build(body) : child.Value);
-                }
-            }
-            object value = chosen != Skip ? chosen : fallback;
+            value = value ?? (string)el.Attribute("Default");
             if (value is string s)
             {
-                object v = IsMarkup(s) ? Eval(s, el, null, type) : s;
-                return type != null ? Convert(v, type, null, el, null) : v;
+                value = IsMarkup(s) ? Eval(s, el, null, type) : s;
             }
-            return value;
+            return value == null ? Skip : type != null ? Convert(value, type, null, el, null) : value;
+        }
+
+        private object Value(string text, Type type, XElement el, object target)
+        {
+            object v = IsMarkup(text) ? Eval(text, el, target, type) : text;
+            return v is BindingBase || v is DynamicResource ? v : Convert(v, type, null, el, target);
         }
 
         private object Eval(string text, XElement el, object target, Type type)
@@ -448,112 +344,74 @@ namespace Xamarin.Forms.Xaml
         // Splits "{Name a, K=v, K2={Nested ...}, K3='quoted, text'}" into its name and arguments (key null: positional).
         private static void Parse(string text, out string name, out List<KeyValuePair<string, object>> args)
         {
-            string body = text.Substring(1, text.Length - (text.EndsWith("}", StringComparison.Ordinal) ? 2 : 1)).Trim();
-            int i = 0;
-            while (i < body.Length && !char.IsWhiteSpace(body[i]) && body[i] != ',')
-            {
-                i++;
-            }
-            name = body.Substring(0, i);
+            string body = text.Trim().Substring(1);
+            body = body.EndsWith("}", StringComparison.Ordinal) ? body.Substring(0, body.Length - 1) : body;
+            int i = body.IndexOfAny(new[] { ' ', '\t', '\r', '\n', ',' });
+            name = i < 0 ? body.Trim() : body.Substring(0, i);
             args = new List<KeyValuePair<string, object>>();
-            while (i < body.Length)
+            foreach (string item in i < 0 ? new List<string>() : SplitTop(body.Substring(i), ',', int.MaxValue))
             {
-                StringBuilder sb = new StringBuilder();
-                string key = null;
-                int depth = 0;
-                char quote = '\0';
-                bool quoted = false;
-                for (; i < body.Length; i++)
+                List<string> kv = SplitTop(item, '=', 2);
+                string v = kv[kv.Count - 1].Trim();
+                bool quoted = v.Length > 1 && (v[0] == '\'' || v[0] == '"') && v[v.Length - 1] == v[0];
+                if (kv.Count == 2 || v.Length > 0)
                 {
-                    char c = body[i];
-                    if (quote != '\0')
-                    {
-                        if (c == quote)
-                        {
-                            quote = '\0';
-                        }
-                        else
-                        {
-                            sb.Append(c);
-                        }
-                        continue;
-                    }
-                    if (c == ',' && depth == 0)
-                    {
-                        i++;
-                        break;
-                    }
-                    if (quoted && char.IsWhiteSpace(c))
-                    {
-                        continue;
-                    }
-                    if (c == '\\' && i + 1 < body.Length)
-                    {
-                        sb.Append(body[++i]);
-                        continue;
-                    }
-                    if ((c == '\'' || c == '"') && depth == 0 && sb.ToString().Trim().Length == 0)
-                    {
-                        sb.Clear();
-                        quote = c;
-                        quoted = true;
-                        continue;
-                    }
-                    if (c == '=' && depth == 0 && key == null)
-                    {
-                        key = sb.ToString().Trim();
-                        sb.Clear();
-                        continue;
-                    }
-                    depth += c == '{' ? 1 : c == '}' ? -1 : 0;
-                    sb.Append(c);
-                }
-                string v = quoted ? sb.ToString() : sb.ToString().Trim();
-                if (key != null || v.Length > 0 || quoted)
-                {
-                    args.Add(new KeyValuePair<string, object>(key, !quoted && v.StartsWith("{", StringComparison.Ordinal) ? new Markup(v) : (object)v));
+                    args.Add(new KeyValuePair<string, object>(kv.Count == 2 ? kv[0].Trim() : null,
+                        quoted ? v.Substring(1, v.Length - 2) : v.StartsWith("{", StringComparison.Ordinal) ? new Markup(v) : (object)v));
                 }
             }
         }
 
-        private static object Arg(List<KeyValuePair<string, object>> args, string key)
+        // Splits text at sep outside braces and quotes, into at most max parts.
+        private static List<string> SplitTop(string text, char sep, int max)
         {
-            return args.FirstOrDefault(a => string.Equals(a.Key, key, StringComparison.OrdinalIgnoreCase)).Value ?? args.FirstOrDefault(a => a.Key == null).Value;
+            List<string> parts = new List<string>();
+            int depth = 0;
+            int start = 0;
+            char quote = '\0';
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                quote = quote != '\0' ? (c == quote ? '\0' : quote) : (c == '\'' || c == '"') && depth == 0 ? c : '\0';
+                depth += quote != '\0' ? 0 : c == '{' ? 1 : c == '}' ? -1 : 0;
+                if (quote == '\0' && depth == 0 && c == sep && parts.Count < max - 1)
+                {
+                    parts.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(text.Substring(start));
+            return parts;
         }
 
         private string ArgText(List<KeyValuePair<string, object>> args, string key, XElement el)
         {
-            object raw = Arg(args, key);
+            object raw = args.FirstOrDefault(a => string.Equals(a.Key, key, StringComparison.OrdinalIgnoreCase)).Value ?? args.FirstOrDefault(a => a.Key == null).Value;
             return raw is Markup m ? Eval(m.Text, el, null, typeof(string)) as string : (string)raw;
         }
 
         private object Extension(XName name, List<KeyValuePair<string, object>> args, XElement el, object target, Type type)
         {
             string local = name.LocalName;
-            if (IsX(name.NamespaceName) || name.NamespaceName == "http://xamarin.com/schemas/2014/forms")
+            bool x = IsX(name.NamespaceName) || name.NamespaceName == Forms;
+            switch (x ? local : "")
             {
-                switch (local)
-                {
-                    case "Null":
-                        return null;
-                    case "Type":
-                        return ResolveTypeName(ArgText(args, "TypeName", el), el) ?? Skip;
-                    case "Static":
-                        return Static(ArgText(args, "Member", el), el);
-                    case "Reference":
-                        string refName = ArgText(args, "Name", el);
-                        return FindName(refName) ?? throw new PendingReferenceException(refName);
-                }
+                case "Null":
+                    return null;
+                case "Type":
+                    return ResolveTypeName(ArgText(args, "TypeName", el), el) ?? Skip;
+                case "Static":
+                    return Static(ArgText(args, "Member", el), el);
+                case "Reference":
+                    string refName = ArgText(args, "Name", el);
+                    return FindName(refName) ?? throw new PendingReferenceException(refName);
             }
             switch (local)
             {
                 case "Binding":
                 case "TemplateBinding":
                     Binding binding = new Binding(".");
-                    foreach (KeyValuePair<string, object> a in args)
-                    {
-                        SetNamed(binding, a.Key ?? "Path", a.Value, el);
-                    }
+                    args.ForEach(a => SetNamed(binding, a.Key ?? "Path", a.Value, el));
                     return binding;
                 case "StaticResource":
                     return Resource(ArgText(args, "Key", el));
@@ -577,11 +435,8 @@ namespace Xamarin.Forms.Xaml
             ConstructorInfo ctor = extType.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == positional.Length);
             object ext = ctor == null ? Activator.CreateInstance(extType, true)
                 : ctor.Invoke(ctor.GetParameters().Select((p, i) => Convert(positional[i], p.ParameterType, null, el, null)).ToArray());
-            foreach (KeyValuePair<string, object> a in args.Where(a => a.Key != null))
-            {
-                SetNamed(ext, a.Key, a.Value, el);
-            }
-            if (!(ext is IMarkupExtension me))
+            args.Where(a => a.Key != null).ToList().ForEach(a => SetNamed(ext, a.Key, a.Value, el));
+            if (!(ext is IMarkupExtension extension))
             {
                 return ext;
             }
@@ -589,45 +444,34 @@ namespace Xamarin.Forms.Xaml
             SimpleValueTargetProvider provider = new SimpleValueTargetProvider(target, type, _root);
             services.Add(typeof(IProvideValueTarget), provider);
             services.Add(typeof(IRootObjectProvider), provider);
-            return me.ProvideValue(services);
+            return extension.ProvideValue(services);
         }
 
         private void SetNamed(object obj, string key, object raw, XElement el)
         {
             PropertyInfo pi = FindProperty(obj.GetType(), key);
-            if (pi == null)
-            {
-                XamlLoader.Warn("no property " + obj.GetType().Name + "." + key);
-                return;
-            }
-            object value = Convert(raw is Markup m ? Eval(m.Text, el, obj, pi.PropertyType) : raw, pi.PropertyType, pi, el, obj);
+            object value = pi == null ? Skip : Convert(raw is Markup m ? Eval(m.Text, el, obj, pi.PropertyType) : raw, pi.PropertyType, pi, el, obj);
             if (value != Skip)
             {
                 pi.SetValue(obj, value);
             }
         }
 
+        // {x:Static prefix:Type.Member}: a static field, constant or property, public or not.
         private static object Static(string member, XElement el)
         {
             int dot = member.LastIndexOf('.');
-            Type type = dot > 0 ? ResolveTypeName(member.Substring(0, dot), el) : null;
             string name = member.Substring(dot + 1);
-            for (Type t = type; t != null; t = t.BaseType)
+            MemberInfo found = Walk(dot > 0 ? ResolveTypeName(member.Substring(0, dot), el) : null,
+                t => (MemberInfo)t.GetField(name, AnyStatic) ?? t.GetProperty(name, AnyStatic));
+            if (found == null)
             {
-                if (t.GetField(name, AnyStatic) is FieldInfo f)
-                {
-                    return f.GetValue(null);
-                }
-                if (t.GetProperty(name, AnyStatic) is PropertyInfo p)
-                {
-                    return p.GetValue(null);
-                }
+                XamlLoader.Warn("x:Static " + member + " not found");
             }
-            XamlLoader.Warn("x:Static " + member + " not found");
-            return Skip;
+            return found is FieldInfo f ? f.GetValue(null) : found is PropertyInfo p ? p.GetValue(null) : Skip;
         }
 
-        // {StaticResource key}: the resources of the elements being built (innermost first), the root's, then the application's.
+        // {StaticResource key}: the resources of the elements being built (innermost first), the root's parents, then the application's.
         private object Resource(string key)
         {
             for (int i = _ancestors.Count - 1; i >= 0; i--)
@@ -660,29 +504,19 @@ namespace Xamarin.Forms.Xaml
                 Type owner = ResolveTypeName(name.Substring(0, dot), el);
                 return owner == null ? null : FindBindable(owner, name.Substring(dot + 1));
             }
-            Type type = null;
             string targetName = (string)el.Attribute("TargetName");
             XElement te = targetName == null ? null : el.Document?.Descendants().FirstOrDefault(d => XAttr(d, "Name") == targetName);
-            if (te != null)
-            {
-                type = ResolveType(te.Name, XAttr(te, "TypeArguments"), te);
-            }
+            Type type = te == null ? null : ResolveType(te.Name, XAttr(te, "TypeArguments"), te);
             for (int i = _ancestors.Count - 1; i >= 0 && type == null; i--)
             {
                 object a = _ancestors[i];
-                if (FindProperty(a.GetType(), "TargetType") is PropertyInfo tp && tp.PropertyType == typeof(Type) && tp.GetValue(a) is Type tt)
-                {
-                    type = tt;
-                }
-                else if (a is VisualElement)
-                {
-                    type = a.GetType();
-                }
+                type = FindProperty(a.GetType(), "TargetType") is PropertyInfo tp && tp.PropertyType == typeof(Type) ? tp.GetValue(a) as Type
+                    : a is VisualElement ? a.GetType() : null;
             }
             return type == null ? null : FindBindable(type, name);
         }
 
-        internal object Convert(object value, Type type, MemberInfo member, XElement el, object target)
+        private object Convert(object value, Type type, MemberInfo member, XElement el, object target)
         {
             if (value == Skip || value == null || type == null || type.IsInstanceOfType(value))
             {
@@ -695,17 +529,9 @@ namespace Xamarin.Forms.Xaml
             Type u = Nullable.GetUnderlyingType(type) ?? type;
             try
             {
-                if (u == typeof(string))
+                if (u == typeof(string) || u.IsEnum || (value is IConvertible && typeof(IConvertible).IsAssignableFrom(u)))
                 {
-                    return System.Convert.ToString(value, CultureInfo.InvariantCulture);
-                }
-                if (u.IsEnum)
-                {
-                    return Enum.ToObject(u, value);
-                }
-                if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(u))
-                {
-                    return System.Convert.ChangeType(value, u, CultureInfo.InvariantCulture);
+                    return u.IsEnum ? Enum.ToObject(u, value) : System.Convert.ChangeType(value, u, CultureInfo.InvariantCulture);
                 }
                 MethodInfo op = u.GetMethods(BindingFlags.Public | BindingFlags.Static).Concat(value.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static))
                     .FirstOrDefault(m => m.Name == "op_Implicit" && u.IsAssignableFrom(m.ReturnType) && m.GetParameters()[0].ParameterType.IsInstanceOfType(value));
@@ -721,45 +547,36 @@ namespace Xamarin.Forms.Xaml
             return Skip;
         }
 
-        internal object ConvertString(string s, Type type, MemberInfo member, XElement el, object target)
+        // Text to a value: a [TypeConverter] on the property or its type wins; then enums (flags "A,B"), Type, BindableProperty,
+        // numbers (or NamedSize names), TimeSpan, Uri, static members by name (Color.Red, LayoutOptions.Center), FromHex/Parse/implicit
+        // operators, and constructors of doubles ("1,2,3,4").
+        private object ConvertString(string s, Type type, MemberInfo member, XElement el, object target)
         {
-            if (type == typeof(string) || type == typeof(object))
-            {
-                return s;
-            }
             Type u = Nullable.GetUnderlyingType(type);
-            if (u != null)
+            if (type == typeof(string) || type == typeof(object) || (u != null && s.Trim().Length == 0))
             {
-                if (s.Trim().Length == 0)
-                {
-                    return null;
-                }
-                type = u;
+                return u != null ? null : s;
             }
+            type = u ?? type;
             string v = s.Trim();
             try
             {
-                object converted = ByConverterAttribute(member, type, v);
-                if (converted != Skip)
+                foreach (object a in (member?.GetCustomAttributes(true) ?? new object[0]).Concat(type.GetCustomAttributes(true)).Where(a => a.GetType().Name == "TypeConverterAttribute"))
                 {
-                    return converted;
+                    Type converterType = a.GetType().GetProperties().Where(p => p.Name != "TypeId").Select(p => p.GetValue(a))
+                        .Select(o => o as Type ?? (o is string n && n.Length > 0 ? Type.GetType(n) : null)).FirstOrDefault(o => o != null);
+                    if (converterType?.GetMethod("ConvertFromInvariantString", new[] { typeof(string) }) is MethodInfo convert)
+                    {
+                        return convert.Invoke(Activator.CreateInstance(converterType), new object[] { v });
+                    }
                 }
                 if (type.IsEnum)
                 {
-                    long bits = 0;
-                    foreach (string part in v.Split(',', '|'))
-                    {
-                        bits |= System.Convert.ToInt64(Enum.Parse(type, part.Trim().Substring(part.Trim().LastIndexOf('.') + 1), true));
-                    }
-                    return Enum.ToObject(type, bits);
+                    return Enum.ToObject(type, v.Split(',', '|').Select(p => p.Trim()).Aggregate(0L, (bits, p) => bits | System.Convert.ToInt64(Enum.Parse(type, p.Substring(p.LastIndexOf('.') + 1), true))));
                 }
-                if (type == typeof(Type))
+                if (type == typeof(Type) || type == typeof(BindableProperty))
                 {
-                    return ResolveTypeName(v, el) ?? Skip;
-                }
-                if (type == typeof(BindableProperty))
-                {
-                    return SetterProperty(v, el) ?? Skip;
+                    return (type == typeof(Type) ? ResolveTypeName(v, el) : (object)SetterProperty(v, el)) ?? Skip;
                 }
                 if (type == typeof(char))
                 {
@@ -767,55 +584,20 @@ namespace Xamarin.Forms.Xaml
                 }
                 if (type.IsPrimitive || type == typeof(decimal))
                 {
-                    if ((type == typeof(double) || type == typeof(float)) && Enum.TryParse(v.Replace("NamedSize.", ""), true, out NamedSize size)
-                        && !double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double _))
-                    {
-                        return System.Convert.ChangeType(Device.GetNamedSize(size, target?.GetType() ?? typeof(Label)), type, CultureInfo.InvariantCulture);
-                    }
-                    return System.Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
+                    object number = double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double _)
+                        || !Enum.TryParse(v.Replace("NamedSize.", ""), true, out NamedSize size) ? v : (object)Device.GetNamedSize(size, target?.GetType() ?? typeof(Label));
+                    return System.Convert.ChangeType(number, type, CultureInfo.InvariantCulture);
                 }
-                if (type == typeof(TimeSpan))
+                if (type == typeof(TimeSpan) || type == typeof(DateTime) || type == typeof(Uri))
                 {
-                    return TimeSpan.Parse(v, CultureInfo.InvariantCulture);
+                    return type == typeof(Uri) ? new Uri(v, UriKind.RelativeOrAbsolute) : type == typeof(TimeSpan)
+                        ? (object)TimeSpan.Parse(v, CultureInfo.InvariantCulture) : DateTime.Parse(v, CultureInfo.InvariantCulture);
                 }
-                if (type == typeof(DateTime))
-                {
-                    return DateTime.Parse(v, CultureInfo.InvariantCulture);
-                }
-                if (type == typeof(Uri))
-                {
-                    return new Uri(v, UriKind.RelativeOrAbsolute);
-                }
-                if (type == typeof(GridLength))
-                {
-                    return v.Equals("auto", StringComparison.OrdinalIgnoreCase) ? GridLength.Auto : v.EndsWith("*", StringComparison.Ordinal)
-                        ? new GridLength(v.Length == 1 ? 1 : double.Parse(v.TrimEnd('*'), CultureInfo.InvariantCulture), GridUnitType.Star)
-                        : new GridLength(double.Parse(v, CultureInfo.InvariantCulture));
-                }
-                if (type.Name.EndsWith("DefinitionCollection", StringComparison.Ordinal))
-                {
-                    object list = Activator.CreateInstance(type);
-                    MethodInfo add = type.GetMethods().First(m => m.Name == "Add" && m.GetParameters().Length == 1);
-                    Type itemType = add.GetParameters()[0].ParameterType;
-                    foreach (string part in v.Split(','))
-                    {
-                        object item = Activator.CreateInstance(itemType);
-                        (itemType.GetProperty("Height") ?? itemType.GetProperty("Width")).SetValue(item, ConvertString(part, typeof(GridLength), null, el, null));
-                        add.Invoke(list, new[] { item });
-                    }
-                    return list;
-                }
-                if (typeof(ImageSource).IsAssignableFrom(type))
-                {
-                    ImageSource source = v.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || v.StartsWith("https://", StringComparison.OrdinalIgnoreCase)
-                        ? ImageSource.FromUri(new Uri(v)) : ImageSource.FromFile(v);
-                    return type.IsInstanceOfType(source) ? source : Skip;
-                }
-                object named = type.GetMember(v, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)
+                object byName = type.GetMember(v, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase)
                     .Select(m => m is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)m).GetValue(null)).FirstOrDefault(type.IsInstanceOfType);
-                if (named != null)
+                if (byName != null)
                 {
-                    return named;
+                    return byName;
                 }
                 MethodInfo parse = type.GetMethods(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(m =>
                     (m.Name == "op_Implicit" || m.Name == "Parse" || (m.Name == "FromHex" && v.StartsWith("#", StringComparison.Ordinal)))
@@ -824,10 +606,9 @@ namespace Xamarin.Forms.Xaml
                 {
                     return parse.Invoke(null, new object[] { v });
                 }
-                string[] parts = v.Split(',');
-                double[] numbers = parts.Select(p => p.Trim().Equals("AutoSize", StringComparison.OrdinalIgnoreCase) ? -1
+                double[] numbers = v.Split(',').Select(p => p.Trim().Equals("AutoSize", StringComparison.OrdinalIgnoreCase) ? -1
                     : double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray();
-                ConstructorInfo ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == parts.Length && c.GetParameters().All(p => p.ParameterType == typeof(double)));
+                ConstructorInfo ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == numbers.Length && c.GetParameters().All(p => p.ParameterType == typeof(double)));
                 if (ctor != null && !numbers.Any(double.IsNaN))
                 {
                     return ctor.Invoke(numbers.Cast<object>().ToArray());
@@ -839,23 +620,6 @@ namespace Xamarin.Forms.Xaml
                 return Skip;
             }
             XamlLoader.Warn("cannot convert '" + s + "' to " + type.Name);
-            return Skip;
-        }
-
-        // A [TypeConverter] on the property or on its type wins.
-        private static object ByConverterAttribute(MemberInfo member, Type type, string value)
-        {
-            IEnumerable<object> attributes = (member?.GetCustomAttributes(true) ?? new object[0]).Concat(type.GetCustomAttributes(true));
-            foreach (object a in attributes.Where(a => a.GetType().Name == "TypeConverterAttribute"))
-            {
-                Type converterType = a.GetType().GetProperties().Where(p => p.Name != "TypeId").Select(p => p.GetValue(a))
-                    .Select(x => x as Type ?? (x is string n && n.Length > 0 ? Type.GetType(n) : null)).FirstOrDefault(x => x != null);
-                MethodInfo convert = converterType?.GetMethod("ConvertFromInvariantString", new[] { typeof(string) });
-                if (convert != null)
-                {
-                    return convert.Invoke(Activator.CreateInstance(converterType), new object[] { value });
-                }
-            }
             return Skip;
         }
     }

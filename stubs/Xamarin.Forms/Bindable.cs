@@ -38,9 +38,9 @@ namespace Xamarin.Forms
             BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
             CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null)
         {
-            if (defaultValue == null && returnType.IsValueType && Nullable.GetUnderlyingType(returnType) == null)
+            if (ValueConversion.TryConvert(defaultValue, returnType, out object converted))
             {
-                defaultValue = Activator.CreateInstance(returnType);
+                defaultValue = converted;
             }
             return new BindableProperty
             {
@@ -83,12 +83,6 @@ namespace Xamarin.Forms
         {
             return DeclaringType?.Name + "." + PropertyName;
         }
-
-        // Converts a value to the property's type the way bindings and XAML need it.
-        internal object ConvertTo(object value)
-        {
-            return ValueConversion.Convert(value, ReturnType);
-        }
     }
 
     public sealed class BindablePropertyKey
@@ -105,57 +99,94 @@ namespace Xamarin.Forms
     {
         public static object Convert(object value, Type type)
         {
-            if (value == null || type == null || type == typeof(object) || type.IsInstanceOfType(value))
+            return TryConvert(value, type, out object result) ? result : value;
+        }
+
+        // Converts a value to a property's type (strings through type converters, numbers, enums, implicit operators).
+        public static bool TryConvert(object value, Type type, out object result)
+        {
+            result = value;
+            if (type == null || type == typeof(object))
             {
-                if (value == null && type != null && type.IsValueType && Nullable.GetUnderlyingType(type) == null)
+                return true;
+            }
+            if (value == null)
+            {
+                if (type.IsValueType && Nullable.GetUnderlyingType(type) == null)
                 {
-                    return Activator.CreateInstance(type);
+                    result = Activator.CreateInstance(type);
                 }
-                return value;
+                return true;
             }
             Type target = Nullable.GetUnderlyingType(type) ?? type;
             if (target.IsInstanceOfType(value))
             {
-                return value;
+                return true;
             }
             try
             {
+                string text = value as string;
                 if (target == typeof(string))
                 {
-                    return value is IFormattable f ? f.ToString(null, CultureInfo.CurrentCulture) : value.ToString();
+                    result = value is IFormattable f ? f.ToString(null, CultureInfo.CurrentCulture) : value.ToString();
+                    return true;
                 }
-                string text = value as string;
                 if (target.IsEnum)
                 {
-                    return text != null ? Enum.Parse(target, text.Trim(), true) : Enum.ToObject(target, value);
+                    result = text != null ? Enum.Parse(target, text.Trim(), true) : Enum.ToObject(target, value);
+                    return true;
                 }
                 if (text != null)
                 {
                     TypeConverter converter = Xaml.TypeConversion.FindConverter(target);
                     if (converter != null)
                     {
-                        return converter.ConvertFromInvariantString(text);
+                        result = converter.ConvertFromInvariantString(text);
+                        return true;
                     }
-                    MethodInfo implicitOp = target.GetMethod("op_Implicit", new[] { typeof(string) });
-                    if (implicitOp != null)
+                    if (target == typeof(double) && Enum.TryParse(text.Trim(), true, out NamedSize named) && !double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double _))
                     {
-                        return implicitOp.Invoke(null, new object[] { text });
+                        result = Device.GetNamedSize(named, typeof(Label));
+                        return true;
+                    }
+                    if (target == typeof(Uri))
+                    {
+                        result = new Uri(text, UriKind.RelativeOrAbsolute);
+                        return true;
                     }
                 }
                 if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(target))
                 {
-                    return System.Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+                    result = System.Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+                    return true;
                 }
-                MethodInfo op = target.GetMethod("op_Implicit", new[] { value.GetType() });
-                if (op != null)
+                foreach (Type owner in new[] { target, value.GetType() })
                 {
-                    return op.Invoke(null, new[] { value });
+                    foreach (MethodInfo m in owner.GetMethods(BindingFlags.Public | BindingFlags.Static))
+                    {
+                        if ((m.Name != "op_Implicit" && m.Name != "op_Explicit") || m.ReturnType != target)
+                        {
+                            continue;
+                        }
+                        Type p = m.GetParameters()[0].ParameterType;
+                        if (p.IsInstanceOfType(value))
+                        {
+                            result = m.Invoke(null, new[] { value });
+                            return true;
+                        }
+                        if (value is IConvertible && p.IsPrimitive && !(value is string))
+                        {
+                            result = m.Invoke(null, new[] { System.Convert.ChangeType(value, p, CultureInfo.InvariantCulture) });
+                            return true;
+                        }
+                    }
                 }
             }
             catch (Exception)
             {
             }
-            return value;
+            result = value;
+            return false;
         }
     }
 
@@ -273,7 +304,15 @@ namespace Xamarin.Forms
 
         private void SetValueCore(BindableProperty property, object value, bool fromUser)
         {
-            value = property.ConvertTo(value);
+            if (!ValueConversion.TryConvert(value, property.ReturnType, out object converted))
+            {
+                if (fromUser)
+                {
+                    throw new ArgumentException("Value of type " + value.GetType().Name + " cannot be assigned to " + property.PropertyName + " (" + property.ReturnType.Name + ")");
+                }
+                return;
+            }
+            value = converted;
             if (property.Validate != null && !property.Validate(this, value))
             {
                 throw new ArgumentException("Value is an invalid value for " + property.PropertyName, nameof(value));
@@ -367,14 +406,31 @@ namespace Xamarin.Forms
             }
         }
 
+        // Bindings to an ancestor are resolved again when the place in the tree changes.
+        internal void ApplyRelativeBindings()
+        {
+            foreach (Slot slot in new List<Slot>(_slots.Values))
+            {
+                if (slot.Expression != null && slot.Expression.IsRelative)
+                {
+                    slot.Expression.Apply();
+                }
+            }
+        }
+
         public static void SetInheritedBindingContext(BindableObject bindable, object value)
         {
-            if (bindable == null || bindable.BindingContextExplicit)
+            if (bindable == null)
             {
                 return;
             }
             Slot slot = bindable.GetSlot(BindingContextProperty, true);
             if (slot.Binding != null)
+            {
+                slot.Expression.Apply();
+                return;
+            }
+            if (bindable.BindingContextExplicit)
             {
                 return;
             }

@@ -6,6 +6,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
+using Xamarin.Forms.Xaml;
 
 namespace Xamarin.Forms
 {
@@ -82,6 +83,48 @@ namespace Xamarin.Forms
         }
     }
 
+    public enum RelativeBindingSourceMode { TemplatedParent, Self, FindAncestor, FindAncestorBindingContext }
+
+    public sealed class RelativeBindingSource
+    {
+        public RelativeBindingSource(RelativeBindingSourceMode mode, Type ancestorType = null, int ancestorLevel = 1)
+        {
+            Mode = mode;
+            AncestorType = ancestorType;
+            AncestorLevel = ancestorLevel;
+        }
+
+        public static RelativeBindingSource Self { get; } = new RelativeBindingSource(RelativeBindingSourceMode.Self);
+        public static RelativeBindingSource TemplatedParent { get; } = new RelativeBindingSource(RelativeBindingSourceMode.TemplatedParent);
+
+        public RelativeBindingSourceMode Mode { get; }
+        public Type AncestorType { get; }
+        public int AncestorLevel { get; }
+
+        // The object the binding reads from: the target itself or its n-th ancestor of the type.
+        internal object Find(BindableObject target)
+        {
+            if (Mode == RelativeBindingSourceMode.Self)
+            {
+                return target;
+            }
+            if (Mode == RelativeBindingSourceMode.TemplatedParent || AncestorType == null)
+            {
+                return null;
+            }
+            int level = 0;
+            for (Element e = (target as Element)?.Parent; e != null; e = e.Parent)
+            {
+                if (AncestorType.IsInstanceOfType(e) && ++level >= AncestorLevel)
+                {
+                    return e;
+                }
+            }
+            return null;
+        }
+    }
+
+    [ContentProperty("Bindings")]
     public sealed class MultiBinding : BindingBase
     {
         public IList<BindingBase> Bindings { get; set; } = new List<BindingBase>();
@@ -112,7 +155,7 @@ namespace Xamarin.Forms
         private readonly List<INotifyCollectionChanged> _watchedCollections = new List<INotifyCollectionChanged>();
         private bool _detached;
         private bool _writing;
-        private bool _appliedOnce;
+        private object _oneTimeSource;
 
         public BindingExpression(Binding binding, BindableObject target, BindableProperty property)
         {
@@ -127,15 +170,39 @@ namespace Xamarin.Forms
             Property = property;
         }
 
+        internal bool IsRelative => _binding?.Source is RelativeBindingSource;
+
         private object SourceObject
         {
             get
             {
+                if (_binding.Source is RelativeBindingSource relative)
+                {
+                    return relative.Find(Target);
+                }
                 if (_binding.Source != null)
                 {
                     return _binding.Source;
                 }
+                if (Property == BindableObject.BindingContextProperty)
+                {
+                    return (Target as Element)?.Parent?.BindingContext;
+                }
                 return Target.BindingContext;
+            }
+        }
+
+        // The path walked from the source; an ancestor's binding context is reached through its BindingContext property.
+        private List<string> Path
+        {
+            get
+            {
+                List<string> parts = ParsePath(_binding.Path);
+                if (_binding.Source is RelativeBindingSource relative && relative.Mode == RelativeBindingSourceMode.FindAncestorBindingContext)
+                {
+                    parts.Insert(0, "BindingContext");
+                }
+                return parts;
             }
         }
 
@@ -267,12 +334,12 @@ namespace Xamarin.Forms
         private bool Resolve(out object value, out object lastOwner, out string lastPart)
         {
             Unwatch();
-            List<string> parts = ParsePath(_binding.Path);
+            List<string> parts = Path;
             object current = SourceObject;
             lastOwner = null;
             lastPart = null;
             value = current;
-            if (current == null && _binding.Source == null)
+            if (current == null && (_binding.Source == null || IsRelative))
             {
                 return false;
             }
@@ -308,9 +375,14 @@ namespace Xamarin.Forms
                 return;
             }
             BindingMode mode = _binding.GetRealizedMode(Property);
-            if (mode == BindingMode.OneTime && _appliedOnce && _binding.Source != null)
+            if (mode == BindingMode.OneTime)
             {
-                return;
+                object source = SourceObject;
+                if (source != null && ReferenceEquals(source, _oneTimeSource))
+                {
+                    return;
+                }
+                _oneTimeSource = source;
             }
             bool ok = Resolve(out object value, out object owner, out string part);
             if (mode == BindingMode.OneWayToSource)
@@ -321,7 +393,6 @@ namespace Xamarin.Forms
                 }
                 return;
             }
-            _appliedOnce = true;
             if (!ok)
             {
                 if (_binding.FallbackValue != null)
@@ -361,7 +432,7 @@ namespace Xamarin.Forms
             {
                 return;
             }
-            List<string> parts = ParsePath(_binding.Path);
+            List<string> parts = Path;
             if (parts.Count == 0)
             {
                 return;

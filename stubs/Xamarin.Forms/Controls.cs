@@ -49,6 +49,8 @@ namespace Xamarin.Forms
         public double CharacterSpacing { get { return (double)GetValue(CharacterSpacingProperty); } set { SetValue(CharacterSpacingProperty, value); } }
         public Font Font { get { return Font.SystemFontOfSize(FontSize, FontAttributes); } set { FontSize = value.FontSize; FontAttributes = value.FontAttributes; } }
 
+        public override IEnumerable<Element> VisualChildren => System.Linq.Enumerable.Empty<Element>();
+
         // What the label shows: its text, or its spans joined.
         public string DisplayText => FormattedText != null ? FormattedText.ToString() : Text;
     }
@@ -361,7 +363,6 @@ namespace Xamarin.Forms
         public Aspect Aspect { get { return (Aspect)GetValue(AspectProperty); } set { SetValue(AspectProperty, value); } }
         public bool IsOpaque { get { return (bool)GetValue(IsOpaqueProperty); } set { SetValue(IsOpaqueProperty, value); } }
         public bool IsLoading => (bool)GetValue(IsLoadingProperty);
-        public double RotationY { get; set; }
     }
 
     public class BoxView : View

@@ -106,6 +106,7 @@ namespace Xamarin.Forms
         // Re-resolves dynamic resources and implicit styles here and below (after the place in the tree changed).
         internal void RefreshResources()
         {
+            ApplyRelativeBindings();
             ApplyDynamicResources(null);
             OnResourcesRefreshed();
             foreach (Element child in VisualChildrenSafe())
@@ -333,14 +334,6 @@ namespace Xamarin.Forms
 
         public Element Element { get; }
     }
-
-    public static class NameScopeExtensions
-    {
-        public static T FindByName<T>(this Element element, string name)
-        {
-            return element.FindByName<T>(name);
-        }
-    }
 }
 
 namespace Xamarin.Forms.Internals
@@ -354,7 +347,7 @@ namespace Xamarin.Forms.Internals
 
     public class NameScope : INameScope
     {
-        public static readonly BindableProperty NameScopeProperty = BindableProperty.CreateAttached("NameScope", typeof(NameScope), typeof(NameScope), null);
+        public static readonly BindableProperty NameScopeProperty = BindableProperty.CreateAttached("NameScope", typeof(INameScope), typeof(NameScope), null);
         private readonly Dictionary<string, object> _names = new Dictionary<string, object>();
 
         public void RegisterName(string name, object scopedElement)
@@ -374,10 +367,10 @@ namespace Xamarin.Forms.Internals
 
         public static NameScope GetNameScope(BindableObject bindable)
         {
-            return (NameScope)bindable.GetValue(NameScopeProperty);
+            return bindable.GetValue(NameScopeProperty) as NameScope;
         }
 
-        public static void SetNameScope(BindableObject bindable, NameScope value)
+        public static void SetNameScope(BindableObject bindable, INameScope value)
         {
             bindable.SetValue(NameScopeProperty, value);
         }

@@ -386,3 +386,54 @@ namespace Xamarin.Forms
         }
     }
 }
+
+namespace Xamarin.Forms
+{
+    public enum ConstraintType { RelativeToParent, RelativeToView, Constant }
+
+    public sealed class Constraint
+    {
+        internal Func<double> Measure;
+
+        public static Constraint Constant(double size) => new Constraint { Measure = () => size };
+        public static Constraint RelativeToParent(Func<RelativeLayout, double> measure) => new Constraint();
+        public static Constraint RelativeToView(View view, Func<RelativeLayout, View, double> measure) => new Constraint();
+    }
+
+    // A relative layout keeps its children's constraints; there is no layout pass to use them.
+    public class RelativeLayout : Layout<View>
+    {
+        public static readonly BindableProperty XConstraintProperty = BindableProperty.CreateAttached("XConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+        public static readonly BindableProperty YConstraintProperty = BindableProperty.CreateAttached("YConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+        public static readonly BindableProperty WidthConstraintProperty = BindableProperty.CreateAttached("WidthConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+        public static readonly BindableProperty HeightConstraintProperty = BindableProperty.CreateAttached("HeightConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+
+        public static Constraint GetXConstraint(BindableObject b) => (Constraint)b.GetValue(XConstraintProperty);
+        public static void SetXConstraint(BindableObject b, Constraint value) => b.SetValue(XConstraintProperty, value);
+        public static Constraint GetYConstraint(BindableObject b) => (Constraint)b.GetValue(YConstraintProperty);
+        public static void SetYConstraint(BindableObject b, Constraint value) => b.SetValue(YConstraintProperty, value);
+        public static Constraint GetWidthConstraint(BindableObject b) => (Constraint)b.GetValue(WidthConstraintProperty);
+        public static void SetWidthConstraint(BindableObject b, Constraint value) => b.SetValue(WidthConstraintProperty, value);
+        public static Constraint GetHeightConstraint(BindableObject b) => (Constraint)b.GetValue(HeightConstraintProperty);
+        public static void SetHeightConstraint(BindableObject b, Constraint value) => b.SetValue(HeightConstraintProperty, value);
+    }
+
+    public class ConstraintExpression : IMarkupExtension<Constraint>
+    {
+        public ConstraintType Type { get; set; }
+        public string Property { get; set; }
+        public string ElementName { get; set; }
+        public double Factor { get; set; } = 1;
+        public double Constant { get; set; }
+
+        public Constraint ProvideValue(IServiceProvider serviceProvider)
+        {
+            return Type == ConstraintType.Constant ? Constraint.Constant(Constant) : new Constraint();
+        }
+
+        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider)
+        {
+            return ProvideValue(serviceProvider);
+        }
+    }
+}

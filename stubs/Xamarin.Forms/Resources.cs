@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
 
 namespace Xamarin.Forms
 {
@@ -105,6 +106,7 @@ namespace Xamarin.Forms
         }
     }
 
+    [ContentProperty("Value")]
     public sealed class Setter
     {
         public BindableProperty Property { get; set; }
@@ -143,6 +145,7 @@ namespace Xamarin.Forms
         }
     }
 
+    [ContentProperty("Setters")]
     public sealed class Style
     {
         public Style(Type targetType)
@@ -423,6 +426,7 @@ namespace Xamarin.Forms
         }
     }
 
+    [ContentProperty("Setters")]
     public sealed class DataTrigger : ConditionTriggerBase
     {
         private readonly Dictionary<VisualElement, BindingProxy> _proxies = new Dictionary<VisualElement, BindingProxy>();
@@ -463,6 +467,7 @@ namespace Xamarin.Forms
         }
     }
 
+    [ContentProperty("Setters")]
     public sealed class Trigger : ConditionTriggerBase
     {
         public Trigger(Type targetType) : base(targetType)
@@ -490,6 +495,93 @@ namespace Xamarin.Forms
         }
     }
 
+    public abstract class Condition
+    {
+        internal abstract void Attach(VisualElement element, Action changed);
+        internal abstract bool Holds(VisualElement element);
+    }
+
+    public sealed class BindingCondition : Condition
+    {
+        private readonly Dictionary<VisualElement, BindingProxy> _proxies = new Dictionary<VisualElement, BindingProxy>();
+
+        public BindingBase Binding { get; set; }
+        public object Value { get; set; }
+
+        internal override void Attach(VisualElement element, Action changed)
+        {
+            if (Binding == null || _proxies.ContainsKey(element))
+            {
+                return;
+            }
+            BindingProxy proxy = new BindingProxy();
+            _proxies[element] = proxy;
+            proxy.BindingContext = element.BindingContext;
+            proxy.SetBinding(BindingProxy.ValueProperty, Binding);
+            proxy.Changed = changed;
+        }
+
+        internal override bool Holds(VisualElement element)
+        {
+            if (!_proxies.TryGetValue(element, out BindingProxy proxy))
+            {
+                return false;
+            }
+            if (proxy.BindingContext != element.BindingContext)
+            {
+                proxy.BindingContext = element.BindingContext;
+            }
+            return ConditionTriggerBase.Matches(proxy.GetValue(BindingProxy.ValueProperty), Value);
+        }
+    }
+
+    public sealed class PropertyCondition : Condition
+    {
+        public BindableProperty Property { get; set; }
+        public object Value { get; set; }
+
+        internal override void Attach(VisualElement element, Action changed)
+        {
+            element.PropertyChanged += (s, e) =>
+            {
+                if (Property != null && e.PropertyName == Property.PropertyName)
+                {
+                    changed();
+                }
+            };
+        }
+
+        internal override bool Holds(VisualElement element)
+        {
+            return Property != null && ConditionTriggerBase.Matches(element.GetValue(Property), Value);
+        }
+    }
+
+    [ContentProperty("Setters")]
+    public sealed class MultiTrigger : ConditionTriggerBase
+    {
+        public MultiTrigger(Type targetType) : base(targetType)
+        {
+        }
+
+        public IList<Condition> Conditions { get; } = new List<Condition>();
+
+        internal override void AttachTo(VisualElement element)
+        {
+            foreach (Condition c in Conditions)
+            {
+                c.Attach(element, () => Refresh(element));
+            }
+            Refresh(element);
+        }
+
+        internal override bool Holds(VisualElement element)
+        {
+            return Conditions.Count > 0 && Conditions.All(c => c.Holds(element));
+        }
+    }
+
+    [ContentProperty("Actions")]
     public sealed class EventTrigger : TriggerBase
     {
         public EventTrigger() : base(typeof(BindableObject))

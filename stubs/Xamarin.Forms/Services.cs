@@ -461,6 +461,7 @@ namespace Xamarin.Forms.Internals
         private static readonly object Gate = new object();
         private static int _uiThread;
         private static int _timersDue;
+        private static int _operations;
 
         private sealed class UiContext : SynchronizationContext
         {
@@ -496,6 +497,17 @@ namespace Xamarin.Forms.Internals
             public override SynchronizationContext CreateCopy()
             {
                 return this;
+            }
+
+            // async void handlers and commands started on the UI thread count as work in progress
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref _operations);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref _operations);
             }
         }
 
@@ -555,7 +567,9 @@ namespace Xamarin.Forms.Internals
         }
 
         // Runs posted work until nothing new has run for quietMs (a timer's first tick is waited for), or limitMs passed.
-        public static void RunUntilIdle(int quietMs = 300, int limitMs = 20000)
+        // While an async handler is still running (awaiting a delay, a call or the user's answer), the quiet period is
+        // pendingQuietMs.
+        public static void RunUntilIdle(int quietMs = 300, int limitMs = 20000, int pendingQuietMs = 1500)
         {
             DateTime start = DateTime.UtcNow;
             DateTime last = DateTime.UtcNow;
@@ -579,7 +593,8 @@ namespace Xamarin.Forms.Internals
                     RunSafely(next);
                     last = DateTime.UtcNow;
                 }
-                else if ((now - last).TotalMilliseconds >= quietMs && Volatile.Read(ref _timersDue) == 0)
+                else if ((now - last).TotalMilliseconds >= (Volatile.Read(ref _operations) > 0 ? pendingQuietMs : quietMs)
+                    && Volatile.Read(ref _timersDue) == 0)
                 {
                     return;
                 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
 
 namespace Xamarin.Forms
 {
@@ -45,6 +46,8 @@ namespace Xamarin.Forms
         public static readonly BindableProperty TranslationYProperty = BindableProperty.Create(nameof(TranslationY), typeof(double), typeof(VisualElement), 0.0);
         public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1.0);
         public static readonly BindableProperty RotationProperty = BindableProperty.Create(nameof(Rotation), typeof(double), typeof(VisualElement), 0.0);
+        public static readonly BindableProperty RotationXProperty = BindableProperty.Create(nameof(RotationX), typeof(double), typeof(VisualElement), 0.0);
+        public static readonly BindableProperty RotationYProperty = BindableProperty.Create(nameof(RotationY), typeof(double), typeof(VisualElement), 0.0);
         public static readonly BindableProperty IsFocusedProperty = BindableProperty.Create(nameof(IsFocused), typeof(bool), typeof(VisualElement), false);
         public static readonly BindableProperty VisualProperty = BindableProperty.Create(nameof(Visual), typeof(object), typeof(VisualElement), null);
 
@@ -68,6 +71,8 @@ namespace Xamarin.Forms
         public double TranslationY { get { return (double)GetValue(TranslationYProperty); } set { SetValue(TranslationYProperty, value); } }
         public double Scale { get { return (double)GetValue(ScaleProperty); } set { SetValue(ScaleProperty, value); } }
         public double Rotation { get { return (double)GetValue(RotationProperty); } set { SetValue(RotationProperty, value); } }
+        public double RotationX { get { return (double)GetValue(RotationXProperty); } set { SetValue(RotationXProperty, value); } }
+        public double RotationY { get { return (double)GetValue(RotationYProperty); } set { SetValue(RotationYProperty, value); } }
         public bool IsFocused { get { return (bool)GetValue(IsFocusedProperty); } }
         public object Visual { get { return GetValue(VisualProperty); } set { SetValue(VisualProperty, value); } }
         public double AnchorX { get; set; } = 0.5;
@@ -438,6 +443,7 @@ namespace Xamarin.Forms
     {
     }
 
+    [ContentProperty("States")]
     public sealed class VisualStateGroup
     {
         public string Name { get; set; }
@@ -445,6 +451,7 @@ namespace Xamarin.Forms
         public IList<VisualState> States { get; } = new List<VisualState>();
     }
 
+    [ContentProperty("Setters")]
     public sealed class VisualState
     {
         public string Name { get; set; }

@@ -151,11 +151,6 @@ namespace Xamarin.Forms.Xaml
         bool TryResolve(string qualifiedTypeName, out Type type);
     }
 
-    public interface IValueProvider
-    {
-        object ProvideValue(IServiceProvider serviceProvider);
-    }
-
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AcceptEmptyServiceProviderAttribute : Attribute
     {

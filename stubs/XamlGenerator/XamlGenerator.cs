@@ -27,38 +27,37 @@ namespace XamlGenerator
             context.RegisterSourceOutput(files.Combine(context.CompilationProvider), (spc, pair) => Generate(spc, pair.Left, pair.Right));
         }
 
+        // One source per x:Class whose partial class is compiled; when several .xaml files name it, the one beside a compiled
+        // code-behind (X.xaml + X.xaml.cs) wins, else the first by path.
         private static void Generate(SourceProductionContext spc, ImmutableArray<KeyValuePair<string, string>> files, Compilation compilation)
         {
-            var done = new HashSet<string>();
+            var parsed = new List<Tuple<string, string, XElement, string>>();
             foreach (var file in files.OrderBy(f => f.Key.Replace('\\', '/'), StringComparer.Ordinal))
             {
-                spc.CancellationToken.ThrowIfCancellationRequested();
-                if (string.IsNullOrEmpty(file.Value))
-                {
-                    continue;
-                }
-                XDocument doc;
                 try
                 {
-                    doc = XDocument.Parse(file.Value);
+                    var root = XDocument.Parse(file.Value ?? "").Root;
+                    var className = ((string)root.Attribute(XName.Get("Class", X2009)) ?? (string)root.Attribute(XName.Get("Class", X2006)))?.Trim();
+                    if (!string.IsNullOrEmpty(className))
+                    {
+                        parsed.Add(Tuple.Create(file.Key, className, root, file.Value));
+                    }
                 }
                 catch (Exception)
                 {
-                    continue;
                 }
-                var root = doc.Root;
-                var className = (string)root.Attribute(XName.Get("Class", X2009)) ?? (string)root.Attribute(XName.Get("Class", X2006));
-                if (string.IsNullOrWhiteSpace(className) || !done.Add(className.Trim()))
-                {
-                    continue;
-                }
-                var type = compilation.GetTypeByMetadataName(className.Trim());
+            }
+            foreach (var group in parsed.GroupBy(p => p.Item2))
+            {
+                spc.CancellationToken.ThrowIfCancellationRequested();
+                var type = compilation.Assembly.GetTypeByMetadataName(group.Key);
                 if (type == null || type.ContainingType != null || type.IsGenericType || !IsPartial(type))
                 {
                     continue;
                 }
-                var code = Emit(type, root, file.Value, compilation);
-                spc.AddSource(className.Trim() + ".xaml.g.cs", code);
+                var codeBehinds = new HashSet<string>(type.DeclaringSyntaxReferences.Select(r => r.SyntaxTree.FilePath.Replace('\\', '/')));
+                var chosen = group.FirstOrDefault(p => codeBehinds.Contains(p.Item1.Replace('\\', '/') + ".cs")) ?? group.First();
+                spc.AddSource(group.Key + ".xaml.g.cs", Emit(type, chosen.Item3, chosen.Item4, compilation));
             }
         }
 
@@ -87,7 +86,7 @@ namespace XamlGenerator
             sb.Append(indent).AppendLine("{");
             foreach (var f in fields)
             {
-                sb.Append(indent).Append("    private ").Append(f.Value).Append(' ').Append(Ident(f.Key)).AppendLine(";");
+                sb.Append(indent).Append("    ").Append(f.Value).Append(' ').Append(Ident(f.Key)).AppendLine(";");
             }
             var hasInit = type.GetMembers("InitializeComponent").OfType<IMethodSymbol>().Any(m => m.Parameters.Length == 0);
             if (!hasInit)
@@ -99,7 +98,7 @@ namespace XamlGenerator
                     .Append(xaml.Replace("\"", "\"\"")).AppendLine("\");");
                 foreach (var f in fields)
                 {
-                    sb.Append(indent).Append("        ").Append(Ident(f.Key)).Append(" = (").Append(f.Value)
+                    sb.Append(indent).Append("        ").Append(Ident(f.Key)).Append(" = (").Append(f.Value.Substring(f.Value.IndexOf(' ') + 1))
                         .Append(")global::Xamarin.Forms.Xaml.XamlLoader.FindByName(this, \"").Append(f.Key).AppendLine("\");");
                 }
                 sb.Append(indent).AppendLine("    }");
@@ -124,7 +123,9 @@ namespace XamlGenerator
             if (!local.Contains(".") && name != null && SyntaxFacts.IsValidIdentifier(name) && name != owner.Name && seen.Add(name) && !HasMember(owner, name))
             {
                 var t = ResolveType(element.Name, compilation);
-                fields.Add(new KeyValuePair<string, string>(name, t == null ? "object" : t.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat)));
+                var modifier = ((string)element.Attribute(XName.Get("FieldModifier", X2009)) ?? "private").ToLowerInvariant();
+                modifier = modifier == "notpublic" ? "internal" : modifier == "public" || modifier == "internal" || modifier == "protected" ? modifier : "private";
+                fields.Add(new KeyValuePair<string, string>(name, modifier + " " + (t == null ? "object" : t.ToDisplayString(SymbolDisplayFormat.FullyQualifiedFormat))));
             }
             foreach (var child in element.Elements())
             {
@@ -136,7 +137,7 @@ namespace XamlGenerator
         {
             for (var t = type; t != null; t = t.BaseType)
             {
-                if (t.GetMembers(name).Length > 0)
+                if (t.GetMembers(name).Any(m => SymbolEqualityComparer.Default.Equals(t, type) || m.DeclaredAccessibility != Accessibility.Private))
                 {
                     return true;
                 }
@@ -153,8 +154,9 @@ namespace XamlGenerator
         {
             foreach (var ns in Namespaces(name.NamespaceName))
             {
-                var t = compilation.GetTypeByMetadataName(ns + "." + name.LocalName);
-                if (t != null)
+                var full = ns + "." + name.LocalName;
+                var t = compilation.GetTypeByMetadataName(full) ?? compilation.GetTypesByMetadataName(full).FirstOrDefault();
+                if (t != null && compilation.IsSymbolAccessibleWithin(t, compilation.Assembly))
                 {
                     return t;
                 }

@@ -2,6 +2,7 @@ using JaldeZo.API.Model.API_models;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Model.Dtos;
+using JaldeZo.Model.JsonModels;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using RestSharp;

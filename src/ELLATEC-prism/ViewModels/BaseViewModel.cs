@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using JaldeZo.Abstractions;
-using JaldeZo.Tools;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Resources;

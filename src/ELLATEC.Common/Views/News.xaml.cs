@@ -1,6 +1,5 @@
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
-using JaldeZo.Models;
 using JaldeZo.ViewModels;
 using Plugin.Connectivity;
 using Prism.Ioc;

@@ -1,9 +1,7 @@
 using JaldeZo.Controls;
-using JaldeZo.Controls.UINavigationExtensions;
-using JaldeZo.CustomControls;
+using JaldeZo.Datatemplates;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
-using JaldeZo.Lottie;
 using JaldeZo.Model;
 using JaldeZo.Model.UiModels;
 using JaldeZo.ViewModels;
@@ -19,7 +17,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ScrolledEventArgs = Xamarin.Forms.ScrolledEventArgs;
-using ServiceLevelUIModel = JaldeZo.Model.UiModels.ServiceLevelUIModel;
 
 namespace JaldeZo.Views
 {
@@ -42,6 +39,8 @@ namespace JaldeZo.Views
             scroll_view.Margin = new Thickness(0, -20, 0, 0);
             vm = AppClient.CurrentContainer.Resolve<MenuPageDetailLoggedViewModel>();
             BindingContext = vm;
+            CVPopularServices.ItemTemplate = new DataTemplate(() => new qp().LoadDataTemplate());
+            CVFavoriteServices.ItemTemplate = new ServiceDataTemplateSelector { ServiceTemplate = CVPopularServices.ItemTemplate, AddServiceTemplate = CreateAddServiceItemTemplate() };
 
             if (Settings.SavedLanguage == "ar")
             {
@@ -78,6 +77,7 @@ namespace JaldeZo.Views
 
             viewservices.IsEnabled = true;
             btn_notification.IsEnabled = true;
+            await vm.LoadData();
             await vm.LoadMyApplicationsCounter();
         }
         private async void GotoSettings_Tapped(object sender, EventArgs e)

@@ -1,5 +1,4 @@
 using System;
-using static JaldeZo.Constants.Static;
 
 namespace JaldeZo.Enums
 {

@@ -1,9 +1,7 @@
 using JaldeZo.API.Controllers;
-using JaldeZo.Core;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Resources;
-using JaldeZo.Services;
 using JaldeZo.ViewModels;
 using JaldeZo.Views;
 using Newtonsoft.Json;
@@ -342,6 +340,17 @@ namespace JaldeZo
             {
                 CommonUtils.ReportException(ex);
             }
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            AppClient.CurrentContainer = Container;
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<Welcome, WelcomeViewModel>();
+            containerRegistry.RegisterForNavigation<DashboardPage>();
+            containerRegistry.RegisterForNavigation<MenuPageDetail, MenuPageDetailViewModel>();
+            containerRegistry.RegisterForNavigation<MenuPageDetailLogged, MenuPageDetailLoggedViewModel>();
+            containerRegistry.RegisterForNavigation<News, NewsViewModel>();
         }
 
         public static async void PopToRootModal()

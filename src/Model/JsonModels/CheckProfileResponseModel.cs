@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using static JaldeZo.Enums;
 
 namespace JaldeZo.Model.JsonModels
 {

@@ -1,6 +1,6 @@
 using System;
 
-using static JaldeZo.Enums;
+using JaldeZo.Enums;
 
 namespace JaldeZo.Model.Payment
 {

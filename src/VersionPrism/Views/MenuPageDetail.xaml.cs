@@ -32,6 +32,8 @@ namespace JaldeZo.Views
             }
             BindingContext = vm;
             InitializeComponent();
+            viewpopular.ItemTemplate = new DataTemplate(CreateServiceItem);
+            view3.ItemTemplate = CreateNewsItemTemplate();
 
             var displayInfo = Device.Info.PixelScreenSize;
             scroll_view.Margin = new Thickness(0, -20, 0, 0);
@@ -138,6 +140,7 @@ namespace JaldeZo.Views
         {
             base.OnAppearing();
             DependencyService.Get<ITextToSpeech>().Stop();
+            await vm.LoadData();
             if (Settings.SavedLanguage == "ar")
             {
                 userimg.Margin = new Thickness(15, 0, 10, 0);

@@ -60,7 +60,7 @@ namespace JaldeZo.API.Controllers
             return false;
         }
 
-        public static async Task<T> Run<T>(Func<Task<T>> function, int retries, TimeSpan timeout)
+        public static async Task<T> Run<T>(Func<Task<T>> function, int retryCount = 1, TimeSpan? timeToWait = null)
         {
             try
             {

@@ -349,6 +349,8 @@ namespace JaldeZo.Helpers
         public static bool ForceUpdate { get; internal set; }
         public static bool IsNewUser { get; internal set; }
 
+        public static string ServerAddress { get; set; } = "http://127.0.0.1:5080/";
+
         public static bool IsStaging
         {
             get => Preferences.Get(nameof(IsStaging), false);

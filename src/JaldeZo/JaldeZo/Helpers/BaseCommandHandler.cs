@@ -1,5 +1,4 @@
 using JaldeZo;
-using JaldeZo.Services;
 using Prism.Commands;
 using Prism.Ioc;
 using Prism.Navigation;

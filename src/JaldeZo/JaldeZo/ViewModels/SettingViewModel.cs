@@ -1,14 +1,11 @@
-using JaldeZo.Abstractions.WebRequestAbstractions;
 using JaldeZo.Controls;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.Encryptions;
 using JaldeZo.Interfaces;
 using JaldeZo.Model;
+using JaldeZo.Model.JsonModels;
 using JaldeZo.Resources;
-using JaldeZo.Utilities;
 using JaldeZo.ViewModels;
 using JaldeZo.Views;
-using JaldeZo.Views.ViewModelPopups;
 using Plugin.SecureStorage;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -19,10 +16,9 @@ using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms.Internals;
-using static JaldeZo.Helpers.FormsConstants;
+using static JaldeZo.FormsConstants;
 
 using Xamarin.Forms;
-using JaldeZo.WebRequests;
 using System.Net.Http;
 
 namespace JaldeZo.ViewModels

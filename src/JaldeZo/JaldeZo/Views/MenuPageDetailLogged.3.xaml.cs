@@ -1,14 +1,12 @@
 using JaldeZo.Controls;
 using JaldeZo.Effects;
 using JaldeZo.Interfaces;
-using JaldeZo.Pages;
 using JaldeZo.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MenuPageDetailLogged : ContentPage, IPageLifeCycle
     {
         private DataTemplate CreateAddServiceItemTemplate()

@@ -4,7 +4,6 @@ using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
 using JaldeZo.ViewModels;
 using JaldeZo.Views.MyApplication;
-using JaldeZo.Views.News;
 using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;

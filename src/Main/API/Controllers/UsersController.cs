@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using JaldeZo.API.Model;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.Statics;
 using JaldeZo.Resources;
 using Plugin.Connectivity;
 using Prism;

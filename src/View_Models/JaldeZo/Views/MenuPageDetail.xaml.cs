@@ -1,5 +1,4 @@
 using JaldeZo.Enums;
-using JaldeZo.Events;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
 using JaldeZo.Model;

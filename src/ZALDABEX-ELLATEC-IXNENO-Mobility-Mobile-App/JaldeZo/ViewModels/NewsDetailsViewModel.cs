@@ -5,10 +5,7 @@ using JaldeZo.API.Controllers;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 
-using JaldeZo.Property;
 using JaldeZo.Views;
-using JaldeZo.Languages.Dev;
-using JaldeZo.Languages;
 
 namespace JaldeZo.ViewModels
 {

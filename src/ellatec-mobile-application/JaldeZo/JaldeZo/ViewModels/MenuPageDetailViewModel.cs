@@ -15,7 +15,6 @@ using JaldeZo.Enums;
 using Plugin.Connectivity;
 using JaldeZo.Model.UiModels;
 using Plugin.LatestVersionPlugin.Abstractions;
-using JaldeZo.Helpers.MetroLog;
 using Xamarin.Essentials;
 
 namespace JaldeZo.ViewModels
@@ -336,6 +335,7 @@ namespace JaldeZo.ViewModels
                 IsBusyLoadNews = true;
                 await LoadPopularService();
                 await LoadCities();
+                await LoadNews();
             }
             catch (Exception ex)
             {
@@ -482,7 +482,7 @@ namespace JaldeZo.ViewModels
                 var cities = await GeneralController.GetContactUsInfo();
                 if (cities != null)
                 {
-                    ContactUsList = new ObservableCollection<ContactUsModel>();
+                    ContactUsList = new ObservableCollection<ContactUsModel>(cities);
                     if (ContactUsList != null && ContactUsList.Count > 0)
                     {
                         SelectedHomeContact = ContactUsList?.FirstOrDefault();

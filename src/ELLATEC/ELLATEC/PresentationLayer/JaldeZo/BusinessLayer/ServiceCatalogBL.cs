@@ -1,3 +1,4 @@
+using JaldeZo.API.Model;
 using JaldeZo.Helpers.ModelConverters;
 using JaldeZo.Model;
 using System;
@@ -98,7 +99,7 @@ namespace JaldeZo
                 try
                 {
 
-                    serviceCatalogApiResult result = await CallApi.GetAllServiceCatalog();
+                    ServiceCatalogApiResult result = await CallApi.GetAllServiceCatalog();
 
                     return new List<ServiceCatalogModel>();
                 }

@@ -1,0 +1,7 @@
+namespace JaldeZo.API.Model
+{
+    public class FailureResponse
+    {
+        public string ErrorMessage { get; set; }
+    }
+}

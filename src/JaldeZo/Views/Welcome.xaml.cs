@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace JaldeZo.Views
+{
+    public partial class Welcome : ContentPage
+    {
+        public Welcome()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaldeZo.Model
+{
+    public enum LocalAuthOption
+    {
+        None,
+        Fingerprint,
+        FaceId
+    }
+}
