@@ -68,7 +68,7 @@ namespace JaldeZo
             {
                 Device.BeginInvokeOnMainThread(() => Show());
 
-                if (DataManager<NumberOfUserModel>.Instance.GetAll().Count < 1)
+                if (!DataManager<NumberOfUserModel>.Instance.GetAll().Any(x => x.url == url))
                 {
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.userToken?.access_token);
@@ -77,13 +77,14 @@ namespace JaldeZo
                     var responseContent = response.Content;
                     string jsonString = responseContent.ReadAsStringAsync().Result;
                     NumberOfUserModel obj = JsonConvert.DeserializeObject<NumberOfUserModel>(jsonString);
-                    DataManager<NumberOfUserModel>.Instance.Insert(obj);
+                    obj.url = url;
+                    DataManager<NumberOfUserModel>.Instance.Insert(new List<NumberOfUserModel> { obj });
 
                     return obj;
                 }
                 else
                 {
-                    return DataManager<NumberOfUserModel>.Instance.GetAll().FirstOrDefault();
+                    return DataManager<NumberOfUserModel>.Instance.GetAll().FirstOrDefault(x => x.url == url);
                 }
             }
             catch (Exception ex)
@@ -134,7 +135,7 @@ namespace JaldeZo
             {
                 Device.BeginInvokeOnMainThread(() => Show());
 
-                if (DataManager<ServiceCatalogByIDApiResult>.Instance.GetAll().Count < 1)
+                if (!DataManager<ServiceCatalogByIDApiResult>.Instance.GetAll().Any(x => x.subServiceDetails?.details?.subServiceID == CatalogID))
                 {
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.systemToken?.access_token);
@@ -143,13 +144,13 @@ namespace JaldeZo
                     var responseContent = response.Content;
                     string jsonString = responseContent.ReadAsStringAsync().Result;
                     ServiceCatalogByIDApiResult obj = JsonConvert.DeserializeObject<ServiceCatalogByIDApiResult>(jsonString);
-                    DataManager<ServiceCatalogByIDApiResult>.Instance.Insert(obj);
+                    DataManager<ServiceCatalogByIDApiResult>.Instance.Insert(new List<ServiceCatalogByIDApiResult> { obj });
 
                     return obj;
                 }
                 else
                 {
-                    return DataManager<ServiceCatalogByIDApiResult>.Instance.GetAll().FirstOrDefault();
+                    return DataManager<ServiceCatalogByIDApiResult>.Instance.GetAll().FirstOrDefault(x => x.subServiceDetails?.details?.subServiceID == CatalogID);
                 }
             }
             catch (Exception ex)

@@ -18,7 +18,7 @@ namespace JaldeZo.Helpers
         /// <summary>
         /// The busy flag of the commands: set while a command navigates, so that a second tap does nothing.
         /// </summary>
-        public static bool IsNavigating { get; set; }
+        public static bool IsNavigating { get; set; } = true;
 
         public static bool IsLogin { get; set; }
 
@@ -35,6 +35,12 @@ namespace JaldeZo.Helpers
         /// <summary>
         /// True when both strings hold the same JSON (a draft that hasn't changed since it was saved).
         /// </summary>
+        // The {id, Name} lookups of the inquire-program service as picker items.
+        public static System.Collections.Generic.List<Model.UiModels.LookupsUiModel> GetLookupUIModelList(System.Collections.Generic.IEnumerable<Model.ToWhomItMayConcernCertificate.LookupModel> list)
+        {
+            return list.Select(x => new Model.UiModels.LookupsUiModel { id = x.id.ToString(), Name = x.Name }).ToList();
+        }
+
         public static bool CompareJson(string firstJson, string secondJson)
         {
             if (string.IsNullOrEmpty(firstJson) || string.IsNullOrEmpty(secondJson))

@@ -1,6 +1,5 @@
 namespace JaldeZo.Helpers
 {
-	using Custom_gridsize.Behaviros;
 	using Xamarin.Forms;
 
 	public class EmailValidationBehavior : Behavior<Entry>

@@ -55,6 +55,8 @@ namespace JaldeZo.Model
 
     public class NumberOfUserModel
     {
+        public int numberOfUsers { get; set; }
+        public string url { get; set; }
     }
 
     public class SearchKeyWordJsonModel

@@ -28,6 +28,10 @@ namespace JaldeZo.Resources
         public static string activateListeningbody => ResourceManager.GetString("activateListeningbody", Culture);
         public static string activateListeningTitle => ResourceManager.GetString("activateListeningTitle", Culture);
         public static string Add => ResourceManager.GetString("Add", Culture);
+        public static string ForStudy => ResourceManager.GetString("ForStudy", Culture);
+        public static string ForWork => ResourceManager.GetString("ForWork", Culture);
+        public static string TravelDetails => ResourceManager.GetString("TravelDetails", Culture);
+        public static string Back => ResourceManager.GetString("Back", Culture);
         public static string AddCertificate => ResourceManager.GetString("AddCertificate", Culture);
         public static string AddDocuments => ResourceManager.GetString("AddDocuments", Culture);
         public static string AdmissionOfferMajor => ResourceManager.GetString("AdmissionOfferMajor", Culture);
@@ -480,6 +484,12 @@ namespace JaldeZo.Resources
         public static string PleaseSelect => ResourceManager.GetString("PleaseSelect", Culture);
         public static string PleaseUpload => ResourceManager.GetString("PleaseUpload", Culture);
         public static string PostGraduateThesis => ResourceManager.GetString("PostGraduateThesis", Culture);
+        public static string FirstPreference => ResourceManager.GetString("FirstPreference", Culture);
+        public static string SecondPreference => ResourceManager.GetString("SecondPreference", Culture);
+        public static string ThirdPreference => ResourceManager.GetString("ThirdPreference", Culture);
+        public static string Religion => ResourceManager.GetString("Religion", Culture);
+        public static string StudentRedirectedFrom => ResourceManager.GetString("StudentRedirectedFrom", Culture);
+        public static string RedirectingEntityName => ResourceManager.GetString("RedirectingEntityName", Culture);
         public static string PreferredColor => ResourceManager.GetString("PreferredColor", Culture);
         public static string PreviousCertificateLevel => ResourceManager.GetString("PreviousCertificateLevel", Culture);
         public static string PrevStudyLevel => ResourceManager.GetString("PrevStudyLevel", Culture);
@@ -775,5 +785,17 @@ namespace JaldeZo.Resources
         public static string YourEmsatProfileIsNotCompletedDoYouWantToCompleteItNow => ResourceManager.GetString("YourEmsatProfileIsNotCompletedDoYouWantToCompleteItNow", Culture);
         public static string YouWillReceiveNotificationsOnEmailAndMobile => ResourceManager.GetString("YouWillReceiveNotificationsOnEmailAndMobile", Culture);
         public static string Zone => ResourceManager.GetString("Zone", Culture);
+        public static string ServiceVideo => ResourceManager.GetString("ServiceVideo", Culture);
+        public static string UserGuide => ResourceManager.GetString("UserGuide", Culture);
+        public static string RateThisService => ResourceManager.GetString("RateThisService", Culture);
+        public static string Message => ResourceManager.GetString("Message", Culture);
+        public static string OurOffices => ResourceManager.GetString("OurOffices", Culture);
+        public static string Help => ResourceManager.GetString("Help", Culture);
+        public static string Security => ResourceManager.GetString("Security", Culture);
+        public static string HighContrast => ResourceManager.GetString("HighContrast", Culture);
+        public static string OpenData => ResourceManager.GetString("OpenData", Culture);
+        public static string ThemeGold => ResourceManager.GetString("ThemeGold", Culture);
+        public static string ThemeBlue => ResourceManager.GetString("ThemeBlue", Culture);
+        public static string ThemeGreen => ResourceManager.GetString("ThemeGreen", Culture);
     }
 }

@@ -17,17 +17,13 @@ using JaldeZo.Enums;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
 using Newtonsoft.Json;
-using static JaldeZo.API.Controllers.RequestServiceController;
 using JaldeZo.API.Model;
 using JaldeZo.Resources;
-using DocumentState = JaldeZo.Enums.DocumentState;
 using JaldeZo.Interfaces;
 using Xamarin.CommunityToolkit.Helpers;
 using System.Text.RegularExpressions;
 using System.IO;
 using JaldeZo.Helpers;
-using JaldeZo.Views.TransferPrivateSchool;
-using JaldeZo.API.Controllers.User;
 using System.Net.Http;
 
 namespace JaldeZo.ViewModels
@@ -791,7 +787,7 @@ namespace JaldeZo.ViewModels
                         && ServiceDetails != null && !string.IsNullOrWhiteSpace(ServiceDetails.ServiceSubCode))
                     {
                         CallApi.Show();
-                        PaymentPage paymentPage = new PaymentPage(crmApplicationId: _serviceDraft.CRM_Id, actionAfterPayment: PaymentCallBack, serviceType: ServiceDetails.ServiceSubCode, serviceId: 4);
+                        PaymentPage paymentPage = new PaymentPage(crmId: _serviceDraft.CRM_Id, submissionCallBack: PaymentCallBack, serviceSubCode: ServiceDetails.ServiceSubCode, stepNum: 4);
                         await Navigation.PushModalAsync(paymentPage);
                         CallApi.Hide();
                     }

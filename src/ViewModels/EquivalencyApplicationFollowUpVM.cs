@@ -1,13 +1,10 @@
 using JaldeZo.API.Controllers;
 using JaldeZo.Controls;
 using JaldeZo.Enums;
-using JaldeZo.Factories;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.StaticSettings;
 using JaldeZo.Model.Payment;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
-using JaldeZo.Services;
 using JaldeZo.Views;
 using JaldeZo.WebRequests;
 using Newtonsoft.Json;

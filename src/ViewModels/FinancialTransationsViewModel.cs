@@ -5,7 +5,6 @@ using JaldeZo.Helpers;
 using JaldeZo.Model.Payment;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
-using JaldeZo.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

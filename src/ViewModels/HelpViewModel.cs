@@ -260,6 +260,15 @@ namespace JaldeZo.ViewModels
                         ISVisible=false
 
                     },
+                     new MenuItemModel()
+                    {
+                        Id = 7,
+                        Title = ApplicationResource.OurOffices,
+                        Icon = "contactusicon.png",
+                        ObjectType = typeof(ContactUs),
+                        TargetType = "ContactUs",
+                        ISVisible=false
+                    },
 
                 };
 

@@ -7,21 +7,11 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CCCSuggestionStep2 : BaseView
-    {
-        public CCCSuggestionStep2()
-        {
-            InitializeComponent();
-        }
-        protected override void OnAppearing()
+    {        protected override void OnAppearing()
         {
             base.OnAppearing();
 
-        }
-
-        void OnCheckChanged(object sender, CheckedChangedEventArgs e)
-        {
         }
 
         // Item layout for a beneficiary: checkbox row plus the "other beneficiary" entry.

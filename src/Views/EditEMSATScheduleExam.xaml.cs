@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditEMSATScheduleExam : BaseView
     {
 
@@ -35,6 +34,7 @@ namespace JaldeZo.Views
             }
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             newBaseViewModel.WireViewModel(this, _eMSATScheduleExamVM);
+            scoreList.ItemTemplate = CreateSubjectResultTemplate();
         }
         private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
         {

@@ -1,8 +1,6 @@
 using JaldeZo.Controls;
 using JaldeZo.Resources;
-using JaldeZo.Services;
 using JaldeZo.ViewModels;
-using JaldeZo.ViewModels.EquivalencyViewModels;
 using RestSharp;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
@@ -11,12 +9,14 @@ namespace JaldeZo.Views
 {
     public partial class EquivalencyApplicationFollowUp : BaseView
     {
+        GridHeaderView gridHeaderView;
+        ListView ListLayout;
 
-
-        public EquivalencyApplicationFollowUp()
+        private sealed partial class nb
         {
-            InitializeComponent();
+            internal EquivalencyApplicationFollowUp root;
         }
+
 
         private void InitializeComponent()
         {
@@ -44,7 +44,7 @@ namespace JaldeZo.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new nb { root = this }.LoadDataTemplate)
             };
             ListLayout.SetBinding(ListView.ItemsSourceProperty, "FollowUpList");
 

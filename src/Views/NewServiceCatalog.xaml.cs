@@ -21,6 +21,9 @@ namespace JaldeZo.Views
             InitializeComponent();
             Init(1);
         }
+        public NewServiceCatalog(JaldeZo.Enums.ServicesType type) : this((int)type)
+        {
+        }
         public NewServiceCatalog(int serviceid)
         {
             InitializeComponent();
@@ -29,8 +32,8 @@ namespace JaldeZo.Views
         void Init(int serviceid)
         {
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
-            _vm = new NewServiceCatalogViewModel(categoryid: 1);
-            _vm.WireViewModel(this, _vm);
+            _vm = new NewServiceCatalogViewModel(serviceid: serviceid);
+            newBaseViewModel.WireViewModel(this, _vm);
         }
         protected override void OnAppearing()
         {

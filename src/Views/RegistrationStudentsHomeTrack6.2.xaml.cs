@@ -9,6 +9,8 @@ namespace JaldeZo.Views
     {
         private sealed partial class sh
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var cell = new ViewCell();

@@ -23,7 +23,7 @@ namespace JaldeZo.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            newBaseViewModel.WireViewModel<RegistrationStudentsHomeTrackVM>(this, _registrationStudentsHomeTrackVM);
+            newBaseViewModel.WireViewModel(this, _registrationStudentsHomeTrackVM);
         }
 
         private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)

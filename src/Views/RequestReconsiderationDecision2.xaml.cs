@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class RequestReconsiderationDecision2
+    public partial class RequestReconsiderationDecision2 : BaseView
     {
         public RequestReconsiderationDecision2(RequestReconsiderationDecisionVM requestReconsiderationDecisionVM) {
             InitializeComponent();

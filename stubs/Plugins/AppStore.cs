@@ -14,6 +14,7 @@ namespace Plugins.Storage
     {
         static readonly object gate = new object();
         static JObject data;
+        static string loadedFrom;
 
         public static string DataDirectory
         {
@@ -33,8 +34,9 @@ namespace Plugins.Storage
 
         static JObject Section(string section)
         {
-            if (data == null)
+            if (data == null || loadedFrom != FilePath)
             {
+                loadedFrom = FilePath;
                 data = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
             }
             if (!(data[section] is JObject s))

@@ -38,7 +38,7 @@ namespace JaldeZo.Server
         }
 
         // Maps a handler that runs under the store's lock; without the token `need` asks for it answers 401.
-        void On(string method, string path, Need need, Func<Call, IResult> handler)
+        public void On(string method, string path, Need need, Func<Call, IResult> handler)
         {
             app.MapMethods(path, new[] { method }, async http =>
             {
@@ -92,6 +92,11 @@ namespace JaldeZo.Server
             MapGeneral();
             MapServices();
             MapApplications();
+            RoutesAttest.Map(this, store);
+            RoutesEducation.Map(this, store);
+            RoutesScholarship.Map(this, store);
+            RoutesServices.Map(this, store);
+            RoutesEquivalency.Map(this, store);
 
             // Lookups: any GET path listed in seed.json "lookups" answers with its data.
             On("GET", "/{**path}", Need.None, c =>

@@ -46,6 +46,7 @@ namespace JaldeZo.Server
         public List<ServiceApplication> Applications { get; } = new List<ServiceApplication>();
         public List<Favorite> Favorites { get; } = new List<Favorite>();
         public List<Message> Messages { get; } = new List<Message>();
+        public List<JsonObject> Documents { get; } = new List<JsonObject>(); // uploaded attachments: Id, ApplicationId, FileName, Content (base64)...
         int _next;
 
         public static Store Load(string path)

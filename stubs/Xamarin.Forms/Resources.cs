@@ -189,7 +189,13 @@ namespace Xamarin.Forms
         }
     }
 
-    public class DataTemplate
+    // The template's factory, as XamlC-built code sets it.
+    public interface IDataTemplate
+    {
+        Func<object> LoadTemplate { get; set; }
+    }
+
+    public class DataTemplate : IDataTemplate
     {
         private readonly Dictionary<BindableProperty, BindingBase> _bindings = new Dictionary<BindableProperty, BindingBase>();
         private readonly Dictionary<BindableProperty, object> _values = new Dictionary<BindableProperty, object>();

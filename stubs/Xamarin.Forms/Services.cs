@@ -454,6 +454,17 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Internals
 {
+    public static class EnumerableExtensions
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+            }
+        }
+    }
+
     // The phone's main thread: a queue of work pumped by the thread that called Install.
     public static class UiDispatcher
     {

@@ -82,7 +82,9 @@ namespace XamlGenerator
             {
                 sb.Append("namespace ").AppendLine(ns.ToDisplayString()).AppendLine("{");
             }
-            sb.Append(indent).Append("partial class ").AppendLine(type.Name);
+            sb.Append(indent).Append("partial class ").Append(type.Name);
+            var rootType = type.BaseType?.SpecialType == SpecialType.System_Object ? ResolveType(root.Name, compilation) : null;
+            sb.AppendLine(rootType != null && rootType.TypeKind == TypeKind.Class ? " : global::" + rootType.ToDisplayString() : "");
             sb.Append(indent).AppendLine("{");
             foreach (var f in fields)
             {

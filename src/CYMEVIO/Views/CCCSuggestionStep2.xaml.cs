@@ -1,7 +1,6 @@
 using JaldeZo.Controls;
 using JaldeZo.Controls.Popup;
 using JaldeZo.Controls.StepsService;
-using JaldeZo.Helpers.Common;
 using JaldeZo.Resources;
 using JaldeZo.ViewModels;
 using Xamarin.CommunityToolkit.Effects;
@@ -11,6 +10,31 @@ namespace JaldeZo.Views
 {
     public partial class CCCSuggestionStep2 : BaseView
     {
+        AbsoluteLayout Detail;
+        GridHeaderView gridHeaderView;
+        Image txtBenificaryMendatory, txtApplicationMendatory, txtRegionMendatory, btnBack;
+        BindableStackLayout BenificaryList, SuggestioApplicationList, ReginList;
+        MainButton btn_SaveAsDraft, btn_continue, next_view_Btn;
+        Label lblHeader;
+        TapGestureRecognizer backButton;
+
+        // The application-scope row (the fragment in JaldeZo/JaldeZo/CCCSuggestionStep2.xaml): check box, name and the "other" entry.
+        private DataTemplate CreateApplicationScopeItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var check = new CheckBox();
+                check.SetBinding(CheckBox.IsCheckedProperty, "IsApplicationChecked", BindingMode.TwoWay);
+                check.CheckedChanged += OnCheckChangedIsApplicaiton;
+                var name = new Label { VerticalTextAlignment = TextAlignment.Center };
+                name.SetBinding(Label.TextProperty, "Name");
+                var other = new Entry { Placeholder = ApplicationResource.ApplicationScope };
+                other.SetBinding(Entry.TextProperty, "ApplicationOtherEntry", BindingMode.TwoWay);
+                other.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleApplicationScopeEntry");
+                return new StackLayout { Children = { new StackLayout { Orientation = StackOrientation.Horizontal, Children = { check, name } }, other } };
+            });
+        }
+
         public CCCSuggestionStep2()
         {
             InitializeComponent();
@@ -164,7 +188,7 @@ namespace JaldeZo.Views
             fields.Children.Add(beneficiaryHeader);
 
             BenificaryList = CreateChoiceList("BeneficaryCategoryList",
-                new DataTemplate(new BeneficiaryItemTemplate { root = this }.LoadDataTemplate));
+                new DataTemplate(CreateBeneficiaryItemView));
             fields.Children.Add(new ScrollView { Content = BenificaryList });
 
             fields.Children.Add(CreateDivider());
@@ -174,7 +198,7 @@ namespace JaldeZo.Views
             fields.Children.Add(CreateSectionHeader(ApplicationResource.ApplicationScope, txtApplicationMendatory));
 
             SuggestioApplicationList = CreateChoiceList("ApplicationScopeList",
-                new DataTemplate(new ApplicationScopeItemTemplate { root = this }.LoadDataTemplate));
+                CreateApplicationScopeItemTemplate());
             fields.Children.Add(new ScrollView { BackgroundColor = Color.Transparent, Content = SuggestioApplicationList });
 
             fields.Children.Add(CreateDivider());
@@ -184,7 +208,7 @@ namespace JaldeZo.Views
             fields.Children.Add(CreateSectionHeader(ApplicationResource.Region, txtRegionMendatory));
 
             ReginList = CreateChoiceList("RegionList",
-                new DataTemplate(new RegionItemTemplate { root = this }.LoadDataTemplate));
+                CreateRegionItemTemplate());
             fields.Children.Add(new ScrollView { BackgroundColor = Color.Transparent, Content = ReginList });
 
             // Related to a service

@@ -16,7 +16,6 @@ using JaldeZo.Resources;
 using Prism;
 using Prism.Mvvm;
 using Prism.Navigation;
-using Prism.Plugin;
 using JaldeZo.Controls;
 
 namespace JaldeZo.Views
@@ -41,7 +40,7 @@ namespace JaldeZo.Views
                 StepValue = 2;
                 SizeSlider.Minimum = 0;
                 SizeSlider.Maximum = 4;
-                SizeSlider.ValueChanged += FontSizeChanged;
+                SizeSlider.ValueChanged += SizeSlider_ValueChanged;
                 SizeSlider.Value = FormsConstants.FontSize;
                 LoadAllData();
                 MessagingCenter.Subscribe<string>(this, "LoadData", async (obj) =>
@@ -302,7 +301,7 @@ namespace JaldeZo.Views
         {
             try
             {
-                (BindingContext as UserProfileViewModel).SaveProfile.Execute();
+                (BindingContext as SideMenuViewModel).SaveProfile.Execute();
             }
             catch (Exception ex)
             {

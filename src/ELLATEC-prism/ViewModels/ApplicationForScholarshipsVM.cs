@@ -12,7 +12,6 @@ using JaldeZo.Resources;
 using System.Collections.ObjectModel;
 using JaldeZo.API.Controllers;
 using JaldeZo.Model;
-using static JaldeZo.ViewModels.MainTrainingApplicationVM;
 using Newtonsoft.Json;
 
 namespace JaldeZo.ViewModels
@@ -21,82 +20,23 @@ namespace JaldeZo.ViewModels
     {
         #region Private vars
 
-        private LookupsUiModel _applicationTerm;
 
         // Scholarship Transfer / Exchange Fields
-        private LookupsUiModel _scholarshipTransferStatus;
-        private LookupsUiModel _scholarshipTransferLocation;
-        private LookupsUiModel _scholarshipTransferSponsorBy;
-        private string _scholarshipTransferSponsorName;
-        private string _scholarshipTransferUniversityName;
-        private string _scholarshipTransferStudentId;
-        private LookupsUiModel _scholarshipTransferDegree;
-        private string _scholarshipTransferMajor;
-        private string _scholarshipTransferCreditHours;
-        private string _scholarshipTransferReason;
 
         // Other Applications
-        private LookupsUiModel _appliedScholarshipEarly;
-        private LookupsUiModel _appliedApplicationStatus;
-        private string _appliedApplicationStatusOther;
 
         // Past Scholarship
-        private LookupsUiModel _underELLATECScholarship;
-        private string _ellatecScholarshipId;
-        private string _ellatecScholarshipCountry;
-        private string _ellatecScholarshipUniversityName;
-        private string _ellatecScholarshipMajor;
-        private LookupsUiModel _ellatecScholarshipStatus;
-        private string _ellatecScholarshipStatusOther;
 
         // Admission Details
-        private LookupsUiModel _acceptedInUniversity;
-        private LookupsUiModel _countryOfStudy;
-        private LookupsUiModel _universityName;
-        private LookupsUiModel _degreeLevel;
-        private LookupsUiModel _fieldOfStudy;
-        private string _admissionOfferMajor;
-        private string _yearsOfStudy;
-        private DateTime? _studyStartDate;
-        private DateTime? _studyExpectedGraduationDate;
-        private LookupsUiModel _alreadyEnrolled;
-        private string _greScore;
-        private LookupsUiModel _anyLanguageProficiency;
 
         // Other
-        private bool _showTransferLocation;
-        private bool _showTransferReason;
-        private bool _showAllTransferFields;
-        private bool _showTransferSponsorName;
-        private bool _showAppliedApplicationStatus;
-        private bool _showAppliedApplicationStatusOther;
-        private bool _showELLATECScholarshipFields;
-        private bool _showELLATECScholarshipStatusOther;
-        private bool _showLanguageTests;
-        private bool _showReferences;
-        private bool _showGREScore = false;
-        private bool _showScholarshipTransferDegree;
-        private bool _showFieldOfStudy;
-        private string _studyExpectedGraduationDateText;
 
-        private ObservableCollection<LanguageTest> _languageTests;
-        private ObservableCollection<Reference> _references;
 
         #endregion
         #region Public vars
 
-        public List<LookupsUiModel> DegreeMainList { get; set; }
-        public List<LookupsUiModel> ScholarshipTransferDegreeList { get; set; }
-        public List<LookupsUiModel> UniversityNameList { get; set; }
-        public List<LookupsUiModel> DegreeLevelList { get; set; }
 
         // Fields for Admission Details
-        public bool ShowLegalGuardian { get; set; }
-        public bool ShowLegalGuardianRelationshipOther { get; set; }
-        public bool ShowEmergencyContactFields { get; set; }
-        public bool ShowBachelorFields { get; set; }
-        public bool ShowMastersFields { get; set; }
-        public bool ShowEmSAT { get; set; }
         #endregion
 
         #region Properties

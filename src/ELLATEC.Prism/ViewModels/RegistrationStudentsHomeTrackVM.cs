@@ -264,9 +264,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackgender());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    GenderList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    GenderList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (NationalityList.Count == 0)
                         LoadNationality();
                 }
@@ -281,9 +281,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackcountries());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (GradeList.Count == 0)
                         LoadGrade();
                 }
@@ -301,9 +301,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackcountries());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    CountryOfBirthList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    CountryOfBirthList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                 }
 
             }
@@ -317,9 +317,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackgrades());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    GradeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    GradeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (CountryOfBirthList.Count == 0)
                         LoadCountryOfBirth();
                 }
@@ -483,9 +483,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackmobilecodes());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (ResidencePhoneCodeList.Count == 0)
                         await LoadResidencePhoneCodeList();
                 }
@@ -500,9 +500,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackemirates());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                 }
 
                 if (IsViewMode)
@@ -522,9 +522,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackphonecodes());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    ResidencePhoneCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    ResidencePhoneCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (EmirateList.Count == 0)
                         await LoadEmirate();
                 }
@@ -666,9 +666,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackdisability());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    HaveAnyDisabilityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    HaveAnyDisabilityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (DisabilitySubCategoryList?.Count == 0)
                         LoadDisabilitySubCategoryList();
                 }
@@ -683,9 +683,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackdisabilitycategory());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    DisabilitySubCategoryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    DisabilitySubCategoryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                 }
 
                 if (IsViewMode)
@@ -796,9 +796,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackisEmployee());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    AreYouAnEmployeeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    AreYouAnEmployeeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                     if (RequiredDocumentList?.Count == 0)
                         LoadRequiredDocumentList();
                 }
@@ -813,9 +813,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_lookupsWebRequests.GetHomeTrackdocumenttypes());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    RequiredDocumentList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.Result.items));
+                    RequiredDocumentList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
                 }
 
                 if (IsViewMode)//View Saved Data
@@ -899,9 +899,9 @@ namespace JaldeZo.ViewModels
                 RegistrationStudentsHomeTrackUi = new RegistrationStudentsHomeTrackUiModel();
 
                 var response = await HandleWebRequest(_homeTrackWebRequests.GetHomeTrackProfile());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    ViewData = response.Result?.details;
+                    ViewData = response.responses?.details;
 
                     SelectCountryOfBirth = CountryOfBirthList?.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.countryOfBirth?.id.ToString());//for view
                     SelectGrade = GradeList?.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.studyGrade?.id.ToString());//view only
@@ -942,7 +942,7 @@ namespace JaldeZo.ViewModels
                 if (Fristtime)
                 {
                     var response = await HandleWebRequest(_homeTrackWebRequests.GetCheckBusinessRules());
-                    if (response.IsSuccess)
+                    if (response.didSucceed)
                     {
                         ServiceError = false;
                     }
@@ -1332,10 +1332,10 @@ namespace JaldeZo.ViewModels
                 {
                     var submitdata = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
 
-                    if (submitdata.IsSuccess)
+                    if (submitdata.didSucceed)
                     {
                         await Navigation.PushModalAsync(
-                            new Views.HappinessMeterView(7508.ToString(), submitdata.Result.applicationId, false, false, null, 4));
+                            new Views.HappinessMeterView(7508.ToString(), submitdata.responses.applicationId, false, false, null, 4));
                     }
                 }
             }
@@ -1428,13 +1428,13 @@ namespace JaldeZo.ViewModels
             try
             {
                 var response = await HandleWebRequest(_homeTrackWebRequests.GetStudentGeneralinfo());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    if (response.Result.details != null)
+                    if (response.responses.details != null)
                     {
-                        if (response.Result.details?.id != "0")
+                        if (response.responses.details?.id != "0")
                         {
-                            IsAvailableStudentGeneral = response.Result.details?.id;
+                            IsAvailableStudentGeneral = response.responses.details?.id;
                         }
                         else
                         {
@@ -1462,13 +1462,13 @@ namespace JaldeZo.ViewModels
             {
                 ChangeBusyStatus(true, Resources.ApplicationResource.Loading);
                 var response = await HandleWebRequest(_homeTrackWebRequests.GetStudentAddressinfo());
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    if (response.Result.details != null)
+                    if (response.responses.details != null)
                     {
-                        if (response.Result.details?.id != "0")
+                        if (response.responses.details?.id != "0")
                         {
-                            IsAvailableStudentAddress = response.Result.details?.id;
+                            IsAvailableStudentAddress = response.responses.details?.id;
                         }
                         else
                         {
@@ -1499,13 +1499,13 @@ namespace JaldeZo.ViewModels
                 if (response != null)
                 {
                     var responseResult = await HandleWebRequest(response);
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
-                        if (responseResult.Result.details != null)
+                        if (responseResult.responses.details != null)
                         {
-                            if (responseResult.Result.details?.id != "0")
+                            if (responseResult.responses.details?.id != "0")
                             {
-                                IsAvailableStudentHealth = responseResult.Result.details?.id;
+                                IsAvailableStudentHealth = responseResult.responses.details?.id;
                             }
                             else
                             {
@@ -1536,13 +1536,13 @@ namespace JaldeZo.ViewModels
                 ChangeBusyStatus(true, Resources.ApplicationResource.Loading);
                 var response = await HandleWebRequest(_homeTrackWebRequests.GetStudentEmployee());
 
-                if (response.IsSuccess)
+                if (response.didSucceed)
                 {
-                    if (response.Result.details != null)
+                    if (response.responses.details != null)
                     {
-                        if (response.Result.details?.id != "0")
+                        if (response.responses.details?.id != "0")
                         {
-                            IsAvailableStudentEmployee = response.Result.details?.id;
+                            IsAvailableStudentEmployee = response.responses.details?.id;
                         }
                         else
                         {
@@ -1587,7 +1587,7 @@ namespace JaldeZo.ViewModels
                     }
 
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
                         if (!_IsSave)
                         {
@@ -1632,7 +1632,7 @@ namespace JaldeZo.ViewModels
                     }
 
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
                         if (!_IsSave)
                         {
@@ -1677,7 +1677,7 @@ namespace JaldeZo.ViewModels
                     }
 
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
                         if (!_IsSave)
                         {
@@ -1722,7 +1722,7 @@ namespace JaldeZo.ViewModels
                     }
 
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
                         if (!_IsSave)
                         {
@@ -1761,7 +1761,7 @@ namespace JaldeZo.ViewModels
                 {
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
 
-                    if (responseResult.IsSuccess)
+                    if (responseResult.didSucceed)
                     {
                         Attachments.Clear();
                     }

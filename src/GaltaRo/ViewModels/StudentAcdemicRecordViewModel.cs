@@ -664,13 +664,13 @@ namespace JaldeZo.ViewModels
                     }
                     else
                     {
-                        ChangeBusyStatus();
+                        ChangeBusyStatus(false);
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
                     }
                 }
                 else
                 {
-                    ChangeBusyStatus();
+                    ChangeBusyStatus(false);
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.Invalidformat, ApplicationResource.OK);
                 }
             }
@@ -690,7 +690,7 @@ namespace JaldeZo.ViewModels
                     string[] options = { ApplicationResource.ScanDocument, ApplicationResource.Gallery, ApplicationResource.Files };
                     var action = await Application.Current.MainPage.DisplayActionSheet("", ApplicationResource.OK, ApplicationResource.Cancel, options);
                     if (action == null || action == ApplicationResource.Cancel)
-                    { ChangeBusyStatus(); return; } // remove busy indicator
+                    { ChangeBusyStatus(false); return; } // remove busy indicator
 
 
                     if (action == ApplicationResource.ScanDocument)
@@ -709,13 +709,13 @@ namespace JaldeZo.ViewModels
                         MediaFile photo = await CrossMedia.Current.TakePhotoAsync(options1);
                         if (photo == null)
                         {
-                            ChangeBusyStatus();
+                            ChangeBusyStatus(false);
                             return;
                         }
                         Stream stream = photo.GetStream();
                         if (stream.Length > 1048576)
                         {
-                            ChangeBusyStatus();
+                            ChangeBusyStatus(false);
                             await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
                             return;
                         }
@@ -727,7 +727,7 @@ namespace JaldeZo.ViewModels
                         {
                             Attachments.Add(new AttachmentJsonModel { fileContent = base64, fileName = Path.GetFileName(photo.Path) });
                         });
-                        ChangeBusyStatus();
+                        ChangeBusyStatus(false);
 
                     }
 
@@ -746,13 +746,13 @@ namespace JaldeZo.ViewModels
                             var photo = await CrossMedia.Current.PickPhotoAsync(mediaOptions);
                             if (photo == null)
                             {
-                                ChangeBusyStatus();
+                                ChangeBusyStatus(false);
                                 return;
                             }
                             Stream stream = photo.GetStream();
                             if (stream.Length > 2097152)
                             {
-                                ChangeBusyStatus();
+                                ChangeBusyStatus(false);
                                 await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
                                 return;
                             }
@@ -764,11 +764,11 @@ namespace JaldeZo.ViewModels
                                 Attachments.Add(new AttachmentJsonModel { fileContent = base64, fileName = Path.GetFileName(photo.Path) });
 
                             });
-                            ChangeBusyStatus();
+                            ChangeBusyStatus(false);
                         }
                         catch (Exception)
                         {
-                            ChangeBusyStatus();
+                            ChangeBusyStatus(false);
                             return;
                         }
 
@@ -780,7 +780,7 @@ namespace JaldeZo.ViewModels
                         PickFile();
                     }
 
-                    ChangeBusyStatus();
+                    ChangeBusyStatus(false);
                 }
                 else
                 {
@@ -789,7 +789,7 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception)
             {
-                ChangeBusyStatus();
+                ChangeBusyStatus(false);
                 ShowDialog(ApplicationResource.servererror,true);
             }
         }

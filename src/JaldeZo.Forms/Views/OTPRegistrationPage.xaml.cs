@@ -1,6 +1,5 @@
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.APIcalls;
 using JaldeZo.Resources;
 using System;
 using Xamarin.Forms;

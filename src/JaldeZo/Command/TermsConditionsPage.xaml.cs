@@ -7,13 +7,12 @@ using JaldeZo.ViewModels;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Prism.Ioc;
-using static JaldeZo.Enums.UsefulLinksEnum;
 using JaldeZo.Resources;
 using System;
 
 namespace JaldeZo.Views
 {
-    public partial class TermsConditionsPage 
+    public partial class TermsConditionsPage : ContentPage
     {
         #region Services
         private PageNavigationService _Pagenavigationservice;

@@ -1,5 +1,3 @@
-using JaldeZo.GlobelData;
-using JaldeZo.Managers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -116,6 +116,8 @@ namespace JaldeZo.Helpers
 			return count;
 		}
 
+		public static bool IsValidNumber(string value) => !string.IsNullOrWhiteSpace(value) && Regex.IsMatch(value, NUMERIC);
+
 		public static bool IsValidNumber(string value, int maxDigits)
         {
 			if (string.IsNullOrEmpty(value) || string.IsNullOrWhiteSpace(value))

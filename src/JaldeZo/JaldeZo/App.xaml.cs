@@ -351,6 +351,19 @@ namespace JaldeZo
             containerRegistry.RegisterForNavigation<MenuPageDetail, MenuPageDetailViewModel>();
             containerRegistry.RegisterForNavigation<MenuPageDetailLogged, MenuPageDetailLoggedViewModel>();
             containerRegistry.RegisterForNavigation<News, NewsViewModel>();
+            containerRegistry.RegisterForNavigation<SearchPage>();
+            containerRegistry.RegisterForNavigation<ServiceInquiry>();
+            containerRegistry.RegisterForNavigation<ServiceInquiry>("ServicesInquiry");
+            containerRegistry.RegisterForNavigation<AboutUsMinisters, AboutUsMinistersViewModel>();
+            containerRegistry.RegisterForNavigation<ContactUsUsingEmail>();
+            containerRegistry.RegisterForNavigation<MyActiveServices>();
+            containerRegistry.RegisterForNavigation<MyCompletedServices>();
+            containerRegistry.RegisterForNavigation<HigherEducationStep1>();
+            containerRegistry.RegisterForNavigation<HigherEducationStep2>();
+            containerRegistry.RegisterForNavigation<HigherEducationStep3>();
+            containerRegistry.RegisterForNavigation<InquireInstituteStep1, InquireStep1ViewModel>("InquireStep1");
+            containerRegistry.RegisterForNavigation<InquireInstituteStep2, InquireStep2ViewModel>("InquireStep2");
+            containerRegistry.RegisterForNavigation<InquireInstituteStep3, InquireStep3ViewModel>("InquireStep3");
         }
 
         public static async void PopToRootModal()

@@ -69,9 +69,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivgender();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    GenderList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    GenderList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (NationalityList.Count == 0)
                     {
                         LoadNationality();
@@ -89,9 +89,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivnationalities();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (EmirateList.Count == 0)
                     {
                         await LoadEmirate();
@@ -109,9 +109,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.GetWhomTocConcerMobileCode();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (GenderList?.Count == 0)
                     {
                         LoadGender();
@@ -132,9 +132,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivemirates();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (EmployerList.Count == 0)
                     {
                         await Loademployer();
@@ -153,9 +153,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.GetcertequivEmployers();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    EmployerList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    EmployerList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (IsNormalMode && UserProfileData.profile==null)
                     {
                         await GetUserProfileData();
@@ -184,9 +184,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivcountries();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    TheExamPlaceCountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    TheExamPlaceCountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (StudyAreaList.Count == 0)
                     {
                         await LoadStudyArea();
@@ -204,9 +204,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.GetcertequivStudyArea();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    StudyAreaList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    StudyAreaList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (StudyTypeList.Count == 0)
                     {
                         await LoadStudyType();
@@ -224,9 +224,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivstudytypes();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    StudyTypeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    StudyTypeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                     if (SponsoredByList.Count == 0)
                     {
                         await LoadSponsoredBy();
@@ -244,9 +244,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivstudylevels();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    StudyLevelList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    StudyLevelList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
 
                 }
                 if (IsViewMode)
@@ -265,9 +265,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.Getcertequivcountries();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    CountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    CountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
 
                 }
                 if (IsViewMode)
@@ -286,9 +286,9 @@ namespace JaldeZo.ViewModels
             {
                 var response = _lookupsWebRequests.GetcertequivEmployers();
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    SponsoredByList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    SponsoredByList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
 
                 }
                 if (IsViewMode)
@@ -448,14 +448,14 @@ namespace JaldeZo.ViewModels
 
 
                 var result = await HandleWebRequest(response);
-                if (result.status)
+                if (result.didSucceed)
                 {
-                    CertificateEquivalencyHigherEducationUi.ApplicationId = (result.Data.applicationId);
+                    CertificateEquivalencyHigherEducationUi.ApplicationId = (result.responses.applicationId);
 
 
                     if (!_IsSave)
                     {
-                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.SuccessMessage + ApplicationResource.requestnumberis + result.Data.applicationId, ApplicationResource.OK);
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.SuccessMessage + ApplicationResource.requestnumberis + result.responses.applicationId, ApplicationResource.OK);
                         await Navigation.PushModalAsync(new CertificateEquivalencyHigherEducation2(this));
                     }
 

@@ -11,6 +11,7 @@ using JaldeZo.Model;
 using JaldeZo.Resources;
 using JaldeZo.UAEPass;
 using JaldeZo.Views;
+using UserProfile = JaldeZo.API.Model.UserProfile;
 using Plugin.Connectivity;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
@@ -596,7 +597,7 @@ namespace JaldeZo.ViewModels
                     {
                         Settings.UUID_UAE_Pass = null;
 
-                        string Id = await AccountController.Login(this.Email.ToLower(), this.Password, IsRememberMe: true);
+                        string Id = await AccountController.Login(this.Email.ToLower(), this.Password, isAsyncData: true);
                         if (!string.IsNullOrEmpty(Id))
                         {
                             DataManager<Boolean>.Instance.DeleteAll();

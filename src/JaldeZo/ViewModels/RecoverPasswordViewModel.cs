@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using JaldeZo.API.Controllers;
-using JaldeZo.Constants;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;

@@ -1,11 +1,9 @@
 using JaldeZo.Abstractions.WebRequestAbstractions;
-using JaldeZo.DependencyServiceAbstractions;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
-using JaldeZo.Services;
 using JaldeZo.Views;
 using JaldeZo.WebRequests;
 using Plugin.Media;

@@ -18,12 +18,12 @@ namespace JaldeZo.Views
             InitializeComponent();
             this.FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             BindingContext = new ApplicationofLicenseViewModel(Title,null,null);
-            ViewModels.newBaseViewModel.WireViewModel(this, BindingContext as Prism.Navigation.INavigationAware);
+            ViewModels.newBaseViewModel.WireViewModel(this, BindingContext as ViewModels.newBaseViewModel);
         }
             
         async void BackButton_Tapped(object sender, System.EventArgs e)
         {
-            if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+            if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
             {
                 await Navigation.PopModalAsync();
             }
@@ -34,7 +34,7 @@ namespace JaldeZo.Views
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                     await Navigation.PopModalAsync();
                 }

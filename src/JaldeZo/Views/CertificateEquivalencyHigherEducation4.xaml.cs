@@ -10,6 +10,7 @@ namespace JaldeZo.Views
     {
         private sealed partial class mg
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 Thickness OnPlatformThickness(Thickness iOS, Thickness android)

@@ -29,6 +29,7 @@ namespace JaldeZo.Views
             Page home = Settings.ISLogedIn ? new MenuPageDetailLogged() : (Page)new MenuPageDetail();
             Children.Add(new NavigationPage(home) { Title = ApplicationResource.Home });
             Children.Add(new NavigationPage(new News()) { Title = ApplicationResource.Media });
+            Children.Add(new NavigationPage(new HelpPage(false)) { Title = ApplicationResource.Help });
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
         }
     }

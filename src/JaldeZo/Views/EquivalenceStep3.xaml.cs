@@ -1,5 +1,4 @@
 using System.Diagnostics.Contracts;
-using ELLATEC.Common.Models;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
@@ -30,6 +29,7 @@ namespace JaldeZo.Views
         public EquivalenceStep3(EquivalenceStep1ViewModel vm, int serviceid)
         {
             InitializeComponent();
+            ListLayout.ItemTemplate = CreateAttachmentTemplate();
             this.FlowDirection = Helpers.Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             newBaseViewModel.WireViewModel(this, vm);
             _vm = vm;

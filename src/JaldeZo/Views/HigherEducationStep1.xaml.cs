@@ -48,7 +48,7 @@ namespace JaldeZo.Views
                 }
                 else
                 {
-                    await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, error, Resources.ApplicationResource.OK);
+                    await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, error, JaldeZo.Resources.ApplicationResource.OK);
                 }
             
 
@@ -60,7 +60,7 @@ namespace JaldeZo.Views
             try
             {
 
-                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                  
                     await Navigation.PopModalAsync();
@@ -77,7 +77,7 @@ namespace JaldeZo.Views
             Device.BeginInvokeOnMainThread(async () =>
             {
 
-                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                    
                     await Navigation.PopModalAsync();

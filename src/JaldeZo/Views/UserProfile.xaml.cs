@@ -7,7 +7,6 @@ using JaldeZo.Interfaces;
 using JaldeZo.ViewModels;
 using Xamarin.Essentials;
 using Prism.Services;
-using JaldeZo.Services;
 
 namespace JaldeZo.Views
 {

@@ -58,7 +58,7 @@ namespace JaldeZo.ViewModels
                 List<NapoStudentDocument> napoStudentDocument = new List<NapoStudentDocument>();
 
 
-                UserProfile userProfile = await UsersController.GetUserProfile();
+                var userProfile = await UsersController.GetUserProfile();
 
                 napoStudentGeneralSSORequest.UserId = "2";
                 napoStudentGeneralSSORequest.EmirateId = userProfile.EmiratesIdNumber;
@@ -181,6 +181,20 @@ namespace JaldeZo.ViewModels
                 napoStudentPreferenceRequest.fchsCampusId = EnrollStudentsIPHEIModel.FCHSCampus;
                 napoStudentPreferenceRequest.fchsProgrameId = EnrollStudentsIPHEIModel.FCHSProgram;
 
+                CallApi.Show(ApplicationResource.Loading);
+                var submitResponse = await EnrollStudentsInPublicHEIController.SubmitRegistration(new NapoCurrentStudentSubmitModel
+                {
+                    crmApplicationId = EnrollStudentsIPHEIModel.CRMApplicationId, sourceChannel = 2, napoStudentGeneralSSORequest = napoStudentGeneralSSORequest,
+                    napoStudentGeneralRequest = napoStudentGeneralRequest, napoStudentAddressRequest = napoStudentAddressRequest, napoStudentHealthRequest = napoStudentHealthRequest,
+                    napoStudentSchoolRequest = napoStudentSchoolRequest, napoStudentPreferenceRequest = napoStudentPreferenceRequest, documents = napoStudentDocument
+                });
+                CallApi.Hide();
+                if (submitResponse?.applicationId == null)
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, submitResponse?.reason ?? ApplicationResource.servererror, ApplicationResource.TryAgain);
+                    return;
+                }
+                await Navigation.PushModalAsync(new HappinessMeterView(ServiceId, submitResponse.applicationId, false, false, EnrollStudentsIPHEIModel.CRMApplicationId, 4));
             }
             catch (Exception ex)
             {
@@ -213,11 +227,16 @@ namespace JaldeZo.ViewModels
                 else if (step.Equals("GoToStepThree")) Step2Validation(true);
                 else if (step.Equals("GoToStepFour")) Step3Validation(true);
                 else if(step.Equals("GoToStepFive")) Step4Validation(true);
-                else if (step.Equals("GoToStepSix")) { }
+                else if (step.Equals("GoToStepSix")) await GetInilializeSubmitModel();
             }
             catch (Exception) {
                 ShowDialog(ApplicationResource.servererror);
             }
+        }
+
+        private void NavigateToSteps(object step)
+        {
+            ValidateFinalStep(step);
         }
 
        private static LookupsUiModel SchoolType = null;

@@ -6,6 +6,7 @@ namespace JaldeZo.Model.JsonModels
     {
         public string status { get; set; }
         public string applicationId { get; set; }
+        public string certificateId { get; set; }
         public string reconsiderationRefId { get; set; }
         public List<Error> errors { get; set; }
     }

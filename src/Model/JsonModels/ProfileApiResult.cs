@@ -20,6 +20,7 @@ namespace JaldeZo.Model.JsonModels
         public string emiratesId { get; set; }
         public string MobileAreaCode { get; set; }
         public string mobileNumber { get; set; }
+        public string phoneNumber { get; set; }
         public string Email { get; set; }
     }
 }

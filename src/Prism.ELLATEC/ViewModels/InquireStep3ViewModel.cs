@@ -16,7 +16,6 @@ namespace JaldeZo.ViewModels
     using System.Threading.Tasks;
     using System.Windows.Input;
     using Plugin.Connectivity;
-    using JaldeZo.BusinessLogic;
     using Xamarin.Forms;
     using Plugin.Media;
     using Plugin.Media.Abstractions;

@@ -11,7 +11,6 @@ using Xamarin.Forms.PlatformConfiguration.TizenSpecific;
 using JaldeZo.API.Controllers;
 using JaldeZo.Helpers;
 using JaldeZo.Enums;
-using JaldeZo.StaticModels;
 using JaldeZo.Resources;
 using Prism.Ioc;
 using Prism.Navigation;

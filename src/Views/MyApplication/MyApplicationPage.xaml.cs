@@ -1,9 +1,4 @@
 using Flurl.Util;
-using JaldeZo.Controls.Interface;
-using JaldeZo.Enum;
-using JaldeZo.Services;
-using JaldeZo.Services.ApiResult;
-using JaldeZo.ViewModels.MyApplications;
 using Newtonsoft.Json;
 using Prism.Navigation;
 using System;

@@ -1,5 +1,6 @@
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
+using JaldeZo.Model.JsonModels;
 using JaldeZo.ViewModels;
 using Prism.Ioc;
 using Prism.Navigation;

@@ -2,9 +2,7 @@ using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Model.Scholarship;
 using JaldeZo.Model.UiModels;
-using JaldeZo.Model.ApplicationForRecognition;
 using JaldeZo.Resources;
-using Prism.Events;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -18,46 +16,39 @@ namespace JaldeZo.ViewModels
     public partial class ApplicationForScholarshipsVM : newBaseViewModel
     {
 
-        private List<LookupsUiModel> _areYouEmployedList;
         public List<LookupsUiModel> AreYouEmployedList
         {
             get { return _areYouEmployedList; }
             set => SetProperty(ref _areYouEmployedList, value);
         }
-        private List<LookupsUiModel> _employerTypeList;
         public List<LookupsUiModel> EmployerTypeList
         {
             get { return _employerTypeList; }
             set => SetProperty(ref _employerTypeList, value);
         }
-        private List<LookupsUiModel> _studyLeaveStatusList;
         public List<LookupsUiModel> StudyLeaveStatusList
         {
             get { return _studyLeaveStatusList; }
             set => SetProperty(ref _studyLeaveStatusList, value);
         }
 
-        private List<LookupsUiModel> _employerNOCList;
         public List<LookupsUiModel> EmployerNOCList
         {
             get { return _employerNOCList; }
             set => SetProperty(ref _employerNOCList, value);
         }
 
-        private List<LookupsUiModel> _studyModeList;
         public List<LookupsUiModel> StudyModeList
         {
             get { return _studyModeList; }
             set => SetProperty(ref _studyModeList, value);
         }
 
-        private List<LookupsUiModel> _studyLeaveTypeList;
         public List<LookupsUiModel> StudyLeaveTypeList
         {
             get { return _studyLeaveTypeList; }
             set => SetProperty(ref _studyLeaveTypeList, value);
         }
-        private LookupsUiModel _areYouEmployed;
         public LookupsUiModel AreYouEmployed
         {
             get { return _areYouEmployed; }
@@ -73,13 +64,11 @@ namespace JaldeZo.ViewModels
 
             }
         }
-        private string _employerName;
         public string EmployerName
         {
             get { return _employerName; }
             set => SetProperty(ref _employerName, value);
         }
-        private LookupsUiModel _employerType;
         public LookupsUiModel EmployerType
         {
             get { return _employerType; }
@@ -90,37 +79,31 @@ namespace JaldeZo.ViewModels
                 SetProperty(ref _employerType, value);
             }
         }
-        private string _yearsOfExperience;
         public string YearsOfExperience
         {
             get { return _yearsOfExperience; }
             set => SetProperty(ref _yearsOfExperience, value);
         }
-        private string _managerName;
         public string ManagerName
         {
             get { return _managerName; }
             set => SetProperty(ref _managerName, value);
         }
-        private string _designation;
         public string Designation
         {
             get { return _designation; }
             set => SetProperty(ref _designation, value);
         }
-        private string _officePhone;
         public string OfficePhone
         {
             get { return _officePhone; }
             set => SetProperty(ref _officePhone, value);
         }
-        private string _officeEmail;
         public string OfficeEmail
         {
             get { return _officeEmail; }
             set => SetProperty(ref _officeEmail, value);
         }
-        private LookupsUiModel _studyLeaveStatus;
         public LookupsUiModel StudyLeaveStatus
         {
             get { return _studyLeaveStatus; }
@@ -136,13 +119,11 @@ namespace JaldeZo.ViewModels
 
             }
         }
-        private string _studyLeavePlan;
         public string StudyLeavePlan
         {
             get { return _studyLeavePlan; }
             set => SetProperty(ref _studyLeavePlan, value);
         }
-        private LookupsUiModel _employerNOC;
         public LookupsUiModel EmployerNOC
         {
             get { return _employerNOC; }
@@ -153,7 +134,6 @@ namespace JaldeZo.ViewModels
                 SetProperty(ref _employerNOC, value);
             }
         }
-        private LookupsUiModel _studyMode;
         public LookupsUiModel StudyMode
         {
             get { return _studyMode; }
@@ -164,19 +144,16 @@ namespace JaldeZo.ViewModels
                 SetProperty(ref _studyMode, value);
             }
         }
-        private DateTime? _studyLeaveStartDate;
         public DateTime? StudyLeaveStartDate
         {
             get { return _studyLeaveStartDate; }
             set => SetProperty(ref _studyLeaveStartDate, value);
         }
-        private DateTime? _studyLeaveEndDate;
         public DateTime? StudyLeaveEndDate
         {
             get { return _studyLeaveEndDate; }
             set => SetProperty(ref _studyLeaveEndDate, value);
         }
-        private LookupsUiModel _studyLeaveType;
         public LookupsUiModel StudyLeaveType
         {
             get { return _studyLeaveType; }
@@ -188,13 +165,11 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        private bool _showEmploymentFields;
         public bool ShowEmploymentFields
         {
             get { return _showEmploymentFields; }
             set => SetProperty(ref _showEmploymentFields, value);
         }
-        private bool _showStudyLeavePlan;
         public bool ShowStudyLeavePlan
         {
             get { return _showStudyLeavePlan; }

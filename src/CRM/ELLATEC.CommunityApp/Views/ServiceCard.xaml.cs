@@ -1,6 +1,7 @@
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
+using JaldeZo.API.Model;
 using JaldeZo.Resources;
 using JaldeZo.ViewModels;
 using Prism.Commands;
@@ -63,7 +64,7 @@ namespace JaldeZo.Views
                            case "numberOfUsers":
                                if (numberOfUserModel != null)
                                {
-                                   contentValue = "0";
+                                   contentValue = numberOfUserModel.numberOfUsers.ToString();
                                }
                                contentName = ApplicationResource.Numberofusers;
                                break;

@@ -4,10 +4,8 @@ using JaldeZo.API.Model;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
-using JaldeZo.Model.Common;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.Scholarship;
-using JaldeZo.Model.Trainings;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
 using JaldeZo.Views;
@@ -310,6 +308,32 @@ namespace JaldeZo.ViewModels
                 Console.WriteLine(e);
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError,
                    ApplicationResource.servererror, ApplicationResource.TryAgain);
+            }
+        }
+
+        private async Task ResubmitDocuments()
+        {
+            try
+            {
+                if (!await ValidateStep7()) return;
+                CallApi.Show(null);
+                var response = await ScholarshipController.ReSubmitDocuments(CRMApplicationId, BackendRequestId);
+                CallApi.Hide();
+                if (response?.Status == 200)
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Success, ApplicationResource.SuccessMessage, ApplicationResource.Submitted, ApplicationResource.OK);
+                    App.PopToRootModal();
+                }
+                else
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, response?.Reason ?? ApplicationResource.servererror, ApplicationResource.OK);
+                }
+            }
+            catch (Exception e)
+            {
+                CallApi.Hide();
+                CommonUtils.ReportException(e);
+                await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.servererror, ApplicationResource.TryAgain);
             }
         }
         #endregion

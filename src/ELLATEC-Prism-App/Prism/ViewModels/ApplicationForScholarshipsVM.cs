@@ -189,7 +189,7 @@ namespace JaldeZo.ViewModels
                     EditFieldsEnabled = true;
                     CanResubmitDocs = false;
                     break;
-                case Enums.ServiceStatusEnum.Accepted:
+                case Enums.ServiceStatusEnum.Approved:
                 case Enums.ServiceStatusEnum.Rejected:
                 case Enums.ServiceStatusEnum.InProgress:
                     EditFieldsEnabled = false;
@@ -224,7 +224,6 @@ namespace JaldeZo.ViewModels
                 _aSubjects.Add(new HighschoolSubject { Id = i, GradeType = 3, IsRequired = false });
         }
 
-        public System.DateTime? StudyExpectedGraduationDate { get; set; }
         public Enums.ServiceStatusEnum ApplicationStatus { get; set; }
 
         public bool EditFieldsEnabled

@@ -58,7 +58,7 @@ namespace JaldeZo.API.Model
         public string serviceStepsEnglish { get; set; }
         public object serviceTypeArabic { get; set; }
         public string serviceTypeEnglish { get; set; }
-        public object serviceURL { get; set; }
+        public string serviceURL { get; set; }
         public object shortServiceNameArabic { get; set; }
         public object shortServiceNameEnglish { get; set; }
         public int statusID { get; set; }

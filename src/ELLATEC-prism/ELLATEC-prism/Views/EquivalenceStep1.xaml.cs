@@ -4,7 +4,6 @@ using JaldeZo.Helpers;
 using JaldeZo.ViewModels;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using Prism.Events;
 using Prism.Navigation;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using System;
-using JaldeZo.AppTheme;
 using JaldeZo.ViewModels;
 using Prism.Navigation;
 using Xamarin.Essentials;

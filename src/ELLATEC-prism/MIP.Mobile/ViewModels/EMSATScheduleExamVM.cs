@@ -2,7 +2,6 @@ using Flurl.Http;
 using JaldeZo.Abstractions.WebRequestAbstractions;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.Events;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;

@@ -14,7 +14,6 @@ using JaldeZo.Views;
 using JaldeZo.WebRequests;
 using Prism.Ioc;
 using Prism.Navigation;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace JaldeZo.ViewModels
@@ -388,11 +387,11 @@ namespace JaldeZo.ViewModels
                     var createresult =
                      await HandleWebRequest(
                          _attestationWebRequests.PostAttestationsContinousStudentHE(AttestationfModel), true, ApplicationResource.Loading);
-                    if (createresult.IsDone)
+                    if (createresult.didSucceed)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await Navigation.PushModalAsync(new HappinessMeterView(6589.ToString(), createresult.Data.applicationId, true,false, null, 4));
+                            await Navigation.PushModalAsync(new HappinessMeterView(6589.ToString(), createresult.responses.applicationId, true,false, null, 4));
                         });
                     }
                 }
@@ -631,11 +630,11 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHENationalities());
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
                     NationalityList =
                         new ObservableCollection<LookupsUiModel>(
-                            LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                            LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception ee)
@@ -649,11 +648,11 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEMobileCode());
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
                     MobileCodeList =
                         new ObservableCollection<LookupsUiModel>(
-                            LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                            LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception ee)
@@ -670,9 +669,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEEmirates());
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
-                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception ee)
@@ -687,11 +686,11 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEInstitutes());
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
                     var list = new List<LookupsJsonModel>();
                     list.Add(new LookupsJsonModel() { id = "0", arabicName = "اختر", englishName = "select" });
-                    list.AddRange(result.Data.list);
+                    list.AddRange(result.responses.list);
                     InstituteList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(list));
                 }
             }
@@ -711,9 +710,9 @@ namespace JaldeZo.ViewModels
                     {
                         var instituteid = int.Parse(selectInstitute?.id);
                         var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEStudyLevel(instituteid), true, ApplicationResource.Loading);
-                        if (result.IsDone)
+                        if (result.didSucceed)
                         {
-                            StudyLevelList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                            StudyLevelList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                         }
                     }
                 }
@@ -740,9 +739,9 @@ namespace JaldeZo.ViewModels
                                 var instituteid = int.Parse(selectInstitute?.id);
                                 var studyLId = int.Parse(selectStudyLevel?.id);
                                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEMajor(instituteid, studyLId), true, ApplicationResource.Loading);
-                                if (result.IsDone)
+                                if (result.didSucceed)
                                 {
-                                    MajorList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                                    MajorList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                                 }
 
                             }
@@ -763,11 +762,11 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHEConcentrations());
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
                     var list = new List<LookupsJsonModel>();
                     list.Add(new LookupsJsonModel() { id = "0", arabicName = "اختر", englishName = "select" });
-                    list.AddRange(result.Data.list);
+                    list.AddRange(result.responses.list);
                     ConcentrationList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(list));
                 }
             }
@@ -800,9 +799,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetAttestationHECountries(), true, ApplicationResource.Loading);
 
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
-                    CountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.Data.list));
+                    CountryList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception ee)
@@ -815,9 +814,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetUserProfile());
-                if (result.IsDone)
+                if (result.didSucceed)
                 {
-                    var profile = result.Data.profile;
+                    var profile = result.responses.profile;
                     AttestationfModel = new AttestationsContinousStudentHEJsonModel();
                     AttestationfModel.applicantName = profile.firstName + " " + profile.middleName + " " + profile.lastName;
                     AttestationfModel.genderId = profile.gender;

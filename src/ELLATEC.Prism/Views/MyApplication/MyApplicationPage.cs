@@ -16,6 +16,39 @@ namespace JaldeZo.Views.MyApplication
     [XamlFilePath("Views/MyApplication/MyApplicationPage.xaml")]
     public partial class MyApplicationPage : ContentPage
     {
+        MyApplicationPage Root;
+        GridHeaderView gridHeaderView;
+        ImageButton leftArrow, rightArrow;
+        CollectionView headerList;
+        ImageEntry searchBar;
+        ListView applicationList;
+        StackLayout actionMenu;
+        BoxView boxShadowView;
+
+        private sealed partial class xz
+        {
+            internal object[] parentValues;
+        }
+
+        private sealed partial class ApplicationItemTemplate
+        {
+            internal object[] parentValues;
+        }
+
+        // The item templates look "Root" up in the name scopes of their parents.
+        private object[] TemplateParents()
+        {
+            if (Xamarin.Forms.Internals.NameScope.GetNameScope(this) == null)
+            {
+                Xamarin.Forms.Internals.NameScope.SetNameScope(this, new Xamarin.Forms.Internals.NameScope());
+            }
+            if (Xamarin.Forms.Internals.NameScope.GetNameScope(this).FindByName("Root") == null)
+            {
+                Xamarin.Forms.Internals.NameScope.GetNameScope(this).RegisterName("Root", this);
+            }
+            return new object[] { this };
+        }
+
         private void InitializeComponent()
         {
             Root = this;
@@ -112,7 +145,7 @@ namespace JaldeZo.Views.MyApplication
                 VerticalOptions = LayoutOptions.Start,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(new HeaderListTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new xz { parentValues = TemplateParents() }.LoadDataTemplate)
             };
             Grid.SetRow(headerList, 0);
             headerList.SetDynamicResource(VisualElement.BackgroundColorProperty, "themeColor");
@@ -235,7 +268,7 @@ namespace JaldeZo.Views.MyApplication
                 SelectionMode = ListViewSelectionMode.None,
                 SeparatorColor = Color.Transparent,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                ItemTemplate = new DataTemplate(new ApplicationListTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new ApplicationItemTemplate { parentValues = TemplateParents() }.LoadDataTemplate)
             };
             applicationList.SetBinding(ListView.IsRefreshingProperty, "IsRefreshing");
             applicationList.SetBinding(ListView.ItemsSourceProperty, "MyApplicationList");

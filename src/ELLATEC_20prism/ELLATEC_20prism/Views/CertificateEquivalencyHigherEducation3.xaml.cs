@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CertificateEquivalencyHigherEducation3 : BaseView
     {
         public CertificateEquivalencyHigherEducation3()

@@ -419,7 +419,7 @@ namespace JaldeZo.ViewModels
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_ValidmobileNumber, ApplicationResource.OK);
                         return;
                     }
-                    if (!EquivalencyAttestationVerification.PhoneNumber.IsUAEMobileNumber())
+                    if (!ValidationUtils.IsUAEMobileNumber(EquivalencyAttestationVerification.PhoneNumber))
                     {
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.validation_Mobile, ApplicationResource.OK);
                         return;
@@ -429,7 +429,7 @@ namespace JaldeZo.ViewModels
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.Email, ApplicationResource.OK);
                         return;
                     }
-                    if (!EquivalencyAttestationVerification.Email.isServiceValidEmail())
+                    if (!ValidationUtils.isServiceValidEmail(EquivalencyAttestationVerification.Email))
                     {
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_correctEmail, ApplicationResource.OK);
                         return;

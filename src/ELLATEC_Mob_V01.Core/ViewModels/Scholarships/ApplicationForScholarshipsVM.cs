@@ -1,4 +1,3 @@
-using JaldeZo.API.Abstraction;
 using JaldeZo.API;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
@@ -10,11 +9,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using JaldeZo.API.Controllers;
-using JaldeZo.Constants;
-using JaldeZo.Constants.Enum;
 
 namespace JaldeZo.ViewModels
 {

@@ -19,6 +19,8 @@ namespace JaldeZo.Views
             InitializeComponent();
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             this.WireViewModel(new ApplicationForScholarshipsVM(title , serviceId , applicationId ,status ,  backendRequestId));
+            BindableLayout.SetItemTemplate(languagesLayout, CreateLanguageTestItemTemplate());
+            BindableLayout.SetItemTemplate(referencesLayout, new DataTemplate(new ReferenceTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
         }
 
         private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)

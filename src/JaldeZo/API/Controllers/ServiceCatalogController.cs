@@ -20,6 +20,8 @@ namespace JaldeZo.API.Controllers
     {
         static RestClient client = ApiClient.Instance.Client;
 
+        public enum CRMApplicationStatus { DRAFT = 1, PENDING_PAYMENT = 116020005 }
+
         public static async Task<ServiceDraftResponse> SaveDraft(string serviceId, object draftJSON, int status = 1)
         {
             var request = new RestRequest("/Application")
@@ -199,7 +201,7 @@ namespace JaldeZo.API.Controllers
             return null;
         }
 
-        public static async Task<List<DocumentUIModel>> GetAttachmentsConfig(string serviceId, string applicationId, string selectedConfig = null, bool order = true)
+        public static async Task<List<DocumentUIModel>> GetAttachmentsConfig(string serviceId, string applicationId, string selectedConfig = null, bool order = true, bool isEditWithoutSave = false)
         {
             if (CrossConnectivity.Current.IsConnected)
             {

@@ -1,9 +1,7 @@
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
-using JaldeZo.Model.Citizen;
 using JaldeZo.Model.Scholarship;
 using JaldeZo.Model.UiModels;
-using JaldeZo.Page;
 using JaldeZo.Resources;
 using System;
 using System.Collections.Generic;
@@ -82,7 +80,7 @@ namespace JaldeZo.ViewModels
                 studentPreferenceRequest.EllatecScholarshipUniversityName = ELLATECScholarshipUniversityName;
                 studentPreferenceRequest.EllatecScholarshipMajor = ELLATECScholarshipMajor;
                 studentPreferenceRequest.EllatecScholarshipStatusId = ELLATECScholarshipStatus?.id?.ToNullableInt();
-                if (studentPreferenceRequest.EllatecScholarshipStatusId == (int)ELLATECScholarshipStatusOther.Other)
+                if (studentPreferenceRequest.EllatecScholarshipStatusId == (int)Model.Scholarship.ELLATECScholarshipStatusOther.Other)
                 {
                     studentPreferenceRequest.EllatecScholarshipStatusOther = ELLATECScholarshipStatusOther;
                 }

@@ -12,8 +12,6 @@ using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 using Xamarin.Essentials;
 using Prism.Services;
 using Microsoft.AppCenter.Crashes;
-using JaldeZo.Views.Popups;
-using Prism.Events;
 
 namespace JaldeZo.ViewModels
 {
@@ -216,7 +214,6 @@ namespace JaldeZo.ViewModels
             set => SetProperty(ref _disabilityDescription, value);
         }
 
-        private bool _showDisabilityDescription;
         public bool ShowDisabilityDescription
         {
             get => _showDisabilityDescription;

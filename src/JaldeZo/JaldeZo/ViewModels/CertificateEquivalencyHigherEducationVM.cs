@@ -20,7 +20,7 @@ namespace JaldeZo.ViewModels
 		{
 			try
 			{
-				var (dataIsValid, result) = await HandleWebRequest(_icertificateequivalencyHigherEducationWebRequest.GetListTransferHours(_Requestid, CertificateEquivalencyHigherEducationUi.CertificateId), isLoader: true, Loader: ApplicationResource.Loading);
+				var (dataIsValid, result) = await HandleWebRequest(_icertificateequivalencyHigherEducationWebRequest.GetListTransferHours(_Requestid, CertificateEquivalencyHigherEducationUi.CertificateId), showLoader: true, loaderMessage: ApplicationResource.Loading);
 				if (dataIsValid)
 				{
 					TransferHourList = new ObservableCollection<TransferHoursJsonModel>(result.TransferHourList);
@@ -36,7 +36,7 @@ namespace JaldeZo.ViewModels
 		{
 			try
 			{
-				var (dataIsValid, result) = await HandleWebRequest(_icertificateequivalencyHigherEducationWebRequest.GetListPreviouscertificates(_Requestid), isLoader: true, Loader: ApplicationResource.Loading);
+				var (dataIsValid, result) = await HandleWebRequest(_icertificateequivalencyHigherEducationWebRequest.GetListPreviouscertificates(_Requestid), showLoader: true, loaderMessage: ApplicationResource.Loading);
 				if (dataIsValid)
 				{
 					PreviousCertList = new ObservableCollection<PreviouscertificatesJsonModel>(result.PreviousCertList);

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using JaldeZo.Helpers;
 using Xamarin.Forms.Xaml;
 using JaldeZo.Views;
-using static JaldeZo.RestRequestHelperExtensions;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.Dtos;
 using Rg.Plugins.Popup.Services;
@@ -19,7 +18,6 @@ using JaldeZo.Controls;
 using System.Linq;
 using JaldeZo.Enums;
 using JaldeZo.Interfaces;
-using static JaldeZo.WebRequests.EducationLevelWebRequest;
 
 namespace JaldeZo.ViewModels
 {

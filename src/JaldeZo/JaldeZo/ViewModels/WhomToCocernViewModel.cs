@@ -14,6 +14,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Prism.Ioc;
 using Xamarin.Forms;
 
 namespace JaldeZo.ViewModels
@@ -731,12 +732,12 @@ namespace JaldeZo.ViewModels
                     var createRequest = whomtoConcernWebRequest.PoatWhomeTosubmit(whomtoconcernsubmit);
                     if (createRequest != null)
                     {
-                        var createresult = await HandleWebRequest(createRequest, displayLoader: true, ApplicationResource.Loading);
+                        var createresult = await HandleWebRequest(createRequest, showLoader: true, ApplicationResource.Loading);
                         if (createresult.Item1)
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await Navigation.PushModalAsync(new HappinessMeterView(ServieTypes.WhometoConcern.ToString(), createresult.Item2.applicationId, status: false, isfromsubmitrquest: false, tamminapplicationid: null));
+                                await Navigation.PushModalAsync(new HappinessMeterView(ServieTypes.WhometoConcern.ToString(), createresult.Item2.applicationId, isPayment: false, isGeneral: false, crmId: null));
                             });
                         }
                     }
@@ -918,7 +919,7 @@ namespace JaldeZo.ViewModels
             try
             {
                 var whomtoconcernRequest = _lookupsWebRequests.GetWhomTocConcernstudylevel(eductionalid);
-                var whomtoConcernresult = await HandleWebRequest(whomtoconcernRequest, displayLoader: true, ApplicationResource.Loading);
+                var whomtoConcernresult = await HandleWebRequest(whomtoconcernRequest, showLoader: true, ApplicationResource.Loading);
                 if (whomtoConcernresult.Item1)
                 {
                     StudylevelList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(whomtoConcernresult.Item2.list));

@@ -1,10 +1,35 @@
 using Xamarin.CommunityToolkit.Effects;
+using JaldeZo.Controls;
+using JaldeZo.ViewModels;
 using Xamarin.Forms;
 
 namespace JaldeZo.Views
 {
     public partial class AttestationsTeachingStaffHEStep3 : BaseView
     {
+        GridHeaderView gridHeaderView;
+        ListView ListLayout;
+
+        public AttestationsTeachingStaffHEStep3(JaldeZo.ViewModels.AttestationsTeachingStaffHEViewModel vm)
+        {
+            InitializeComponent();
+            newBaseViewModel.WireViewModel(this, vm);
+        }
+
+        void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            gridHeaderView.OnCornerChangeing((float)e.ScrollY);
+        }
+
+        // The attachment row template of the list built in InitializeComponent.
+        class ll
+        {
+            public object[] parentValues;
+            public AttestationsTeachingStaffHEStep3 root;
+
+            public object LoadDataTemplate() => ((DataTemplate)root.LoadDataTemplate()).CreateContent();
+        }
+
         object LoadDataTemplate()
         {
             return new DataTemplate(() =>

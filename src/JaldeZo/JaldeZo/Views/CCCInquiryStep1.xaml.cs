@@ -29,7 +29,7 @@ namespace JaldeZo.Views
             }
             else
             {
-                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                     await Navigation.PopModalAsync();
                 }
@@ -40,7 +40,7 @@ namespace JaldeZo.Views
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                     await Navigation.PopModalAsync();
                 }

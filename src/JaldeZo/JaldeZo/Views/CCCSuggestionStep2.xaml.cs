@@ -1,7 +1,5 @@
 using FFImageLoading.Forms;
-using JaldeZo.Behaviors;
 using JaldeZo.Controls;
-using JaldeZo.Controls.MultipleSelect;
 using JaldeZo.Models;
 using JaldeZo.Resources;
 using Xamarin.Essentials;
@@ -10,14 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CCCSuggestionStep2 : BaseView
     {
-        public CCCSuggestionStep2()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateRegionItemTemplate()
         {
             return new DataTemplate(() =>

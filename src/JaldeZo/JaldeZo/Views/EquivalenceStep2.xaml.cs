@@ -8,6 +8,14 @@ namespace JaldeZo.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EquivalenceStep2 : BaseView
     {
+        AbsoluteLayout Detail;
+        Controls.GridHeaderView gridHeaderView;
+        Label titeltext, lblHeader;
+        TapGestureRecognizer backButton;
+        Image btnBack;
+        Controls.GoldButton btn_continue;
+        Plugin.InputKit.Shared.Controls.RadioButtonGroupView radioGroup;
+
         public EquivalenceStep2(EquivalenceStep1ViewModel vm,int serviceid)
         {
             InitializeComponent();
@@ -15,11 +23,11 @@ namespace JaldeZo.Views
             newBaseViewModel.WireViewModel(this, vm);
             if (serviceid == 12)
             {
-                titeltext.Text = Resources.ApplicationResource.equivalencecertificate;
+                titeltext.Text = JaldeZo.Resources.ApplicationResource.equivalencecertificate;
             }
             else
             {
-                titeltext.Text = Resources.ApplicationResource.CertificateequivalencyGeneralEducation;
+                titeltext.Text = JaldeZo.Resources.ApplicationResource.CertificateequivalencyGeneralEducation;
             }
 
         }

@@ -1,5 +1,4 @@
 using JaldeZo.ViewModels;
-using Prism.Logging;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Model.UiModels;

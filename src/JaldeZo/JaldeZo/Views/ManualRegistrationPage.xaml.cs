@@ -7,7 +7,6 @@ using JaldeZo.Interfaces;
 using JaldeZo.ViewModels;
 using Prism.Ioc;
 using Xamarin.Forms;
-using static JaldeZo.Enums.GlobalEnumClass;
 using ApplicationResource = JaldeZo.Resources.ApplicationResource;
 using Settings = JaldeZo.Helpers.Settings;
 
@@ -64,7 +63,7 @@ namespace JaldeZo.Views
                         CallApi.Show();
                         if (await AccountController.Login(Settings.SavedUserName, Settings.SavedPassword, false) != null)
                         {
-                            var r = await UsersController.GetAsyncUserProfile();
+                            await UsersController.GetAsyncUserProfile();
                         }
 
                         CallApi.Hide();

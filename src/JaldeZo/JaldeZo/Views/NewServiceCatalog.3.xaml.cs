@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewServiceCatalog : BaseView
     {
         private static DataTemplate CreateHeaderNameTemplate()

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewServiceCatalog : BaseView
     {
         private View LoadServiceItemTemplate()

@@ -7,8 +7,12 @@ namespace JaldeZo.Views
 {
     public partial class RegistrationStudentsHomeTrack5 : BaseView
     {
+        private object CreateAttachmentCell() => new sg { parentValues = new object[] { this } }.LoadDataTemplate();
+
         private sealed partial class sg
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var viewCell = new ViewCell();
@@ -34,7 +38,7 @@ namespace JaldeZo.Views
                 margin.Platforms.Add(new On { Platform = new List<string> { "Android" }, Value = new Thickness(0, 10, 0, 10) });
                 card.SetValue(View.MarginProperty, (Thickness)margin);
 
-                row.SetValue(Layout.PaddingProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
+                row.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
                 row.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
                 row.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
 

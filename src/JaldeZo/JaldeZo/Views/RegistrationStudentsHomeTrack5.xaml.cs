@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistrationStudentsHomeTrack5 : BaseView
     {
         private GridHeaderView gridHeaderView;

@@ -7,7 +7,7 @@ using JaldeZo.Interfaces;
 using JaldeZo.Model;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Models;
-using JaldeZo.Services;
+using JaldeZo.API.Model;
 using JaldeZo.ViewModels;
 using Plugin.Settings;
 using Prism.Ioc;

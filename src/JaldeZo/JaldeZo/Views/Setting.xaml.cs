@@ -1,6 +1,5 @@
 using System;
 using JaldeZo.Controls;
-using JaldeZo.Config;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
 using JaldeZo.ViewModels;

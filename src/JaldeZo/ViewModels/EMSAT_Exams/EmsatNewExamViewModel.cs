@@ -383,7 +383,7 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 await ServiceCatalogController.UpdateDraft(model.CRMApplicationId, model.ServiceId, _serviceDraft.OrderNumber, JsonConvert.SerializeObject(model));
 
                 var submitResult = await EmSATController.EmsatSubmitNewExam(model);
-                if (submitResult.isSuccess)
+                if (submitResult.success)
                 {
                     _emsatExamResponse = submitResult.response;
                     if (!_emsatExamResponse.IsPaymentRequired)
@@ -406,7 +406,7 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 }
                 else
                 {
-                    string errorMessage = StringHelper.IsNotNullOrWhiteSpace(submitResult.errorMessage) ? submitResult.errorMessage : ApplicationResource.servererror;
+                    string errorMessage = StringHelper.IsNotNullOrWhiteSpace(submitResult.msg) ? submitResult.msg : ApplicationResource.servererror;
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, errorMessage, ApplicationResource.OK);
                 }
             }
@@ -600,8 +600,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 var isValidEmsatUser = await EmSATController.CheckEMSATBusinessRules(emirateId: _emsatExamSubmit.EmiratesId, email: _emsatExamSubmit.Email);
                 if (!isValidEmsatUser.IsSuccess)
                 {
-                    if (isValidEmsatUser.ErrorType == EMSATCheckBusinessRuleErrorTypeEnum.UAEPASSNotCompleted
-                        || isValidEmsatUser.ErrorType == EMSATCheckBusinessRuleErrorTypeEnum.EmsatRegistrationNotCompleted)
+                    if (isValidEmsatUser.ErrorType == (int)EMSATCheckBusinessRuleErrorTypeEnum.UAEPASSNotCompleted
+                        || isValidEmsatUser.ErrorType == (int)EMSATCheckBusinessRuleErrorTypeEnum.EmsatRegistrationNotCompleted)
                     {
 
                         if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.YourEmsatProfileIsNotCompletedDoYouWantToCompleteItNow, ApplicationResource.Yes, ApplicationResource.No))

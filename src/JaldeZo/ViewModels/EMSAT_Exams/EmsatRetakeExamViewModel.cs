@@ -1,5 +1,4 @@
 using JaldeZo.API.Controllers;
-using JaldeZo.API.Helper;
 using JaldeZo.API.Model;
 using JaldeZo.API.Model.APImodels;
 using JaldeZo.Enums;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using JaldeZo.API.Controllers;
 using JaldeZo.API.Model;
-using JaldeZo.CallAPI;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model.JsonModels;

@@ -9,14 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views.MyApplication
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyApplicationPage : ContentPage
     {
-        public MyApplicationPage()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class ApplicationItemTemplate
         {
             private static readonly Color SeparatorColor = Color.FromHex("#DBDBDB");

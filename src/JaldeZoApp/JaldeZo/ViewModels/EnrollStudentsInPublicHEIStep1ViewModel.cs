@@ -4,7 +4,6 @@ using System.Linq;
 using JaldeZo.API.Controllers;
 using JaldeZo.Enums;
 using JaldeZo.Model.JsonModels;
-using JaldeZo.Model.ResponseModels;
 using JaldeZo.Model.UiModels;
 using Xamarin.Forms;
 

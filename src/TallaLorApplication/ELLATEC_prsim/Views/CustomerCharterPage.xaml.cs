@@ -47,7 +47,7 @@ namespace JaldeZo.Views
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
-                await Helpers.CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, Resources.ApplicationResource.ErrorTitle, Resources.ApplicationResource.NoConnectionMessage, Resources.ApplicationResource.OK);
+                await Helpers.CustomAlert.DisplayAlert(Enums.AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.ErrorTitle, JaldeZo.Resources.ApplicationResource.NoConnectionMessage, JaldeZo.Resources.ApplicationResource.OK);
                 return;
             }
             await Navigation.PushModalAsync(new AboutUsMinisters());

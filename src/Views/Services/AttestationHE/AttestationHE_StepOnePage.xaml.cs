@@ -2,7 +2,6 @@ using JaldeZo.Controls;
 using JaldeZo.Controls.Popup;
 using JaldeZo.Controls.StepsService;
 using JaldeZo.Resources;
-using JaldeZo.ViewModels.Services;
 using System.Linq;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.Helpers;

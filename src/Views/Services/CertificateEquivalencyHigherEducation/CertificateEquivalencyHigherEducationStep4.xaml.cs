@@ -1,7 +1,6 @@
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
-using JaldeZo.OpenedCustomXamarinForms;
 using JaldeZo.ViewModels;
 using JaldeZo.ViewModels.CertificateEquivalencyHigherEducation;
 using System;

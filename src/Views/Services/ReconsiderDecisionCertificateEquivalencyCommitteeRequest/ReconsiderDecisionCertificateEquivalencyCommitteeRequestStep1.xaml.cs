@@ -3,7 +3,9 @@ using JaldeZo.Controls.StepsService;
 using JaldeZo.Helpers;
 using JaldeZo.Resources;
 using System;
+using MaskedBehavior = Xamarin.CommunityToolkit.Behaviors.MaskedBehavior;
 using Xamarin.CommunityToolkit.Effects;
+using JaldeZo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,6 +20,17 @@ namespace JaldeZo.Views.Services
         public ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep1()
         {
             InitializeComponent();
+        }
+
+        public ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep1(string serviceId, string applicationId, bool isEdit, JaldeZo.Enums.ServiceStatusEnum serviceStatus, string backendRequestId, JaldeZo.Model.ReconsiderDecisionCertificateEquivalency.ReconsiderEquivalency reconsiderEquivalency, string title)
+        {
+            InitializeComponent();
+            newBaseViewModel.WireViewModel(this, new JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRequest.ReconsiderDecisionCertificateEquivalencyCommitteeRequestVM(serviceId, applicationId, isEdit, serviceStatus, backendRequestId, reconsiderEquivalency, title));
+        }
+
+        void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            gridHeaderView.OnCornerChangeing((float)e.ScrollY);
         }
 
         private void InitializeComponent()

@@ -83,7 +83,7 @@ namespace JaldeZo.Views
                 Grid.SetRow(subjectEntry, 1);
                 Grid.SetColumn(subjectEntry, 0);
                 subjectEntry.SetDynamicResource(VisualElement.StyleProperty, "ImageEntryStyle");
-                subjectEntry.SetBinding(Entry.TextProperty, new Binding("Subject", BindingMode.OneWay));
+                subjectEntry.SetBinding(Entry.TextProperty, new Binding("Subject", BindingMode.TwoWay));
                 subjectEntry.SetDynamicResource(ImageEntry.TintColorProperty, "themeWithRedColor");
                 subjectEntry.Margin = entryMargin;
                 grid.Children.Add(subjectEntry);
@@ -132,7 +132,7 @@ namespace JaldeZo.Views
                 Grid.SetRow(scoreEntry, 1);
                 Grid.SetColumn(scoreEntry, 1);
                 scoreEntry.SetDynamicResource(VisualElement.StyleProperty, "ImageEntryStyle");
-                scoreEntry.SetBinding(Entry.TextProperty, new Binding("Score", BindingMode.OneWay));
+                scoreEntry.SetBinding(Entry.TextProperty, new Binding("Score", BindingMode.TwoWay));
                 scoreEntry.SetDynamicResource(ImageEntry.TintColorProperty, "themeWithRedColor");
                 scoreEntry.Margin = entryMargin;
                 grid.Children.Add(scoreEntry);

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JaldeZo.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class ApplicationForScholarships5 : BaseView
 {
     public ApplicationForScholarships5(ApplicationForScholarshipsVM applicationForScholarshipsVM)
@@ -16,6 +15,10 @@ public partial class ApplicationForScholarships5 : BaseView
         FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
         newBaseViewModel.WireViewModel(this, applicationForScholarshipsVM);
+        BindableLayout.SetItemTemplate(ibLayout, new DataTemplate(new HighschoolSubjectTemplate().LoadDataTemplate));
+        BindableLayout.SetItemTemplate(oLayout, new DataTemplate(LoadHighschoolSubjectTemplate));
+        BindableLayout.SetItemTemplate(asLayout, new DataTemplate(LoadDataTemplate));
+        BindableLayout.SetItemTemplate(aLayout, new DataTemplate(CreateSubjectScoreTemplate));
 
     }
     private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)

@@ -8,7 +8,6 @@ namespace JaldeZo.ViewModels
     using JaldeZo.Model.JsonModels;
     using JaldeZo.Model.UiModels;
     using Newtonsoft.Json.Linq;
-    using Prism.Events;
     using Prism.Navigation;
     using RestSharp;
     using SkiaSharp.Views.Forms;

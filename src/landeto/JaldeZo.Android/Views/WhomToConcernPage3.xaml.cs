@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using JaldeZo.Extensions;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
 using JaldeZo.Resources;

@@ -7,6 +7,13 @@ namespace JaldeZo.Views
 {
     public partial class WhomToConcernPage1 : BaseView
     {
+        AbsoluteLayout Detail;
+        GridHeaderView gridHeaderView;
+        GoldButton btn_continue;
+        Label lblHeader;
+        Image btnBack;
+        TapGestureRecognizer backButton;
+
         private void InitializeComponent()
         {
             var root = new Grid();

@@ -79,7 +79,7 @@ namespace JaldeZo.API.Controllers
             return false;
         }
 
-        public static async Task<IEnumerable<DocumentUIModel>> GetDocuments(string applicationId, IEnumerable<DocumentUIModel> documents, bool order = true)
+        public static async Task<IEnumerable<DocumentUIModel>> GetDocuments(string applicationId, IEnumerable<DocumentUIModel> documents, bool order = true, bool isEditWithoutSave = false)
         {
             if (CrossConnectivity.Current.IsConnected)
             {

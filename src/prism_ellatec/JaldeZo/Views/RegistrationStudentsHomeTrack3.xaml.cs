@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegistrationStudentsHomeTrack3 : BaseView
     {
         private static readonly Color SeparatorColor = Color.FromRgb(212, 212, 212);

@@ -4,6 +4,7 @@ using System;
 using Xamarin.Forms;
 using Prism.Mvvm;
 using Prism.Navigation;
+using Prism.Ioc;
 using JaldeZo.ViewModels;
 using JaldeZo.Interfaces;
 using JaldeZo.Resources;
@@ -14,7 +15,7 @@ using Plugin.Connectivity;
 namespace JaldeZo.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class AboutUs 
+    public partial class AboutUs : ContentPage
     {
         private PageNavigationService _Pagenavigationservice;
         AboutUsViewModel _vm;

@@ -16,7 +16,6 @@ using Prism.Services;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 
 namespace JaldeZo.ViewModels;

@@ -1,6 +1,5 @@
 using JaldeZo.API.Controllers;
 using JaldeZo.API.Model;
-using JaldeZo.Constants;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model.UiModels;
@@ -22,15 +21,12 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using JaldeZo.Model.JsonModels;
 using Application = Xamarin.Forms.Application;
-using JaldeZo.Helpers.Services;
-using JaldeZo.Model.Taxes;
-using JaldeZo.Views.Services.SocialPoliceClearanceCertificate;
+using UserProfile = JaldeZo.API.Model.UserProfile;
 using Xamarin.Forms.Internals;
 using JaldeZo.Views.Services.ConfirmationPage;
 using JaldeZo.Views;
 using Flurl.Http;
 using JaldeZo.Models;
-using HtmlLabel.Forms.Plugin.Abstractions;
 
 namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
 {

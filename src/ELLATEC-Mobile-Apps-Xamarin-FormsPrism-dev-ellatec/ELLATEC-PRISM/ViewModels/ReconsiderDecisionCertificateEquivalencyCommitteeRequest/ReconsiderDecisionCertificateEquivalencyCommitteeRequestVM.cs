@@ -10,7 +10,6 @@ using JaldeZo.Model.ReconsiderDecisionCertificateEquivalency;
 using JaldeZo.Resources;
 using JaldeZo.Views;
 using JaldeZo.Views.Services;
-using JaldeZo.Views.AddCourses;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
@@ -407,7 +406,7 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
 
         private void LoadUserProfileData()
         {
-            UserProfile userProfile = Settings.UserProfile;
+            JaldeZo.API.Model.UserProfile userProfile = Settings.UserProfile;
 
             Name = userProfile.FullName;
             EmirateID = userProfile.EmiratesIdNumber;

@@ -9,11 +9,9 @@ using JaldeZo.Model.JsonModels;
 using Newtonsoft.Json.Linq;
 using Plugin.Connectivity;
 using RestSharp;
-using Xamarin.CommunityToolkit.ObjectModel;
 using System.Collections.Generic;
 using JaldeZo.Model.ToWhomItMayConcernCertificate;
 using JaldeZo.Model.UiModels;
-using Prism.Logging;
 using Prism.Ioc;
 using JaldeZo.Resources;
 

@@ -1,5 +1,4 @@
 using System;
-using JaldeZo.Controls.RadioButtons.iOS;
 using JaldeZo.Views.Services.GE_Service.TransfereOutside;
 using JaldeZo.API.Model;
 using JaldeZo.Enums;
@@ -15,7 +14,6 @@ using Xamarin.Forms.Internals;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
 using JaldeZo.Views.Services.ConfirmationPage;
-using JaldeZo.Views.Services.HappinessMeterView;
 using Prism.Commands;
 using Xamarin.Forms;
 using Xamarin.Essentials;

@@ -1,5 +1,5 @@
 using JaldeZo.ViewModels;
-using JaldeZo.Views.popup;
+using Xamarin.Forms.Xaml;
 using Prism.Ioc;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Extensions;

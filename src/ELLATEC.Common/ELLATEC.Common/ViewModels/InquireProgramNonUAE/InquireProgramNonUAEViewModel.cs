@@ -1451,7 +1451,7 @@ namespace JaldeZo.ViewModels.InquireProgramNonUAE
                 if (attachmentConfig != null && attachmentConfig.Any())
                 {
                     var documents = _serviceStatus != ServiceStatusEnum.Returned ?
-                            await DocumentController.GetDocuments(_serviceDraft.CRM_Id, attachmentConfig, mockEnabled: true)
+                            await DocumentController.GetDocuments(_serviceDraft.CRM_Id, attachmentConfig)
                             : await DocumentController.GetReturnedDocuments(_serviceDraft.CRM_Id, attachmentConfig);
 
                     if (documents != null && documents.Any())

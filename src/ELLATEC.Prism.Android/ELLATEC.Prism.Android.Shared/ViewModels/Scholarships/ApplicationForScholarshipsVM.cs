@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using Xamarin.CommunityToolkit.ObjectModel;
 using JaldeZo.Views;
 using JaldeZo.Helpers;
 using JaldeZo.Enums;

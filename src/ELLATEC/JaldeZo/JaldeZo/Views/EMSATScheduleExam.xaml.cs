@@ -33,6 +33,7 @@ namespace JaldeZo.Views
 
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             newBaseViewModel.WireViewModel(this, _eMSATScheduleExamVM);
+            scoreList.ItemTemplate = CreateSubjectResultTemplate();
         }
         private void ScrollView_Scrolled(object sender, Xamarin.Forms.ScrolledEventArgs e)
         {

@@ -31,7 +31,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     await GoBack(obj);
                 },
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
             );
 
         public DelegateCommand<object> ContinueCommand =>
@@ -41,7 +41,7 @@ namespace JaldeZo.ViewModels.Equivalency
                     return Continue(obj);
                 },
                 () => CommonUtils.IsNavigating,
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
             );
 
         public DelegateCommand<object> ViewNextCommand =>
@@ -51,7 +51,7 @@ namespace JaldeZo.ViewModels.Equivalency
                     return ViewNextCommandExecute(obj);
                 },
                 () => CommonUtils.IsNavigating,
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
             );
 
         public DelegateCommand<object> ResubmitCommand =>
@@ -61,7 +61,7 @@ namespace JaldeZo.ViewModels.Equivalency
                     return ResubmitCommandExecute(obj);
                 },
                 () => CommonUtils.IsNavigating,
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
             );
 
         public ICommand SaveDraftCommand =>
@@ -71,43 +71,43 @@ namespace JaldeZo.ViewModels.Equivalency
                     await SaveDraftCommandExecute(obj);
                 },
                 () => CommonUtils.IsNavigating,
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
             );
 
         public DelegateCommand<object> ChangeSelectRequestTypeCommand =>
             new BaseCommandHandler<object>(
                  obj => ChangeSelectedRequestType(obj),
-                 error => CallApi.Hide()
+                 error: error => CallApi.Hide()
                 );
 
         public ICommand SelectedNationlityChangedCommand =>
             new BaseCommandHandler<LookupsUiModel>(
                 obj => SelectedNationlityChanged(obj),
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
 
         public ICommand SelectedMobileCodeChangedCommand =>
             new BaseCommandHandler<LookupsUiModel>(
                 obj => SelectedMobileCodeChanged(obj),
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
 
         public ICommand SelectedCountryOfStudyChangedCommand =>
             new BaseCommandHandler<LookupsUiModel>(
                 obj => SelectedCountryOfStudyChanged(obj),
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
 
         public ICommand SelectedLanguageChangedCommand =>
             new BaseCommandHandler<LookupsUiModel>(
                 obj => SelectedLanguageChanged(obj),
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
 
         public ICommand SelectedCurriculumChangedCommand =>
             new BaseCommandHandler<LookupsUiModel>(
                 obj => SelectedCurriculumChanged(obj),
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
 
         public ICommand CloseServiceCommand => new Command(() => CloseServiceMethod());
@@ -294,7 +294,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     return equivalencyLookups == null || ServiceDetails == null;
                 },
-                error => CallApi.Hide()
+                error: error => CallApi.Hide()
                 );
         }
 

@@ -9,6 +9,7 @@ namespace JaldeZo.Views
 	{
 		private sealed partial class me
 		{
+			internal object[] parentValues;
 			internal object LoadDataTemplate()
 			{
 				var detailsLayout = new StackLayout();

@@ -248,11 +248,11 @@ namespace JaldeZo.ViewModels
                 AttestationfModel.attachments.AddRange(Attachments);
                 var createresult = await HandleWebRequest(_attestationWebRequests.PostAttestationsTeachingStaffHE(AttestationfModel), true, ApplicationResource.Loading);
 
-                if (createresult.IsSuccessful)
+                if (createresult.didSucceed)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await Navigation.PushModalAsync(new HappinessMeterView(6589.ToString(), createresult.receiveJsonModel.applicationId, true, false, null, 4));
+                        await Navigation.PushModalAsync(new HappinessMeterView(6589.ToString(), createresult.responses.applicationId, true, false, null, 4));
                     });
                 }
             }
@@ -659,9 +659,9 @@ namespace JaldeZo.ViewModels
             try
             {
                 var result = await HandleWebRequest(_lookupsWebRequests.GetUserProfile());
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    profileModel UserProfile = result.receiveJsonModel.profile;
+                    profileModel UserProfile = result.responses.profile;
                     AttestationfModel = new AttestationsTeachingStaffHEJsonModel();
 
                     //Step1
@@ -711,9 +711,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest<LookupsRootObjectJsonModel>(_lookupsWebRequests.GetAttestationHENationalities());
 
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.receiveJsonModel.list));
+                    NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception)
@@ -728,9 +728,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest<LookupsRootObjectJsonModel>(_lookupsWebRequests.GetAttestationHEMobileCode());
 
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.receiveJsonModel.list));
+                    MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception)
@@ -745,9 +745,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest<LookupsRootObjectJsonModel>(_lookupsWebRequests.GetAttestationHEEmirates());
 
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.receiveJsonModel.list));
+                    EmirateList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception)
@@ -762,9 +762,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest<LookupsRootObjectJsonModel>(_lookupsWebRequests.GetAttestationHEInstitutes());
 
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    InstituteList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(result.receiveJsonModel.list));
+                    InstituteList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(result.responses.list));
                 }
             }
             catch (Exception)
@@ -778,9 +778,9 @@ namespace JaldeZo.ViewModels
             {
                 var result = await HandleWebRequest<LookupsRootObjectJsonModel>(_lookupsWebRequests.GetDocumentTypes());
 
-                if (result.IsSuccessful)
+                if (result.didSucceed)
                 {
-                    DocumentTypeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.receiveJsonModel.list));
+                    DocumentTypeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(result.responses.list));
                 }
             }
             catch (Exception)

@@ -2,7 +2,6 @@ using JaldeZo.Controls;
 using JaldeZo.Effects;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
-using JaldeZo.Resources.Styles;
 using JaldeZo.ViewModels.Equivalency;
 using System;
 using Xamarin.Forms;

@@ -3,7 +3,7 @@ namespace JaldeZo.API.Model
     public class SubServiceDetails
     {
         public Details details { get; set; }
-        public object additionalFieldsArabic { get; set; }
-        public object additionalFieldsEnglish { get; set; }
+        public AdditionalFieldsArabic additionalFieldsArabic { get; set; }
+        public AdditionalFieldsEnglish additionalFieldsEnglish { get; set; }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using JaldeZo.Services;
-using JaldeZo.Ultils;
 using Newtonsoft.Json;
 using Prism.Navigation;
 using Flurl.Http.Content;
@@ -17,17 +15,14 @@ using Xamarin.Forms;
 using JaldeZo.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms.Internals;
-using JaldeZo.Ultils.Helpers;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.API.Controllers;
-using JaldeZo.Model.BindingModels;
 
 namespace JaldeZo.ViewModels
 {
     public partial class EnrollStudentsInPublicHEIStep1ViewModel : newBaseViewModel
     {
-        private ObservableCollection<LookUpData> _DisabilitySubCategoryList;
         public ObservableCollection<LookUpData> DisabilitySubCategoryList
         {
             get => _DisabilitySubCategoryList;
@@ -167,7 +162,6 @@ namespace JaldeZo.ViewModels
         }
 
         #region ==================== العبارات ==================
-        ObservableCollection<LookUpData> _PreferenceList;
         public ObservableCollection<LookUpData> PreferenceList
         {
             get => _PreferenceList;
@@ -177,7 +171,6 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged(nameof(PreferenceList));
             }
         }
-        ObservableCollection<LookUpData> _PreferenceList1;
         public ObservableCollection<LookUpData> PreferenceList1
         {
             get => _PreferenceList1;
@@ -188,7 +181,6 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        LookUpData _SelectFirstPreference;
         public LookUpData SelectFirstPreference
         {
             get => _SelectFirstPreference;
@@ -624,7 +616,6 @@ namespace JaldeZo.ViewModels
         #region ============= ADPOLY
         //------ CAMPUS DP ADPOLY
 
-        ObservableCollection<LookupsUiModel> _AdpolyCampusesList;
         public ObservableCollection<LookupsUiModel> AdpolyCampusesList
         {
             get => _AdpolyCampusesList;
@@ -636,7 +627,6 @@ namespace JaldeZo.ViewModels
         }
 
 
-        LookupsUiModel _SelectAdpolyCampuses;
         public LookupsUiModel SelectAdpolyCampuses
         {
             get => _SelectAdpolyCampuses;
@@ -673,7 +663,6 @@ namespace JaldeZo.ViewModels
 
 
         //------ PROGRAMS  ADPOLY
-        ObservableCollection<LookUpData> _ADPOLYProgramList;
         public ObservableCollection<LookUpData> ADPOLYProgramList
         {
             get => _ADPOLYProgramList;
@@ -683,7 +672,6 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged(nameof(ADPOLYProgramList));
             }
         }
-        LookUpData _SelectADPOLYProgram;
         public LookUpData SelectADPOLYProgram
         {
             get => _SelectADPOLYProgram;
@@ -706,7 +694,6 @@ namespace JaldeZo.ViewModels
 
         //------ CAMPUS DP ADVETI
 
-        ObservableCollection<LookupsUiModel> _AdvetiCampusesList;
         public ObservableCollection<LookupsUiModel> AdvetiCampusesList
         {
             get => _AdvetiCampusesList;
@@ -718,7 +705,6 @@ namespace JaldeZo.ViewModels
         }
 
 
-        LookupsUiModel _SelectAdvetiCampuses;
         public LookupsUiModel SelectAdvetiCampuses
         {
             get => _SelectAdvetiCampuses;
@@ -760,7 +746,6 @@ namespace JaldeZo.ViewModels
 
 
         //------ PROGRAMS  ADVETI
-        ObservableCollection<LookUpData> _ADVETIProgramList;
         public ObservableCollection<LookUpData> ADVETIProgramList
         {
             get => _ADVETIProgramList;
@@ -770,7 +755,6 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged(nameof(ADVETIProgramList));
             }
         }
-        LookUpData _SelectADVETIProgram;
         public LookUpData SelectADVETIProgram
         {
             get => _SelectADVETIProgram;
@@ -799,7 +783,6 @@ namespace JaldeZo.ViewModels
         #region ============= FCHS
         //------ CAMPUS DP FCHS
 
-        ObservableCollection<LookupsUiModel> _FchsCampusesList;
         public ObservableCollection<LookupsUiModel> FchsCampusesList
         {
             get => _FchsCampusesList;

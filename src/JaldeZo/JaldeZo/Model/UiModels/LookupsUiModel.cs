@@ -13,6 +13,8 @@ namespace JaldeZo.Model.UiModels
 
         public string Name { get; set; }
 
+        public string Title { get; set; }
+
         public int is_selected { get; set; }
 
         bool isSelected;

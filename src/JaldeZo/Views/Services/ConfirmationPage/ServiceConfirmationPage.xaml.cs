@@ -23,7 +23,7 @@ namespace JaldeZo.Views.Services.ConfirmationPage
         {
             InitializeComponent();
             
-            vm = new ServiceConfirmationViewModel(crmId, null, stepNum);
+            vm = new ServiceConfirmationViewModel(crmId, null, stepNum, null);
             stepBar.IsVisible = stepNum > 0;
             BindingContext = vm;
             Title = "ServiceConfirmationPage";
@@ -52,7 +52,7 @@ namespace JaldeZo.Views.Services.ConfirmationPage
 
         private void btnBack_Clicked(object sender, EventArgs e)
         {
-            Application.Current.MainPage.Navigation.PopModalAsync();
+            Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
         }
 
         protected override bool OnBackButtonPressed()

@@ -3,12 +3,10 @@ using Xamarin.Essentials;
 using JaldeZo.Interfaces;
 using JaldeZo.Helpers;
 using JaldeZo.WebRequests;
-using JaldeZo.Helpers.Encryptions;
 using Xamarin.Forms;
 using Prism.Services;
 using Prism.Navigation;
 using JaldeZo.Abstractions.WebRequestAbstractions;
-using JaldeZo.Model.PASIPodel.RS;
 
 namespace JaldeZo.ViewModels
 {

@@ -53,8 +53,6 @@ namespace JaldeZo.Views.Services.GE_Service.TransfereOutside
         {
             switch (viewModel._applicationStatus)
             {
-                case Enums.ServiceStatusEnum.Completed:
-                    break;
                 case Enums.ServiceStatusEnum.Returned:
                     VisualStateManager.GoToState(actionButtons, "Returned");
                     break;

@@ -4,7 +4,6 @@ using JaldeZo.ViewModels;
 using Plugin.Media;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static JaldeZo.Models.AppointmentModel;
 
 namespace JaldeZo.Views
 {

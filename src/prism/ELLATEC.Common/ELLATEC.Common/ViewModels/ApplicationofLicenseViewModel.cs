@@ -12,8 +12,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static JaldeZo.Abstractions.WebRequestAbstractions.IApplicationFormWebRequest;
-using static JaldeZo.Helpers.ValidationControls;
 using static JaldeZo.Resources.ApplicationResource;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.WebRequests;

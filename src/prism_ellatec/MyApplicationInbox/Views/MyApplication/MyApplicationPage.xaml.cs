@@ -6,7 +6,6 @@ using JaldeZo.Controls;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Model.UiModels;
-using JaldeZo.Properties;
 using JaldeZo.ViewModels.MyApplication;
 using Prism.Navigation;
 using Prism.Services;
@@ -61,8 +60,8 @@ namespace JaldeZo.Views.MyApplication
             {
                 _selection = (e.CurrentSelection.FirstOrDefault() as SelectionUIModel);
                 index = _myApplicationViewModel.HeaderList.IndexOf(_selection);
-                _myApplicationViewModel.IsBusy = true;
-                List<MyApplicationUIModel> temp = new List<MyApplicationUIModel>(tempApplicationslist);
+                if (_selection == null)
+                    return;
                 switch (index)
                 {
                     case 0:
@@ -77,12 +76,7 @@ namespace JaldeZo.Views.MyApplication
                         break;
                 }
                 await Task.Delay(100);
-                if (_selection.ServiceStatusId == -1)
-                    _myApplicationViewModel.MyApplicationList = _myApplicationViewModel.TempList;
-                else
-                    _myApplicationViewModel.MyApplicationList = new System.Collections.ObjectModel.ObservableCollection<MyApplicationUIModel>(_myApplicationViewModel.TempList.Where(a => a.ServiceStatusId == _selection.ServiceStatusId));
-                _myApplicationViewModel.SetResultStatus();
-                _myApplicationViewModel.IsBusy = false;
+                _myApplicationViewModel.ChangeSelectedHeaderCommand.Execute(_selection);
             }
             catch (Exception ex) { CommonUtils.ReportException(ex); }
         }

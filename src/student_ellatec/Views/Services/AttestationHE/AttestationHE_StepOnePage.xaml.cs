@@ -2,15 +2,12 @@ using System;
 using JaldeZo.ViewModels.AttestationHE;
 using JaldeZo.Enums;
 using Xamarin.CommunityToolkit;
-using Xamarin.CommunityToolkit.Core;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using JaldeZo.Helpers;
 using JaldeZo.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
-using JaldeZo.Validators;
 
 
 namespace JaldeZo.Views.Services.AttestationHE
@@ -29,18 +26,13 @@ namespace JaldeZo.Views.Services.AttestationHE
 
         }
 
-        private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
-        {
-            try
-            {
-                this.gridHeaderView.OnCornerChangeing((float)e.ScrollY);
-            }
-            catch (Exception Ex)
-            {
-                this.gridHeaderView.OnCornerChangeing(0);
-                Console.WriteLine(Ex.Message);
-            }
-        }
+        // The checks run when the page scrolls back to the top: each tells whether its field (when shown) is filled in.
+        System.Threading.Tasks.Task<bool> validationPell() => System.Threading.Tasks.Task.FromResult(attestationHE_ViewModel.SelectedInstitue != null);
+        System.Threading.Tasks.Task<bool> StudentId() => System.Threading.Tasks.Task.FromResult(!attestationHE_ViewModel.ShowStudentId || !string.IsNullOrWhiteSpace(attestationHE_ViewModel.StudentId));
+        System.Threading.Tasks.Task<bool> JobTitle() => System.Threading.Tasks.Task.FromResult(!attestationHE_ViewModel.ShowJobTitle || !string.IsNullOrWhiteSpace(attestationHE_ViewModel.JobTitle));
+        System.Threading.Tasks.Task<bool> validateStartYear() => System.Threading.Tasks.Task.FromResult(!attestationHE_ViewModel.ShowStartYear || int.TryParse(attestationHE_ViewModel.YearOfStartStudy, out _));
+        System.Threading.Tasks.Task<bool> validateEndYear() => System.Threading.Tasks.Task.FromResult(!attestationHE_ViewModel.ShowEndYear || int.TryParse(attestationHE_ViewModel.YearOfEndStudy, out _));
+        System.Threading.Tasks.Task<bool> validationPrevStudyLevel() => System.Threading.Tasks.Task.FromResult(!attestationHE_ViewModel.ShowPrevStudyLevel || attestationHE_ViewModel.SelectedPrevStudyLevel != null);
 
         protected override void OnAppearing()
         {

@@ -11,6 +11,7 @@ using JaldeZo.Views;
 using JaldeZo.Views.Services;
 using JaldeZo.Views.Services.AttestationHE;
 using JaldeZo.Views.Services.CertificateEquivalencyHigherEducation;
+using JaldeZo.Views.Services.EquivalencyAndAttestations;
 using JaldeZo.Views.Services.EMSAT_Exams;
 using JaldeZo.Views.Services.GE_Service;
 using JaldeZo.Views.Services.GE_Service.GEOutsideCountry;
@@ -318,13 +319,13 @@ namespace JaldeZo.ViewModels.MyApplication
             switch (application.ProductNumber)
             {
                 case "109.07.008.000":
-                    await App.Current.MainPage.Navigation.PushModalAsync(new CCCInquiryStep1(application.ServiceName, application.ServiceId, application.ApplicationId, isEdit ? ServiceActionEnum.Edit : ServiceActionEnum.View));
+                    await App.Current.MainPage.Navigation.PushModalAsync(new CCCInquiryStep1(application.ServiceName, application.ServiceId, application.ApplicationId, isEdit ? ServiceActionEnum.EDIT : ServiceActionEnum.VIEW));
                     break;
                 case "109.07.009.000":
                     await App.Current.MainPage.Navigation.PushModalAsync(new CCCSuggestionStep1(application.ServiceName, serviceStatus, application.ServiceId, application.ApplicationId));
                     break;
                 case "109.07.010.000":
-                    await App.Current.MainPage.Navigation.PushModalAsync(new CCCComplainStep1(application.ServiceName, application.ServiceId, application.ApplicationId, isEdit ? ServiceActionEnum.Edit : ServiceActionEnum.View));
+                    await App.Current.MainPage.Navigation.PushModalAsync(new CCCComplainStep1(application.ServiceName, application.ServiceId, application.ApplicationId, isEdit ? ServiceActionEnum.EDIT : ServiceActionEnum.VIEW));
                     break;
                 case "109.12.004.000":
                     await App.Current.MainPage.Navigation.PushModalAsync(new AttestationHE_StepOnePage(application.ServiceId, serviceStatus, application.ApplicationId, application.BackendRequestId, application.ServiceName));

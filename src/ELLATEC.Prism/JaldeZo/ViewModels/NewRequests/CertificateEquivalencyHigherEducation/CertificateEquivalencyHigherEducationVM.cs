@@ -1,20 +1,14 @@
 using DLToolkit.Forms.Controls;
 using Microcharts;
 using Microsoft.AppCenter.Crashes;
-using JaldeZo.BottomSheets;
 using JaldeZo.Controls;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model;
-using JaldeZo.Model.Authentication;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
-using JaldeZo.Services;
-using JaldeZo.Services.Anonymous;
 using JaldeZo.Views;
-using JaldeZo.Views.Anonymous;
-using JaldeZo.Views.Popup;
 using Newtonsoft.Json;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -340,7 +334,7 @@ namespace JaldeZo.ViewModels
                     return;
 
                 var result = await HandleWebRequest<ApiResult>(_icertificateequivalencyHigherEducationWebRequest.UpdatePreviouscertificates(requestJsonModel));
-                if (result.IsConnected)
+                if (result.didSucceed)
                 {
                     if (!_IsSave)
                     {
@@ -367,7 +361,7 @@ namespace JaldeZo.ViewModels
                     return;
 
                 var result = await HandleWebRequest<ApiResult>(_icertificateequivalencyHigherEducationWebRequest.AddPreviouscertificates(requestJsonModel));
-                if (result.IsConnected)
+                if (result.didSucceed)
                 {
                     if (!_IsSave)
                     {
@@ -462,7 +456,7 @@ namespace JaldeZo.ViewModels
                     return;
 
                 var result = await HandleWebRequest<ApiResult>(_icertificateequivalencyHigherEducationWebRequest.AddAttachment(requestJsonModel));
-                if (result.IsConnected)
+                if (result.didSucceed)
                 {
                     if (IsNormalMode == true)
                     {
@@ -534,9 +528,9 @@ namespace JaldeZo.ViewModels
             {
 
                 var result = await HandleWebRequest<FollowUpGeneralInformationJsonModel>(_icertificateequivalencyHigherEducationWebRequest.GetGeneralInformation(_Requestid));
-                if (result.IsConnected)
+                if (result.didSucceed)
                 {
-                    GeneralInformation = result.Result.GeneralInformation;
+                    GeneralInformation = result.responses.GeneralInformation;
                     SelectedGender = GenderList?.FirstOrDefault(x => x.id == GeneralInformation?.GenderId);
                     SelectNationality = NationalityList?.FirstOrDefault(x => x.id == GeneralInformation?.NationalityId);
                     SelectedEmirate = EmirateList?.FirstOrDefault(x => x.id == GeneralInformation?.EmirateId);
@@ -561,9 +555,9 @@ namespace JaldeZo.ViewModels
             {
 
                 var result = await HandleWebRequest<FollowUpCertificateListJsonModel>(_icertificateequivalencyHigherEducationWebRequest.GetListCertificate(_Requestid));
-                if (result.IsConnected)
+                if (result.didSucceed)
                 {
-                    CertificateList = new ObservableCollection<CertificateDetailsJsonModel>(result.Result.CertificateList);
+                    CertificateList = new ObservableCollection<CertificateDetailsJsonModel>(result.responses.CertificateList);
 
                 }
             }

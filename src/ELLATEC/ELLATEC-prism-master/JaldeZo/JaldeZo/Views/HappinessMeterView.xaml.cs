@@ -23,7 +23,20 @@ namespace JaldeZo.Views
         bool _isLoaded;
         string _crmApplicationId;
         int _stepNum;
-        public HappinessMeterView(string serviceid,string applicationId,bool isPayment,bool isGeneral=false, string crmId=null, int stepNum=4)
+        // The named-argument forms the services' view models use: the shown number, the CRM id and the step are mapped onto the main constructor.
+        public HappinessMeterView(object serviceId = null, object refNumber = null, bool isPaymentRequired = false, bool isConcurrentExam = false, string applicationId = null, int stepNumber = 4,
+            bool status = false, bool isfromsubmitrquest = false, string tamminapplicationid = null, bool isMusanedService = false, bool isPaymentDone = false,
+            string crmApplicationId = null, string templateId = null, string decisiveId = null)
+            : this(serviceId?.ToString() ?? templateId, refNumber?.ToString() ?? decisiveId, isPaymentRequired, false, crmApplicationId ?? applicationId ?? tamminapplicationid, stepNumber)
+        {
+        }
+        public HappinessMeterView(string serviceId, object applicationId, bool IsCCC, bool IsPES, string crmId, int stepNum) : this(serviceId, applicationId?.ToString(), false, false, crmId, stepNum)
+        {
+        }
+        public HappinessMeterView(object serviceid, object applicationId, bool isPayment, bool isComeFromSuccess, string crmId, int stepNum) : this(serviceid?.ToString(), applicationId?.ToString(), isPayment, false, crmId, stepNum)
+        {
+        }
+        public HappinessMeterView(string serviceid,string applicationId = null,bool isPayment = false,bool isGeneral=false, string crmId=null, int stepNum=4)
         {
             InitializeComponent();
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;

@@ -508,8 +508,8 @@ namespace JaldeZo.ViewModels.Equivalency
                     }
                     CallApi.Show();
                     var application = await SubmitApplication(CreateSubmitModel());
-                    if (application.isSucceed)
-                        await Application.Current.MainPage.Navigation.PushModalAsync(new HappinessMeterView(8531.ToString(), application.applicationNumber, false, false, _serviceDraft.CRM_Id));
+                    if (application.isSuccess)
+                        await Application.Current.MainPage.Navigation.PushModalAsync(new HappinessMeterView(8531.ToString(), application.applicationId, false, false, _serviceDraft.CRM_Id));
                     else
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
 

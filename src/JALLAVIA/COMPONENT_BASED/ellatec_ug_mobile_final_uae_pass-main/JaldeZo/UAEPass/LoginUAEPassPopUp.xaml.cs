@@ -56,7 +56,7 @@ namespace JaldeZo.UAEPass
 
         async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            await PopupNavigation.Instance.PushAsync(this);
+            await PopupNavigation.Instance.RemovePageAsync(this);
         }
     }
 }

@@ -414,13 +414,13 @@ namespace JaldeZo.ViewModels
         }
 
         private PESProfileModel _userProfileData = new PESProfileModel();
-        private UserProfile _userProfile;
+        private JaldeZo.API.Model.UserProfile _userProfile;
         private ServiceDraftResponse _serviceDraft;
         private string _serviceid;
         private string _applicationDraftId;
         public ServiceStatusEnum _serviceStatus;
 
-        public UserProfile UserProfile
+        public JaldeZo.API.Model.UserProfile UserProfile
         {
             get
             {

@@ -3,12 +3,8 @@ using Prism.Commands;
 using Prism.Navigation;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.Authentication;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
-using JaldeZo.Services;
-using JaldeZo.View._1_Entrepreneurship._2_EnrollPublicHEI;
-using JaldeZo.Model.StaticModel;
 
 namespace JaldeZo.ViewModels {
     public partial class EnrollStudentsInPublicHEIStep1ViewModel : newBaseViewModel {
@@ -43,17 +39,6 @@ namespace JaldeZo.ViewModels {
         private int firstSSC=0;
         private int firstST=0;
         private int firstDSC=0;
-        private bool _IsUAEUniversity;
-        private bool _IsHigherCTVisible;
-        private bool _IsZayedUniversityVisible;
-        private bool _IsMBZUniversityVisible;
-        private bool _IsSorbonneUniversityVisible;
-        private bool _IsRITVisible;
-        private bool _IsAURAKVisible;
-        private bool _IsKUSTVisible;
-        private bool _IsADVETIVisible;
-        private bool _IsADPOLYVisible;
-        private bool _IsABROADVisible;
         private int firstADVETP = 0;
         private int firstUAEUFaculties2Nav = 0;
         private int firstUAEF3 = 0;
@@ -94,14 +79,8 @@ namespace JaldeZo.ViewModels {
         private bool _IsABROADVisibleP2;
         private int SecondPre = 0;
         private int firstADVETPP2 = 0;
-        private int firstUAEUFaculties2NavP2 = 0;
-        private int firstUAEF3P2 = 0;
         private int firstUAEM1P2 = 0;
-        private int firstUAEM2P2 = 0;
-        private int firstUAEM3P2 = 0;
         private int firstHCTD1P2 = 0;
-        private int firstHCTD2P2 = 0;
-        private int firstHCTD3P2 = 0;
         private int firstHCTM1P2 = 0;
         private int firstHCTM2P2 = 0;
         private int firstHCTM3P2 = 0;

@@ -1,11 +1,9 @@
 using System;
 using JaldeZo.API.Model;
 using JaldeZo.Controls;
-using JaldeZo.Controls.StepsService;
 using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
-using JaldeZo.Interfaces.Services;
 using JaldeZo.ViewModels.CertificateEquivalencyHigherEducation;
 using Rg.Plugins.Popup.Extensions;
 using System.Collections.ObjectModel;
@@ -13,7 +11,7 @@ using JaldeZo.Model.UiModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JaldeZo.ViewModels.StudyPermitRenewalVM;using JaldeZo.ViewModels;
+using JaldeZo.ViewModels;
 
 namespace JaldeZo.Views.Services.CertificateEquivalencyHigherEducation
 {

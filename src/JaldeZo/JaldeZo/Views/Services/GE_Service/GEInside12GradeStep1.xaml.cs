@@ -45,7 +45,7 @@ namespace JaldeZo.Views.Services.GE_Service
                   await  Navigation.PopModalAsync();
                     return;
                 }
-                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                 {
                    await  Navigation.PopModalAsync();
                 }
@@ -63,7 +63,7 @@ namespace JaldeZo.Views.Services.GE_Service
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, Resources.ApplicationResource.AlertError, Resources.ApplicationResource.exitmessage, Resources.ApplicationResource.Yes, Resources.ApplicationResource.No))
+                    if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.exitmessage, JaldeZo.Resources.ApplicationResource.Yes, JaldeZo.Resources.ApplicationResource.No))
                     {
                         await Navigation.PopModalAsync();
                     }

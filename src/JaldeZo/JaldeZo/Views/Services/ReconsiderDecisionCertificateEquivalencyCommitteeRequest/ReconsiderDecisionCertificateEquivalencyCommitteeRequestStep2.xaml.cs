@@ -5,6 +5,7 @@ using JaldeZo.Helpers;
 using JaldeZo.Resources;
 using System;
 using Xamarin.CommunityToolkit.Effects;
+using JaldeZo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,9 +18,20 @@ namespace JaldeZo.Views.Services
         private GridHeaderView gridHeaderView;
         private StepProgressBarControl stepProgressBarControl;
 
-        public ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep2() : base(ScreenNames.ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep2)
+        public ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep2()
         {
             InitializeComponent();
+        }
+
+        public ReconsiderDecisionCertificateEquivalencyCommitteeRequestStep2(JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRequest.ReconsiderDecisionCertificateEquivalencyCommitteeRequestVM vm)
+        {
+            InitializeComponent();
+            newBaseViewModel.WireViewModel(this, vm);
+        }
+
+        void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            gridHeaderView.OnCornerChangeing((float)e.ScrollY);
         }
 
         private void InitializeComponent()

@@ -1,7 +1,6 @@
 using JaldeZo.Controls;
 using JaldeZo.Helpers;
 using JaldeZo.Resources;
-using TagEntryView;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -20,16 +19,16 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MediaFile = Plugin.Media.Abstractions.MediaFile;
-using img = JaldeZo.Resources.Images;
 using JaldeZo.Views.Services.Scholarship;
 
 namespace JaldeZo.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ApplicationForScholarships1 : BaseView
     {
         private sealed partial class ReferenceTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var referencesLayout = FindByName("referencesLayout");

@@ -1,7 +1,6 @@
 using JaldeZo.Views;
 using JaldeZo.Controls;
 using JaldeZo.Model;
-using JaldeZo.Model.JsonApiModel;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
 using JaldeZo.Resources;
@@ -13,8 +12,6 @@ using JaldeZo.Helpers;
 using Prism.Services;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
-using JaldeZo.Services.Interfaces;
-using JaldeZo.Services.SqliteDB;
 using RestSharp;
 using Exception = System.Exception;
 using String = System.String;
@@ -468,7 +465,7 @@ namespace JaldeZo.ViewModels
             }
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
             }
         }
         private Grid DrawStudyLevelPickerStep()
@@ -560,7 +557,7 @@ namespace JaldeZo.ViewModels
             }
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
                 return new Grid();
             }
 
@@ -631,7 +628,7 @@ namespace JaldeZo.ViewModels
 
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
                 return new Grid();
             }
 
@@ -702,7 +699,7 @@ namespace JaldeZo.ViewModels
             }
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
                 return new Grid();
             }
 
@@ -773,7 +770,7 @@ namespace JaldeZo.ViewModels
             }
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
                 return new Grid();
             }
         }
@@ -841,7 +838,7 @@ namespace JaldeZo.ViewModels
             }
             catch (System.Exception ex)
             {
-                _ = ShowDialog(ApplicationResource.servererror, true);
+                ShowDialog(ApplicationResource.servererror, true);
                 return new Grid();
             }
         }

@@ -23,7 +23,7 @@ using System.Runtime.InteropServices;
 using System.Net.Http;
 using System.Windows.Input;
 using Xamarin.Forms;
-using static JaldeZo.Helpers.FormsConstants;
+using static JaldeZo.FormsConstants;
 
 using Task = System.Threading.Tasks.Task;
 

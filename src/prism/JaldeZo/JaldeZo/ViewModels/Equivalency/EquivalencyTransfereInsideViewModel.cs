@@ -914,7 +914,7 @@ namespace JaldeZo.ViewModels.Equivalency
         {
             if(SelectedLanguage == null) return;
 
-            var documentsConfig = EquGEAttachmentConfigConstants.EquTransfereOutsideConfig((EquivalencyLanguageEnum)int.Parse(SelectedLanguage.id));
+            var documentsConfig = EquGEAttachmentConfigConstants.EquTransfereInsideConfig((EquivalencyLanguageEnum)int.Parse(SelectedLanguage.id));
             _documentsConfig = documentsConfig;
 
             var configs = await ServiceCatalogController.GetAttachmentsConfig(ServiceDetails.ServiceId, _serviceDraft.CRM_Id, documentsConfig);

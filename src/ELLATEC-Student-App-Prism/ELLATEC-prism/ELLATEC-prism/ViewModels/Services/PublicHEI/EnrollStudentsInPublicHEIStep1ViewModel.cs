@@ -2,7 +2,6 @@ using JaldeZo.Enums;
 using JaldeZo.Helpers;
 using JaldeZo.Model.JsonModels;
 using JaldeZo.Model.UiModels;
-using JaldeZo.Pages.Services.PublicHEI;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
 

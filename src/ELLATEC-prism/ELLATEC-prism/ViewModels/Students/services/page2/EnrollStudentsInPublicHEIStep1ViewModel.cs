@@ -18,7 +18,6 @@ namespace JaldeZo.ViewModels {
         #region Page 2
 
         #region Accomodation and Transport Services
-        LookupsUiModel _SelectAurakMajorsP2;
         public LookupsUiModel SelectAurakMajorsP2 { get => _SelectAurakMajorsP2; set {
                 if (value == null) { return; } _SelectAurakMajorsP2 = value; NotifyPropertyChanged("SelectAurakMajorsP2");
                 if (_SelectAurakMajorsP2?.id != null) {
@@ -35,10 +34,8 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        ObservableCollection<LookUpData> _AurakProgramListP2;
         public ObservableCollection<LookUpData> AurakProgramListP2 { get => _AurakProgramListP2; set { _AurakProgramListP2 = value; NotifyPropertyChanged("AurakProgramListP2"); } }
 
-        LookUpData _SelectAurakProgramP2;
         public LookUpData SelectAurakProgramP2 { get => _SelectAurakProgramP2; set {
                 if (value == null) { return; }_SelectAurakProgramP2 = value; NotifyPropertyChanged("SelectAurakProgramP2");
                 if (_SelectAurakProgramP2?.id != null) {
@@ -48,10 +45,8 @@ namespace JaldeZo.ViewModels {
         }
 
 
-        ObservableCollection<LookupsUiModel> _HousingsListP2;
         public ObservableCollection<LookupsUiModel> HousingsListP2 { get => _HousingsListP2; set { _HousingsListP2 = value; NotifyPropertyChanged("HousingsListP2"); } }
 
-        LookupsUiModel _SelectUAEUNeedHouseP2;
         public LookupsUiModel SelectUAEUNeedHouseP2 { get => _SelectUAEUNeedHouseP2; set {
                 if (value == null) { return; }_SelectUAEUNeedHouseP2 = value; NotifyPropertyChanged("SelectUAEUNeedHouseP2");
                 if (_SelectUAEUNeedHouseP2?.id != null) {
@@ -59,7 +54,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectKUNeedHouseP2;
         public LookupsUiModel SelectKUNeedHouseP2 { get => _SelectKUNeedHouseP2; set {
                 if (value == null) { return; }_SelectKUNeedHouseP2 = value; NotifyPropertyChanged("SelectKUNeedHouseP2");
                 if (_SelectKUNeedHouseP2?.id != null) {
@@ -67,7 +61,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectSUNeedHouseP2;
         public LookupsUiModel SelectSUNeedHouseP2 { get => _SelectSUNeedHouseP2; set {
                 if (value == null) { return; }_SelectSUNeedHouseP2 = value; NotifyPropertyChanged("SelectSUNeedHouseP2");
                 if (_SelectSUNeedHouseP2?.id != null) {
@@ -75,7 +68,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectRITNeedHouseP2;
         public LookupsUiModel SelectRITNeedHouseP2 { get => _SelectRITNeedHouseP2; set {
                 if (value == null) { return; }_SelectRITNeedHouseP2 = value; NotifyPropertyChanged("SelectRITNeedHouseP2");
                 if (_SelectRITNeedHouseP2?.id != null) {
@@ -83,7 +75,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectAURAKNeedHouseP2;
         public LookupsUiModel SelectAURAKNeedHouseP2 { get => _SelectAURAKNeedHouseP2; set {
                 if (value == null) { return; }_SelectAURAKNeedHouseP2 = value; NotifyPropertyChanged("SelectAURAKNeedHouseP2");
                 if (_SelectAURAKNeedHouseP2?.id != null) {
@@ -92,11 +83,9 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        ObservableCollection<LookupsUiModel> _TransportationsListP2;
         public ObservableCollection<LookupsUiModel> TransportationsListP2 { get => _TransportationsListP2; set { _TransportationsListP2 = value; NotifyPropertyChanged("TransportationsListP2"); } }
 
 
-        LookupsUiModel _SelectKUNeedTransportP2;
         public LookupsUiModel SelectKUNeedTransportP2 { get => _SelectKUNeedTransportP2; set {
                 if (value == null) { return; }_SelectKUNeedTransportP2 = value; NotifyPropertyChanged("SelectKUNeedTransportP2");
                 if (_SelectKUNeedTransportP2?.id != null) {
@@ -104,7 +93,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectRITNeedTransportP2;
         public LookupsUiModel SelectRITNeedTransportP2 { get => _SelectRITNeedTransportP2; set {
                 if (value == null) { return; }_SelectRITNeedTransportP2 = value; NotifyPropertyChanged("SelectRITNeedTransportP2");
                 if (_SelectRITNeedTransportP2?.id != null) {
@@ -112,7 +100,6 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        LookupsUiModel _SelectAURAKNeedTransportP2;
         public LookupsUiModel SelectAURAKNeedTransportP2 { get => _SelectAURAKNeedTransportP2; set {
                 if (value == null) { return; }_SelectAURAKNeedTransportP2 = value; NotifyPropertyChanged("SelectAURAKNeedTransportP2");
                 if (_SelectAURAKNeedTransportP2?.id != null) {
@@ -126,17 +113,12 @@ namespace JaldeZo.ViewModels {
         #region UAEU
 
 
-        ObservableCollection<LookUpData> _UAEUFacultiesListP2;
         public ObservableCollection<LookUpData> UAEUFacultiesListP2 { get => _UAEUFacultiesListP2; set { _UAEUFacultiesListP2 = value; NotifyPropertyChanged("UAEUFacultiesListP2"); } }
 
-        ObservableCollection<LookUpData> _UAEUFacultiesList1P2;
         public ObservableCollection<LookUpData> UAEUFacultiesList1P2 { get => _UAEUFacultiesList1P2; set { _UAEUFacultiesList1P2 = value; NotifyPropertyChanged("UAEUFacultiesList1P2"); } }
-        ObservableCollection<LookUpData> _UAEUFacultiesList2P2;
         public ObservableCollection<LookUpData> UAEUFacultiesList2P2 { get => _UAEUFacultiesList2P2; set { _UAEUFacultiesList2P2 = value; NotifyPropertyChanged("UAEUFacultiesList2P2"); } }
-        ObservableCollection<LookUpData> _UAEUFacultiesList3P2;
         public ObservableCollection<LookUpData> UAEUFacultiesList3P2 { get => _UAEUFacultiesList3P2; set { _UAEUFacultiesList3P2 = value; NotifyPropertyChanged("UAEUFacultiesList3P2"); } }
 
-        LookUpData _SelectUAEUFaculties1P2;
         public LookUpData SelectUAEUFaculties1P2 {
             get => _SelectUAEUFaculties1P2;
             set {
@@ -173,7 +155,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstUAEUFaculties2NavP2 = 0;
-        LookUpData _SelectUAEUFaculties2P2;
         public LookUpData SelectUAEUFaculties2P2 {
             get => _SelectUAEUFaculties2P2;
             set {
@@ -211,7 +192,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstUAEF3P2 = 0;
-        LookUpData _SelectUAEUFaculties3P2;
         public LookUpData SelectUAEUFaculties3P2 {
             get => _SelectUAEUFaculties3P2;
             set {
@@ -236,15 +216,11 @@ namespace JaldeZo.ViewModels {
                 }
             }
         }
-        ObservableCollection<LookUpData> _UAEUMajorsListP2;
         public ObservableCollection<LookUpData> UAEUMajorsListP2 { get => _UAEUMajorsListP2; set { _UAEUMajorsListP2 = value; NotifyPropertyChanged("UAEUMajorsListP2"); } }
-        ObservableCollection<LookUpData> _UAEUMajorsList1P2;
         public ObservableCollection<LookUpData> UAEUMajorsList1P2 { get => _UAEUMajorsList1P2; set { _UAEUMajorsList1P2 = value; NotifyPropertyChanged("UAEUMajorsList1P2"); } }
-        ObservableCollection<LookUpData> _UAEUMajorsList2P2;
         public ObservableCollection<LookUpData> UAEUMajorsList2P2 { get => _UAEUMajorsList2P2; set { _UAEUMajorsList2P2 = value; NotifyPropertyChanged("UAEUMajorsList2P2"); } }
 
 
-        LookUpData _SelectUAEUMajors1P2;
         public LookUpData SelectUAEUMajors1P2 {
             get => _SelectUAEUMajors1P2;
             set {
@@ -261,7 +237,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstUAEM2P2 = 0;
-        LookUpData _SelectUAEUMajors2P2;
         public LookUpData SelectUAEUMajors2P2 {
             get => _SelectUAEUMajors2P2;
             set {
@@ -278,7 +253,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstUAEM3P2 = 0;
-        LookUpData _SelectUAEUMajors3P2;
         public LookUpData SelectUAEUMajors3P2 {
             get => _SelectUAEUMajors3P2;
             set {
@@ -298,10 +272,8 @@ namespace JaldeZo.ViewModels {
 
         #region HCT
 
-        ObservableCollection<LookUpData> _HCTCollegeListP2;
         public ObservableCollection<LookUpData> HCTCollegeListP2 { get => _HCTCollegeListP2; set { _HCTCollegeListP2 = value; NotifyPropertyChanged("HCTCollegeListP2"); } }
 
-        LookUpData _SelectHCTCollegeP2;
         public LookUpData SelectHCTCollegeP2 { get => _SelectHCTCollegeP2; set {
                 if (value == null) { return; }_SelectHCTCollegeP2 = value; NotifyPropertyChanged("SelectHCTCollegeP2");
                 if (_SelectHCTCollegeP2?.id != null) {
@@ -318,14 +290,10 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        ObservableCollection<LookUpData> _HCTDivisionListP2;
         public ObservableCollection<LookUpData> HCTDivisionListP2 { get => _HCTDivisionListP2; set { _HCTDivisionListP2 = value; NotifyPropertyChanged("HCTDivisionListP2"); } }
-        ObservableCollection<LookUpData> _HCTDivisionList1P2;
         public ObservableCollection<LookUpData> HCTDivisionList1P2 { get => _HCTDivisionList1P2; set { _HCTDivisionList1P2 = value; NotifyPropertyChanged("HCTDivisionList1P2"); } }
-        ObservableCollection<LookUpData> _HCTDivisionList2P2;
         public ObservableCollection<LookUpData> HCTDivisionList2P2 { get => _HCTDivisionList2P2; set { _HCTDivisionList2P2 = value; NotifyPropertyChanged("HCTDivisionList2P2"); } }
 
-        LookUpData _SelectHCTDivision1P2;
         public LookUpData SelectHCTDivision1P2 {
             get => _SelectHCTDivision1P2;
             set {
@@ -364,7 +332,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstHCTD2P2 = 0;
-        LookUpData _SelectHCTDivision2P2;
         public LookUpData SelectHCTDivision2P2 {
             get => _SelectHCTDivision2P2;
             set {
@@ -403,7 +370,6 @@ namespace JaldeZo.ViewModels {
             }
         }
         private int firstHCTD3P2 = 0;
-        LookUpData _SelectHCTDivision3P2;
         public LookUpData SelectHCTDivision3P2 {
             get => _SelectHCTDivision3P2;
             set {
@@ -426,15 +392,11 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        ObservableCollection<LookUpData> _HCTMajorListP2;
         public ObservableCollection<LookUpData> HCTMajorListP2 { get => _HCTMajorListP2; set { _HCTMajorListP2 = value; NotifyPropertyChanged("HCTMajorListP2"); } }
-        ObservableCollection<LookUpData> _HCTMajorList1P2;
         public ObservableCollection<LookUpData> HCTMajorList1P2 { get => _HCTMajorList1P2; set { _HCTMajorList1P2 = value; NotifyPropertyChanged("HCTMajorList1P2"); } }
-        ObservableCollection<LookUpData> _HCTMajorList2P2;
         public ObservableCollection<LookUpData> HCTMajorList2P2 { get => _HCTMajorList2P2; set { _HCTMajorList2P2 = value; NotifyPropertyChanged("HCTMajorList2P2"); } }
 
 
-        LookUpData _SelectHCTMajor1P2;
         public LookUpData SelectHCTMajor1P2 {
             get => _SelectHCTMajor1P2;
             set {
@@ -451,7 +413,6 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        LookUpData _SelectHCTMajor2P2;
         public LookUpData SelectHCTMajor2P2 {
             get => _SelectHCTMajor2P2;
             set {
@@ -468,7 +429,6 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        LookUpData _SelectHCTMajor3P2;
         public LookUpData SelectHCTMajor3P2 {
             get => _SelectHCTMajor3P2;
             set {
@@ -487,10 +447,8 @@ namespace JaldeZo.ViewModels {
         #endregion
 
         #region ZU
-        ObservableCollection<LookUpData> _ZUCampusListP2;
         public ObservableCollection<LookUpData> ZUCampusListP2 { get => _ZUCampusListP2; set { _ZUCampusListP2 = value; NotifyPropertyChanged("ZUCampusListP2"); } }
 
-        LookUpData _SelectZUCampusP2;
         public LookUpData SelectZUCampusP2 { get => _SelectZUCampusP2; set {
                 if (value == null) { return; }_SelectZUCampusP2 = value; NotifyPropertyChanged("SelectZUCampusP2");
                 if (_SelectZUCampusP2?.id != null) {
@@ -499,12 +457,9 @@ namespace JaldeZo.ViewModels {
             }
         }
 
-        ObservableCollection<LookUpData> _ZUFacultyListP2;
         public ObservableCollection<LookUpData> ZUFacultyListP2 { get => _ZUFacultyListP2; set { _ZUFacultyListP2 = value; NotifyPropertyChanged("ZUFacultyListP2"); } }
-        ObservableCollection<LookUpData> _ZUFacultyList2P2;
         public ObservableCollection<LookUpData> ZUFacultyList2P2 { get => _ZUFacultyList2P2; set { _ZUFacultyList2P2 = value; NotifyPropertyChanged("ZUFacultyList2P2"); } }
 
-        LookUpData _SelectZUFacultyP2;
         public LookUpData SelectZUFacultyP2 { get => _SelectZUFacultyP2; set {
                 if (value == null) { return; }_SelectZUFacultyP2 = value; NotifyPropertyChanged("SelectZUFacultyP2");
                 if (_SelectZUFacultyP2?.id != null) {

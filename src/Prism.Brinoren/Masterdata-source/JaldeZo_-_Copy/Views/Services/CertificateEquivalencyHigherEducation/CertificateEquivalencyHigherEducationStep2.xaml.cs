@@ -4,7 +4,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using JaldeZo.Model.EquivalencyHE;
-using JaldeZo.Services;
 using JaldeZo.ViewModels.CertificateEquivalencyHigherEducation;
 using JaldeZo.Interfaces;
 using JaldeZo.ViewModels;

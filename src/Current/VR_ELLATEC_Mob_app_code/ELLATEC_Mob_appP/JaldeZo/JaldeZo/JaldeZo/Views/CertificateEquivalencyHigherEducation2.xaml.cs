@@ -32,7 +32,7 @@ namespace JaldeZo.Views
                 newBaseViewModel.WireViewModel(
                     this,
                     new CertificateEquivalencyHigherEducationVM(
-                        titel, _requestid: _requestid,
+                        titel, Requestid: _requestid,
                         IsAddCertificate: IsAddCertificate));
             }
             else

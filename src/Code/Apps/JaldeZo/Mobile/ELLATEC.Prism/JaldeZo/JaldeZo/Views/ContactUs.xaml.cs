@@ -1,7 +1,6 @@
 using System;
 using JaldeZo.Controls;
 using JaldeZo.Helpers;
-using JaldeZo.Helpers.Analytics;
 using JaldeZo.Interfaces;
 using JaldeZo.Models;
 using JaldeZo.Resources;

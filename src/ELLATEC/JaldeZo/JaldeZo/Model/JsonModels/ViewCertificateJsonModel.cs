@@ -1,0 +1,11 @@
+using System;
+
+namespace JaldeZo.Model.JsonModels
+{
+    public class ViewCertificateJsonModel
+    {
+        public string fileContent { get; set; }
+        public DateTime timeStamp { get; set; }
+        public string status { get; set; }
+    }
+}

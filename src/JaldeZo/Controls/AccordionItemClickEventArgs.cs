@@ -1,0 +1,8 @@
+using System;
+
+namespace JaldeZo.Controls
+{
+    public class AccordionItemClickEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeZo.Enums
+{
+    public enum ResourceKey
+    {
+        ic_faceId,
+        ic_fingerprint
+    }
+}

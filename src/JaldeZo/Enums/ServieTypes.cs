@@ -1,0 +1,7 @@
+namespace JaldeZo.Enums
+{
+    public enum ServieTypes
+    {
+        WhometoConcern = 7582
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows.Input;
+using Xamarin.Forms;
+
+namespace JaldeZo.Controls.Popup
+{
+    /// <summary>A picker of lookup items (shown by their Name) that runs OnCompleteCommand with the chosen item.</summary>
+    public class PickerPopupControl : Picker
+    {
+        public static readonly BindableProperty OnCompleteCommandProperty = BindableProperty.Create(nameof(OnCompleteCommand), typeof(ICommand), typeof(PickerPopupControl), null);
+        public static readonly BindableProperty IsRequiredProperty = BindableProperty.Create(nameof(IsRequired), typeof(bool), typeof(PickerPopupControl), true);
+
+        public PickerPopupControl()
+        {
+            ItemDisplayBinding = new Binding("Name");
+            SelectedIndexChanged += (s, e) =>
+            {
+                if (SelectedItem != null && OnCompleteCommand?.CanExecute(SelectedItem) == true)
+                {
+                    OnCompleteCommand.Execute(SelectedItem);
+                }
+            };
+        }
+
+        public ICommand OnCompleteCommand { get => (ICommand)GetValue(OnCompleteCommandProperty); set => SetValue(OnCompleteCommandProperty, value); }
+        public bool IsRequired { get => (bool)GetValue(IsRequiredProperty); set => SetValue(IsRequiredProperty, value); }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using JaldeZo.API.Controllers;
+using JaldeZo.Enums;
+using JaldeZo.Helpers;
+using JaldeZo.Model.JsonModels;
+using JaldeZo.Model.UiModels;
+using JaldeZo.Resources;
+using JaldeZo.ViewModels;
+using Xamarin.Forms;
+
+namespace JaldeZo.Views
+{
+    // The legacy dashboard lists ("MyActiveServices" / "MyCompletedServices"): the user's applications as request cards
+    // whose actions (view, edit, pay) open the services through NewMyActiveServicesViewModel.
+    public partial class MyActiveServices : BaseView
+    {
+        readonly NewMyActiveServicesViewModel _vm;
+        readonly DashbordType _type;
+
+        public MyActiveServices() : this(DashbordType.active)
+        {
+        }
+
+        protected MyActiveServices(DashbordType type)
+        {
+            InitializeComponent();
+            FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+            _type = type;
+            _vm = new NewMyActiveServicesViewModel(type);
+            newBaseViewModel.WireViewModel(this, _vm);
+            lblHeader.Text = type == DashbordType.Complete ? ApplicationResource.Completed : ApplicationResource.InProgress;
+            _vm.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(_vm.RequestActions))
+                {
+                    btnView.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.ViewServiceAction);
+                    btnEdit.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.EditServiceAction);
+                    btnPay.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PaymentAction);
+                }
+            };
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            try
+            {
+                var applications = await ApplicationController.GetMyApplications();
+                var cards = DataManager<NewServiceUIModel>.Instance.GetAll();
+                var completed = new[] { ServiceStatusEnum.Approved, ServiceStatusEnum.Rejected, ServiceStatusEnum.Canceled };
+                var culture = new CultureInfo(Settings.SavedLanguage);
+                RequestActionModel Action(int id, string key) => new RequestActionModel
+                {
+                    actionId = id,
+                    action = { new RequestActionText { Text = ApplicationResource.ResourceManager.GetString(key, new CultureInfo("en")) }, new RequestActionText { Text = ApplicationResource.ResourceManager.GetString(key, new CultureInfo("ar")) } }
+                };
+                _vm.UserRequests = new ObservableCollection<MyActiveServicesModel>((applications ?? new System.Collections.Generic.List<MyApplicationUIModel>())
+                    .Where(a => completed.Contains(a.StatusCode) == (_type == DashbordType.Complete))
+                    .Select(a =>
+                    {
+                        var request = new MyActiveServicesModel
+                        {
+                            Request_Number = a.ApplicationId,
+                            Request_Name = a.ServiceName,
+                            Request_Date = a.CreationDate.ToString("dd-MM-yyyy"),
+                            Request_Status = ApplicationResource.ResourceManager.GetString(a.StatusCode.ToString(), culture),
+                            ServiceId = cards?.FirstOrDefault(x => x.ProductNumber == a.ProductNumber)?.ServiceCardId.ToString() ?? a.ServiceId
+                        };
+                        request.Request_Action.Add(Action(0, "View"));
+                        if (a.StatusCode == ServiceStatusEnum.Draft || a.StatusCode == ServiceStatusEnum.Returned)
+                        {
+                            request.Request_Action.Add(Action(1, "Edit"));
+                        }
+                        if (a.StatusCode == ServiceStatusEnum.PendingPayment)
+                        {
+                            request.Request_Action.Add(Action(2, "ProceedToPay"));
+                        }
+                        return request;
+                    }));
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
+        }
+
+        void RequestList_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            if (e.Item is MyActiveServicesModel request)
+            {
+                _vm.ActionCommand.Execute(request.Request_Number);
+            }
+        }
+    }
+
+    public class MyCompletedServices : MyActiveServices
+    {
+        public MyCompletedServices() : base(DashbordType.Complete)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaldeZo.Model
+{
+    public class ImageProperties
+    {
+    }
+}
