@@ -30,6 +30,9 @@ namespace JaldeZo.Host
             DependencyService.Register<Interfaces.IMessage, Message>();
             DependencyService.Register<Interfaces.IViewPDF, ViewPDF>();
             DependencyService.Register<Interfaces.IDataManager, DataManagerConnection>();
+            DependencyService.Register<DependencyServices.ICommonUtils, DeviceUtils>();
+            DependencyService.Register<UAEPass.IUAEPassAuthentication, UAEPassAuthentication>();
+            DependencyService.Register<DependencyServices.IClearWebCookies, ClearWebCookies>();
             var app = new App(new PlatformInitializer());
             UiDispatcher.RunUntilIdle();
             return app;

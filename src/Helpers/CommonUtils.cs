@@ -32,15 +32,15 @@ namespace JaldeZo.Helpers
             }
         }
 
-        /// <summary>
-        /// True when both strings hold the same JSON (a draft that hasn't changed since it was saved).
-        /// </summary>
         // The {id, Name} lookups of the inquire-program service as picker items.
         public static System.Collections.Generic.List<Model.UiModels.LookupsUiModel> GetLookupUIModelList(System.Collections.Generic.IEnumerable<Model.ToWhomItMayConcernCertificate.LookupModel> list)
         {
             return list.Select(x => new Model.UiModels.LookupsUiModel { id = x.id.ToString(), Name = x.Name }).ToList();
         }
 
+        /// <summary>
+        /// True when both strings hold the same JSON (a draft that hasn't changed since it was saved).
+        /// </summary>
         public static bool CompareJson(string firstJson, string secondJson)
         {
             if (string.IsNullOrEmpty(firstJson) || string.IsNullOrEmpty(secondJson))

@@ -797,5 +797,6 @@ namespace JaldeZo.Resources
         public static string ThemeGold => ResourceManager.GetString("ThemeGold", Culture);
         public static string ThemeBlue => ResourceManager.GetString("ThemeBlue", Culture);
         public static string ThemeGreen => ResourceManager.GetString("ThemeGreen", Culture);
+        public static string Menu => ResourceManager.GetString("Menu", Culture);
     }
 }

@@ -345,8 +345,9 @@ namespace JaldeZo.ViewModels
                     SelectedLevel = Group.Where(x => x.id == SelectedGroup.id).FirstOrDefault();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Console.Error.WriteLine("DEBUGCAT " + ex);
                 ShowDialog(ApplicationResource.servererror, true);
             }
         }

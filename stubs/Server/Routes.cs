@@ -97,6 +97,7 @@ namespace JaldeZo.Server
             RoutesScholarship.Map(this, store);
             RoutesServices.Map(this, store);
             RoutesEquivalency.Map(this, store);
+            RoutesAccount.Map(this, store);
 
             // Lookups: any GET path listed in seed.json "lookups" answers with its data.
             On("GET", "/{**path}", Need.None, c =>
@@ -400,7 +401,7 @@ namespace JaldeZo.Server
                     ["DocumentServiceConfigurations"] = s["DocumentServiceConfigurations"]?.DeepClone() ?? new JsonArray()
                 };
                 foreach (var name in new[] { "ProductNumber", "ServiceNameEn", "ServiceNameAr", "ProductDescription", "DurationDays", "Price", "IsPriceCalculated",
-                    "IsActive", "SkipPayment", "ServiceSubCode", "HmServiceSubCode", "DoNotShowInPortal", "ServiceCardUrlen", "ServiceCardUrlar" })
+                    "IsActive", "SkipPayment", "ServiceSubCode", "HmServiceSubCode", "ServiceSubCodes", "DoNotShowInPortal", "ServiceCardUrlen", "ServiceCardUrlar" })
                 {
                     details[name] = s[name]?.DeepClone();
                 }

@@ -15,6 +15,24 @@ namespace JaldeZo.Server
         public static void Map(Routes r, Store s)
         {
             store = s;
+            foreach (var add in Data["services"].AsArray().Where(x => store.FindService(Store.Text(x.AsObject(), "Id")) == null))
+            {
+                store.Section("services").Add(add.DeepClone());
+            }
+            var he = store.FindService("6589");
+            if (he != null)
+            {
+                var configs = he["DocumentServiceConfigurations"] as JsonArray ?? new JsonArray();
+                he["DocumentServiceConfigurations"] = configs;
+                foreach (var config in Data["configs6589"].AsArray())
+                {
+                    configs.Add(config.DeepClone());
+                }
+                he["ServiceSubCodes"] = new JsonArray(Data["configs6589"].AsArray().Select((x, i) => (JsonNode)new JsonObject
+                {
+                    ["Id"] = "sub-6589-" + (i + 1), ["Name"] = Store.Text(x.AsObject(), "nameEN"), ["Subcode"] = "1091200400" + (i + 1), ["Price"] = 150
+                }).ToArray());
+            }
             SeedApplications();
             MapAttestations(r);
             MapReconsideration(r);

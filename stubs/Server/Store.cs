@@ -91,7 +91,9 @@ namespace JaldeZo.Server
 
         public string IssueOtp(string email)
         {
-            return Otps[email] = RandomNumberGenerator.GetInt32(1000, 10000).ToString();
+            Otps[email] = RandomNumberGenerator.GetInt32(1000, 10000).ToString();
+            Console.WriteLine("(server e-mails " + email + ") code " + Otps[email]);
+            return Otps[email];
         }
 
         public Account FindAccount(string login)

@@ -318,7 +318,8 @@ namespace Xamarin.Forms
 
         private void OnSourceChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (_writing)
+            // OneWayToSource does not follow the source's last property (only the objects on the way to it), as in Xamarin.Forms.
+            if (_writing || _binding.GetRealizedMode(Property) == BindingMode.OneWayToSource && _watched.Count > 0 && ReferenceEquals(sender, _watched[_watched.Count - 1]))
             {
                 return;
             }

@@ -609,7 +609,9 @@ namespace Xamarin.Forms
             }
             else
             {
-                OnSelectedIndexChanged();
+                // The index stays: only the selected item follows (as Xamarin.Forms does; no SelectedIndexChanged).
+                int index = SelectedIndex;
+                SelectedItem = index < 0 ? null : ItemsSource != null ? ItemsSource[index] : Items[index];
             }
         }
 

@@ -351,6 +351,15 @@ namespace JaldeZo
             containerRegistry.RegisterForNavigation<MenuPageDetail, MenuPageDetailViewModel>();
             containerRegistry.RegisterForNavigation<MenuPageDetailLogged, MenuPageDetailLoggedViewModel>();
             containerRegistry.RegisterForNavigation<News, NewsViewModel>();
+            containerRegistry.RegisterForNavigation<Login>();
+            containerRegistry.RegisterForNavigation<RegisterUser, RegisterUserViewModel>();
+            containerRegistry.RegisterForNavigation<RecoverPassword, RecoverPasswordViewModel>();
+            containerRegistry.RegisterForNavigation<UserProfile, UserProfileViewModel>();
+            containerRegistry.RegisterForNavigation<UserProfile, UserProfileViewModel>("MyUserProfile");
+            containerRegistry.RegisterForNavigation<Setting, SettingViewModel>();
+            containerRegistry.RegisterForNavigation<NotificationPage>();
+            containerRegistry.RegisterForNavigation<CustomerCharterPage>("customerCharterPage");
+            containerRegistry.RegisterForNavigation<NavigationPage>("CustomNavigationPage");
             containerRegistry.RegisterForNavigation<SearchPage>();
             containerRegistry.RegisterForNavigation<ServiceInquiry>();
             containerRegistry.RegisterForNavigation<ServiceInquiry>("ServicesInquiry");

@@ -62,6 +62,8 @@ namespace JaldeZo.ViewModels
                     }
 
                     PassportTypeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(EnrollPublicHEILookups.PassportTypes.ToList()));
+                    PassportPlaceOfIssueList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue((await ConfigurationController.GetPassportIssuePlaces())
+                        .Select(p => new LookupsJsonModel { id = p.Id.ToString(), NameEN = p.NameEn ?? p.Name, NameAR = p.NameAr ?? p.Name }).ToList()));
                     MobileCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(EnrollPublicHEILookups.MobilePhoneCodes.ToList()));
                     MobileCode2List = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(EnrollPublicHEILookups.MobilePhoneCodes.ToList()));
                     ResidencePhoneCodeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModelWithDefaultValue(EnrollPublicHEILookups.PhoneCodes.ToList()));

@@ -16,6 +16,7 @@ namespace JaldeZo.Views
             App.DashboardPageInstance = this;
             LoadTabs();
             MessagingCenter.Subscribe<string>(this, "UpdateDashboardPage", sender => LoadTabs());
+            MessagingCenter.Subscribe<SideMenuPage>(this, "ReverseBottomTabs", sender => FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight);
             CurrentPageChanged += async (sender, e) =>
             {
                 if ((CurrentPage as NavigationPage)?.RootPage is IPageLifeCycle page)
@@ -30,6 +31,7 @@ namespace JaldeZo.Views
             Children.Add(new NavigationPage(home) { Title = ApplicationResource.Home });
             Children.Add(new NavigationPage(new News()) { Title = ApplicationResource.Media });
             Children.Add(new NavigationPage(new HelpPage(false)) { Title = ApplicationResource.Help });
+            Children.Add(new NavigationPage(new SideMenuPage()) { Title = ApplicationResource.Menu });
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
         }
     }

@@ -34,7 +34,7 @@ namespace JaldeZo.Helpers.ModelConverters
             {
                 cords = cords.ToLower().Replace(" ", string.Empty);
                 var splittedString = cords.Split(new string[] { "latitude:","longitude:" }, StringSplitOptions.None);
-                return new Coordinates(double.Parse(splittedString[1]), double.Parse(splittedString[2]));
+                return new Coordinates(double.Parse(splittedString[1], System.Globalization.CultureInfo.InvariantCulture), double.Parse(splittedString[2], System.Globalization.CultureInfo.InvariantCulture));
             }
             catch (Exception exception)
             {

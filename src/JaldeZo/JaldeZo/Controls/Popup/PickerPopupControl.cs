@@ -1,9 +1,11 @@
+using System.Linq;
 using System.Windows.Input;
+using JaldeZo.Model.UiModels;
 using Xamarin.Forms;
 
 namespace JaldeZo.Controls.Popup
 {
-    /// <summary>A picker of lookup items (shown by their Name) that runs OnCompleteCommand with the chosen item.</summary>
+    /// <summary>A picker of lookup items (shown by their Name) that marks the chosen one IsSelected and runs OnCompleteCommand with it.</summary>
     public class PickerPopupControl : Picker
     {
         public static readonly BindableProperty OnCompleteCommandProperty = BindableProperty.Create(nameof(OnCompleteCommand), typeof(ICommand), typeof(PickerPopupControl), null);
@@ -14,6 +16,10 @@ namespace JaldeZo.Controls.Popup
             ItemDisplayBinding = new Binding("Name");
             SelectedIndexChanged += (s, e) =>
             {
+                foreach (var item in ItemsSource?.OfType<LookupsUiModel>() ?? Enumerable.Empty<LookupsUiModel>())
+                {
+                    item.IsSelected = item == SelectedItem;
+                }
                 if (SelectedItem != null && OnCompleteCommand?.CanExecute(SelectedItem) == true)
                 {
                     OnCompleteCommand.Execute(SelectedItem);
