@@ -345,9 +345,8 @@ namespace JaldeZo.ViewModels
                     SelectedLevel = Group.Where(x => x.id == SelectedGroup.id).FirstOrDefault();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                System.Console.Error.WriteLine("DEBUGCAT " + ex);
                 ShowDialog(ApplicationResource.servererror, true);
             }
         }

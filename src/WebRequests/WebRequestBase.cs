@@ -1,6 +1,9 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Flurl.Http;
+using JaldeZo.API;
 using JaldeZo.Helpers;
+using RestSharp;
 
 namespace JaldeZo.WebRequests
 {
@@ -10,7 +13,18 @@ namespace JaldeZo.WebRequests
         protected static IFlurlRequest Request(string url)
         {
             var request = new FlurlRequest(url).WithHeader("Accept-Language", Settings.SavedLanguage);
-            return string.IsNullOrEmpty(Settings.AccessToken) ? request : request.WithOAuthBearerToken(Settings.AccessToken);
+            var bearer = Bearer();
+            return bearer == null ? request : request.WithHeader("Authorization", bearer);
+        }
+
+        // The signed-in user's token: the one the API client sends (set at log-in), else the stored one.
+        static string Bearer()
+        {
+            var client = ApiClient.Instance.Client;
+            var probe = new RestRequest();
+            client.Authenticator?.Authenticate(client, probe);
+            var header = probe.Parameters.FirstOrDefault(p => p.Name == "Authorization")?.Value as string;
+            return header ?? (string.IsNullOrEmpty(Settings.AccessToken) ? null : "Bearer " + Settings.AccessToken);
         }
 
         protected static Task<T> Get<T>(string url) => Request(url).GetJsonAsync<T>();

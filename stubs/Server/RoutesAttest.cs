@@ -201,7 +201,7 @@ namespace JaldeZo.Server
                         StatusDescription = Store.Text(store.Section("statuses").OfType<JsonObject>().FirstOrDefault(x => Store.Text(x, "Id") == a.Status.ToString()), c["lang"] == "ar" ? "Ar" : "En"),
                         CertificateDate = a.SubmitDate?.ToString("yyyy-MM-dd"), LastUpdateDate = a.SubmitDate?.ToString("yyyy-MM-dd")
                     };
-                }).ToList(), Status = "success", Status_id = 200
+                }).ToList(), Status = 200, Status_id = 200
             }));
             r.On("GET", Api + "/reconsiderequivalency/checkavailability/{number}", Need.User, c => Ok(Reconsiderable(c.User, c["number"]) != null));
             r.On("POST", Api + "/reconsiderequivalency/submit", Need.User, c =>

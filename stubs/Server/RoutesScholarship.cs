@@ -263,16 +263,18 @@ namespace JaldeZo.Server
         }
 
         // One open scholarship application a student: any submitted one (not a draft, not rejected) refuses another.
-        static (bool? Valid, string BussinessStatus, string MessageEnglish, string MessageArabic) Rule(Store store, Account student, Account caller = null)
+        public record BusinessRule(bool? Valid, string BussinessStatus, string MessageEnglish, string MessageArabic);
+
+        static BusinessRule Rule(Store store, Account student, Account caller = null)
         {
             student ??= caller;
             if (student == null)
             {
-                return (false, "Not Found", "The student is not known.", "الطالب غير معروف.");
+                return new BusinessRule(false, "Not Found", "The student is not known.", "الطالب غير معروف.");
             }
             bool open = store.Applications.Any(a => a.Owner == student && a.ProductNumber == ScholarshipProduct && a.Status != Store.Draft && a.Status != 116020008);
-            return open ? (false, "Duplicate Application", "You already have a scholarship application in progress.", "لديك طلب بعثة قيد الإجراء.")
-                : (true, "Valid", null, null);
+            return open ? new BusinessRule(false, "Duplicate Application", "You already have a scholarship application in progress.", "لديك طلب بعثة قيد الإجراء.")
+                : new BusinessRule(true, "Valid", null, null);
         }
 
         static ServiceApplication Add(Store store, Account owner, string product)

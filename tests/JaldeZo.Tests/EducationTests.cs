@@ -1,75 +1,65 @@
 using System;
-using System.IO;
 using System.Linq;
 using JaldeZo.API.Controllers;
 using JaldeZo.Helpers;
+using JaldeZo.Views;
 using Xamarin.Forms;
 using Xunit;
 
 namespace JaldeZo.Tests
 {
+    // Enrolment, home-track and special-needs registration, inquiries, HE licences and the academic record (issues 18, 19).
     public class EducationTests
     {
-        static AppSession SignedIn(Func<Page> open)
+        // Signs the demo user in and opens the page the service card's start button opens for the card.
+        static AppSession Open(Func<Page> page)
         {
             var app = AppSession.Start();
             Device.BeginInvokeOnMainThread(async () =>
             {
-                var token = await AccountController.Login("demo@edu.example", "Demo@1234");
-                Settings.AccessToken = token;
+                Settings.AccessToken = await AccountController.Login("demo@edu.example", "Demo@1234");
                 Settings.ISLogedIn = true;
-                await Application.Current.MainPage.Navigation.PushModalAsync(open());
+                await Application.Current.MainPage.Navigation.PushModalAsync(page());
             });
             app.Do("show");
             return app;
         }
 
         [Fact]
-        public void Config()
+        public void LicenceApplicationGoesThroughItsPages()
         {
-            AppSession.Start();
-            var client = JaldeZo.API.ApiClient.Instance.Client;
-            var r = client.ExecuteGetAsync<JaldeZo.API.Model.ConfigurationModel>(new RestSharp.RestRequest("/Configuration")).Result;
-            File.WriteAllText("/tmp/enrol-config.txt", r.StatusCode + " " + r.ErrorException + "\n" + r.Data?.Countries?.Count + " " + r.Content.Substring(0, 200));
-            var c = ConfigurationController.GetCountriesForNapo().Result;
-            File.AppendAllText("/tmp/enrol-config.txt", "\nnapo " + c.Count);
+            var app = Open(() => new ApplicaionofLicensePage("Licensing"));
+            var screen = app.Do("type 4 Gulf Institute of Technology", "type 6 Abu Dhabi, Al Reem Island", "tap btn_continue");
+            Assert.Contains("ApplicationofLicensePage2", screen);
         }
 
         [Fact]
-        public void Explore()
+        public void SpecialNeedsRegistrationMovesToTheAddressPage()
         {
-            using var w = new StreamWriter("/tmp/enrol-explore.txt");
-            var all = File.ReadAllText("/tmp/enrolgen/steps.txt").Split("== ", StringSplitOptions.RemoveEmptyEntries);
-            foreach (var block in all)
-            {
-                var lines = block.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-                Func<Page> open = lines[0].Trim() switch
-                {
-                    "enrol" => () => new JaldeZo.Views.EnrollStudentsInPublicHEIStep1("Enrolment", "svc-5017", null, JaldeZo.Enums.ServiceStatusEnum.New),
-                    "special" => () => new JaldeZo.Views.SpecialNeedRegisterationPage("Special needs", null, false),
-                    "record" => () => new JaldeZo.Views.StudentAcadmicRecord("Academic record", null),
-                    "licence" => () => new JaldeZo.Views.ApplicaionofLicensePage("Licence"),
-                    "renew" => () => new JaldeZo.Views.LicenseHigherInstitutions1("Renew licence"),
-                    "inquire" => () => new JaldeZo.Views.InquireStep2("svc-6905", "", true, JaldeZo.Enums.ServiceStatusEnum.New, null, "Inquire"),
-                    _ => () => new JaldeZo.Views.RegistrationStudentsHomeTrack1("Home track", "x", true),
-                };
-                try
-                {
-                    var app = SignedIn(open);
-                    w.WriteLine("##### " + lines[0]);
-                    w.WriteLine(app.Screen);
-                    foreach (var l in lines.Skip(1))
-                    {
-                        w.WriteLine(">>> " + l);
-                        w.WriteLine(app.Do(l));
-                    }
-                }
-                catch (Exception ex)
-                {
-                    w.WriteLine("EXC " + ex);
-                }
-                w.Flush();
-            }
+            var app = Open(() => new SpecialNeedRegisterationPage("Special needs", null, false));
+            Assert.Contains("demo@edu.example", app.Screen);
+            var screen = app.Do("type applicantName Ahmed Al Mansoori", "type fatherPhone 0501234567", "type nationality Emirati",
+                "pick dateofBirthEntry 2012-02-02", "type placeOfBirth Abu Dhabi", "pick gender 1", "tap btnContinue");
+            Assert.Contains("Home address", screen);
+        }
+
+        [Fact]
+        public void HomeTrackApplicationOpensWithItsSavedData()
+        {
+            var app = Open(() => new RegistrationStudentsHomeTrack1("Home track", "x", true));
+            Assert.Contains("مريم سالم", app.Screen);
+            Assert.Contains("784201012345671", app.Screen);
+            lock (AppSession.Store)
+                Assert.Contains(AppSession.Store.Applications, a => a.ProductNumber == "109.10.008.000" && a.Status == 1);
+        }
+
+        [Fact]
+        public void RequiredFieldsAreCheckedBeforeTheNextPage()
+        {
+            Assert.Contains("Please enter Nationality category",
+                Open(() => new EnrollStudentsInPublicHEIStep1("Enrolment", "svc-5017", null, JaldeZo.Enums.ServiceStatusEnum.New)).Do("tap btnContinue"));
+            Assert.Contains("Please enter Father's name", Open(() => new StudentAcadmicRecord("Academic record", null)).Do("tap btnContinue"));
+            Assert.Contains("Please enter Educational institution name", Open(() => new ApplicaionofLicensePage("Licensing")).Do("tap btn_continue"));
         }
     }
 }

@@ -1,11 +1,10 @@
 namespace JaldeZo.Enums
 {
-    // The catalogue level a home tile opens (NewServiceCatalog's level ids: 1 all, then the service groups).
+    // The catalogue level the guest home's tiles open (NewServiceCatalog's level ids: 1 all, 2 higher, 3 general education).
     public enum ServicesType
     {
-        All = 1,
-        HigherCommittee = 2,
-        OtherServices = 3,
-        Commercial = 4
+        HigherCommittee = 1,
+        OtherServices = 2,
+        Commercial = 3
     }
 }

@@ -184,7 +184,7 @@ namespace JaldeZo.ViewModels
                 return;
             }
 
-           var APIres= GeneralController.PasswordReset(jsonModel);
+           var APIres= await GeneralController.PasswordReset(jsonModel);
             if (APIres!= null)
             {
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.ResetPassSuccessMsg, ApplicationResource.OK, null);

@@ -167,6 +167,7 @@ namespace JaldeZo.Views
 		}
 		private void enSearch_TextChanged(object sender, TextChangedEventArgs e)
 		{
+			viewModel.TxtSearchKeyWord = e.NewTextValue;
 			if (viewModel.SearchCommand.CanExecute(""))
 			{
 				viewModel.SearchCommand.Execute("");

@@ -27,6 +27,7 @@ namespace JaldeZo.Views.MyApplication
         public MyApplicationPage(SelectionUIModel selection = null)
         {
             InitializeComponent();
+            headerList.StyleId = nameof(headerList); searchBar.StyleId = nameof(searchBar); applicationList.StyleId = nameof(applicationList);
             _myApplicationViewModel = new MyApplicationViewModel(selection);
             BindingContext = _myApplicationViewModel;
             actionMenu.PropertyChanged += ActionMenu_PropertyChanged; ;
