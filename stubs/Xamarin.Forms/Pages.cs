@@ -152,6 +152,12 @@ namespace Xamarin.Forms
 
         public void SendAppearing()
         {
+            // the platform raises page events on the main thread
+            if (!Internals.UiDispatcher.IsMainThread)
+            {
+                Internals.UiDispatcher.Post(SendAppearing);
+                return;
+            }
             if (HasAppeared)
             {
                 return;
@@ -168,6 +174,11 @@ namespace Xamarin.Forms
 
         public void SendDisappearing()
         {
+            if (!Internals.UiDispatcher.IsMainThread)
+            {
+                Internals.UiDispatcher.Post(SendDisappearing);
+                return;
+            }
             if (!HasAppeared)
             {
                 return;

@@ -579,8 +579,8 @@ namespace Xamarin.Forms.Internals
 
         // Runs posted work until nothing new has run for quietMs (a timer's first tick is waited for), or limitMs passed.
         // While an async handler is still running (awaiting a delay, a call or the user's answer), the quiet period is
-        // pendingQuietMs.
-        public static void RunUntilIdle(int quietMs = 300, int limitMs = 20000, int pendingQuietMs = 1500)
+        // pendingQuietMs (unless it waits for the user's answer to a dialog).
+        public static void RunUntilIdle(int quietMs = 300, int limitMs = 20000, int pendingQuietMs = 2500)
         {
             DateTime start = DateTime.UtcNow;
             DateTime last = DateTime.UtcNow;
@@ -604,7 +604,7 @@ namespace Xamarin.Forms.Internals
                     RunSafely(next);
                     last = DateTime.UtcNow;
                 }
-                else if ((now - last).TotalMilliseconds >= (Volatile.Read(ref _operations) > 0 ? pendingQuietMs : quietMs)
+                else if ((now - last).TotalMilliseconds >= (Volatile.Read(ref _operations) > 0 && Dialogs.Current == null ? pendingQuietMs : quietMs)
                     && Volatile.Read(ref _timersDue) == 0)
                 {
                     return;
