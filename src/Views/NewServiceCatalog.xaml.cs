@@ -32,6 +32,7 @@ namespace JaldeZo.Views
         void Init(int serviceid)
         {
             FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+            GroupList.ItemTemplate = new DataTemplate(LoadDataTemplate);
             _vm = new NewServiceCatalogViewModel(serviceid: serviceid);
             newBaseViewModel.WireViewModel(this, _vm);
         }

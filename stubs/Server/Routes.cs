@@ -266,11 +266,12 @@ namespace JaldeZo.Server
             // UserEmsatController.CraeteStudentProfile: the student profile is kept.
             On("POST", Api + "/WebsiteProfile/create-student-profile", Need.None, c =>
             {
-                if (!Store.IsEmail(c["Email"]))
+                var email = c["Email"] ?? Store.Text(c.Body["EmsatApplication"] as JsonObject, "Email");
+                if (!Store.IsEmail(email))
                 {
                     return Fail(400, new { ErrorMessage = "The e-mail address is not valid." });
                 }
-                store.Messages.Add(new Message("student-profile", store.FindAccount(c["Email"]), c.Body, DateTime.Now));
+                store.Messages.Add(new Message("student-profile", store.FindAccount(email), c.Body, DateTime.Now));
                 return Ok(new { status = 200 });
             });
         }
@@ -308,12 +309,16 @@ namespace JaldeZo.Server
                 {
                     ["UAEPASSUUID"] = "UaePassid", ["UAEPassuserType"] = "UaePassUserType", ["FirstNameEN"] = "UaePassFirstNameEn",
                     ["SecondNameEN"] = "SecondName", ["LastNameEN"] = "UaePassLastNameEn", ["FullName"] = "UaePassFullNameEn",
-                    ["MobileNumber"] = "Mobile", ["EmiratesIdNumber"] = "EiDnumber", ["AddressFlatDetails"] = "Address",
+                    ["EmiratesIdNumber"] = "EiDnumber", ["AddressFlatDetails"] = "Address",
                     ["HomePhoneNumber"] = "Phone", ["NationalityAr"] = "UaePassNationalityAr", ["Gender"] = "GenderId"
                 };
                 foreach (var f in fields.Where(f => !string.IsNullOrEmpty(c.Body.ContainsKey(f.Value) ? c[f.Value] : null)))
                 {
                     c.User.Profile[f.Key] = c.Body[f.Value].DeepClone();
+                }
+                if (!string.IsNullOrEmpty(c["Mobile"]))
+                {
+                    c.User.Profile["MobileNumber"] = c["MobileAreaCode"] + c["Mobile"];
                 }
                 c.User.Profile["Channel"] = "UAEPASS";
                 return Ok(c.Body);

@@ -178,7 +178,7 @@ namespace JaldeZo.Server
                 firstName = Store.Text(p, "FirstNameEN"), middleName = Store.Text(p, "SecondNameEN"), lastName = Store.Text(p, "LastNameEN"),
                 gender = int.TryParse(Store.Text(p, "Gender"), out int g) ? g : 0, nationality = int.TryParse(Store.Text(p, "NationalityId"), out int n) ? n : 0,
                 emirate = int.TryParse(Store.Text(p, "Emirate"), out int e) ? e : 0, emiratesId = Store.Text(p, "EmiratesIdNumber"),
-                MobileAreaCode = mobile.Length == 10 ? mobile.Substring(1, 2) : "", mobileNumber = mobile.Length == 10 ? mobile.Substring(3) : mobile, Email = a.Email
+                MobileAreaCode = mobile.Length == 10 ? mobile.Substring(0, 3) : "", mobileNumber = mobile.Length == 10 ? mobile.Substring(3) : mobile, Email = a.Email
             };
         }
 

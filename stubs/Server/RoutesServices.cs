@@ -87,13 +87,14 @@ namespace JaldeZo.Server
                 return Submit(c, "7472", problem, 500);
             });
 
-            // Suggestion: title, details, beneficiaries, scopes and regions (comma-separated ids), inline attachments.
+            // Suggestion: title, details, beneficiaries, scopes and regions (comma-separated ids; the app's own "-99" is
+            // "Other" with its text), inline attachments.
             r.On("POST", Api + "/CCC/AddSuggestion", Need.User, c =>
             {
-                bool All(string list, string ids) => !Empty(ids) && ids.Split(',').All(id => Known(list, id.Trim()));
+                bool All(string list, string ids, string other = null) => !Empty(ids) && ids.Split(',').All(id => Known(list, id.Trim()) || id.Trim() == "-99" && !Empty(other));
                 var problem = Empty(c["title"]) || Empty(c["details"]) ? "Write the suggestion's title and details."
-                    : !All("BeneficaryCategories", c["beneficaryCategory"]) ? "Choose the beneficiaries."
-                    : !All("ApplicationScopes", c["applicationScope"]) ? "Choose the scope."
+                    : !All("BeneficaryCategories", c["beneficaryCategory"], c["BeneficaryCategoryOther"]) ? "Choose the beneficiaries."
+                    : !All("ApplicationScopes", c["applicationScope"], c["ApplicationScopeOther"]) ? "Choose the scope."
                     : !All("Regions", c["region"]) ? "Choose the regions." : null;
                 var result = Submit(c, "7473", problem, 400);
                 var a = Own(c, c["CRMApplicationId"]);

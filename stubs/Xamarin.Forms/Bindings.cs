@@ -323,6 +323,11 @@ namespace Xamarin.Forms
             {
                 return;
             }
+            // Only a change of a property on the path (or of all, or of an indexer on it) is followed, as in Xamarin.Forms.
+            if (!string.IsNullOrEmpty(e.PropertyName) && !Path.Contains(e.PropertyName) && !(e.PropertyName.StartsWith("Item") && Path.Exists(p => p.StartsWith("["))))
+            {
+                return;
+            }
             Internals.UiDispatcher.RunOnUi(Apply);
         }
 

@@ -455,7 +455,22 @@ namespace Xamarin.Forms
     public static class BindableLayout
     {
         public static readonly BindableProperty ItemsSourceProperty = BindableProperty.CreateAttached("ItemsSource", typeof(IEnumerable), typeof(Layout<View>), null,
-            propertyChanged: (b, o, n) => Refill(b));
+            propertyChanged: (b, o, n) =>
+            {
+                // The rows follow the source's own changes (an observable collection's adds and removes).
+                System.Collections.Specialized.NotifyCollectionChangedEventHandler handler = handlers.GetValue(b, x => (s, e) => Refill(x));
+                if (o is System.Collections.Specialized.INotifyCollectionChanged old)
+                {
+                    old.CollectionChanged -= handler;
+                }
+                if (n is System.Collections.Specialized.INotifyCollectionChanged changing)
+                {
+                    changing.CollectionChanged += handler;
+                }
+                Refill(b);
+            });
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<BindableObject, System.Collections.Specialized.NotifyCollectionChangedEventHandler> handlers =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<BindableObject, System.Collections.Specialized.NotifyCollectionChangedEventHandler>();
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.CreateAttached("ItemTemplate", typeof(DataTemplate), typeof(Layout<View>), null,
             propertyChanged: (b, o, n) => Refill(b));
 

@@ -129,6 +129,7 @@ namespace JaldeZo.Views
             var titleEntry = CreateRequiredEntry(25, ApplicationResource.Title, "SuggestionModel.title");
             Grid.SetColumn(titleEntry, 1);
             titleEntry.HorizontalTextAlignment = TextAlignment.Start;
+            titleEntry.StyleId = "txtTitle";
             titleStack.Children.Add(titleEntry);
 
             titleGrid.Children.Add(titleStack);
@@ -152,6 +153,7 @@ namespace JaldeZo.Views
             var detailsEntryHolder = new StackLayout();
             var detailsEntry = CreateRequiredEntry(1000, ApplicationResource.Description, "SuggestionModel.details");
             detailsEntry.VerticalOptions = LayoutOptions.Start;
+            detailsEntry.StyleId = "txtDetails";
             detailsEntryHolder.Children.Add(detailsEntry);
             detailsStack.Children.Add(detailsEntryHolder);
 
@@ -295,7 +297,7 @@ namespace JaldeZo.Views
             };
             buttons.SetBinding(VisualElement.IsVisibleProperty, "IsEditMode");
 
-            btn_SaveAsDraft = new MainButton { Margin = new Thickness(3, 5) };
+            btn_SaveAsDraft = new MainButton { Margin = new Thickness(3, 5), StyleId = "btn_SaveAsDraft" };
             Grid.SetColumn(btn_SaveAsDraft, 0);
             btn_SaveAsDraft.SetValue(MainButton.ButtonColorProperty, Color.FromHex("#424242"));
             btn_SaveAsDraft.SetValue(MainButton.CommandParameterProperty, "SaveAsDraft");
@@ -306,7 +308,8 @@ namespace JaldeZo.Views
             btn_continue = new MainButton
             {
                 Margin = new Thickness(3, 5),
-                FlowDirection = FlowDirection.MatchParent
+                FlowDirection = FlowDirection.MatchParent,
+                StyleId = "btn_continue"
             };
             Grid.SetColumn(btn_continue, 1);
             btn_continue.SetValue(MainButton.CommandParameterProperty, "GoToStepThree");
@@ -321,6 +324,7 @@ namespace JaldeZo.Views
         {
             next_view_Btn = new MainButton
             {
+                StyleId = "next_view_Btn",
                 Margin = new Thickness(3, 5),
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 IsVisible = false,

@@ -407,7 +407,7 @@ namespace JaldeZo.ViewModels
 
                 _SelectADVETIProgramP2 = value;
                 NotifyPropertyChanged("SelectADVETIProgramP2");
-                if (_SelectADVETIProgramP2 != null && _SelectADVETIProgramP2?.id != null && firstADVETPP2 > 1)
+                if (_SelectADVETIProgramP2 != null && _SelectADVETIProgramP2?.id != null)
                 {
                     EnrollStudentsIPHEIModel.ADVETIProgram = _SelectADVETIProgramP2?.id;
                 }

@@ -170,7 +170,7 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged("SelectedEmirate");
                 if (_SelectedEmirate?.id != null)
                 {
-                    if (_SelectedEmirate?.id != "0" && firstEmiratNav > 0)
+                    if (_SelectedEmirate?.id != "0")
                     {
                         EnrollStudentsIPHEIModel.EmirateID = _SelectedEmirate.id;
                         if (EnrollStudentsIPHEIModel.EmirateID != null && EnrollStudentsIPHEIModel.EmirateID != EmiratId)
@@ -246,7 +246,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectedAreaOfResidence = value;
                 NotifyPropertyChanged("SelectedAreaOfResidence");
-                if (_SelectedAreaOfResidence?.id != null && firstNavArea > 1)
+                if (_SelectedAreaOfResidence?.id != null)
                 {
                     EnrollStudentsIPHEIModel.AreaOfResidence = _SelectedAreaOfResidence.id;
                     return;
@@ -424,7 +424,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectSchoolJone = value;
                 NotifyPropertyChanged("SelectSchoolJone");
-                if (_SelectSchoolJone?.id != null && firstSJ > 1)
+                if (_SelectSchoolJone?.id != null)
                 {
                     EnrollStudentsIPHEIModel.SchoolJoneId = _SelectSchoolJone.name;
                     if (EnrollStudentsIPHEIModel.SchoolJoneId != null && EnrollStudentsIPHEIModel.SchoolJoneId != (SchoolJone == null ? string.Empty : SchoolJone.id))
@@ -470,7 +470,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectSchool = value;
                 NotifyPropertyChanged("SelectSchool");
-                if (_SelectSchool?.id != null && firstSC > 1)
+                if (_SelectSchool?.id != null)
                 {
                     EnrollStudentsIPHEIModel.SchoolId = _SelectSchool.id;
 
@@ -517,7 +517,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectStudyCertificate = value;
                 NotifyPropertyChanged("SelectStudyCertificate");
-                if (_SelectStudyCertificate?.id != null && firstSSC > 1)
+                if (_SelectStudyCertificate?.id != null)
                 {
                     EnrollStudentsIPHEIModel.StudyCertificateId = _SelectStudyCertificate.id;
                     if (EnrollStudentsIPHEIModel.StudyCertificateId != null && EnrollStudentsIPHEIModel.StudyCertificateId != (StudyCertificate == null ? string.Empty : StudyCertificate.id))
@@ -560,7 +560,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectStudyType = value;
                 NotifyPropertyChanged("SelectStudyType");
-                if (_SelectStudyType?.id != null && firstST > 1)
+                if (_SelectStudyType?.id != null)
                 {
                     EnrollStudentsIPHEIModel.StudyTypeId = _SelectStudyType.id;
                     if (EnrollStudentsIPHEIModel.StudyTypeId != null && EnrollStudentsIPHEIModel.StudyTypeId != (StudyType == null ? string.Empty : StudyType.id))
@@ -793,7 +793,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) return;
                 _SelectDisabilitySubCategory = value;
                 NotifyPropertyChanged("SelectDisabilitySubCategory");
-                if (_SelectDisabilitySubCategory?.id != null && firstDSC > 1)
+                if (_SelectDisabilitySubCategory?.id != null)
                 {
                     EnrollStudentsIPHEIModel.DisabilitySubCategory = _SelectDisabilitySubCategory?.id;
                     return;
@@ -1464,7 +1464,7 @@ namespace JaldeZo.ViewModels
                 this._SelectUAEUFaculties2 = value;
 
                 NotifyPropertyChanged("SelectUAEUFaculties2");
-                if (_SelectUAEUFaculties2?.id != null && firstUAEUFaculties2Nav > 1)
+                if (_SelectUAEUFaculties2?.id != null)
                 {
                     EnrollStudentsIPHEIModel.UAEUChoice2 = _SelectUAEUFaculties2.id;
                     foreach (LookUpData item in UAEUFacultiesList2)
@@ -1510,7 +1510,7 @@ namespace JaldeZo.ViewModels
                 this._SelectUAEUFaculties3 = value;
 
                 NotifyPropertyChanged("SelectUAEUFaculties3");
-                if (_SelectUAEUFaculties3?.id != null && firstUAEF3 > 1)
+                if (_SelectUAEUFaculties3?.id != null)
                 {
                     EnrollStudentsIPHEIModel.UAEUChoice3 = _SelectUAEUFaculties3.id;
                     if (EnrollStudentsIPHEIModel.UAEUChoice3 != null)
@@ -1574,7 +1574,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) { return; }
                 this._SelectUAEUMajors1 = value;
                 NotifyPropertyChanged("SelectUAEUMajors1");
-                if (_SelectUAEUMajors1?.id != null && firstUAEM1 > 1)
+                if (_SelectUAEUMajors1?.id != null)
                 {
                     EnrollStudentsIPHEIModel.UAEUProgram1 = _SelectUAEUMajors1.id;
                 }else
@@ -1591,7 +1591,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) { return; }
                 this._SelectUAEUMajors2 = value;
                 NotifyPropertyChanged("SelectUAEUMajors2");
-                if (_SelectUAEUMajors2?.id != null && firstUAEM2 > 1)
+                if (_SelectUAEUMajors2?.id != null)
                 {
                     EnrollStudentsIPHEIModel.UAEUProgram2 = _SelectUAEUMajors2.id;
                 }
@@ -1609,7 +1609,7 @@ namespace JaldeZo.ViewModels
                 if (value == null) { return; }
                 this._SelectUAEUMajors3 = value;
                 NotifyPropertyChanged("SelectUAEUMajors3");
-                if (_SelectUAEUMajors3?.id != null && firstUAEM3 > 1)
+                if (_SelectUAEUMajors3?.id != null)
                 {
                     EnrollStudentsIPHEIModel.UAEUProgram3 = _SelectUAEUMajors3.id;
                 }
@@ -1705,7 +1705,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTDivision1 = value;
                 NotifyPropertyChanged("SelectHCTDivision1");
-                if (_SelectHCTDivision1 != null && _SelectHCTDivision1.id != null && firstHCTD1 > 1)
+                if (_SelectHCTDivision1 != null && _SelectHCTDivision1.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTDivision1 = _SelectHCTDivision1.id;
                     foreach (var model in HCTDivisionList)
@@ -1747,7 +1747,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTDivision2 = value;
                 NotifyPropertyChanged("SelectHCTDivision2");
-                if (_SelectHCTDivision2 != null && _SelectHCTDivision2.id != null && firstHCTD2 > 1)
+                if (_SelectHCTDivision2 != null && _SelectHCTDivision2.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTDivision2 = _SelectHCTDivision2.id;
                     foreach (var model in HCTDivisionList1)
@@ -1789,7 +1789,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTDivision3 = value;
                 NotifyPropertyChanged("SelectHCTDivision3");
-                if (_SelectHCTDivision3 != null && _SelectHCTDivision3.id != null && firstHCTD3 > 1)
+                if (_SelectHCTDivision3 != null && _SelectHCTDivision3.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTDivision3 = _SelectHCTDivision3.id;
                     if (EnrollStudentsIPHEIModel.HCTDivision3 != null)
@@ -1844,7 +1844,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTMajor1 = value;
                 NotifyPropertyChanged("SelectHCTMajor1");
-                if (_SelectHCTMajor1 != null && _SelectHCTMajor1.id != null && firstHCTM1 > 1)
+                if (_SelectHCTMajor1 != null && _SelectHCTMajor1.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTMajor1 = _SelectHCTMajor1.id;
                 }
@@ -1862,7 +1862,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTMajor2 = value;
                 NotifyPropertyChanged("SelectHCTMajor2");
-                if (_SelectHCTMajor2 != null && _SelectHCTMajor2.id != null && firstHCTM2 > 1)
+                if (_SelectHCTMajor2 != null && _SelectHCTMajor2.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTMajor2 = _SelectHCTMajor2.id;
                 }
@@ -1880,7 +1880,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectHCTMajor3 = value;
                 NotifyPropertyChanged("SelectHCTMajor3");
-                if (_SelectHCTMajor3 != null && _SelectHCTMajor3.id != null && firstHCTM3 > 2)
+                if (_SelectHCTMajor3 != null && _SelectHCTMajor3.id != null)
                 {
                     EnrollStudentsIPHEIModel.HCTMajor3 = _SelectHCTMajor3.id;
                 }
@@ -1987,7 +1987,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectZUFaculty2 = value;
                 NotifyPropertyChanged("SelectZUFaculty2");
-                if (_SelectZUFaculty2 != null && _SelectZUFaculty2.id != null && firstZUF2 > 1)
+                if (_SelectZUFaculty2 != null && _SelectZUFaculty2.id != null)
                 {
                     EnrollStudentsIPHEIModel.ZUFaculty2 = _SelectZUFaculty2.id;
                     if (EnrollStudentsIPHEIModel.ZUFaculty2 != null)
@@ -2036,7 +2036,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectZUProgram = value;
                 NotifyPropertyChanged("SelectZUProgram");
-                if (_SelectZUProgram != null && _SelectZUProgram.id != null && firstZUP > 1)
+                if (_SelectZUProgram != null && _SelectZUProgram.id != null)
                 {
                     EnrollStudentsIPHEIModel.ZUProgram = _SelectZUProgram.id;
                 }
@@ -2054,7 +2054,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectZUProgram2 = value;
                 NotifyPropertyChanged("SelectZUProgram2");
-                if (_SelectZUProgram2 != null && _SelectZUProgram2.id != null && firstZUP2 > 1)
+                if (_SelectZUProgram2 != null && _SelectZUProgram2.id != null)
                 {
                     EnrollStudentsIPHEIModel.ZUProgram2 = _SelectZUProgram2.id;
                 }

@@ -94,6 +94,7 @@ namespace JaldeZo.ViewModels
                                             DataManager<Boolean>.Instance.DeleteAll();
                                             CrossSecureStorage.Current.SetValue(Settings.loggedinKey, "true");
                                             Settings.ISLogedIn = true;
+                                            Settings.ISLogedInByUAEPass = true;
                                             if (itemData != null)
                                             {
                                                 try
@@ -252,6 +253,7 @@ namespace JaldeZo.ViewModels
                                                                 CrossSecureStorage.Current.SetValue(Settings.UserNameKey, email);
                                                                 CrossSecureStorage.Current.SetValue(Settings.PasswordKey, string.Empty);
                                                                 Settings.ISLogedIn = true;
+                                                                Settings.ISLogedInByUAEPass = true;
                                                                 Settings.email = this.Email;
                                                                 try
                                                                 {

@@ -130,8 +130,8 @@ namespace JaldeZo.ViewModels
 
                 napoStudentPreferenceRequest.registrationId = 2200013;
                 napoStudentPreferenceRequest.preference1Id = EnrollStudentsIPHEIModel.Preference1 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference1) : null;
-                napoStudentPreferenceRequest.preference2Id = EnrollStudentsIPHEIModel.Preference2 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference2) : null;
-                napoStudentPreferenceRequest.preference3Id = EnrollStudentsIPHEIModel.Preference3 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference3) : null;
+                napoStudentPreferenceRequest.preference2Id = !string.IsNullOrEmpty(EnrollStudentsIPHEIModel.Preference2) ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference2) : null;
+                napoStudentPreferenceRequest.preference3Id = !string.IsNullOrEmpty(EnrollStudentsIPHEIModel.Preference3) ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference3) : null;
                 napoStudentPreferenceRequest.uaeuFaculty1Id = EnrollStudentsIPHEIModel.UAEUChoice1;
                 napoStudentPreferenceRequest.uaeuFacultyProgram1Id = EnrollStudentsIPHEIModel.UAEUProgram1 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.UAEUProgram1) : null;
                 napoStudentPreferenceRequest.uaeuFaculty2Id = EnrollStudentsIPHEIModel.UAEUChoice2;

@@ -575,7 +575,7 @@ namespace JaldeZo.Views
                     return;
                 }
 
-                await Navigation.PushModalAsync(new HappinessMeterView("0"));
+                await Navigation.PushModalAsync(new HappinessMeterView("0", "0", false, true));
 
             }
             vm.CheckClickable();

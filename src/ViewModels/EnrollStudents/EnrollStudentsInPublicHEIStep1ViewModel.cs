@@ -154,7 +154,7 @@ namespace JaldeZo.ViewModels
                 }
                 _SelectZUProgramP3 = value;
                 NotifyPropertyChanged(nameof(SelectZUProgramP3));
-                if (_SelectZUProgramP3?.id != null && firstZUPP3 > 1)
+                if (_SelectZUProgramP3?.id != null)
                 {
 
                     EnrollStudentsIPHEIModel.ZUProgram = _SelectZUProgramP3.id;
@@ -179,7 +179,7 @@ namespace JaldeZo.ViewModels
                 }
                 _SelectZUProgram2P3 = value;
                 NotifyPropertyChanged(nameof(SelectZUProgram2P3));
-                if (_SelectZUProgram2P3?.id != null && firstZUP2P3 > 1)
+                if (_SelectZUProgram2P3?.id != null)
                 {
                        EnrollStudentsIPHEIModel.ZUProgram2 = _SelectZUProgram2P3.id;
 

@@ -542,7 +542,7 @@ namespace JaldeZo.ViewModels
                 selectStudentNationality = value;
                 NotifyPropertyChanged(nameof(SelectStudentNationality));
 
-                if (selectStudentNationality?.id != null && firstNav > 1)
+                if (selectStudentNationality?.id != null)
                 {
                     EnrollStudentsIPHEIModel.StudentNationalityId = selectStudentNationality?.id;
 
@@ -658,7 +658,7 @@ namespace JaldeZo.ViewModels
                 _SelectPassportPlaceOfIssue = value;
                 NotifyPropertyChanged(nameof(SelectPassportPlaceOfIssue));
 
-                if (_SelectPassportPlaceOfIssue?.id != null && firstPassPlacenav > 2)
+                if (_SelectPassportPlaceOfIssue?.id != null)
                 {
                     EnrollStudentsIPHEIModel.PassportPlaceOfIssueId = _SelectPassportPlaceOfIssue?.id;
 

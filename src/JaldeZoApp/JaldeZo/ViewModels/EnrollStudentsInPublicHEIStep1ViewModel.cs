@@ -385,7 +385,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectUAEUFaculties2P3 = value;
         NotifyPropertyChanged("SelectUAEUFaculties2P3");
-        if (_SelectUAEUFaculties2P3?.id != null && firstUAEUFaculties2NavP3 > 1)
+        if (_SelectUAEUFaculties2P3?.id != null)
         {
           EnrollStudentsIPHEIModel.UAEUChoice2 = _SelectUAEUFaculties2P3.id;
         
@@ -437,7 +437,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectUAEUFaculties3P3 = value;
         NotifyPropertyChanged("SelectUAEUFaculties3P3");
-        if (_SelectUAEUFaculties3P3?.id != null && firstUAEF3P3 > 1)
+        if (_SelectUAEUFaculties3P3?.id != null)
         {
           EnrollStudentsIPHEIModel.UAEUChoice3 = _SelectUAEUFaculties3P3.id;
           if (EnrollStudentsIPHEIModel.UAEUChoice3 != null)
@@ -498,7 +498,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectUAEUMajors1P3 = value;
         NotifyPropertyChanged("SelectUAEUMajors1P3");
-        if (_SelectUAEUMajors1P3?.id != null && firstUAEM1P3 > 1)
+        if (_SelectUAEUMajors1P3?.id != null)
         {
           EnrollStudentsIPHEIModel.UAEUProgram1 = _SelectUAEUMajors1P3.id;
 
@@ -520,7 +520,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectUAEUMajors2P3 = value;
         NotifyPropertyChanged("SelectUAEUMajors2P3");
-        if (_SelectUAEUMajors2P3?.id != null && firstUAEM2P3 > 1)
+        if (_SelectUAEUMajors2P3?.id != null)
         {
           EnrollStudentsIPHEIModel.UAEUProgram2 = _SelectUAEUMajors2P3.id;
         }
@@ -540,7 +540,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectUAEUMajors3P3 = value;
         NotifyPropertyChanged("SelectUAEUMajors3P3");
-        if (_SelectUAEUMajors3P3?.id != null && firstUAEM3 > 1)
+        if (_SelectUAEUMajors3P3?.id != null)
         {
           EnrollStudentsIPHEIModel.UAEUProgram3 = _SelectUAEUMajors3P3.id;
         }
@@ -627,7 +627,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTDivision1P3 = value;
         NotifyPropertyChanged("SelectHCTDivision1P3");
-        if (_SelectHCTDivision1P3?.id != null && firstHCTD1P3 > 1)
+        if (_SelectHCTDivision1P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTDivision1 = _SelectHCTDivision1P3.id;
           
@@ -679,7 +679,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTDivision2P3 = value;
         NotifyPropertyChanged("SelectHCTDivision2P3");
-        if (_SelectHCTDivision2P3?.id != null && firstHCTD2P3 > 1)
+        if (_SelectHCTDivision2P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTDivision2 = _SelectHCTDivision2P3.id;
         
@@ -732,7 +732,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTDivision3P3 = value;
         NotifyPropertyChanged("SelectHCTDivision3P3");
-        if (_SelectHCTDivision3P3?.id != null && firstHCTD3P3 > 1)
+        if (_SelectHCTDivision3P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTDivision3 = _SelectHCTDivision3P3.id;
           if (EnrollStudentsIPHEIModel.HCTDivision3 != null)
@@ -786,7 +786,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTMajor1P3 = value;
         NotifyPropertyChanged("SelectHCTMajor1P3");
-        if (_SelectHCTMajor1P3?.id != null && firstHCTM1P3 > 1)
+        if (_SelectHCTMajor1P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTMajor1 = _SelectHCTMajor1P3.id;
         }
@@ -805,7 +805,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTMajor2P3 = value;
         NotifyPropertyChanged("SelectHCTMajor2P3");
-        if (_SelectHCTMajor2P3?.id != null && firstHCTM2P3 > 1)
+        if (_SelectHCTMajor2P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTMajor2 = _SelectHCTMajor2P3.id;
         }
@@ -824,7 +824,7 @@ namespace JaldeZo.ViewModels
           return;
         _SelectHCTMajor3P3 = value;
         NotifyPropertyChanged("SelectHCTMajor3P3");
-        if (_SelectHCTMajor3P3?.id != null && firstHCTM3P3 > 2)
+        if (_SelectHCTMajor3P3?.id != null)
         {
           EnrollStudentsIPHEIModel.HCTMajor3 = _SelectHCTMajor3P3.id;
         }

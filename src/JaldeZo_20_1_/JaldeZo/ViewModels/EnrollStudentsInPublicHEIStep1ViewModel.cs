@@ -28,7 +28,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectZUFaculty2P2 = value;
                 NotifyPropertyChanged("SelectZUFaculty2P2");
-                if (_SelectZUFaculty2P2 != null && _SelectZUFaculty2P2.id != null && firstZUF2P2 > 1)
+                if (_SelectZUFaculty2P2 != null && _SelectZUFaculty2P2.id != null)
                 {
                     EnrollStudentsIPHEIModel.ZUFaculty2 = _SelectZUFaculty2P2.id;
                     // Genenrate Majors List
@@ -77,7 +77,7 @@ namespace JaldeZo.ViewModels
                     return;
                 _SelectZUProgramP2 = value;
                 NotifyPropertyChanged("SelectZUProgramP2");
-                if (_SelectZUProgramP2 != null && _SelectZUProgramP2.id != null && firstZUPP2 > 1)
+                if (_SelectZUProgramP2 != null && _SelectZUProgramP2.id != null)
                 {
                     EnrollStudentsIPHEIModel.ZUProgram = _SelectZUProgramP2.id;
                 }
@@ -96,7 +96,7 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged("SelectZUProgram2P2");
 
                 // Save in Study Model
-                if (_SelectZUProgram2P2 != null && _SelectZUProgram2P2.id != null && firstZUP2P2 > 1)
+                if (_SelectZUProgram2P2 != null && _SelectZUProgram2P2.id != null)
                     EnrollStudentsIPHEIModel.ZUProgram2 = _SelectZUProgram2P2.id;
                 else
                     firstZUP2P2++;
@@ -604,7 +604,7 @@ namespace JaldeZo.ViewModels
                 _SelectADVETIProgramP3 = value;
                 NotifyPropertyChanged("SelectADVETIProgramP3");
                 // Save in Study Model
-                if (_SelectADVETIProgramP3 != null && _SelectADVETIProgramP3.id != null && firstADVETPP3 > 1)
+                if (_SelectADVETIProgramP3 != null && _SelectADVETIProgramP3.id != null)
                     EnrollStudentsIPHEIModel.ADVETIProgram = _SelectADVETIProgramP3?.id;
                 else
                     firstADVETPP3++;

@@ -765,7 +765,7 @@ namespace JaldeZo.ViewModels
                 _SelectADVETIProgram = value;
                 NotifyPropertyChanged(nameof(SelectADVETIProgram));
 
-                if (_SelectADVETIProgram?.id != null && firstADVETP > 1)
+                if (_SelectADVETIProgram?.id != null)
                 {
                     EnrollStudentsIPHEIModel.ADVETIProgram = _SelectADVETIProgram?.id;
                     return;

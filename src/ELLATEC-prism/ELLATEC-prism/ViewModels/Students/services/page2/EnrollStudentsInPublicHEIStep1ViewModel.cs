@@ -163,7 +163,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectUAEUFaculties2P2 = value;
                 NotifyPropertyChanged("SelectUAEUFaculties2P2");
-                if (_SelectUAEUFaculties2P2?.id != null && firstUAEUFaculties2NavP2 > 1) {
+                if (_SelectUAEUFaculties2P2?.id != null) {
                     EnrollStudentsIPHEIModel.UAEUChoice2 = _SelectUAEUFaculties2P2.id;
                     foreach (var i in UAEUFacultiesList2P2) {
                         if (i.is_selected == 2) {
@@ -201,7 +201,7 @@ namespace JaldeZo.ViewModels {
 
                 _SelectUAEUFaculties3P2 = value;
                 NotifyPropertyChanged("SelectUAEUFaculties3P2");
-                if (_SelectUAEUFaculties3P2?.id != null && firstUAEF3P2 > 1) {
+                if (_SelectUAEUFaculties3P2?.id != null) {
                     EnrollStudentsIPHEIModel.UAEUChoice3 = _SelectUAEUFaculties3P2.id;
                     if (EnrollStudentsIPHEIModel.UAEUChoice3 != null) {
                         Device.BeginInvokeOnMainThread(async () => {
@@ -229,7 +229,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectUAEUMajors1P2 = value;
                 NotifyPropertyChanged("SelectUAEUMajors1P2");
-                if (_SelectUAEUMajors1P2?.id != null && firstUAEM1P2 > 1) {
+                if (_SelectUAEUMajors1P2?.id != null) {
                     EnrollStudentsIPHEIModel.UAEUProgram1 = _SelectUAEUMajors1P2.id;
                 } else {
                     ++firstUAEM1P2;
@@ -245,7 +245,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectUAEUMajors2P2 = value;
                 NotifyPropertyChanged("SelectUAEUMajors2P2");
-                if (_SelectUAEUMajors2P2?.id != null && firstUAEM2P2 > 1) {
+                if (_SelectUAEUMajors2P2?.id != null) {
                     EnrollStudentsIPHEIModel.UAEUProgram2 = _SelectUAEUMajors2P2.id;
                 } else {
                     ++firstUAEM2P2;
@@ -261,7 +261,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectUAEUMajors3P2 = value;
                 NotifyPropertyChanged("SelectUAEUMajors3P2");
-                if (_SelectUAEUMajors3P2?.id != null && firstUAEM3P2 > 1) {
+                if (_SelectUAEUMajors3P2?.id != null) {
                     EnrollStudentsIPHEIModel.UAEUProgram3 = _SelectUAEUMajors3P2.id;
                 } else {
                     ++firstUAEM3P2;
@@ -302,7 +302,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTDivision1P2 = value;
                 NotifyPropertyChanged("SelectHCTDivision1P2");
-                if (_SelectHCTDivision1P2?.id != null && firstHCTD1P2 > 1) {
+                if (_SelectHCTDivision1P2?.id != null) {
 
                     EnrollStudentsIPHEIModel.HCTDivision1 = _SelectHCTDivision1P2.id;
                     foreach (var i in HCTDivisionListP2) {
@@ -340,7 +340,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTDivision2P2 = value;
                 NotifyPropertyChanged("SelectHCTDivision2P2");
-                if (_SelectHCTDivision2P2?.id != null && firstHCTD2P2 > 1) {
+                if (_SelectHCTDivision2P2?.id != null) {
 
                     EnrollStudentsIPHEIModel.HCTDivision2 = _SelectHCTDivision2P2.id;
                     foreach (var i in HCTDivisionList1P2) {
@@ -378,7 +378,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTDivision3P2 = value;
                 NotifyPropertyChanged("SelectHCTDivision3P2");
-                if (_SelectHCTDivision3P2?.id != null && firstHCTD3P2 > 1) {
+                if (_SelectHCTDivision3P2?.id != null) {
 
                     EnrollStudentsIPHEIModel.HCTDivision3 = _SelectHCTDivision3P2.id;
 
@@ -405,7 +405,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTMajor1P2 = value;
                 NotifyPropertyChanged("SelectHCTMajor1P2");
-                if (_SelectHCTMajor1P2?.id != null && firstHCTM1P2 > 1) {
+                if (_SelectHCTMajor1P2?.id != null) {
                     EnrollStudentsIPHEIModel.HCTMajor1 = _SelectHCTMajor1P2.id;
                 } else {
                     ++firstHCTM1P2;
@@ -421,7 +421,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTMajor2P2 = value;
                 NotifyPropertyChanged("SelectHCTMajor2P2");
-                if (_SelectHCTMajor2P2?.id != null && firstHCTM2P2 > 1) {
+                if (_SelectHCTMajor2P2?.id != null) {
                     EnrollStudentsIPHEIModel.HCTMajor2 = _SelectHCTMajor2P2.id;
                 } else {
                     ++firstHCTM2P2;
@@ -437,7 +437,7 @@ namespace JaldeZo.ViewModels {
                 }
                 _SelectHCTMajor3P2 = value;
                 NotifyPropertyChanged("SelectHCTMajor3P2");
-                if (_SelectHCTMajor3P2?.id != null && firstHCTM3P2 > 2) {
+                if (_SelectHCTMajor3P2?.id != null) {
                     EnrollStudentsIPHEIModel.HCTMajor3 = _SelectHCTMajor3P2.id;
                 } else {
                     ++firstHCTM3P2;

@@ -499,12 +499,10 @@ namespace JaldeZo.ViewModels
 
         private async void HandleRemoveFavorite(object obj)
         {
-            if (obj is int)
+            if (obj is int || obj is string)
             {
-                int _favoriteId = (int)obj;
                 CallApi.Show();
-                string result = await FavoriteController.AddFavorite(new FavoriteCreateModel { Url = _favoriteId.ToString(), Name = "", Type = 1 });
-                if (string.IsNullOrEmpty(result))
+                if (!await FavoriteController.RemoveFavorite(obj.ToString()))
                 {
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK, null);
                 }
