@@ -30,6 +30,8 @@ namespace Xamarin.Forms.ConsoleRenderer
         public Renderer(TextWriter output = null)
         {
             _output = output ?? Console.Out;
+            // the app is on the screen: it starts (Application.OnStart), as the platform's LoadApplication makes it
+            Application.Current?.SendStart();
         }
 
         // The current screen as text; the numbers it prints are what the next command's <ref> means.

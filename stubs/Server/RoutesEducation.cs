@@ -31,7 +31,8 @@ namespace JaldeZo.Server
             });
             r.On("POST", Api + "/NapoCurrentStudentRegistration/submit", Need.User, c =>
             {
-                var missing = new[] { "nameArabic", "emiratesId", "preference1" }.FirstOrDefault(f => string.IsNullOrWhiteSpace(Find(c.Body, f)));
+                var missing = new[] { "napoStudentGeneralRequest.nameArabic", "napoStudentGeneralRequest.emirateId", "napoStudentPreferenceRequest.preference1Id" }
+                    .FirstOrDefault(f => string.IsNullOrWhiteSpace(Find(c.Body[f.Split('.')[0]] as JsonObject, f.Split('.')[1])));
                 if (missing != null)
                 {
                     return Fail(400, new { status = 400, reason = missing + " is required." });
@@ -108,6 +109,7 @@ namespace JaldeZo.Server
                 foreach (var part in parts)
                 {
                     part["applicationNo"] = a.OrderNumber;
+                    part["ellatecStudentId"] ??= part["ellatecStudentNo"]?.DeepClone();
                     foreach (var field in part.Where(f => lookups.ContainsKey(f.Key) && f.Value is JsonValue).ToList())
                     {
                         var id = Store.Text(part, field.Key);

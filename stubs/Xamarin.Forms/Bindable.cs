@@ -331,12 +331,13 @@ namespace Xamarin.Forms
             property.Changing?.Invoke(this, old, value);
             OnPropertyChanging(property.PropertyName);
             slot.Value = value;
-            OnPropertyChanged(property.PropertyName);
-            property.Changed?.Invoke(this, old, value);
+            // as Xamarin.Forms does: the source is updated before the change is announced (handlers read the view model)
             if (slot.Expression != null && !slot.Applying)
             {
                 slot.Expression.WriteBack();
             }
+            OnPropertyChanged(property.PropertyName);
+            property.Changed?.Invoke(this, old, value);
         }
 
         public void ClearValue(BindableProperty property)

@@ -30,10 +30,10 @@ namespace JaldeZo.Tests
             var screen = app.Do("tap GroupList 4");
             Assert.Contains("VerticalServiceLayout: 5 items", screen);
             Assert.Contains("EmSAT Exam Retake", screen);
-            app.Do("tap search_lbl", "tap GroupList 1", "tap search_lbl", "type enSearch retake");
-            Assert.Contains("VerticalServiceLayout: 0 items", app.Do("tap Save and update"));
+            app.Do("tap GroupList 1", "tap search_lbl", "type enSearch retake");
+            Assert.Contains("VerticalServiceLayout: 0 items", app.Do("tap 21"));
             app.Do("tap search_lbl", "tap 15", "type enSearch retake");
-            Assert.Contains("VerticalServiceLayout: 1 items", app.Do("tap Save and update"));
+            Assert.Contains("VerticalServiceLayout: 1 items", app.Do("tap 21"));
             app.Do("tap GroupList 1", "tap VerticalServiceLayout 3", "tap row_about");
             Assert.Contains("Book a retake of an EmSAT subject.", Html("webView"));
             app.Do("back", "back", "tap VerticalServiceLayout 2", "tap row_about");
@@ -80,7 +80,7 @@ namespace JaldeZo.Tests
             Assert.Contains("2 results", screen);
             Assert.Contains("Renewal of a Higher Education Institution Licence", screen);
             Assert.Contains("No data available.", app.Do("type enSearch zzqq"));
-            Assert.Contains("5 results", app.Do("type enSearch", "tap Assessment Department"));
+            Assert.Contains("5 results", app.Do("type enSearch", "tap 5"));
             Assert.Contains("label title \"EmSAT Exam Retake\"", app.Do("tap serviceList 3"));
         }
 
@@ -88,8 +88,8 @@ namespace JaldeZo.Tests
         public void FaqGroupsOpenTheirQuestionsAndSearchTheAnswers()
         {
             var app = AppSession.Start();
-            app.Do("tap btnEnglish", "tap Help", "tap Frequently asked questions");
-            var screen = app.Do("tap Equivalency and attestation");
+            app.Do("tap btnEnglish", "tap Help", "tap 6");
+            var screen = app.Do("tap 4");
             Assert.Contains("How long does an equivalency take?", screen);
             Assert.Contains("Can I attest a certificate issued abroad?", screen);
             screen = app.Do("type enSearch 20 working");
@@ -112,8 +112,8 @@ namespace JaldeZo.Tests
         {
             var app = AppSession.Start();
             Assert.Contains("education system for a knowledge-based society", app.Do("tap btnEnglish", "tap Menu", "tap btnAboutUs"));
-            Assert.Contains("lblMinisterName \"H.E. Jordan Sample\"", app.Do("tap About the Ministers"));
-            Assert.Contains("pickerMinister", app.Do("tap Contact the Ministers"));
+            Assert.Contains("lblMinisterName \"H.E. Jordan Sample\"", app.Do("tap 4"));
+            Assert.Contains("pickerMinister", app.Do("tap 7"));
             Assert.Contains("Please select the minister.", app.Do("tap btnSend"));
         }
 
@@ -140,12 +140,12 @@ namespace JaldeZo.Tests
         {
             var app = AppSession.Start();
             app.Do("tap btnEnglish", "tap Help");
-            var screen = app.Do("tap Our offices");
+            var screen = app.Do("tap 18");
             Assert.Contains("== ContactUs ==", screen);
             Assert.Contains("txtaddress \"Al Khaleej Al Arabi Street, Abu Dhabi\"", screen);
             Assert.Contains("3 items", screen);
-            Assert.Contains("web browser: https://chatbot.example/pwa/live/", app.Do("back", "tap Sanad"));
-            Assert.Contains("== Login ==", app.Do("back", "tap Inquiry"));
+            Assert.Contains("web browser: https://chatbot.example/pwa/live/", app.Do("back", "tap 20"));
+            Assert.Contains("== Login ==", app.Do("back", "tap 14"));
         }
 
         [Fact]

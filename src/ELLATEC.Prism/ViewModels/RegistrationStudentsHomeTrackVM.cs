@@ -284,6 +284,7 @@ namespace JaldeZo.ViewModels
                 if (response.didSucceed)
                 {
                     NationalityList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
+                    SelectNationality = NationalityList.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.studentNationality?.id.ToString()) ?? SelectNationality;
                     if (GradeList.Count == 0)
                         LoadGrade();
                 }
@@ -304,6 +305,7 @@ namespace JaldeZo.ViewModels
                 if (response.didSucceed)
                 {
                     CountryOfBirthList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
+                    SelectCountryOfBirth = CountryOfBirthList.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.countryOfBirth?.id.ToString()) ?? SelectCountryOfBirth;
                 }
 
             }
@@ -320,6 +322,7 @@ namespace JaldeZo.ViewModels
                 if (response.didSucceed)
                 {
                     GradeList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
+                    SelectGrade = GradeList.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.studyGrade?.id.ToString()) ?? SelectGrade;
                     if (CountryOfBirthList.Count == 0)
                         LoadCountryOfBirth();
                 }

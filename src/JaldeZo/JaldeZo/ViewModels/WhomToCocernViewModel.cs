@@ -737,7 +737,7 @@ namespace JaldeZo.ViewModels
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await Navigation.PushModalAsync(new HappinessMeterView(ServieTypes.WhometoConcern.ToString(), createresult.Item2.applicationId, isPayment: false, isGeneral: false, crmId: null));
+                                await Navigation.PushModalAsync(new HappinessMeterView(((int)ServieTypes.WhometoConcern).ToString(), createresult.Item2.applicationId, isPayment: false, isGeneral: false, crmId: null));
                             });
                         }
                     }

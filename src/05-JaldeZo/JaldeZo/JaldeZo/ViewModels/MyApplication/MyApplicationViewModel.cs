@@ -410,6 +410,9 @@ namespace JaldeZo.ViewModels.MyApplication
                 case "109.12.007.000":
                     await App.Current.MainPage.Navigation.PushModalAsync(new InquireStep2(application.ServiceId, application.ApplicationId, isEdit, serviceStatus, application.BackendRequestId, null));
                     break;
+                case "109.10.008.000":
+                    await App.Current.MainPage.Navigation.PushModalAsync(new RegistrationStudentsHomeTrack1(application.ServiceName, application.ApplicationId, isEdit));
+                    break;
             }
             CallApi.Hide();
         }
