@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using JaldeZo.Server;
 using Xunit;
 
@@ -19,6 +20,44 @@ namespace JaldeZo.Tests
         }
 
         static string NewEmail() => "u" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@edu.example";
+
+        static string NewEid() => "784" + Random.Shared.NextInt64(100000000000, 999999999999);
+
+        // A UAE Pass identity the stand-in identity provider signs in with; returns its code (the Uuid is "id-" + code).
+        static string NewIdentity(string email)
+        {
+            var code = "uaepass-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var info = new JsonObject
+            {
+                ["Uuid"] = "id-" + code, ["UserType"] = "SOP3", ["Email"] = email, ["Mobile"] = "0501112233", ["Gender"] = "Male",
+                ["Idn"] = NewEid(), ["FirstNameEN"] = "Khalid", ["FirstNameAR"] = "خالد", ["LastNameEN"] = "Al Nuaimi", ["LastNameAR"] = "النعيمي",
+                ["FullNameEN"] = "Khalid Al Nuaimi", ["FullNameAR"] = "خالد النعيمي", ["NationalityEn"] = "ARE", ["NationalityAR"] = "الإمارات العربية المتحدة"
+            };
+            lock (AppSession.Store)
+                AppSession.Store.Section("uaepass").Add(new JsonObject { ["code"] = code, ["info"] = info });
+            return code;
+        }
+
+        // An account whose profile is complete (a UAE national), signed in on a new install and showing the side menu.
+        static AppSession SignedInWithAProfile(out string email)
+        {
+            email = NewEmail();
+            lock (AppSession.Store)
+            {
+                var profile = AppSession.Store.AddAccount(email, "Old@12345").Profile;
+                profile["FirstNameEN"] = "Mona";
+                profile["LastNameEN"] = "Al Hammadi";
+                profile["FullName"] = "Mona Al Hammadi";
+                profile["Gender"] = 2;
+                profile["MobileNumber"] = "0501234500";
+                profile["Emirate"] = "2";
+                profile["ResidentialStatus"] = "Local";
+                profile["EmiratesIdNumber"] = NewEid();
+            }
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Old@12345", "tap btn_login", "tap Menu");
+            return app;
+        }
 
         [Fact]
         public void RegisterWithEmailThenCompleteTheProfile()
@@ -96,6 +135,106 @@ namespace JaldeZo.Tests
                 "tap Menu", "tap btnSecurity", "tap btnChangePassword", "type currentPasswordEntry Old@12345",
                 "type newPassEntry New@12345", "type txt_ConfirmPass New@12345", "tap 15");
             Assert.Equal("New@12345", Find(email).Password);
+        }
+
+        [Fact]
+        public void UAEPassSignUpOpensTheProfileThenSignsInAgainAndAfterARestart()
+        {
+            var app = AppSession.Start();
+            var email = NewEmail();
+            var code = NewIdentity(email);
+            app.Do("tap btnEnglish", "tap lblLogin", "tap uaePassSignInButton", "go webView moeuaeapp://uaepass?code=" + code, "tap btnCancel",
+                "tap chk_Terms");
+            Assert.Contains("entryFirstName: \"Khalid\"", app.Do("tap Reister"));
+            Assert.Equal("id-" + code, Store.Text(Find(email).Profile, "UAEPASSUUID"));
+            Assert.Equal("0501112233", Store.Text(Find(email).Profile, "MobileNumber"));
+            var again = app.Restart();
+            again.Do("tap lblLogin", "tap uaePassSignInButton");
+            Assert.Contains("My applications", again.Do("go webView moeuaeapp://uaepass?code=" + code));
+            Assert.Contains("My applications", again.Restart().Screen);
+        }
+
+        [Fact]
+        public void UAEPassLinksAnExistingAccountOnlyWithItsPassword()
+        {
+            var app = AppSession.Start();
+            var email = NewEmail();
+            lock (AppSession.Store)
+                AppSession.Store.AddAccount(email, "Old@12345");
+            var code = NewIdentity(NewEmail());
+            app.Do("tap btnEnglish", "tap lblLogin", "tap uaePassSignInButton", "go webView moeuaeapp://uaepass?code=" + code, "tap btnConfirm",
+                "type EmailEntry " + email, "type EntryPassword Wrong@123");
+            Assert.Contains("The user name or password is incorrect.", app.Do("tap btn"));
+            Assert.Null(Store.Text(Find(email).Profile, "UAEPASSUUID"));
+            app.Do("tap btnConfirm", "tap uaePassSignInButton", "go webView moeuaeapp://uaepass?code=" + code, "tap btnConfirm",
+                "type EmailEntry " + email, "type EntryPassword Old@12345");
+            Assert.Contains("My applications", app.Do("tap btn"));
+            Assert.Equal("id-" + code, Store.Text(Find(email).Profile, "UAEPASSUUID"));
+        }
+
+        [Fact]
+        public void EditTheProfileFromTheSideMenuThenSeeItAfterARestart()
+        {
+            var app = SignedInWithAProfile(out var email);
+            app.Do("tap btnEditProfile", "type entryMobile 12");
+            Assert.Contains("Please enter the mobile number.", app.Do("tap btnSave"));
+            app.Do("tap btnConfirm", "type entryMobile 7654321", "type entryAddress Villa 7, Al Khalidiya");
+            Assert.Contains("Mobile number | 0507654321", app.Do("tap btnSave"));
+            Assert.Equal("0507654321", Store.Text(Find(email).Profile, "MobileNumber"));
+            Assert.Equal("Villa 7, Al Khalidiya", Store.Text(Find(email).Profile, "AddressFlatDetails"));
+            var again = app.Restart();
+            Assert.Contains("Mobile number | 0507654321", again.Do("tap Menu"));
+            Assert.Contains("entryMobile: \"7654321\"", again.Do("tap btnEditProfile"));
+        }
+
+        [Fact]
+        public void TheProfileRulesShowTheirMessagesAndNothingIsSaved()
+        {
+            var app = SignedInWithAProfile(out var email);
+            app.Do("tap btnEditProfile", "type entryFirstName \"\"");
+            Assert.Contains("Please enter the first name.", app.Do("tap btnSave"));
+            app.Do("tap btnConfirm", "type entryFirstName Huda", "type entryEmirateID 784123");
+            Assert.Contains("Please enter a valid Emirates ID.", app.Do("tap btnSave"));
+            app.Do("tap btnConfirm", "pick pickerResidencyType Document Holder Only");
+            Assert.Contains("Please enter Document number", app.Do("tap btnSave"));
+            app.Do("tap btnConfirm", "pick pickerResidencyType Local", "type entryEmirateID 784200112345678");
+            Assert.Contains("This Emirates ID number belongs to another account.", app.Do("tap btnSave"));
+            Assert.Equal("Mona", Store.Text(Find(email).Profile, "FirstNameEN"));
+        }
+
+        [Fact]
+        public void SettingsSwitchToArabicAndAreKeptAcrossARestart()
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap btn_settings", "pick FontSize_picker Large", "pick Color_picker Green");
+            Assert.Contains("switch on", app.Do("tap 20"));
+            Assert.Contains("label lblLogin \"تسجيل الدخول\"", app.Do("pick language_picker 2"));
+            var again = app.Restart();
+            Assert.Contains("الرئيسية", again.Screen);
+            var screen = again.Do("tap btn_settings");
+            Assert.Contains("label lblHeader \"الإعدادات\"", screen);
+            Assert.Contains("FontSize_picker: \"كبير\"", screen);
+            Assert.Contains("Color_picker: \"اخضر\"", screen);
+            Assert.Contains("[20] switch on", screen);
+            Assert.Contains("label lblLogin \"Log in\"", again.Do("pick language_picker 1"));
+        }
+
+        [Fact]
+        public void TheSideMenuShowsAboutUsItsLinksAndInlineSettingsToAGuest()
+        {
+            var app = AppSession.Start();
+            Assert.Contains("The Ministry of Education leads", app.Do("tap btnEnglish", "tap Menu"));
+            Assert.Contains("Cabinet Member and Minister of Education", app.Do("tap btnMinisters"));
+            Assert.Contains("== PrivacyPolicyPage ==", app.Do("back", "tap btnPrivacyPolicy"));
+            app.Do("back", "tap SettingMenuView", "tap themeBlue", "tap 1");
+            Assert.Contains("Color_picker: \"Blue\"", app.Do("tap btn_settings"));
+        }
+
+        [Fact]
+        public void NotificationsShowThatThereAreNone()
+        {
+            var app = AppSession.Start();
+            Assert.Contains("There are no notifications.", app.Do("tap btnEnglish", "tap btn_notification"));
         }
     }
 }

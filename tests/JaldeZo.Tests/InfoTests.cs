@@ -33,7 +33,9 @@ namespace JaldeZo.Tests
             app.Do("tap GroupList 1", "tap search_lbl", "type enSearch retake");
             Assert.Contains("VerticalServiceLayout: 0 items", app.Do("tap 21"));
             app.Do("tap search_lbl", "tap 15", "type enSearch retake");
-            Assert.Contains("VerticalServiceLayout: 1 items", app.Do("tap 21"));
+            screen = app.Do("tap 21");
+            Assert.Contains("VerticalServiceLayout: 5 items", screen);
+            Assert.DoesNotContain("Customer Happiness Centre", screen);
             app.Do("tap GroupList 1", "tap VerticalServiceLayout 3", "tap row_about");
             Assert.Contains("Book a retake of an EmSAT subject.", Html("webView"));
             app.Do("back", "back", "tap VerticalServiceLayout 2", "tap row_about");
@@ -82,6 +84,16 @@ namespace JaldeZo.Tests
             Assert.Contains("No data available.", app.Do("type enSearch zzqq"));
             Assert.Contains("5 results", app.Do("type enSearch", "tap 5"));
             Assert.Contains("label title \"EmSAT Exam Retake\"", app.Do("tap serviceList 3"));
+        }
+
+        [Fact]
+        public void ServiceInquirySearchesOnlyWhatItWasGiven()
+        {
+            var app = AppSession.Start();
+            Assert.Contains("== ServiceInquiry ==", app.Do("tap btnEnglish", "tap btn_notification", "tap btn_search"));
+            var screen = app.Do("type enSearch equivalency");
+            Assert.Contains("lblResults \"0 results\"", screen);
+            Assert.Contains("Most searched services", app.Do("type enSearch"));
         }
 
         [Fact]

@@ -1,18 +1,38 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using JaldeZo.Server;
+using JaldeZo.Views.Services.ConfirmationPage;
+using Xamarin.Forms;
 using Xunit;
 
 namespace JaldeZo.Tests
 {
-    // Customer care (complaint), My applications (filter, search) and the documents kept by the server.
+    // Customer care (complaint, inquiry, suggestion), My applications, documents, financial transactions and payment.
     public class ServicesTests
     {
-        static AppSession SignedIn()
+        static AppSession SignedIn(string email = "demo@edu.example", string password = "Demo@1234")
         {
             var app = AppSession.Start();
-            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword " + password, "tap btn_login");
             return app;
         }
+
+        static ServiceApplication Last(string product)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Applications.Last(a => a.ProductNumber == product);
+        }
+
+        static Message LastMessage(string kind)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Messages.Last(m => m.Kind == kind);
+        }
+
+        // The number of the check box printed just before the label with that text.
+        static string Box(string screen, string label) => Regex.Match(screen, @"\[(\d+)\] checkbox \[.\]\s*\n\[\d+\] label """ + label + @"""").Groups[1].Value;
 
         [Fact]
         public void ComplaintWithAnAttachmentIsSubmittedAndNumbered()
@@ -26,13 +46,91 @@ namespace JaldeZo.Tests
             app.Do("tap btnConfirm", "pick pickCaseRegarding 2", "pick pickService 1", "type txtDetails The certificate was delayed.", "tap btn_continue");
             Assert.Contains("evidence.pdf", app.Do("tap Upload", "file " + file));
             Assert.Contains("HappinessMeterView", app.Do("tap btn_submit"));
+            var complaint = Last("109.07.010.000");
             lock (AppSession.Store)
             {
-                var complaint = AppSession.Store.Applications.Last(a => a.ProductNumber == "109.07.010.000");
                 Assert.Equal(116020001, complaint.Status);
                 Assert.StartsWith("REQ-", complaint.BackendRequestId);
                 Assert.Contains(AppSession.Store.Documents, d => (string)d["ApplicationId"] == complaint.Id && (string)d["FileName"] == "evidence.pdf");
             }
+            screen = app.Do("tap 3");
+            Assert.Contains("ServiceConfirmationPage", screen);
+            Assert.Contains(complaint.BackendRequestId, screen);
+        }
+
+        [Fact]
+        public void InquiryAboutAServiceIsSubmitted()
+        {
+            var app = SignedIn();
+            app.Do("tap btn_allservice", "tap VerticalServiceLayout 8", "tap btn_startservice", "pick pickCaseRegarding 2", "pick pickService 3",
+                "type txtDetails When will my equivalency be ready?");
+            Assert.Contains("No documents are required", app.Do("tap btn_continue"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btnConfirm", "tap btn_submit"));
+            Assert.Equal(116020001, Last("109.07.008.000").Status);
+            Assert.Equal("When will my equivalency be ready?", Store.Text(LastMessage("ccc-7472").Body, "details"));
+        }
+
+        [Fact]
+        public void SuggestionWithTwoBeneficiariesAScopeAndARegionIsSubmitted()
+        {
+            var app = SignedIn();
+            var screen = app.Do("tap btn_allservice", "tap VerticalServiceLayout 7", "tap btn_startservice", "type txtTitle Longer opening hours",
+                "type txtDetails Open the centres on Saturday too.", "tap Students", "tap Parents", "tap Dubai");
+            screen = app.Do("tap " + Box(screen, "Schools"));
+            Assert.Contains("CCCSuggestionStep3", app.Do("tap btn_continue"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
+            var body = LastMessage("ccc-7473").Body;
+            Assert.Equal("1,2", Store.Text(body, "beneficaryCategory"));
+            Assert.Equal("1", Store.Text(body, "applicationScope"));
+            Assert.Equal("2", Store.Text(body, "region"));
+            Assert.Equal(116020001, Last("109.07.009.000").Status);
+        }
+
+        [Fact]
+        public void SuggestionAsksForItsDetailsAndTheOtherBeneficiary()
+        {
+            var app = SignedIn();
+            var screen = app.Do("tap btn_allservice", "tap VerticalServiceLayout 7", "tap btn_startservice", "type txtTitle Parking", "tap Students", "tap Dubai");
+            screen = app.Do("tap " + Box(screen, "Schools"));
+            Assert.Contains("Please enter Description", app.Do("tap btn_continue"));
+            screen = app.Do("tap btnConfirm", "type txtDetails More parking at the centres.", "tap Other");
+            Assert.Contains("CustomAlertView", app.Do("tap btn_continue"));
+            Assert.DoesNotContain("CCCSuggestionStep3", app.Screen);
+        }
+
+        [Fact]
+        public void ComplaintDraftIsResumedFromMyApplicationsAndSubmitted()
+        {
+            var app = SignedIn();
+            app.Do("tap btn_allservice", "tap VerticalServiceLayout 6", "tap btn_startservice", "pick pickCaseRegarding 3", "pick pickService 1",
+                "type txtDetails The website was down.");
+            Assert.Contains("Please enter Service channel", app.Do("tap btn_continue"));
+            Assert.Contains("saved as a draft", app.Do("tap btnConfirm", "pick pickChannel 1", "tap btn_SaveAsDraft"));
+            var draft = Last("109.07.010.000");
+            Assert.Equal(1, draft.Status);
+            app.Do("tap btnConfirm", "tap btnClose", "tap btnConfirm", "tap Menu", "tap btnMyApplications", "type searchBar " + draft.OrderNumber);
+            Assert.Contains("Your profile is complete.", app.Do("tap applicationList 1 Details", "tap Edit"));
+            Assert.Contains("The website was down.", app.Do("tap btn_continue"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue", "tap btn_submit"));
+            Assert.Equal(116020001, draft.Status);
+            Assert.Equal("1", Store.Text(LastMessage("ccc-7474").Body, "channelId"));
+        }
+
+        [Fact]
+        public void ProfileStepTakesGenderNationalityAndEmirate()
+        {
+            lock (AppSession.Store)
+                AppSession.Store.AddAccount("ccc-profile@edu.example", "Ali@12345")?.Profile.Add("FullName", "Ali Hassan");
+            var app = SignedIn("ccc-profile@edu.example", "Ali@12345");
+            var screen = app.Do("tap Help", "tap 16");
+            Assert.Contains("CCCComplainStep1", screen);
+            Assert.Contains("pickNationality", screen);
+            Assert.Contains("CustomAlertView", app.Do("tap btn_continue"));
+            Assert.Contains("CCCComplainStep2", app.Do("tap btnConfirm", "pick pickNationality 2", "pick pickEmirate 2", "pick pickGender 1", "tap btn_continue"));
+            var profile = AppSession.Store.FindAccount("ccc-profile@edu.example").Profile;
+            Assert.Equal("2", Store.Text(profile, "NationalityId"));
+            Assert.Equal("2", Store.Text(profile, "Emirate"));
+            Assert.Equal("1", Store.Text(profile, "Gender"));
         }
 
         [Fact]
@@ -46,6 +144,44 @@ namespace JaldeZo.Tests
             Assert.DoesNotContain("| Draft |", screen);
             Assert.Contains("applicationList: 0 items", app.Do("type searchBar ZZZ-404"));
             Assert.Contains("REQ-000002", app.Do("type searchBar REQ-000002"));
+        }
+
+        [Fact]
+        public void ReceiptOfAPaidApplicationIsOpenedAndSaved()
+        {
+            var app = SignedIn();
+            app.Do("tap Menu", "tap btnMyApplications", "type searchBar REQ-000002");
+            Assert.Contains("Payment Receipt", app.Do("tap applicationList 1 View attachment"));
+            Assert.Contains("btnDownload", app.Do("answer 1"));
+            var saved = Path.Combine(app.DataFolder, "receipt-REQ-000002.pdf");
+            Assert.Contains(saved, app.Do("tap btnDownload"));
+            Assert.StartsWith("%PDF", File.ReadAllText(saved));
+        }
+
+        [Fact]
+        public void PaymentThroughTheGatewayLeavesTheApplicationUnpaid()
+        {
+            var app = SignedIn();
+            var a = new ServiceApplication
+            {
+                Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-9" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-8531", ProductNumber = "109.12.022.000",
+                Status = 116020006, CreationDate = DateTime.Now, SubmitDate = DateTime.Now
+            };
+            a.BackendRequestId = "REQ-" + a.OrderNumber.Substring(4);
+            lock (AppSession.Store)
+            {
+                a.Owner = AppSession.Store.FindAccount("demo@edu.example");
+                AppSession.Store.Applications.Add(a);
+            }
+            // What the happiness meter opens once a submission that needs a fee is rated.
+            Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.Navigation.PushModalAsync(new ServiceConfirmationPage(a.Id, 4)));
+            var screen = app.Do("show");
+            Assert.Contains("Pending payment", screen);
+            Assert.Contains("/gateway/pay?order=" + a.OrderNumber, app.Do("tap btn_proceedToPay"));
+            app.Do("go browser http://127.0.0.1:1/finish.html?order=" + a.OrderNumber + "&status=payment_deposited");
+            Assert.Contains("A server error occurred", app.Do("go browser http://127.0.0.1:1/service-catalog"));
+            Assert.False(a.ApplicationPaid);
+            Assert.Equal(116020006, a.Status);
         }
     }
 }

@@ -32,15 +32,14 @@ namespace JaldeZo.Views
             _vm = new NewMyActiveServicesViewModel(type);
             newBaseViewModel.WireViewModel(this, _vm);
             lblHeader.Text = type == DashbordType.Complete ? ApplicationResource.Completed : ApplicationResource.InProgress;
-            _vm.PropertyChanged += (s, e) =>
-            {
-                if (e.PropertyName == nameof(_vm.RequestActions))
-                {
-                    btnView.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.ViewServiceAction);
-                    btnEdit.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.EditServiceAction);
-                    btnPay.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PaymentAction);
-                }
-            };
+        }
+
+        // The request's actions are filled after RequestActions is set: the buttons are shown once the tap has run.
+        void ShowActions()
+        {
+            btnView.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.ViewServiceAction);
+            btnEdit.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.EditServiceAction);
+            btnPay.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PaymentAction);
         }
 
         protected override async void OnAppearing()
@@ -92,6 +91,7 @@ namespace JaldeZo.Views
             if (e.Item is MyActiveServicesModel request)
             {
                 _vm.ActionCommand.Execute(request.Request_Number);
+                ShowActions();
             }
         }
     }

@@ -1,0 +1,137 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using JaldeZo.Server;
+using Xunit;
+
+namespace JaldeZo.Tests
+{
+    // Attestations: school certificates, higher-education certificates, continuing students, teaching staff (issue 14).
+    public class AttestationTests
+    {
+        // The demo user signs in, opens the service's card from the catalogue and starts the service.
+        static AppSession Start(string service)
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
+            var list = app.Do("tap btn_allservice");
+            var item = Regex.Match(list, @"^\s+(\d+): """ + Regex.Escape(service) + @"""", RegexOptions.Multiline).Groups[1].Value;
+            app.Do("tap VerticalServiceLayout " + item, "tap btn_startservice");
+            return app;
+        }
+
+        static string Pdf(string name)
+        {
+            var path = Path.Combine(Path.GetTempPath(), name + ".pdf");
+            File.WriteAllText(path, "%PDF-1.4 " + name);
+            return path;
+        }
+
+        static ServiceApplication Latest(string product)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Applications.LastOrDefault(a => a.ProductNumber == product && a.Owner?.Email == "demo@edu.example");
+        }
+
+        static bool HasDocument(ServiceApplication a, string file)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Documents.Any(d => Store.Text(d, "ApplicationId") == a.Id && Store.Text(d, "FileName") == file);
+        }
+
+        [Fact]
+        public void SchoolCertificateAttestationEndsAtTheUnpaidPayment()
+        {
+            var app = Start("Attestation of General Education Certificates");
+            app.Do("tap btn_continue", "pick requestType 1", "pick educationalZone 2", "type schoolName Al Noor School", "pick grade 3",
+                "pick certificateType 1", "pick academicYear 2", "tap btn_continue", "tap 8", "file " + Pdf("school-certificate"), "tap acknowledge");
+            Assert.Contains("gateway/pay?order=", app.Do("tap btn_continue"));
+            var a = Latest("109.12.003.000");
+            Assert.Contains("Al Noor School", a.DraftJson);
+            Assert.True(HasDocument(a, "school-certificate.pdf"));
+            var confirmation = app.Do("tap 4");
+            Assert.Contains("Pending payment", confirmation);
+            Assert.Contains(a.BackendRequestId, confirmation);
+            Assert.False(a.ApplicationPaid);
+        }
+
+        [Fact]
+        public void HigherEducationAttestationEndsAtTheUnpaidPayment()
+        {
+            var app = Start("Attestation of Higher Education Certificates");
+            app.Do("pick 2 3", "pick 3 1", "pick 4 1", "pick 5 1", "pick 6 1", "pick 7 1", "type 9 2015", "type 11 2019", "type 13 S12345",
+                "pick 14 1", "tap 16", "pick nationality 2", "type passportNumber P1234567", "tap btn_continue", "tap 4",
+                "file " + Pdf("graduation-certificate"), "tap CheckBox_Condition");
+            Assert.Contains("gateway/pay?order=", app.Do("tap btn_continue"));
+            var a = Latest("109.12.004.000");
+            Assert.Contains("P1234567", a.DraftJson);
+            Assert.True(HasDocument(a, "graduation-certificate.pdf"));
+            Assert.Contains("Pending payment", app.Do("tap 4"));
+        }
+
+        [Fact]
+        public void ContinuingStudentAttestationIsSubmitted()
+        {
+            var app = Start("Attestation for Continuing Higher Education Students");
+            app.Do("type idNumber 784-2001-1234567-1", "tap btn_continue", "pick institute 2", "pick studyLevel 2", "pick major 2",
+                "pick concentration 2", "type numberOfDocuments 2", "type studentId S2020123", "pick purpose 2", "tap btn_continue",
+                "pick 6 2", "type 8 Khalifa University");
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
+            var a = Latest("109.12.006.000");
+            Assert.NotNull(a.SubmitDate);
+            Assert.Contains("S2020123", a.DraftJson);
+        }
+
+        [Fact]
+        public void TeachingStaffAttestationIsSubmittedWithItsDocuments()
+        {
+            var app = Start("Attestation for Higher Education Teaching Staff");
+            app.Do("type idNumber 784-2001-1234567-1", "tap btn_continue", "pick 4 3", "type 7 2", "tap btn_continue",
+                "pick 5 2", "tap 6", "answer Files", "file " + Pdf("transcript"), "pick 5 3", "type 7 Experience letter", "tap 8", "answer Files",
+                "file " + Pdf("experience-letter"));
+            Assert.Contains("HappinessMeterView", app.Do("tap 9"));
+            var a = Latest("109.12.005.000");
+            Assert.NotNull(a.SubmitDate);
+            Assert.Contains("Experience letter", a.DraftJson);
+            Assert.Contains("transcript.pdf", a.DraftJson);
+        }
+
+        [Fact]
+        public void SchoolAndHigherEducationAttestationsAskForTheMissingFields()
+        {
+            var app = Start("Attestation of General Education Certificates");
+            app.Do("tap btn_continue", "pick requestType 1", "pick educationalZone 2", "type schoolName Al Noor School", "pick grade 3", "pick certificateType 1");
+            Assert.Contains("Please enter Academic year", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "pick academicYear 2", "tap btn_continue", "tap acknowledge");
+            Assert.Contains("Please attach School certificate", app.Do("tap btn_continue"));
+
+            app = Start("Attestation of Higher Education Certificates");
+            app.Do("pick 2 3", "pick 3 1", "pick 4 1", "pick 5 1", "pick 6 1", "pick 7 1", "type 9 2015", "type 11 2019", "type 13 S12345");
+            Assert.Contains("Please select Previous study level", app.Do("tap 16"));
+            app.Do("tap btnConfirm", "pick 14 1", "tap 16");
+            Assert.Contains("Please select Nationality", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "pick nationality 2");
+            Assert.Contains("Please enter Passport number", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "type passportNumber P1234567", "tap btn_continue", "tap CheckBox_Condition");
+            Assert.Contains("Please upload Graduation certificate", app.Do("tap btn_continue"));
+        }
+
+        [Fact]
+        public void ContinuingStudentAndTeachingStaffRulesRejectMistakes()
+        {
+            var app = Start("Attestation for Continuing Higher Education Students");
+            Assert.Contains("Please enter a valid Emirates ID.", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "type applicantName  ");
+            Assert.Contains("Please enter Applicant name", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "type applicantName Sara Ahmed", "type idNumber 784-2001-1234567-1", "tap btn_continue", "pick institute 2");
+            Assert.Contains("Please enter Study level", app.Do("tap btn_continue"));
+
+            app = Start("Attestation for Higher Education Teaching Staff");
+            app.Do("type idNumber 784-2001-1234567-1", "tap btn_continue");
+            Assert.Contains("Please enter Institution", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "pick 4 3", "type 7 2", "tap btn_continue");
+            Assert.Contains("Please enter Document type", app.Do("tap 6"));
+            Assert.Contains("An attachment is required.", app.Do("tap btnConfirm", "tap 9"));
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using JaldeZo.Server;
+using Xunit;
+
+namespace JaldeZo.Tests
+{
+    // Equivalency of a higher-education degree; reconsideration, verification, to-whom-it-may-concern and the equivalency
+    // and attestation request. Each test signs in a user of its own (the demo profile) holding one approved equivalency.
+    public class EquivalencyHeTests
+    {
+        static ServiceApplication NewUserWithEquivalency(out string email)
+        {
+            email = "he" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@edu.example";
+            lock (AppSession.Store)
+            {
+                var store = AppSession.Store;
+                var profile = (JsonObject)store.FindAccount("demo@edu.example").Profile.DeepClone();
+                profile["Email"] = email;
+                profile["UserName"] = email;
+                profile["Uuid"] = Guid.NewGuid().ToString();
+                var account = store.AddAccount(email, "Demo@1234");
+                account.Profile = profile;
+                var a = new ServiceApplication
+                {
+                    Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-" + store.Next().ToString("D6"), ServiceId = "svc-5035", ProductNumber = "109.12.026.000",
+                    Owner = account, Status = 116020003, CreationDate = DateTime.Now.AddDays(-30), SubmitDate = DateTime.Now.AddDays(-30), ApplicationPaid = true
+                };
+                a.BackendRequestId = "REQ-" + a.OrderNumber.Substring(4);
+                store.Applications.Add(a);
+                return a;
+            }
+        }
+
+        // Signed in and at the catalogue's card of the service named.
+        static AppSession AtService(string service, out string email, out ServiceApplication decision)
+        {
+            var app = AppSession.Start();
+            decision = NewUserWithEquivalency(out email);
+            var screen = app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_allservice");
+            var n = Regex.Match(screen, @"(\d+): """ + Regex.Escape(service) + @"""").Groups[1].Value;
+            app.Do("tap VerticalServiceLayout " + n);
+            return app;
+        }
+
+        static string Pdf(AppSession app, string name)
+        {
+            var file = Path.Combine(app.DataFolder, name);
+            Directory.CreateDirectory(app.DataFolder);
+            File.WriteAllText(file, "%PDF-1.4 " + name);
+            return file;
+        }
+
+        static Message Sent(string email, string kind)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Messages.LastOrDefault(m => m.Sender?.Email == email && m.Kind == kind);
+        }
+
+        static string Year(int year) => (DateTime.Now.Year - year + 1).ToString();
+
+        [Fact]
+        public void DegreeEquivalencyIsDraftedReopenedFromMyApplicationsAndSubmitted()
+        {
+            var app = AtService("Equivalency of Higher Education Certificates", out var email, out _);
+            app.Do("tap btn_startservice", "tap CheckBox1", "tap CheckBox2", "pick pickerCountry 2", "pick pickerInstitute 1",
+                "pick pickerStartMonth 9", "pick pickerStartYear " + Year(2015), "pick pickerEndMonth 6", "pick pickerEndYear " + Year(2012), "pick pickerStudyArea 1");
+            Assert.Contains("The study start date cannot be later than the graduation date.", app.Do("tap btnContinue"));
+            app.Do("tap btnConfirm", "pick pickerEndYear " + Year(2019), "tap btnContinue", "pick pickerStudyLevel 3", "type entryTitle Bachelor of Civil Engineering",
+                "type entryMajor Civil Engineering", "type entrySpecialization Structures", "pick pickerLanguage 1", "pick pickerInstituteType 1", "pick pickerStudyType 1",
+                "type entryCreditHours 140", "type entryTransferHours 0", "pick pickerSponsor 1", "tap btnAddCertificate", "pick 14 2", "type 15 Cairo School",
+                "type 16 Secondary Certificate", "pick 17 5", "pick 18 " + Year(2011), "pick 19 " + Year(2015), "tap btnAddCertificate", "pick 21 4",
+                "type 22 Amman Institute", "type 23 Diploma", "pick 24 4", "pick 25 " + Year(2013), "pick 26 " + Year(2014), "tap btnAddTravel",
+                "type 30 01-07-2016", "type 31 01-09-2016", "tap btnAddTravel", "type 33 01-07-2017", "type 34 01-09-2017", "tap btnContinue",
+                "type entryPassport N1234567", "pick pickerResidency 1", "pick pickerNationality 2", "pick pickerMobileCode 1", "type entryUnifiedNumber 12345678");
+            var screen = app.Do("tap btnContinue", "tap 6", "file " + Pdf(app, "degree.pdf"));
+            Assert.Contains("degree.pdf", screen);
+            app.Do("tap 10", "file " + Pdf(app, "transcript.pdf"), "tap CheckBox_Condition");
+            Assert.Contains("The application has been saved successfully.", app.Do("tap Button_SaveAsDraft"));
+            screen = app.Do("tap btnConfirm", "back", "back", "back", "back", "back", "back", "tap lblAllApplications");
+            Assert.Contains("Equivalency of Higher Education Certificates | Status description | Draft", screen);
+            screen = app.Do("tap applicationList 1 Details", "tap 11");
+            Assert.Contains("\"Alexandria University\"", screen);
+            app.Do("tap btnContinue", "tap btnContinue", "tap btnContinue", "tap CheckBox_Condition");
+            Assert.Contains("HappinessMeterView", app.Do("tap Button_SubmitReview"));
+            lock (AppSession.Store)
+            {
+                var a = AppSession.Store.Applications.Single(x => x.Owner.Email == email && x.ProductNumber == "109.12.026.000" && x.Status == RoutesEquivalency.Submitted);
+                var data = JsonNode.Parse(a.DraftJson);
+                Assert.Equal("Bachelor of Civil Engineering", (string)data["certificateDetails"]["title"]);
+                Assert.Equal(2, data["previousCertificates"].AsArray().Count);
+                Assert.Equal("01-Jul-2017", (string)data["travelDetails"][1]["exitDate"]);
+                Assert.Equal(2, AppSession.Store.Documents.Count(d => (string)d["ApplicationId"] == a.Id));
+            }
+        }
+
+        [Fact]
+        public void CommitteeDecisionIsReconsideredWithTheRequiredCertificate()
+        {
+            var app = AtService("Reconsider the Decision of the Certificate Equivalency Committee", out var email, out var decision);
+            var screen = app.Do("tap btn_startservice");
+            Assert.Contains("equivalenciesList: 1 items", screen);
+            app.Do("tap equivalenciesList 1", "tap 12");
+            Assert.Contains("Objection type", app.Do("tap 12"));
+            app.Do("tap btnConfirm", "pick 8 1", "type 10 The study level is wrong.", "tap 12");
+            Assert.Contains("Please attach Equivalency certificate", app.Do("tap btn_continue"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btnConfirm", "tap 8", "file " + Pdf(app, "decision.pdf"), "tap btn_continue"));
+            var sent = Sent(email, "submit:109.12.025.000");
+            Assert.Equal((100000 + int.Parse(decision.OrderNumber.Substring(4))).ToString(), Store.Text(sent.Body, "CertificateNumber"));
+            Assert.Equal("The study level is wrong.", Store.Text(sent.Body, "ObjectionReasons"));
+        }
+
+        [Fact]
+        public void ReconsiderationIsRequestedByApplicationNumberWithAnAttachment()
+        {
+            var app = AtService("Request Reconsideration of an Equivalency Decision", out var email, out var decision);
+            Assert.Contains("Please enter Application number", app.Do("tap btn_startservice", "tap 4"));
+            app.Do("tap btnConfirm", "type TxtApplicationNumber " + int.Parse(decision.OrderNumber.Substring(4)), "tap 4");
+            Assert.Contains("Please enter Objection type", app.Do("tap 8"));
+            app.Do("tap btnConfirm", "pick 3 1", "type 6 The study level is wrong.", "tap 8");
+            Assert.Contains("Please attach the required documents.", app.Do("tap 7"));
+            Assert.Contains("objection.pdf", app.Do("tap btnConfirm", "tap 3", "answer Files", "file " + Pdf(app, "objection.pdf")));
+            Assert.Contains("HappinessMeterView", app.Do("tap 7"));
+            Assert.Equal("The study level is wrong.", Store.Text(Sent(email, "submit:7577").Body, "obectionReason"));
+        }
+
+        [Fact]
+        public void HigherEducationEquivalencyCertificateIsVerifiedByItsNumbers()
+        {
+            var app = AtService("Verify the Authenticity of a Higher Education Equivalency Certificate", out var email, out var issued);
+            Assert.Contains("Please enter a valid Document number", app.Do("tap btn_startservice", "tap btnSubmit"));
+            app.Do("tap btnConfirm", "type documentNumber " + RoutesAttest.CertificateNumber(issued), "type verificationNumber 11111");
+            Assert.Contains("The certificate was not found.", app.Do("tap btnSubmit"));
+            var screen = app.Do("tap btnConfirm", "type verificationNumber " + RoutesAttest.VerificationCode(issued), "tap btnSubmit");
+            Assert.Contains("btnDownload", screen);
+        }
+
+        [Fact]
+        public void EquivalencyOrAttestationCertificateIsVerifiedByItsNumbers()
+        {
+            var app = AtService("Verify an Equivalency or Attestation Certificate", out var email, out var issued);
+            app.Do("tap btn_startservice", "type 3 " + RoutesAttest.CertificateNumber(issued), "type 5 11111");
+            Assert.Contains("The certificate was not found.", app.Do("tap 6"));
+            var screen = app.Do("tap btnConfirm", "type 5 " + RoutesAttest.VerificationCode(issued), "tap 6");
+            Assert.Contains("certificate-" + RoutesAttest.CertificateNumber(issued) + ".pdf", screen);
+        }
+
+        [Fact]
+        public void ToWhomItMayConcernCertificateIsRequested()
+        {
+            var app = AtService("To Whom It May Concern Certificate for Higher Education Students", out var email, out _);
+            Assert.Contains("Please enter Current educational institution name", app.Do("tap btn_startservice", "tap 14"));
+            app.Do("tap btnConfirm", "type 4 Zayed University", "type 6 Bachelor", "type 8 Computer Science", "pick 10 1", "type 13 2", "tap 14",
+                "pick studyType 1", "pick studyCountry 1", "pick institution 1", "pick studyLevel 1", "pick major 1", "pick subMajor 1", "type numberOfYears 4",
+                "type creditHours 120", "type semesters 8", "pick programme 1", "tap btn_continue", "pick mobileCode 1", "pick gender 2",
+                "type idNumber 784-2001-1234567-8", "pick nationality 1");
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
+            var sent = Sent(email, "submit:7582");
+            Assert.Equal("Zayed University", Store.Text(sent.Body, "currentEducationalInstitutionName"));
+            Assert.Equal("8", Store.Text(sent.Body, "studyNumberOfSemesters"));
+        }
+
+        [Fact]
+        public void EquivalencyAndAttestationRequestIsSubmitted()
+        {
+            var app = AtService("Equivalency and Attestation Request", out var email, out _);
+            Assert.Contains("Please enter Name in Arabic", app.Do("tap btn_startservice", "tap btn_continue"));
+            app.Do("tap btnConfirm", "type fullNameArabic سارة أحمد", "type fullNameEnglish Sara Ahmed", "pick studyType 1", "pick institute 1", "pick studyLevel 1",
+                "pick major 1", "pick subMajor 1", "type universityName Khalifa University", "type creditHours 120", "type numberOfYears 4",
+                "type numberOfSemesters 8", "pick programme 1", "type details Please attest my degree.");
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
+            Assert.Equal("Sara Ahmed", Store.Text(Sent(email, "submit:109.12.011.000").Body, "ApplicantName"));
+        }
+    }
+}
