@@ -24,6 +24,12 @@ namespace JaldeZo.Views
             base.OnAppearing();
 
         }
+
+        // The view model keeps the date of birth as text in the form its step-one check compares.
+        private void DateofBirth_DateSelected(object sender, DateChangedEventArgs e)
+        {
+            certificateEquivalencyHigherEducationVM.CertificateEquivalencyHigherEducationUi.DateOfBirth = e.NewDate.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        }
         private void HandleProfileChanged(CertificateEquivalencyHigherEducationVM obj)
         {
             StudentName.Text = certificateEquivalencyHigherEducationVM.UserProfileData?.profile?.firstName + ' ' + certificateEquivalencyHigherEducationVM.UserProfileData?.profile?.middleName + ' ' + certificateEquivalencyHigherEducationVM.UserProfileData?.profile?.lastName;

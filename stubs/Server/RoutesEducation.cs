@@ -174,12 +174,13 @@ namespace JaldeZo.Server
             return required.FirstOrDefault(f => c.Body[f] is JsonArray list ? list.Count == 0 : string.IsNullOrWhiteSpace(Find(c.Body, f)));
         }
 
-        // ReceiveJsonModel answers: {applicationId, status 200} or 400 with the first required field missing.
+        // ReceiveJsonModel answers: {applicationId, status 200} or 400 with the first required field missing; the draft named by crmApplicationId is the one submitted.
         static IResult Receive(Store store, Call c, string product, params string[] required)
         {
             var missing = Missing(c, required);
             return missing != null ? Fail(400, new { status = 400, ErrorMessage = missing + " is required.", reason = missing + " is required." })
-                : Ok(new { applicationId = Submit(Add(store, c.User, product), c.Body), timeStamp = DateTime.Now, status = 200, status_id = 1 });
+                : Ok(new { applicationId = Submit(store.Applications.FirstOrDefault(x => x.Owner == c.User && x.Id == Find(c.Body, "crmApplicationId")) ?? Add(store, c.User, product), c.Body),
+                    timeStamp = DateTime.Now, status = 200, status_id = 1 });
         }
 
         // ApiResult answers: {status "Success", applicationId} or status "Failed" with errors[].errorMessages.

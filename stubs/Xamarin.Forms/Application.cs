@@ -30,6 +30,7 @@ namespace Xamarin.Forms
         {
             _current = this;
             NavigationProxy = new NavigationProxy(null);
+            MessagingCenter.Clear();
         }
 
         public static Application Current

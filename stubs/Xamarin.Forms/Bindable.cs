@@ -264,6 +264,8 @@ namespace Xamarin.Forms
 
         public void SetValue(BindableProperty property, object value)
         {
+            // A context set directly (code or XAML) is the element's own, not inherited from its parent.
+            BindingContextExplicit |= property == BindingContextProperty;
             Slot slot = GetSlot(property, true);
             if (slot.Binding != null && !slot.Applying)
             {

@@ -405,8 +405,9 @@ namespace Xamarin.Forms
                 {
                     SetTarget(_binding.FallbackValue);
                 }
-                else if (SourceObject == null || owner != null)
+                else if (SourceObject == null || owner != null && part.StartsWith("["))
                 {
+                    // a property the source doesn't have leaves the target as it is
                     SetTarget(Property.DefaultValue);
                 }
                 return;

@@ -172,6 +172,14 @@ namespace Xamarin.Forms
             }
             request.Answer.TrySetResult(text);
         }
+
+        internal static void Clear()
+        {
+            lock (Open)
+            {
+                Open.Clear();
+            }
+        }
     }
 
     public interface IMessagingCenter
@@ -199,6 +207,15 @@ namespace Xamarin.Forms
         private static readonly List<Subscription> Subscriptions = new List<Subscription>();
 
         public static IMessagingCenter Instance { get; } = new MessagingCenter();
+
+        // A new application is a new process: nobody is subscribed yet.
+        internal static void Clear()
+        {
+            lock (Subscriptions)
+            {
+                Subscriptions.Clear();
+            }
+        }
 
         private static void SendCore(Type senderType, Type argsType, object sender, string message, object args)
         {
@@ -473,12 +490,17 @@ namespace Xamarin.Forms.Internals
         private static int _uiThread;
         private static int _timersDue;
         private static int _operations;
+        private static UiContext _context;
 
+        // The work of an earlier start of the app (an earlier process) is not run.
         private sealed class UiContext : SynchronizationContext
         {
             public override void Post(SendOrPostCallback d, object state)
             {
-                UiDispatcher.Post(() => d(state));
+                if (this == _context)
+                {
+                    UiDispatcher.Post(() => d(state));
+                }
             }
 
             public override void Send(SendOrPostCallback d, object state)
@@ -513,12 +535,18 @@ namespace Xamarin.Forms.Internals
             // async void handlers and commands started on the UI thread count as work in progress
             public override void OperationStarted()
             {
-                Interlocked.Increment(ref _operations);
+                if (this == _context)
+                {
+                    Interlocked.Increment(ref _operations);
+                }
             }
 
             public override void OperationCompleted()
             {
-                Interlocked.Decrement(ref _operations);
+                if (this == _context)
+                {
+                    Interlocked.Decrement(ref _operations);
+                }
             }
         }
 
@@ -527,7 +555,14 @@ namespace Xamarin.Forms.Internals
         public static void Install()
         {
             _uiThread = Environment.CurrentManagedThreadId;
-            SynchronizationContext.SetSynchronizationContext(new UiContext());
+            _context = new UiContext();
+            _operations = 0;
+            lock (Gate)
+            {
+                Work.Clear();
+            }
+            Dialogs.Clear();
+            SynchronizationContext.SetSynchronizationContext(_context);
         }
 
         public static void Post(Action action)

@@ -423,10 +423,23 @@ namespace Xamarin.Forms
             visualElement.SetValue(VisualStateGroupsProperty, value);
         }
 
-        // Visual states change nothing on this screen; the state name is remembered.
+        // The state name is remembered and the state's setters (on the element or its TargetName) are applied.
         public static bool GoToState(VisualElement visualElement, string name)
         {
             visualElement.CurrentVisualState = name;
+            foreach (var group in GetVisualStateGroups(visualElement))
+            {
+                foreach (var state in group.States)
+                {
+                    if (state.Name == name)
+                    {
+                        foreach (var setter in state.Setters)
+                        {
+                            setter.Apply(visualElement, true);
+                        }
+                    }
+                }
+            }
             return true;
         }
 

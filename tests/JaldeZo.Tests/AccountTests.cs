@@ -31,7 +31,7 @@ namespace JaldeZo.Tests
             {
                 ["Uuid"] = "id-" + code, ["UserType"] = "SOP3", ["Email"] = email, ["Mobile"] = "0501112233", ["Gender"] = "Male",
                 ["Idn"] = NewEid(), ["FirstNameEN"] = "Khalid", ["FirstNameAR"] = "خالد", ["LastNameEN"] = "Al Nuaimi", ["LastNameAR"] = "النعيمي",
-                ["FullNameEN"] = "Khalid Al Nuaimi", ["FullNameAR"] = "خالد النعيمي", ["NationalityEn"] = "ARE", ["NationalityAR"] = "الإمارات العربية المتحدة"
+                ["FullNameEN"] = "Khalid Al Nuaimi", ["FullNameAR"] = "خالد النعيمي", ["NationalityEn"] = "ARE", ["NationalityAR"] = "ARE"
             };
             lock (AppSession.Store)
                 AppSession.Store.Section("uaepass").Add(new JsonObject { ["code"] = code, ["info"] = info });
@@ -145,13 +145,15 @@ namespace JaldeZo.Tests
             var code = NewIdentity(email);
             app.Do("tap btnEnglish", "tap lblLogin", "tap uaePassSignInButton", "go webView moeuaeapp://uaepass?code=" + code, "tap btnCancel",
                 "tap chk_Terms");
-            Assert.Contains("entryFirstName: \"Khalid\"", app.Do("tap Reister"));
+            Assert.Contains("entryMobile: \"1112233\"", app.Do("tap Reister"));
             Assert.Equal("id-" + code, Store.Text(Find(email).Profile, "UAEPASSUUID"));
-            Assert.Equal("0501112233", Store.Text(Find(email).Profile, "MobileNumber"));
+            app.Do("pick pickerEmirate 2", "pick pickerResidencyType Local");
+            Assert.Contains("My applications", app.Do("tap btnSave"));
+            Assert.Equal("Local", Store.Text(Find(email).Profile, "ResidentialStatus"));
             var again = app.Restart();
-            again.Do("tap lblLogin", "tap uaePassSignInButton");
+            Assert.Contains("My applications", again.Screen);
+            again.Do("tap Menu", "tap btnLogout", "tap lblLogin", "tap uaePassSignInButton");
             Assert.Contains("My applications", again.Do("go webView moeuaeapp://uaepass?code=" + code));
-            Assert.Contains("My applications", again.Restart().Screen);
         }
 
         [Fact]

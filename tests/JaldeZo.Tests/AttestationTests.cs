@@ -13,10 +13,13 @@ namespace JaldeZo.Tests
         static AppSession Start(string service)
         {
             var app = AppSession.Start();
-            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
-            var list = app.Do("tap btn_allservice");
-            var item = Regex.Match(list, @"^\s+(\d+): """ + Regex.Escape(service) + @"""", RegexOptions.Multiline).Groups[1].Value;
-            app.Do("tap VerticalServiceLayout " + item, "tap btn_startservice");
+            var screen = app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
+            for (int i = 0; i < 10 && !screen.Contains("btn_allservice"); i++)
+                screen = app.Do("show");
+            var item = Regex.Match(app.Do("tap btn_allservice"), @"^\s+(\d+): """ + Regex.Escape(service) + @"""", RegexOptions.Multiline);
+            for (int i = 0; i < 10 && !item.Success; i++)
+                item = Regex.Match(app.Do("show"), @"^\s+(\d+): """ + Regex.Escape(service) + @"""", RegexOptions.Multiline);
+            app.Do("tap VerticalServiceLayout " + item.Groups[1].Value, "tap btn_startservice");
             return app;
         }
 
@@ -104,6 +107,7 @@ namespace JaldeZo.Tests
             Assert.Contains("Please enter Academic year", app.Do("tap btn_continue"));
             app.Do("tap btnConfirm", "pick academicYear 2", "tap btn_continue", "tap acknowledge");
             Assert.Contains("Please attach School certificate", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm");
 
             app = Start("Attestation of Higher Education Certificates");
             app.Do("pick 2 3", "pick 3 1", "pick 4 1", "pick 5 1", "pick 6 1", "pick 7 1", "type 9 2015", "type 11 2019", "type 13 S12345");
@@ -114,6 +118,7 @@ namespace JaldeZo.Tests
             Assert.Contains("Please enter Passport number", app.Do("tap btn_continue"));
             app.Do("tap btnConfirm", "type passportNumber P1234567", "tap btn_continue", "tap CheckBox_Condition");
             Assert.Contains("Please upload Graduation certificate", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm"); // the command ends: a dialog left open would keep the next session's taps waiting
         }
 
         [Fact]
@@ -125,6 +130,7 @@ namespace JaldeZo.Tests
             Assert.Contains("Please enter Applicant name", app.Do("tap btn_continue"));
             app.Do("tap btnConfirm", "type applicantName Sara Ahmed", "type idNumber 784-2001-1234567-1", "tap btn_continue", "pick institute 2");
             Assert.Contains("Please enter Study level", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm");
 
             app = Start("Attestation for Higher Education Teaching Staff");
             app.Do("type idNumber 784-2001-1234567-1", "tap btn_continue");
@@ -132,6 +138,7 @@ namespace JaldeZo.Tests
             app.Do("tap btnConfirm", "pick 4 3", "type 7 2", "tap btn_continue");
             Assert.Contains("Please enter Document type", app.Do("tap 6"));
             Assert.Contains("An attachment is required.", app.Do("tap btnConfirm", "tap 9"));
+            app.Do("tap btnConfirm");
         }
     }
 }

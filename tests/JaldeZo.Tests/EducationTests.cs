@@ -1,9 +1,7 @@
-using System;
+using System.IO;
 using System.Linq;
-using JaldeZo.API.Controllers;
-using JaldeZo.Helpers;
-using JaldeZo.Views;
-using Xamarin.Forms;
+using System.Text.Json.Nodes;
+using JaldeZo.Server;
 using Xunit;
 
 namespace JaldeZo.Tests
@@ -11,55 +9,170 @@ namespace JaldeZo.Tests
     // Enrolment, home-track and special-needs registration, inquiries, HE licences and the academic record (issues 18, 19).
     public class EducationTests
     {
-        // Signs the demo user in and opens the page the service card's start button opens for the card.
-        static AppSession Open(Func<Page> page)
+        const int Submitted = 116020001;
+
+        // Signs the demo user in from the app's start and opens the service card's start button of catalogue item n.
+        static AppSession Open(int service)
         {
             var app = AppSession.Start();
-            Device.BeginInvokeOnMainThread(async () =>
-            {
-                Settings.AccessToken = await AccountController.Login("demo@edu.example", "Demo@1234");
-                Settings.ISLogedIn = true;
-                await Application.Current.MainPage.Navigation.PushModalAsync(page());
-            });
-            app.Do("show");
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
+                "tap btn_allservice", "tap VerticalServiceLayout " + service, "tap btn_startservice");
             return app;
         }
 
-        [Fact]
-        public void LicenceApplicationGoesThroughItsPages()
+        // The demo user's last application of the product, and its data.
+        static (ServiceApplication Application, JsonObject Data) Last(string product)
         {
-            var app = Open(() => new ApplicaionofLicensePage("Licensing"));
-            var screen = app.Do("type 4 Gulf Institute of Technology", "type 6 Abu Dhabi, Al Reem Island", "tap btn_continue");
-            Assert.Contains("ApplicationofLicensePage2", screen);
-        }
-
-        [Fact]
-        public void SpecialNeedsRegistrationMovesToTheAddressPage()
-        {
-            var app = Open(() => new SpecialNeedRegisterationPage("Special needs", null, false));
-            Assert.Contains("demo@edu.example", app.Screen);
-            var screen = app.Do("type applicantName Ahmed Al Mansoori", "type fatherPhone 0501234567", "type nationality Emirati",
-                "pick dateofBirthEntry 2012-02-02", "type placeOfBirth Abu Dhabi", "pick gender 1", "tap btnContinue");
-            Assert.Contains("Home address", screen);
-        }
-
-        [Fact]
-        public void HomeTrackApplicationOpensWithItsSavedData()
-        {
-            var app = Open(() => new RegistrationStudentsHomeTrack1("Home track", "x", true));
-            Assert.Contains("مريم سالم", app.Screen);
-            Assert.Contains("784201012345671", app.Screen);
             lock (AppSession.Store)
-                Assert.Contains(AppSession.Store.Applications, a => a.ProductNumber == "109.10.008.000" && a.Status == 1);
+            {
+                var a = AppSession.Store.Applications.Last(x => x.ProductNumber == product && x.Owner?.Email == "demo@edu.example");
+                return (a, JsonNode.Parse(a.DraftJson).AsObject());
+            }
+        }
+
+        static string File(string name)
+        {
+            var path = Path.Combine(Path.GetTempPath(), name);
+            System.IO.File.WriteAllText(path, "%PDF-1.4 " + name);
+            return path;
+        }
+
+        static readonly string[] EnrolStep1 =
+        {
+            "pick nationalityCategory 2", "type nameArabic أحمد محمد علي", "type nameEnglish Ahmed Mohammed Ali", "pick dateofbirth 2005-03-04",
+            "pick gender 2", "pick maritalStatus 2", "pick studentNationality 2", "type emiratId 784200512345678", "pick EmirateIDExpiryDate 2028-01-01",
+            "type familyBook 123456789", "type familyId 123456789", "type townId 123456789", "type alEthbara 123456789", "type passportNo P1234567",
+            "pick passportType 2", "type unifiedNo 123456789", "pick passportPlace 2", "pick PassportDateofissue 2020-01-01",
+            "pick StudentPassportDateOfExpiry 2030-01-01", "type placeOfBirth Abu Dhabi", "type motherNameEn Fatima Ali Saeed",
+            "type motherNameAr فاطمة علي سعيد", "pick motherNationality 2"
+        };
+
+        [Fact]
+        public void EnrolInAPublicInstitutionWithTheListsOfEveryStep()
+        {
+            var app = Open(27);
+            app.Do(EnrolStep1);
+            app.Do("tap btnContinue", "pick mobileCode 2", "type mobileNumber 1234567", "pick mobileCode2 2", "type mobileNumber2 7654321",
+                "type email ahmed@gmail.com", "pick emirate 2", "pick area Deira", "pick phoneCode 2", "type residencePhone 1234567",
+                "type guardianName Mohammed Ali Saeed", "pick guardianRelation 2", "pick guardianEducation 2", "pick guardianOccupation 2",
+                "pick guardianPhoneCode 2", "type guardianPhone 7654321", "type guardianEmail mohammed@gmail.com", "tap btnContinue");
+            app.Do("pick schoolType Public", "pick schoolZone Abu Dhabi zone", "pick school Al Bateen Secondary School",
+                "pick studyCertificate UAE Grade 12 certificate", "pick studyType General stream", "type sisNumber 123456789012345", "tap btnContinue");
+            app.Do("pick haveDisability Yes", "pick disabilityCategory Visual", "pick disabilitySubCategory Low vision",
+                "type disabilityDetails Needs large print", "tap btnContinue");
+            Assert.Contains("EnrollStudentsInPublicHEIStep5", app.Do("pick preference1 Zayed University", "pick preference2 1", "pick preference3 1"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            var (a, data) = Last("109.10.001.000");
+            Assert.Equal(Submitted, a.Status);
+            Assert.NotNull(a.BackendRequestId);
+            Assert.Equal("Ahmed Mohammed Ali", Store.Text(data["napoStudentGeneralRequest"] as JsonObject, "nameEnglish"));
+            Assert.Equal("22", Store.Text(data["napoStudentAddressRequest"] as JsonObject, "residenceAreaId"));
+            Assert.Equal("2", Store.Text(data["napoStudentSchoolRequest"] as JsonObject, "studyTypeId"));
+            Assert.Equal("3", Store.Text(data["napoStudentPreferenceRequest"] as JsonObject, "preference1Id"));
         }
 
         [Fact]
-        public void RequiredFieldsAreCheckedBeforeTheNextPage()
+        public void HomeTrackApplicationOpensFromMyApplicationsAndSavesItsEdit()
         {
-            Assert.Contains("Please enter Nationality category",
-                Open(() => new EnrollStudentsInPublicHEIStep1("Enrolment", "svc-5017", null, JaldeZo.Enums.ServiceStatusEnum.New)).Do("tap btnContinue"));
-            Assert.Contains("Please enter Father's name", Open(() => new StudentAcadmicRecord("Academic record", null)).Do("tap btnContinue"));
-            Assert.Contains("Please enter Educational institution name", Open(() => new ApplicaionofLicensePage("Licensing")).Do("tap btn_continue"));
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
+                "tap lblAllApplications");
+            var menu = app.Do("type searchBar Home-Track", "tap applicationList 1 Details").Split('\n');
+            var edit = menu.Select((line, i) => (line, i)).First(x => x.line.EndsWith("label \"Edit\"")).i;
+            var screen = app.Do("tap " + menu[edit - 1].Substring(1, menu[edit - 1].IndexOf(']') - 1));
+            Assert.Contains("RegistrationStudentsHomeTrack1", screen);
+            Assert.Contains("مريم سالم", screen);
+            Assert.Contains("\"Grade 11\"", screen);
+            Assert.Contains("The draft has been saved.", app.Do("type placeOfBirth Al Ain", "type emiratesId 784201012345671", "tap btnSave"));
+            var general = Last("109.10.008.000").Data["studentGeneral"] as JsonObject;
+            Assert.Equal("Al Ain", Store.Text(general, "placeOfBirth"));
+            Assert.Equal("784-2010-1234567-1", Store.Text(general, "emiratesId"));
+        }
+
+        [Fact]
+        public void SpecialNeedsRegistrationIsSentWithTwoAttachments()
+        {
+            var app = Open(31);
+            app.Do("type applicantName Ahmed Al Mansoori", "type fatherPhone 0501234567", "type nationality Emirati", "pick dateofBirthEntry 2012-02-02",
+                "type placeOfBirth Abu Dhabi", "pick gender 1", "tap btnContinue", "type 4 Villa 5, Al Bateen", "pick 6 1", "pick 9 1", "tap btn_continue");
+            app.Do("pick redirectedFrom School", "type redirectingEntity Al Bateen School", "pick disabilityCategory Autism", "type disabilityDetails Mild autism",
+                "tap btnAttach", "answer 2", "file " + File("edu-report.pdf"), "tap btnAttach", "answer 2", "file " + File("edu-letter.pdf"));
+            Assert.Contains("edu-letter.pdf", app.Screen);
+            Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            var (a, data) = Last("109.10.009.000");
+            Assert.Equal(Submitted, a.Status);
+            Assert.Equal(new[] { "edu-report.pdf", "edu-letter.pdf" }, data["attachments"].AsArray().Select(x => Store.Text(x.AsObject(), "fileName")));
+        }
+
+        [Fact]
+        public void StudyProgrammeInquiryNeedsItsAttachmentThenIsSubmitted()
+        {
+            var app = Open(29);
+            app.Do("pick country United Kingdom", "pick university University of Edinburgh", "pick studyArea Engineering", "pick startYear 10",
+                "pick studyLevel Bachelor", "type currentMajor Civil Engineering", "type details Is the programme accredited?", "tap btnContinue");
+            Assert.Contains("Please attach Passport copy", app.Do("tap btnSubmit"));
+            app.Do("tap btnConfirm", "tap 4", "file " + File("edu-passport.pdf"));
+            Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            var (a, data) = Last("109.12.007.000");
+            Assert.Equal(Submitted, a.Status);
+            Assert.Equal("1", Store.Text(data, "UniversityId"));
+            Assert.Equal("Category1", Store.Text(data, "documentsConfig"));
+        }
+
+        [Fact]
+        public void LicenceApplicationIsSubmitted()
+        {
+            var app = Open(30);
+            app.Do("type 4 Gulf Institute of Technology", "type 6 Abu Dhabi, Al Reem Island", "tap btn_continue", "type 8 Registrar", "tap btn_continue",
+                "tap 4", "type 7 Board member of the institution");
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
+            var data = Last("109.22.002.000").Data;
+            Assert.Equal("Gulf Institute of Technology", Store.Text(data, "educationalInstitutionName"));
+            Assert.Equal("true", Store.Text(data, "isHasRelationship"));
+        }
+
+        [Fact]
+        public void LicenceRenewalSendsItsAttachment()
+        {
+            var app = Open(32);
+            app.Do("type 4 Gulf Institute of Technology", "type 7 Abu Dhabi, Al Reem Island", "pick 10 2027-06-30", "tap 11",
+                "type applicantName Sara Ahmed Al Mansoori", "type applicantJob Registrar", "type phoneNumber 0501234567", "type email sara@gmail.com",
+                "tap btnNo", "tap btnContinue");
+            Assert.Contains("Please attach the required documents.", app.Do("tap 7"));
+            app.Do("tap btnConfirm", "tap 3", "answer Files", "file " + File("edu-licence.pdf"));
+            Assert.Contains("HappinessMeterView", app.Do("tap 7"));
+            var data = Last("109.22.002.003").Data;
+            Assert.Equal("edu-licence.pdf", Store.Text(data["attachments"][0].AsObject(), "fileName"));
+            Assert.Equal("false", Store.Text(data, "isHasRelationship"));
+        }
+
+        [Fact]
+        public void AcademicRecordRequestGetsItsNumber()
+        {
+            var app = Open(33);
+            app.Do("type studentNumber 123456", "type fatherName Ahmed Al Mansoori", "type contactNo 0501234567", "type nationality Emirati",
+                "pick dateofBirthEntry 2001-04-12", "pick gender 2", "type placeOfBirth Abu Dhabi", "tap btnContinue",
+                "type 4 Al Bateen Secondary School", "pick 6 1", "tap btn_continue", "type 4 Zayed University", "tap 7", "answer Files",
+                "file " + File("edu-record.pdf"));
+            var screen = app.Do("tap btn_continue");
+            var a = Last("109.12.008.000").Application;
+            Assert.Contains("Your request has been submitted successfully. Your request number is: " + a.BackendRequestId, screen);
+            Assert.Equal("Zayed University", Store.Text(Last("109.12.008.000").Data, "whomToSubmit"));
+        }
+
+        [Fact]
+        public void RequiredAndWrongFieldsAreCheckedBeforeTheNextPage()
+        {
+            var enrol = Open(27);
+            Assert.Contains("Please enter Nationality category", enrol.Do("tap btnContinue"));
+            enrol.Do("tap btnConfirm");
+            enrol.Do(EnrolStep1);
+            Assert.Contains("Please enter a valid Name in Arabic: Please use Arabic letters only", enrol.Do("type nameArabic أحمد", "tap btnContinue"));
+            Assert.Contains("Please enter Father's name", Open(33).Do("tap btnContinue"));
+            var renewal = Open(32);
+            renewal.Do("type 4 Gulf Institute of Technology", "type 7 Abu Dhabi", "pick 10 2027-06-30", "tap 11", "type applicantName Sara Ahmed Ali",
+                "type applicantJob Registrar", "type phoneNumber 0501234567", "type email sara@gmail.com", "tap btnYes");
+            Assert.Contains("Please enter Relationship details", renewal.Do("tap btnContinue"));
         }
     }
 }

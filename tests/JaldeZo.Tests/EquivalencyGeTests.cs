@@ -41,6 +41,13 @@ namespace JaldeZo.Tests
                 return AppSession.Store.Documents.Count(d => (string)d["ApplicationId"] == a.Id);
         }
 
+        // The number of the element printed just before the line holding text (the tappable row of a label).
+        static int Before(string screen, string text)
+        {
+            var line = screen.Split('\n').First(l => l.Contains(text));
+            return int.Parse(line.Substring(1, line.IndexOf(']') - 1)) - 1;
+        }
+
         // Card n of the catalogue, the applicant's step (nationality, mobile code and passport), the certificate's step.
         static string Steps(AppSession app, int card, params string[] certificate)
         {
@@ -101,7 +108,8 @@ namespace JaldeZo.Tests
             lock (AppSession.Store)
                 a.Status = Returned;
             app = app.Restart();
-            var screen = app.Do("tap Menu", "tap btnMyApplications", "tap headerList 6", "tap applicationList 1 Details", "tap 11");
+            var menu = app.Do("tap Menu", "tap btnMyApplications", "tap headerList 6", "tap applicationList 1 Details");
+            var screen = app.Do("tap " + Before(menu, "label \"Resubmit\""));
             Assert.Contains("btn_resubmit \"Resubmit\"", screen);
             Assert.Contains("ServiceConfirmationPage", app.Do("tap CheckBox_Condition", "tap btn_resubmit"));
             Assert.Equal(RoutesEquivalency.Submitted, Last("109.12.022.000").Status);
@@ -159,6 +167,7 @@ namespace JaldeZo.Tests
             Assert.Contains("The study start year cannot be later than the graduation year.", app.Do("tap btnContinue"));
             app.Do("tap btnConfirm", "type entryYearFrom 2010", "type entryYearEnd 2023", "tap btnContinue", "tap 4", "file " + Files(app)[0], "tap CheckBox_Condition");
             Assert.Contains("Please upload Transcript", app.Do("tap btn_continue"));
+            Assert.Contains("GEInside12GradeStep3", app.Do("tap btnConfirm"));
         }
     }
 }

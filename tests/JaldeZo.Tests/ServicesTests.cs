@@ -12,11 +12,30 @@ namespace JaldeZo.Tests
     // Customer care (complaint, inquiry, suggestion), My applications, documents, financial transactions and payment.
     public class ServicesTests
     {
-        static AppSession SignedIn(string email = "demo@edu.example", string password = "Demo@1234")
+        static AppSession SignedIn(string email = "demo@edu.example", string password = "Demo@1234", AppSession app = null)
         {
-            var app = AppSession.Start();
+            app ??= AppSession.Start();
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword " + password, "tap btn_login");
             return app;
+        }
+
+        // A new user with the demo user's (complete) profile, so that the applications made here are listed apart.
+        static AppSession SignedInAsNew(out Account user)
+        {
+            var email = "ccc" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@edu.example";
+            var app = AppSession.Start();
+            lock (AppSession.Store)
+            {
+                user = AppSession.Store.AddAccount(email, "Ali@12345");
+                foreach (var p in AppSession.Store.FindAccount("demo@edu.example").Profile.ToList())
+                {
+                    if (!new[] { "Email", "UserName", "ItemID", "WebPortalId", "Uuid" }.Contains(p.Key))
+                    {
+                        user.Profile[p.Key] = p.Value?.DeepClone();
+                    }
+                }
+            }
+            return SignedIn(email, "Ali@12345", app);
         }
 
         static ServiceApplication Last(string product)
@@ -37,7 +56,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void ComplaintWithAnAttachmentIsSubmittedAndNumbered()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             var file = Path.Combine(app.DataFolder, "evidence.pdf");
             File.WriteAllText(file, "%PDF-1.4 evidence");
             var screen = app.Do("tap Help", "tap 16");
@@ -61,7 +80,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void InquiryAboutAServiceIsSubmitted()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             app.Do("tap btn_allservice", "tap VerticalServiceLayout 8", "tap btn_startservice", "pick pickCaseRegarding 2", "pick pickService 3",
                 "type txtDetails When will my equivalency be ready?");
             Assert.Contains("No documents are required", app.Do("tap btn_continue"));
@@ -73,7 +92,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void SuggestionWithTwoBeneficiariesAScopeAndARegionIsSubmitted()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             var screen = app.Do("tap btn_allservice", "tap VerticalServiceLayout 7", "tap btn_startservice", "type txtTitle Longer opening hours",
                 "type txtDetails Open the centres on Saturday too.", "tap Students", "tap Parents", "tap Dubai");
             screen = app.Do("tap " + Box(screen, "Schools"));
@@ -89,19 +108,19 @@ namespace JaldeZo.Tests
         [Fact]
         public void SuggestionAsksForItsDetailsAndTheOtherBeneficiary()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             var screen = app.Do("tap btn_allservice", "tap VerticalServiceLayout 7", "tap btn_startservice", "type txtTitle Parking", "tap Students", "tap Dubai");
             screen = app.Do("tap " + Box(screen, "Schools"));
             Assert.Contains("Please enter Description", app.Do("tap btn_continue"));
             screen = app.Do("tap btnConfirm", "type txtDetails More parking at the centres.", "tap Other");
             Assert.Contains("CustomAlertView", app.Do("tap btn_continue"));
-            Assert.DoesNotContain("CCCSuggestionStep3", app.Screen);
+            Assert.DoesNotContain("CCCSuggestionStep3", app.Do("tap btnConfirm"));
         }
 
         [Fact]
         public void ComplaintDraftIsResumedFromMyApplicationsAndSubmitted()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             app.Do("tap btn_allservice", "tap VerticalServiceLayout 6", "tap btn_startservice", "pick pickCaseRegarding 3", "pick pickService 1",
                 "type txtDetails The website was down.");
             Assert.Contains("Please enter Service channel", app.Do("tap btn_continue"));
@@ -119,9 +138,10 @@ namespace JaldeZo.Tests
         [Fact]
         public void ProfileStepTakesGenderNationalityAndEmirate()
         {
+            var app = AppSession.Start();
             lock (AppSession.Store)
-                AppSession.Store.AddAccount("ccc-profile@edu.example", "Ali@12345")?.Profile.Add("FullName", "Ali Hassan");
-            var app = SignedIn("ccc-profile@edu.example", "Ali@12345");
+                AppSession.Store.AddAccount("ccc-profile@edu.example", "Ali@12345").Profile.Add("FullName", "Ali Hassan");
+            SignedIn("ccc-profile@edu.example", "Ali@12345", app);
             var screen = app.Do("tap Help", "tap 16");
             Assert.Contains("CCCComplainStep1", screen);
             Assert.Contains("pickNationality", screen);
@@ -156,23 +176,31 @@ namespace JaldeZo.Tests
             var saved = Path.Combine(app.DataFolder, "receipt-REQ-000002.pdf");
             Assert.Contains(saved, app.Do("tap btnDownload"));
             Assert.StartsWith("%PDF", File.ReadAllText(saved));
+            app.Do("answer 1");
+        }
+
+        [Fact]
+        public void FinancialTransactionsListThePaymentsWithTheirReceipts()
+        {
+            var app = SignedIn();
+            var screen = app.Do("tap Menu", "tap btnFinancialTransactions");
+            Assert.Contains("REQ-000002 | Confirmation number | CNF-000002", screen);
+            Assert.Contains("receipt-REQ-000002.pdf", app.Do("tap 3 1 Get receipt"));
         }
 
         [Fact]
         public void PaymentThroughTheGatewayLeavesTheApplicationUnpaid()
         {
-            var app = SignedIn();
+            var app = SignedInAsNew(out Account user);
             var a = new ServiceApplication
             {
                 Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-9" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-8531", ProductNumber = "109.12.022.000",
                 Status = 116020006, CreationDate = DateTime.Now, SubmitDate = DateTime.Now
             };
             a.BackendRequestId = "REQ-" + a.OrderNumber.Substring(4);
+            a.Owner = user;
             lock (AppSession.Store)
-            {
-                a.Owner = AppSession.Store.FindAccount("demo@edu.example");
                 AppSession.Store.Applications.Add(a);
-            }
             // What the happiness meter opens once a submission that needs a fee is rated.
             Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.Navigation.PushModalAsync(new ServiceConfirmationPage(a.Id, 4)));
             var screen = app.Do("show");
@@ -180,6 +208,7 @@ namespace JaldeZo.Tests
             Assert.Contains("/gateway/pay?order=" + a.OrderNumber, app.Do("tap btn_proceedToPay"));
             app.Do("go browser http://127.0.0.1:1/finish.html?order=" + a.OrderNumber + "&status=payment_deposited");
             Assert.Contains("A server error occurred", app.Do("go browser http://127.0.0.1:1/service-catalog"));
+            app.Do("tap btnConfirm");
             Assert.False(a.ApplicationPaid);
             Assert.Equal(116020006, a.Status);
         }

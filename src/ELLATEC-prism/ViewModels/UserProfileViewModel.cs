@@ -684,7 +684,7 @@ namespace JaldeZo.ViewModels
                             FirstNameEN = Settings.UAEPassUserInfo.FirstNameEN,
                             Email = Settings.UAEPassUserInfo.Email,
                             Uuid = Settings.UAEPassUserInfo.Uuid,
-                            MobileNumber = mobile,
+                            MobileNumber = areaCode + mobile,
                             Gender = Settings.UAEPassUserInfo.Gender.ToLower() == "male" ? 1 : 2,
                             TelephoneNumber = PhoneNumberData,
                             FullName = Settings.UAEPassUserInfo.FullNameEN,

@@ -272,9 +272,19 @@ namespace JaldeZo.ViewModels
         #region load lookups
         private async void LoadPreviousStudyLevel()
         {
+            var _list = await Lookups_BL.Attestations_GetLookup("study-levels");
+            if (_list != null && _list.Count > 0)
+            {
+                StudyLevelList = new ObservableCollection<Helpers.SystemCodes>(_list.Select(x => new Helpers.SystemCodes { ID = x.id, Name = Settings.SavedLanguage == "ar" ? x.arabicName : x.englishName }));
+            }
         }
         private async Task LoadCountrylist()
         {
+            var _list = await Lookups_BL.Attestations_GetLookup("countries");
+            if (_list != null && _list.Count > 0)
+            {
+                transferCountryList = new ObservableCollection<Helpers.SystemCodes>(_list.Select(x => new Helpers.SystemCodes { ID = x.id, Name = Settings.SavedLanguage == "ar" ? x.arabicName : x.englishName }));
+            }
         }
         #endregion
 

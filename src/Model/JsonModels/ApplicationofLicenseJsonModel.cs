@@ -13,5 +13,6 @@ namespace JaldeZo.Model.JsonModels
         public string phoneNumber { get; set; }       
         public bool isHasRelationship { get; set; }      
         public string relationshipDetails { get; set; }     
+        public System.Collections.Generic.List<AttachmentJsonModel> attachments { get; set; }
     }
 }

@@ -129,12 +129,14 @@ namespace JaldeZo.ViewModels
                     YesButton = true;
                     NoButton = false;
                     ShowDetailOfContractualRelationship = true;
+                    EquivalencyAttestationVerification.IsHasRelationship = true;
                 }
                 else // NO button is selected
                 {
                     YesButton = false;
                     NoButton = true;
                     ShowDetailOfContractualRelationship = false;
+                    EquivalencyAttestationVerification.IsHasRelationship = false;
                 }
             }
             catch (Exception)
@@ -490,7 +492,8 @@ namespace JaldeZo.ViewModels
                 isHasRelationship = EquivalencyAttestationVerification.IsHasRelationship,
                 licenseExpirationDate = EquivalencyAttestationVerification.LicenseExpirationDate,
                 phoneNumber = EquivalencyAttestationVerification.PhoneNumber,
-                relationshipDetails = EquivalencyAttestationVerification.RelationshipDetails
+                relationshipDetails = EquivalencyAttestationVerification.RelationshipDetails,
+                attachments = Attachments?.ToList()
             };
         }
     }

@@ -353,6 +353,10 @@ namespace JaldeZo.ViewModels
                     {
                         HighSchoolG12Average = lastCertificate.HighSchoolG12Average;
                     }
+                    if (lastCertificate.HighSchoolZoneId.HasValue)
+                    {
+                        HighSchoolZone = HighSchoolZoneList.FirstOrDefault(x => x.id == lastCertificate.HighSchoolZoneId.ToString());
+                    }
                     HighSchoolExitYear = lastCertificate.HighSchoolExitYear;
                     if (lastCertificate.HighSchoolIsEqualizedId.HasValue)
                     {

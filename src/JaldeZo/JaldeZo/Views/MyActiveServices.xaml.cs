@@ -34,9 +34,11 @@ namespace JaldeZo.Views
             lblHeader.Text = type == DashbordType.Complete ? ApplicationResource.Completed : ApplicationResource.InProgress;
         }
 
-        // The request's actions are filled after RequestActions is set: the buttons are shown once the tap has run.
+        // The request's actions (a plain model) are filled after RequestActions is set: the sheet reads them once the tap has run.
         void ShowActions()
         {
+            actionSheet.BindingContext = null;
+            actionSheet.BindingContext = _vm;
             btnView.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.ViewServiceAction);
             btnEdit.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.EditServiceAction);
             btnPay.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PaymentAction);

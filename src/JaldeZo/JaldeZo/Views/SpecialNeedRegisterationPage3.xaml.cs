@@ -19,9 +19,8 @@ namespace JaldeZo.Views
     public partial class SpecialNeedRegisterationPage3 : BaseView
     {
         SpecialNeedRegisterationViewModel _vm;
-        public SpecialNeedRegisterationPage3(SpecialNeedRegisterationViewModel vm)
+        public SpecialNeedRegisterationPage3(SpecialNeedRegisterationViewModel vm) : this()
         {
-            InitializeComponent();
             FlowDirection = Helpers.Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             ViewModels.newBaseViewModel.WireViewModel(this, vm);
             _vm = vm;

@@ -144,7 +144,7 @@ namespace JaldeZo.Views
                                     {
                                         AppClient.CashedHigherEducationModel = null;
                                         Settings.HigherEducationTitel = ServiceTitel;
-                                        await Application.Current.MainPage.Navigation.PushModalAsync(new AttestationHE_StepOnePage(newServiceUIModel.Id, Enums.ServiceStatusEnum.Draft, null, null, newServiceUIModel.ServiceName));
+                                        await Application.Current.MainPage.Navigation.PushModalAsync(serviceLevel == 0 ? new HigherEducationStep1() : (Page)new AttestationHE_StepOnePage(newServiceUIModel.Id, Enums.ServiceStatusEnum.Draft, null, null, newServiceUIModel.ServiceName));
                                     });
                                 }
                                 else if (serviceLevel == 6588)//"Attestation of G.E",

@@ -531,6 +531,13 @@ namespace JaldeZo.ViewModels
                 if (result.didSucceed)
                 {
                     GeneralInformation = result.responses.GeneralInformation;
+                    // The first page shows the application's general information (view and edit modes).
+                    CertificateEquivalencyHigherEducationUi = new CertificateEquivalencyHigherEducationUiModel
+                    {
+                        StudentName = GeneralInformation?.StudentName, DateOfBirth = ParsingHelper.StringToDateTimeParse(GeneralInformation?.DateOfBirth) is DateTime t ? t.ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) : null, IdentCardNo = GeneralInformation?.IdentCardNo, IDnumber = GeneralInformation?.IDnumber,
+                        CompanyName = GeneralInformation?.CompanyName, MobileCode = GeneralInformation?.MobileCode, MobileNumber = GeneralInformation?.MobileNumber,
+                        PhoneCode = GeneralInformation?.PhoneCode, PhoneNumber = GeneralInformation?.phoneNumber, Email = Settings.email
+                    };
                     SelectedGender = GenderList?.FirstOrDefault(x => x.id == GeneralInformation?.GenderId);
                     SelectNationality = NationalityList?.FirstOrDefault(x => x.id == GeneralInformation?.NationalityId);
                     SelectedEmirate = EmirateList?.FirstOrDefault(x => x.id == GeneralInformation?.EmirateId);

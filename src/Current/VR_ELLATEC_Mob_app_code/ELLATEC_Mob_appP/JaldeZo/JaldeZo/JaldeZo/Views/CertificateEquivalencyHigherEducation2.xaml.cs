@@ -23,6 +23,7 @@ namespace JaldeZo.Views
             string titel = null)
         {
             InitializeComponent();
+            ListLayout.ItemTemplate = new DataTemplate(CreateCertificateCell);
             FlowDirection = Settings.SavedLanguage == "ar"
                 ? FlowDirection.RightToLeft
                 : FlowDirection.LeftToRight;

@@ -1,0 +1,115 @@
+using System.IO;
+using System.Linq;
+using JaldeZo.Server;
+using Xunit;
+
+namespace JaldeZo.Tests
+{
+    // Scholarship application and EMSAT exams (issues 16, 17), as the EMSAT candidate Omar (an Emirati user once signed in).
+    public class ScholarshipEmsatTests
+    {
+        const string Omar = "omar.student@edu.example";
+
+        // Signs Omar in with his EMSAT account and presses the start button of catalogue item n, completing his profile when asked.
+        static AppSession Start(int service)
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + Omar, "type entryPassword Emsat@1234", "tap btn_login",
+                "tap btn_allservice", "tap VerticalServiceLayout " + service, "show", "tap btn_startservice");
+            if (app.Screen.Contains("Your profile is incomplete."))
+                app.Do("tap btnConfirm", "pick pickerEmirate 1", "tap btnSave", "tap btn_startservice");
+            return app;
+        }
+
+        static ServiceApplication Last(string product)
+        {
+            lock (AppSession.Store)
+                return AppSession.Store.Applications.LastOrDefault(a => a.ProductNumber == product && a.Owner?.Email == Omar);
+        }
+
+        [Fact]
+        public void ApplyForAScholarshipFromADraftThenTheRuleRefusesASecond()
+        {
+            var app = Start(26);
+            app.Do("tap agreeButton", "pick pApplicationTerm 1", "pick pScholarshipTransferStatus 1", "pick pAppliedScholarshipEarly 2",
+                "pick pUnderELLATECScholarship 2", "pick pAcceptedInUniversity 1", "pick pCountryOfStudy 2", "pick pUniversityName 1",
+                "pick pDegreeLevel Master", "pick pAnyLanguageProficiency 1", "pick pFieldOfStudy 1", "type eAdmissionOfferMajor Computing",
+                "type eYearsOfStudy 2", "pick dStudyStartDate 2027-09-01", "pick dStudyExpectedGraduationDate 2029-06-30", "pick pAlreadyEnrolled 2",
+                "type eGREScore 320", "pick 27 1", "type 29 7.5", "pick 31 2026-05-10", "tap btnAddLanguageTest", "pick 32 2", "type 34 100",
+                "pick 36 2026-06-15", "type 40 John Smith", "type 42 Professor", "type 44 Imperial College", "type 46 john.smith@",
+                "type 48 447700900123", "type 50 Mary Jones", "type 52 Lecturer", "type 54 Kings College", "type 56 mary.jones@kcl.example",
+                "type 58 447700900456");
+            Assert.Contains("Please enter a valid Referee email 1", app.Do("tap btnContinue"));
+            app.Do("tap btnConfirm", "type 46 john.smith@imperial.example", "tap btnContinue",
+                "pick pAcademicYear 1", "type eNameArabic عمر خالد الحمادي", "type eNameEnglish Omar Khalid Hammadi", "pick pGender 1",
+                "pick pNationalServiceStatus 1", "pick dDateOfBirth 2008-02-20", "type ePlaceOfBirth Abu Dhabi", "pick pPassportPlaceOfIssue 1",
+                "pick dPassportDateOfIssue 2022-02-20", "pick dPassportDateOfExpiry 2032-02-19", "type ePassportUnifiedNo 123456789",
+                "type eAlEdhbara 12345", "type eFamilyBookNo 4567", "type eFamilyId 789", "type eTownId 12", "pick pMaritalStatus Single",
+                "tap btnContinue",
+                "pick pAlternativeMobileCode 2", "type eAlternativeMobileNo 7654321", "pick pResidenceEmirate 1", "type eResidenceCity Abu Dhabi",
+                "type eEmergencyContactName Khalid Hammadi", "pick pEmergencyContactRelationship 1", "pick pEmergencyContactMobileCode 1",
+                "type eEmergencyContactMobileNo 1234567", "tap btnContinue",
+                "pick 3 2", "tap 5",
+                "pick pHighSchoolIssueCountry United Arab Emirates", "pick pHighSchoolSchoolType 1", "pick pHighSchoolStudySystem IB Diploma",
+                "pick pHighSchoolSchoolNameInsideUAE 1", "pick pHighSchoolZone 1", "type eHighSchoolExitYear 2026", "pick pHighSchoolIsEqualized 1",
+                "type eGraduationInstituteName Khalifa University", "pick pGraduationInstituteCountry United Arab Emirates", "pick pGraduationSponsor 1",
+                "type eGraduationSpecialization Computer Engineering", "type eGraduationCumulativeGPA 3.6", "type eGraduationCompletionYear 2026",
+                "pick pGraduationIsEqualized 1", "type 27 Mathematics", "type 30 7", "type 33 Physics", "type 36 6", "type 39 Chemistry",
+                "type 42 6", "type 45 English", "type 48 7", "type 51 Arabic", "type 54 7", "type 57 Economics", "type 60 5", "tap btnContinue",
+                "pick pAreYouEmployed 2");
+            Assert.Contains("The application has been saved successfully.", app.Do("tap btnSave"));
+            Assert.Equal(Store.Draft, Last("109.10.039.000").Status);
+
+            // Reopened from My applications, every step comes back.
+            var screen = app.Do("tap btnConfirm", "tap btnClose", "tap lblAllApplications", "tap applicationList 1 Details", "tap 11");
+            Assert.Contains("\"Imperial College London\"", screen);
+            Assert.Contains("\"TOEFL\"", screen);
+            Assert.Contains("\"mary.jones@kcl.example\"", screen);
+            Assert.Contains("\"Omar Khalid Hammadi\"", app.Do("tap btnContinue"));
+            Assert.Contains("\"Khalid Hammadi\"", app.Do("tap btnContinue"));
+            app.Do("tap btnContinue");
+            screen = app.Do("tap 5");
+            Assert.Contains("pHighSchoolZone \"High School Zone\": \"Abu Dhabi\"", screen);
+            Assert.Contains("\"Economics\"", screen);
+            Assert.Contains("\"No\"", app.Do("tap btnContinue"));
+            var doc = Path.Combine(Path.GetTempPath(), "scholarship-doc.pdf");
+            File.WriteAllText(doc, "%PDF-1.4 scholarship");
+            app.Do("tap btnContinue");
+            Assert.Contains("Passport copy", app.Do("tap 15"));
+            app.Do("tap btnConfirm", "tap 8", "file " + doc, "tap 12", "file " + doc, "tap 17");
+            var submitted = Last("109.10.039.000");
+            Assert.Equal(116020001, submitted.Status);
+            Assert.Contains(submitted.BackendRequestId, app.Do("tap 3"));
+            lock (AppSession.Store)
+                Assert.Equal(2, AppSession.Store.Documents.Count(d => Store.Text(d, "ApplicationId") == submitted.Id));
+
+            Assert.Contains("You already have a scholarship application in progress.",
+                app.Do("tap next_view_Btn", "tap btn_allservice", "tap VerticalServiceLayout 26", "tap btn_startservice"));
+        }
+
+        [Fact]
+        public void AScholarshipIsForUaeNationalsOnly()
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
+                "tap btn_allservice", "tap VerticalServiceLayout 26");
+            Assert.Contains("This service is available to UAE nationals only.", app.Do("tap btn_startservice"));
+        }
+
+        [Fact]
+        public void BookANewEmsatExamThroughTheCascadeEndsAtTheUnpaidPayment()
+        {
+            var app = Start(2);
+            var screen = app.Do("pick subjects Mathematics", "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 2");
+            Assert.Contains("btn_Submit \"Submit\" (disabled)", screen);
+            Assert.Contains("/gateway/pay?order=", app.Do("tap CheckBox_Condition", "tap btn_Submit"));
+            Assert.False(Last("109.10.020.000").ApplicationPaid);
+            lock (AppSession.Store)
+            {
+                var exam = AppSession.Store.Messages.Last(m => m.Kind == "emsat-exam" && m.Sender?.Email == Omar).Body;
+                Assert.Equal("2", Store.Text(exam, "ShiftId"));
+                Assert.Equal("true", Store.Text(exam, "AcceptedTermsAndConditions"));
+            }
+        }
+    }
+}
