@@ -140,5 +140,24 @@ namespace JaldeZo.Tests
             Assert.Contains("An attachment is required.", app.Do("tap btnConfirm", "tap 9"));
             app.Do("tap btnConfirm");
         }
+
+        [Fact]
+        public void OlderGraduateAttestationIsSubmittedThroughItsThreeSteps()
+        {
+            var app = Start("Student Graduation Attestation");
+            Assert.Contains("Please enter the educational establishment.", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "pick Institute_picker 1", "pick StudyLevel_picker 1", "pick Major_picker 1", "type graduatedYear 2020",
+                "type studentId S2016001", "type numberOfDocuments 2", "tap btn_continue", "type previousInstituteName Al Ain College",
+                "pick previousStudyLevel 1", "type previousMajorName Physics", "pick transferCountry 3", "tap btn_continue", "type applicantName Sara Ahmed",
+                "pick nationality 1", "type idNumber 784200112345678", "pick mobileCode 1", "type mobileNumber 1234567", "pick emirate 1");
+            Assert.Contains("HappinessMeterView", app.Do("tap btn_submit"));
+            lock (AppSession.Store)
+            {
+                var a = AppSession.Store.Applications.Last(x => x.ProductNumber == "109.12.002.000");
+                Assert.NotNull(a.SubmitDate);
+                Assert.StartsWith("REQ-", a.BackendRequestId);
+                Assert.Contains("Al Ain College", a.DraftJson);
+            }
+        }
     }
 }

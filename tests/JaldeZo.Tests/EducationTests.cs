@@ -174,5 +174,20 @@ namespace JaldeZo.Tests
                 "type applicantJob Registrar", "type phoneNumber 0501234567", "type email sara@gmail.com", "tap btnYes");
             Assert.Contains("Please enter Relationship details", renewal.Do("tap btnContinue"));
         }
+
+        [Fact]
+        public void OlderInstituteInquiryIsSubmitted()
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
+            Xamarin.Forms.Internals.UiDispatcher.Post(async () => await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new JaldeZo.Views.ServiceCard(1)));
+            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("show", "tap btn_startservice", "tap btnContinue", "tap btnConfirm", "pick country 1", "type institution Al Ain Secondary School",
+                "type studyLevel Secondary", "type major Science", "type years 3", "tap btnAttach", "answer Files", "file " + File("edu-inst.pdf"), "tap btnContinue"));
+            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("pick country 1", "pick studyType 1", "pick studyLevel 1", "pick programme 1", "type institution University of Leeds",
+                "type major Medicine", "type years 6", "type semesters 2", "type creditHours 180", "tap btnContinue"));
+            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("type applicantName Sara Ahmed", "type idNumber 784199012345678", "pick nationality 1", "type email sara@gmail.com",
+                "pick mobileCode 1", "type mobileNumber 1234567", "tap btnSubmit"));
+            Assert.True(false);
+        }
     }
 }

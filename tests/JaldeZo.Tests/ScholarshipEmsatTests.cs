@@ -111,5 +111,46 @@ namespace JaldeZo.Tests
                 Assert.Equal("true", Store.Text(exam, "AcceptedTermsAndConditions"));
             }
         }
+
+        [Fact]
+        public void ViewAndSaveMyGrade12Certificate()
+        {
+            var app = Start(4);
+            Assert.Contains("View QR code", app.Screen);
+            Assert.Contains("The file has been downloaded successfully.", app.Do("tap 1", "show"));
+            var pdf = Path.Combine(app.DataFolder, "EMSATCertificate.pdf");
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            Assert.Contains("1650", File.ReadAllText(pdf));
+        }
+
+        [Fact]
+        public void PermitTwoInstitutionsToSeeMyResults()
+        {
+            var app = Start(5);
+            Assert.Contains("Please enter Educational institution", app.Do("tap 5"));
+            var screen = app.Do("tap btnConfirm", "pick 3 Khalifa University", "tap 5", "pick 3 Higher Colleges of Technology", "tap 5");
+            Assert.Contains("ListLayout: 2 items", screen);
+            Assert.Contains("Higher Colleges of Technology", screen);
+            lock (AppSession.Store)
+                Assert.Equal(2, AppSession.Store.Messages.Where(m => m.Kind == "emsat-permit" && m.Sender?.Email == Omar)
+                    .SelectMany(m => m.Body["institutes"].AsArray()).Select(i => i.ToString()).Distinct().Count());
+        }
+
+        [Fact]
+        public void RequestTheNonCurrentGrade12CertificateWithAnAttachmentEndsAtTheUnpaidPayment()
+        {
+            var app = Start(1);
+            var doc = Path.Combine(Path.GetTempPath(), "emsat-eid.pdf");
+            File.WriteAllText(doc, "%PDF-1.4 eid");
+            app.Do("tap btnContinue", "type eSchoolName Al Bateen Secondary School", "type eSisNumber 1234567", "pick pAcademicYear 2024-2025",
+                "pick pGrade 1", "pick pZone Dubai", "tap btnContinue");
+            Assert.Contains("Please attach Emirates ID copy", app.Do("tap btnPay"));
+            Assert.Contains("/gateway/pay?order=", app.Do("tap btnConfirm", "tap 7", "file " + doc, "tap btnPay"));
+            var a = Last("109.12.017.000");
+            Assert.False(a.ApplicationPaid);
+            Assert.Contains("Al Bateen Secondary School", a.DraftJson);
+            lock (AppSession.Store)
+                Assert.Contains(AppSession.Store.Documents, d => Store.Text(d, "ApplicationId") == a.Id && Store.Text(d, "FileName") == "emsat-eid.pdf");
+        }
     }
 }

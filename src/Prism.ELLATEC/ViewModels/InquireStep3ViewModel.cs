@@ -299,6 +299,7 @@ namespace JaldeZo.ViewModels
 
             this._Model.mobileNumberCode = this._SelectedMobileCode == null ? "" : ("0" + this._SelectedMobileCode.ID?.ToString());
             this._Model.mobileNumber = this._mobileNumber;
+            this._Model.email = this._Email;
 
 
 

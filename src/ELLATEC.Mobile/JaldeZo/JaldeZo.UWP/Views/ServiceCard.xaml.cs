@@ -127,6 +127,7 @@ namespace JaldeZo.Views
                                     {
                                         AppClient.CashedInquireModel = null;
                                         Settings.InquireServiceTitel = ServiceTitel;
+                                        if (serviceLevel == 1) { await vm._navigationService.NavigateAsync("InquireStep1"); return; }//the older institute inquiry
                                         await Navigation.PushModalAsync(new InquireStep2(newServiceUIModel.Id, "", true, ServiceStatusEnum.New, null, newServiceUIModel.ServiceName));
                                     });
                                 }
