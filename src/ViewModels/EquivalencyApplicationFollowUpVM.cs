@@ -61,33 +61,13 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        public override void OnViewAppearing()
+        public override async void OnViewAppearing()
         {
             base.OnViewAppearing();
 
-            FollowUpList = new List<EquivalencyApplicationFollowUpUiModel>();
-
-            FollowUpList = new List<EquivalencyApplicationFollowUpUiModel>()
-            {
-                 new EquivalencyApplicationFollowUpUiModel()
-                 {
-                     ApplicationNumber="201936433",
-                     Name="Sample Applicant A",
-                     CertificateHead="Test",
-                     CertificateNo="1195473",
-                     Status="Online Applied - Please Contract Ministry",
-                     StudyLevel="Post Graduate Diploma	"
-                 },
-                  new EquivalencyApplicationFollowUpUiModel()
-                 {
-                     ApplicationNumber="201936423",
-                     Name="Sample Applicant B",
-                     CertificateHead="Test",
-                     CertificateNo="1195464",
-                     Status="Online Applied - Please Contract Ministry",
-                     StudyLevel="Post Graduate Diploma	"
-                 }
-            };
+            var (ok, list) = await HandleWebRequest(CertificateequivalencyHigherEducationWebRequest.Instance.GetFollowUp());
+            list?.ForEach(x => x.Status = int.TryParse(x.Status, out var s) && Enum.IsDefined(typeof(ServiceStatusEnum), s) ? ((ServiceStatusEnum)s).ToString() : x.Status);
+            FollowUpList = list ?? new List<EquivalencyApplicationFollowUpUiModel>();
 
         }
     }

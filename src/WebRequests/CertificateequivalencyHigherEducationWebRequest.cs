@@ -3,6 +3,8 @@ using Flurl.Http;
 using JaldeZo.Abstractions.WebRequestAbstractions;
 using JaldeZo.Helpers;
 using JaldeZo.Model.JsonModels;
+using JaldeZo.Model.UiModels;
+using System.Collections.Generic;
 
 namespace JaldeZo.WebRequests
 {
@@ -32,6 +34,7 @@ namespace JaldeZo.WebRequests
         public Task<FollowUpPreviousCertificatesJsonModel> GetPreviouscertificates(string applicationId, string PreviousCertificateId) => Get<FollowUpPreviousCertificatesJsonModel>(Url("PreviousCertificates/" + applicationId + "/" + PreviousCertificateId));
         public Task<FollowUpTransferHoursListJsonModel> GetListTransferHours(string applicationId, string certificateId) => Get<FollowUpTransferHoursListJsonModel>(Url("TransferHours/" + applicationId + "/" + certificateId));
         public Task<FollowUpPreviousCertificatesListJsonModel> GetListPreviouscertificates(string applicationId) => Get<FollowUpPreviousCertificatesListJsonModel>(Url("PreviousCertificates/" + applicationId));
+        public Task<List<EquivalencyApplicationFollowUpUiModel>> GetFollowUp() => Get<List<EquivalencyApplicationFollowUpUiModel>>(Url("FollowUp"));
         public Task<FollowUpCertificateListJsonModel> GetListCertificate(string applicationId) => Get<FollowUpCertificateListJsonModel>(Url("Certificates/" + applicationId));
     }
 }

@@ -541,7 +541,9 @@ namespace JaldeZo.Server
             {
                 a.DraftJson = draft is JsonValue v && v.TryGetValue(out string text) ? text : draft.ToJsonString();
             }
-            a.Status = int.TryParse(c["status"], out int status) ? status : Store.Draft;
+            var status = int.TryParse(c["status"], out int st) ? st : Store.Draft;
+            // A draft save after the booking (the EMSAT view models save the draft again) keeps it pending payment.
+            a.Status = status == Store.Draft && a.Status == 116020006 ? a.Status : status;
             a.Source = int.TryParse(c["source"], out int source) ? source : 2;
             if (a.Status != Store.Draft && a.SubmitDate == null)
             {

@@ -229,6 +229,19 @@ namespace JaldeZo.Server
                 r.On("PUT", Legacy + path, Need.User, c => LegacyItem(c, list, key, true));
             }
             r.On("GET", Legacy + "Certificates/{id}", Need.User, c => LegacyData(c, d => new { CertificateList = d["CertificateList"] ?? new JsonArray() }));
+            // Equivalency application follow-up: the caller's HE equivalency applications with their first certificate.
+            r.On("GET", Legacy + "FollowUp", Need.User, c => Ok(store.Applications.Where(a => a.Owner == c.User && a.ProductNumber == Store.Text(store.FindService("svc-5035"), "ProductNumber")).Select(a =>
+                {
+                    var d = LegacyView(a);
+                    var cert = (d["CertificateList"] as JsonArray)?.LastOrDefault() as JsonObject ?? new JsonObject();
+                    var level = (Data["lookups"]["studyLevels"] as JsonArray)?.OfType<JsonArray>().FirstOrDefault(x => x[0].ToString() == Store.Text(cert, "CertificateLevelId"));
+                    return new
+                    {
+                        Name = Store.Text(d["GeneralInformation"] as JsonObject, "StudentName") ?? Store.Text(a.Owner.Profile, "FirstNameEN") + " " + Store.Text(a.Owner.Profile, "LastNameEN"),
+                        ApplicationNumber = a.OrderNumber, CertificateNo = Store.Text(cert, "CertificateId"), Status = a.Status.ToString(),
+                        CertificateHead = Store.Text(cert, "CertificateName") ?? Store.Text(d, "certificate"), StudyLevel = (string)level?[1]
+                    };
+                }).ToList()));
             r.On("GET", Legacy + "PreviousCertificates/{id}", Need.User, c => LegacyData(c, d => new { PreviousCertList = d["PreviousCertList"] ?? new JsonArray() }));
             r.On("GET", Legacy + "TransferHours/{id}/{cert}", Need.User, c => LegacyData(c, d => new
             {

@@ -299,7 +299,7 @@ namespace JaldeZo.Server
 
         static bool Registered(Store store, string eid)
         {
-            return store.Section("emsat").Any(e => Digits(Store.Text(e["EmsatApplication"]?.AsObject(), "EmiratesId")) == Digits(eid))
+            return store.Section("emsat").Any(e => Store.Text(e.AsObject(), "Registered") != "false" && Digits(Store.Text(e["EmsatApplication"]?.AsObject(), "EmiratesId")) == Digits(eid))
                 || store.Messages.Any(m => m.Kind == "emsat-profile" && Digits(Store.Text(m.Body, "EmiratesId")) == Digits(eid));
         }
 
@@ -353,7 +353,7 @@ namespace JaldeZo.Server
             var status = store.Section("statuses").OfType<JsonObject>().FirstOrDefault(x => Store.Text(x, "Id") == a.Status.ToString());
             return new
             {
-                ScheduleId = a.BackendRequestId, scheduleId = a.BackendRequestId, subjectId = Name(s, 0, 0), subjectEnglishName = Name(s, 0, 1), subjectArabicName = Name(s, 0, 2),
+                ScheduleId = a.BackendRequestId, subjectId = Name(s, 0, 0), subjectEnglishName = Name(s, 0, 1), subjectArabicName = Name(s, 0, 2),
                 dateId = Name(d, 0, 0), dateEnglishName = Name(d, 1, 1), dateArabicName = Name(d, 1, 2), centerId = Name(ce, 0, 0), centerEnglishName = Name(ce, 1, 1),
                 centerArabicName = Name(ce, 1, 2), zoneId = Name(ce, 0, 1), shiftId = Name(sh, 0, 0), shiftEnglishName = Name(sh, 0, 1), shiftArabicName = Name(sh, 0, 2),
                 statusId = a.Status.ToString(), statusEnglishName = Store.Text(status, "En"), statusArabicName = Store.Text(status, "Ar"),

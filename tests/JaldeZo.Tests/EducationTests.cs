@@ -12,11 +12,11 @@ namespace JaldeZo.Tests
         const int Submitted = 116020001;
 
         // Signs the demo user in from the app's start and opens the service card's start button of catalogue item n.
-        static AppSession Open(int service)
+        static AppSession Open(string service)
         {
             var app = AppSession.Start();
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
-                "tap btn_allservice", "tap VerticalServiceLayout " + service, "tap btn_startservice");
+                "tap btn_allservice", "pick VerticalServiceLayout " + service, "tap btn_startservice");
             return app;
         }
 
@@ -50,7 +50,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void EnrolInAPublicInstitutionWithTheListsOfEveryStep()
         {
-            var app = Open(27);
+            var app = Open("Enrolment in Public Higher Education Institutions");
             app.Do(EnrolStep1);
             app.Do("tap btnContinue", "pick mobileCode 2", "type mobileNumber 1234567", "pick mobileCode2 2", "type mobileNumber2 7654321",
                 "type email ahmed@gmail.com", "pick emirate 2", "pick area Deira", "pick phoneCode 2", "type residencePhone 1234567",
@@ -92,7 +92,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void SpecialNeedsRegistrationIsSentWithTwoAttachments()
         {
-            var app = Open(31);
+            var app = Open("Registration of Students with Special Needs");
             app.Do("type applicantName Ahmed Al Mansoori", "type fatherPhone 0501234567", "type nationality Emirati", "pick dateofBirthEntry 2012-02-02",
                 "type placeOfBirth Abu Dhabi", "pick gender 1", "tap btnContinue", "type 4 Villa 5, Al Bateen", "pick 6 1", "pick 9 1", "tap btn_continue");
             app.Do("pick redirectedFrom School", "type redirectingEntity Al Bateen School", "pick disabilityCategory Autism", "type disabilityDetails Mild autism",
@@ -107,7 +107,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void StudyProgrammeInquiryNeedsItsAttachmentThenIsSubmitted()
         {
-            var app = Open(29);
+            var app = Open("Inquire about a Study Programme or Institute Abroad");
             app.Do("pick country United Kingdom", "pick university University of Edinburgh", "pick studyArea Engineering", "pick startYear 10",
                 "pick studyLevel Bachelor", "type currentMajor Civil Engineering", "type details Is the programme accredited?", "tap btnContinue");
             Assert.Contains("Please attach Passport copy", app.Do("tap btnSubmit"));
@@ -122,7 +122,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void LicenceApplicationIsSubmitted()
         {
-            var app = Open(30);
+            var app = Open("Licensing of a Higher Education Institution");
             app.Do("type 4 Gulf Institute of Technology", "type 6 Abu Dhabi, Al Reem Island", "tap btn_continue", "type 8 Registrar", "tap btn_continue",
                 "tap 4", "type 7 Board member of the institution");
             Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
@@ -134,7 +134,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void LicenceRenewalSendsItsAttachment()
         {
-            var app = Open(32);
+            var app = Open("Renewal of a Higher Education Institution Licence");
             app.Do("type 4 Gulf Institute of Technology", "type 7 Abu Dhabi, Al Reem Island", "pick 10 2027-06-30", "tap 11",
                 "type applicantName Sara Ahmed Al Mansoori", "type applicantJob Registrar", "type phoneNumber 0501234567", "type email sara@gmail.com",
                 "tap btnNo", "tap btnContinue");
@@ -149,7 +149,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void AcademicRecordRequestGetsItsNumber()
         {
-            var app = Open(33);
+            var app = Open("Student Academic Record");
             app.Do("type studentNumber 123456", "type fatherName Ahmed Al Mansoori", "type contactNo 0501234567", "type nationality Emirati",
                 "pick dateofBirthEntry 2001-04-12", "pick gender 2", "type placeOfBirth Abu Dhabi", "tap btnContinue",
                 "type 4 Al Bateen Secondary School", "pick 6 1", "tap btn_continue", "type 4 Zayed University", "tap 7", "answer Files",
@@ -163,31 +163,41 @@ namespace JaldeZo.Tests
         [Fact]
         public void RequiredAndWrongFieldsAreCheckedBeforeTheNextPage()
         {
-            var enrol = Open(27);
+            var enrol = Open("Enrolment in Public Higher Education Institutions");
             Assert.Contains("Please enter Nationality category", enrol.Do("tap btnContinue"));
             enrol.Do("tap btnConfirm");
             enrol.Do(EnrolStep1);
             Assert.Contains("Please enter a valid Name in Arabic: Please use Arabic letters only", enrol.Do("type nameArabic أحمد", "tap btnContinue"));
-            Assert.Contains("Please enter Father's name", Open(33).Do("tap btnContinue"));
-            var renewal = Open(32);
+            Assert.Contains("Please enter Father's name", Open("Student Academic Record").Do("tap btnContinue"));
+            var renewal = Open("Renewal of a Higher Education Institution Licence");
             renewal.Do("type 4 Gulf Institute of Technology", "type 7 Abu Dhabi", "pick 10 2027-06-30", "tap 11", "type applicantName Sara Ahmed Ali",
                 "type applicantJob Registrar", "type phoneNumber 0501234567", "type email sara@gmail.com", "tap btnYes");
             Assert.Contains("Please enter Relationship details", renewal.Do("tap btnContinue"));
         }
 
+        // The older institute inquiry: card 1 (opened only by ServiceInquiry's unwired item-9 handler, so opened here as it does) -> InquireStep1..3.
         [Fact]
         public void OlderInstituteInquiryIsSubmitted()
         {
             var app = AppSession.Start();
-            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login");
-            Xamarin.Forms.Internals.UiDispatcher.Post(async () => await Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(new JaldeZo.Views.ServiceCard(1)));
-            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("show", "tap btn_startservice", "tap btnContinue", "tap btnConfirm", "pick country 1", "type institution Al Ain Secondary School",
-                "type studyLevel Secondary", "type major Science", "type years 3", "tap btnAttach", "answer Files", "file " + File("edu-inst.pdf"), "tap btnContinue"));
-            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("pick country 1", "pick studyType 1", "pick studyLevel 1", "pick programme 1", "type institution University of Leeds",
-                "type major Medicine", "type years 6", "type semesters 2", "type creditHours 180", "tap btnContinue"));
-            System.IO.File.AppendAllText("/tmp/edu2-out.txt", app.Do("type applicantName Sara Ahmed", "type idNumber 784199012345678", "pick nationality 1", "type email sara@gmail.com",
-                "pick mobileCode 1", "type mobileNumber 1234567", "tap btnSubmit"));
-            Assert.True(false);
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
+                "tap btn_allservice", "pick VerticalServiceLayout Study Institutes Inquiry");
+            Assert.Contains("Please select the educational institution.", app.Do("tap btn_startservice", "tap btnContinue"));
+            app.Do("tap btnConfirm", "pick country 1", "type institution Al Ain Secondary School", "type studyLevel Secondary", "type major Science", "type years 3",
+                "tap btnAttach", "answer Files", "file " + File("edu-inst.pdf"), "tap btnContinue", "pick country 1", "pick studyType 1", "pick studyLevel 1",
+                "pick programme 1", "type institution University of Leeds", "type major Medicine", "type years 6", "type semesters 2", "type creditHours 180", "tap btnContinue",
+                "type applicantName Sara Ahmed", "type idNumber 784199012345678", "pick nationality 1", "type email sara@gmail.com", "pick mobileCode 1");
+            var screen = app.Do("type mobileNumber 1234567", "tap btnSubmit");
+            ServiceApplication a;
+            lock (AppSession.Store)
+            {
+                a = AppSession.Store.Applications.Last(x => x.ProductNumber == "edu-inst-inq");
+            }
+            var data = JsonNode.Parse(a.DraftJson).AsObject();
+            Assert.Contains("Your request has been submitted successfully. Your request number is: " + a.BackendRequestId, screen);
+            Assert.Equal("University of Leeds", Store.Text(data, "studyEducationalInstitutionName"));
+            Assert.Equal("050", Store.Text(data, "mobileNumberCode"));
+            Assert.Single(data["attachments"].AsArray());
         }
     }
 }

@@ -49,9 +49,9 @@ namespace JaldeZo.Tests
         }
 
         // Card n of the catalogue, the applicant's step (nationality, mobile code and passport), the certificate's step.
-        static string Steps(AppSession app, int card, params string[] certificate)
+        static string Steps(AppSession app, string card, params string[] certificate)
         {
-            app.Do("tap VerticalServiceLayout " + card, "tap btn_startservice", "pick pickerNationality 2", "pick pickerMobileCode 3", "type entryMobile 501234567",
+            app.Do("pick VerticalServiceLayout " + card, "tap btn_startservice", "pick pickerNationality 2", "pick pickerMobileCode 3", "type entryMobile 501234567",
                 "type entryPassport P1234567", "tap btnContinue");
             return app.Do(certificate);
         }
@@ -68,7 +68,7 @@ namespace JaldeZo.Tests
         {
             var app = SignedIn();
             var files = Files(app);
-            app.Do("tap VerticalServiceLayout 14", "tap btn_startservice", "type entryStudentNumber 784123", "type entryFatherName Ahmed",
+            app.Do("pick VerticalServiceLayout Equivalency of Bachelor's Degree", "tap btn_startservice", "type entryStudentNumber 784123", "type entryFatherName Ahmed",
                 "type entryContactNo 0501234567", "pick dateofBirthEntry 2005-03-04", "pick pickerNationality 2", "pick pickerGender 2", "tap btnContinue");
             app.Do("type 4 Al Noor School", "type 6 Jordan", "pick 8 2", "tap 13", "type entryWhomToSubmit University of Sharjah", "type entryGraduateYear 2022",
                 "type entryCertificateName Secondary School Certificate", "tap btnSecondary", "type entryCertificateSchoolName Al Noor School",
@@ -87,7 +87,7 @@ namespace JaldeZo.Tests
         public void SchoolCertificateEquivalencyChecksTheApplicantsFields()
         {
             var app = SignedIn();
-            Assert.Contains("Please enter Student number", app.Do("tap VerticalServiceLayout 16", "tap btn_startservice", "tap btnContinue"));
+            Assert.Contains("Please enter Student number", app.Do("pick VerticalServiceLayout Equivalency of Master's Degree", "tap btn_startservice", "tap btnContinue"));
             app.Do("tap btnConfirm", "type entryStudentNumber 784123", "type entryFatherName Ahmed", "pick dateofBirthEntry 2005-03-04", "pick pickerNationality 2",
                 "pick pickerGender 2", "type entryContactNo 1234567");
             Assert.Contains("Please enter a valid mobile number.", app.Do("tap btnContinue"));
@@ -98,7 +98,7 @@ namespace JaldeZo.Tests
         public void Grade12InsideTheUaeIsSubmittedThenResubmittedWhenReturned()
         {
             var app = SignedIn();
-            Steps(app, 17, "pick pickerEmirate Dubai", "pick pickerSchool 2", "pick pickerLanguage English", "type entryTitle Grade 12 Certificate",
+            Steps(app, "Equivalency of School Certificates Issued Inside the UAE", "pick pickerEmirate Dubai", "pick pickerSchool 2", "pick pickerLanguage English", "type entryTitle Grade 12 Certificate",
                 "pick pickerCurriculum British", "type entryStudentId 55501", "type entryYearFrom 2010", "type entryYearEnd 2023", "tap btnContinue");
             Assert.Contains("HappinessMeterView", Attach(app));
             var a = Last("109.12.022.000");
@@ -119,7 +119,7 @@ namespace JaldeZo.Tests
         public void StudyCertificateOutsideTheUaeIsSubmitted()
         {
             var app = SignedIn();
-            Steps(app, 18, "pick pickerCountry Jordan", "type entrySchoolName Amman Secondary School", "pick pickerLanguage Arabic",
+            Steps(app, "Equivalency of School Certificates Issued Outside the UAE", "pick pickerCountry Jordan", "type entrySchoolName Amman Secondary School", "pick pickerLanguage Arabic",
                 "type entryTitle General Secondary Certificate", "pick pickerCurriculum Other", "type entryOtherCurriculum Jordanian", "type entryYearFrom 2008",
                 "type entryYearEnd 2021", "tap btnContinue");
             Assert.Contains("HappinessMeterView", Attach(app));
@@ -132,7 +132,7 @@ namespace JaldeZo.Tests
         public void TransferInsideTheUaeIsSubmitted()
         {
             var app = SignedIn();
-            Steps(app, 20, "pick pickerEmirate Abu Dhabi", "pick pickerSchool 2", "pick pickerLanguage English", "type entryTitle Grade 9 Transfer Certificate",
+            Steps(app, "Equivalency of School Transfer Certificates Inside the UAE", "pick pickerEmirate Abu Dhabi", "pick pickerSchool 2", "pick pickerLanguage English", "type entryTitle Grade 9 Transfer Certificate",
                 "pick pickerCurriculum American", "type entryStudentId 77001", "type entryYearFrom 2015", "type entryYearEnd 2024", "tap btnContinue");
             Assert.Contains("HappinessMeterView", Attach(app));
             var a = Last("109.12.024.000");
@@ -144,7 +144,7 @@ namespace JaldeZo.Tests
         public void TransferFromOutsideTheUaeIsSubmitted()
         {
             var app = SignedIn();
-            Steps(app, 19, "pick pickerCountry United Kingdom", "type entrySchoolName Leeds Grammar School", "pick pickerLanguage English",
+            Steps(app, "Equivalency of School Transfer Certificates from Outside the UAE", "pick pickerCountry United Kingdom", "type entrySchoolName Leeds Grammar School", "pick pickerLanguage English",
                 "type entryTitle Year 10 Transfer Certificate", "pick pickerCurriculum British", "type entryYearFrom 2016", "type entryYearEnd 2025", "tap btnContinue");
             Assert.Contains("HappinessMeterView", Attach(app));
             var a = Last("109.12.023.000");
@@ -156,7 +156,7 @@ namespace JaldeZo.Tests
         public void GradeTwelveStepsCheckTheEmailTheSchoolTheYearsAndTheAttachments()
         {
             var app = SignedIn();
-            app.Do("tap VerticalServiceLayout 17", "tap btn_startservice", "pick pickerNationality 2", "pick pickerMobileCode 3", "type entryPassport P1234567",
+            app.Do("pick VerticalServiceLayout Equivalency of School Certificates Issued Inside the UAE", "tap btn_startservice", "pick pickerNationality 2", "pick pickerMobileCode 3", "type entryPassport P1234567",
                 "type entryEmail demo-at-edu.example");
             Assert.Contains("Please enter a valid email address.", app.Do("tap btnContinue"));
             app.Do("tap btnConfirm", "type entryEmail demo@edu.example", "tap btnContinue");

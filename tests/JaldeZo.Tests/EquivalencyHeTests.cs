@@ -174,5 +174,26 @@ namespace JaldeZo.Tests
             Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
             Assert.Equal("Sara Ahmed", Store.Text(Sent(email, "submit:109.12.011.000").Body, "ApplicantName"));
         }
+
+        [Fact]
+        public void DraftIsViewedAndEditedThroughTheOlderFlow()
+        {
+            var app = AppSession.Start();
+            var a = NewUserWithEquivalency(out var email);
+            lock (AppSession.Store)
+            {
+                a.Status = Store.Draft;
+                a.DraftJson = new JsonObject
+                {
+                    ["applicantFullName"] = "Mariam Salem", ["eidNumber"] = "784-2001-1234567-8", ["mobileCode"] = "971", ["mobileNumber"] = "1234567", ["dateOfBirth"] = "1995-05-01",
+                    ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = "2",
+                        ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019" }
+                }.ToJsonString();
+            }
+            var screen = app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_activeServices");
+            System.IO.File.AppendAllText("/tmp/j2-dump.txt", screen);
+            foreach (var c in new[] { "tap requestList 1", "tap btnEdit", "tap btnContinue", "tap btnConfirm", "pick pickerGender 2", "pick pickerNationality 1", "pick pickerEmirate 1", "pick pickerEmployer 1", "pick pickerMobileCode 1", "type entryIdentCardNo 12345678", "type entryCompanyName Ministry", "tap btnContinue", "tap ListLayout 1 View", "show" })
+                System.IO.File.AppendAllText("/tmp/j2-dump.txt", app.Do(c));
+        }
     }
 }

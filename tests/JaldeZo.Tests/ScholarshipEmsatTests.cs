@@ -152,5 +152,31 @@ namespace JaldeZo.Tests
             lock (AppSession.Store)
                 Assert.Contains(AppSession.Store.Documents, d => Store.Text(d, "ApplicationId") == a.Id && Store.Text(d, "FileName") == "emsat-eid.pdf");
         }
+
+        [Fact]
+        public void BookPhysicsThenARetakeOfItEndsAtTheUnpaidPayment()
+        {
+            var app = Start(2);
+            app.Do("pick subjects Physics", "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 1", "tap CheckBox_Condition", "tap btn_Submit",
+                "tap 4", "tap btnBack", "tap btnBack", "tap VerticalServiceLayout 3", "tap btn_startservice", "pick subjects Physics", "pick dates 1", "tap CheckBox_Condition");
+            Assert.Contains("lblBody \"Educational zone\"", app.Do("tap btn_Submit"));
+            Assert.Contains("/gateway/pay?order=", app.Do("tap btnConfirm", "pick zones 1", "pick centers 1", "pick shifts 1", "tap btn_Submit"));
+            Assert.False(Last("109.10.020.001").ApplicationPaid);
+            lock (AppSession.Store)
+                Assert.Equal("3", Store.Text(AppSession.Store.Messages.Last(m => m.Kind == "emsat-exam" && m.Sender?.Email == Omar && m.Body["Retake"]?.GetValue<bool>() == true).Body, "SubjectId"));
+        }
+
+        [Fact]
+        public void ViewABookedExamByItsApplicationNumberFromInProgress()
+        {
+            var app = Start(2);
+            app.Do("pick subjects English", "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 1", "tap CheckBox_Condition", "tap btn_Submit",
+                "tap 4", "tap btnBack", "tap btnBack", "back", "tap btn_activeServices", "tap requestList 1");
+            var screen = app.Do("tap btnView");
+            Assert.Contains("== EMSATScheduleExam ==", screen);
+            Assert.Contains("\"English\"", screen);
+            Assert.Contains("\"2027-01-16\"", screen);
+            Assert.Contains("\"Morning 08:00\"", screen);
+        }
     }
 }

@@ -212,5 +212,22 @@ namespace JaldeZo.Tests
             Assert.False(a.ApplicationPaid);
             Assert.Equal(116020006, a.Status);
         }
+
+        [Fact]
+        public void EquivalencyFollowUpListsTheUsersApplicationsFromTheServer()
+        {
+            var app = SignedInAsNew(out Account user);
+            var a = new ServiceApplication
+            {
+                Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-8" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-5035", ProductNumber = "109.12.026.000", Owner = user,
+                Status = 116020001, CreationDate = DateTime.Now, DraftJson = "{\"GeneralInformation\":{\"StudentName\":\"Omar Haddad\"},\"CertificateList\":[{\"CertificateId\":\"77\",\"CertificateName\":\"MSc Physics\"}]}"
+            };
+            lock (AppSession.Store)
+                AppSession.Store.Applications.Add(a);
+            var n = Regex.Match(app.Do("tap btn_allservice"), @"(\d+): ""Equivalency application follow-up""").Groups[1].Value;
+            app.Do("tap VerticalServiceLayout " + n);
+            Assert.Contains("Name | Omar Haddad | Application number | " + a.OrderNumber + " | Certificate number | 77 | Certificate | MSc Physics", app.Do("tap btn_startservice"));
+            Assert.Contains("Status | Submitted", app.Screen);
+        }
     }
 }

@@ -279,6 +279,12 @@ namespace JaldeZo.ViewModels
             return Isvalid;
         }
 
+        public override void OnNavigatingTo(INavigationParameters parameters)
+        {
+            base.OnNavigatingTo(parameters);
+            _Model = parameters["Step2Model2"] as InquireEducationalInstitutesModel ?? _Model;
+        }
+
         public void FillModel()
         {
             if (_Model == null)

@@ -302,6 +302,12 @@ namespace JaldeZo.ViewModels
 
         #region ---------- General Methods ----------
 
+        public override void OnNavigatingTo(INavigationParameters parameters)
+        {
+            base.OnNavigatingTo(parameters);
+            _Model = parameters["Step1Model1"] as InquireEducationalInstitutesModel ?? _Model;
+        }
+
         public void FillModel()
         {
             if (_Model == null)

@@ -291,7 +291,7 @@ namespace JaldeZo.Views
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
                                         AppClient.CashedHigherEducationModel = null;
-                                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error,JaldeZo.Resources.ApplicationResource.ErrorTitle, JaldeZo.Resources.ApplicationResource.Followupmessage, JaldeZo.Resources.ApplicationResource.OK);
+                                        await Navigation.PushModalAsync(new EquivalencyApplicationFollowUp());
                                     });
                                 }
                                 else if (serviceLevel == 7516)// EMSAT application new 
