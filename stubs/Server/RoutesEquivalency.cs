@@ -270,10 +270,14 @@ namespace JaldeZo.Server
                 ["ApplicationId"] = a.OrderNumber, ["StudentName"] = T(d, "applicantFullName"), ["IDnumber"] = T(d, "eidNumber"), ["NationalityId"] = T(d, "nationalityId"),
                 ["DateOfBirth"] = T(d, "dateOfBirth"), ["MobileCode"] = T(d, "mobileCode"), ["MobileNumber"] = T(d, "mobileNumber"), ["PhoneCode"] = T(d, "phoneCode"), ["phoneNumber"] = T(d, "phoneNumber")
             };
+            int.TryParse(new string(T(cd, "graduationYear").Take(4).ToArray()), out var end);
+            int.TryParse(new string(T(cd, "studyStartDate").Take(4).ToArray()), out var start);
+            var years = Math.Max(end - start, 1);
             d["CertificateList"] = new JsonArray(new JsonObject
             {
                 ["CertificateId"] = "1", ["applicationId"] = a.OrderNumber, ["CertificateName"] = T(cd, "title"), ["CertIssueInstitue"] = T(cd, "instituteName"), ["CountryId"] = T(cd, "studyCountryId"),
-                ["Major"] = T(cd, "major"), ["Specialization"] = T(cd, "specialization"), ["YearOfStartStudy"] = T(cd, "studyStartDate"), ["GraduationYear"] = T(cd, "graduationYear")
+                ["Major"] = T(cd, "major"), ["Specialization"] = T(cd, "specialization"), ["YearOfStartStudy"] = T(cd, "studyStartDate"), ["GraduationYear"] = T(cd, "graduationYear"), ["CountOfCreditHours"] = T(cd, "noofHours"),
+                ["NoOfYears"] = years.ToString(), ["NoOfSemesters"] = (2 * years).ToString()
             });
             d["PreviousCertList"] = new JsonArray((d["previousCertificates"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select((p, i) => (JsonNode)new JsonObject
             {

@@ -187,13 +187,21 @@ namespace JaldeZo.Tests
                 {
                     ["applicantFullName"] = "Mariam Salem", ["eidNumber"] = "784-2001-1234567-8", ["mobileCode"] = "971", ["mobileNumber"] = "1234567", ["dateOfBirth"] = "1995-05-01",
                     ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = "2",
-                        ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019" }
+                        ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019", ["noofHours"] = "140" }
                 }.ToJsonString();
             }
-            var screen = app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_activeServices");
-            System.IO.File.AppendAllText("/tmp/j2-dump.txt", screen);
-            foreach (var c in new[] { "tap requestList 1", "tap btnEdit", "tap btnContinue", "tap btnConfirm", "pick pickerGender 2", "pick pickerNationality 1", "pick pickerEmirate 1", "pick pickerEmployer 1", "pick pickerMobileCode 1", "type entryIdentCardNo 12345678", "type entryCompanyName Ministry", "tap btnContinue", "tap ListLayout 1 View", "show" })
-                System.IO.File.AppendAllText("/tmp/j2-dump.txt", app.Do(c));
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_activeServices");
+            Assert.Contains("\"Mariam Salem\"", app.Do("tap requestList 1", "tap btnView"));
+            app.Do("back", "tap requestList 1", "tap btnEdit");
+            Assert.Contains("Please enter Gender", app.Do("tap btnContinue"));
+            app.Do("tap btnConfirm", "pick pickerGender 2", "pick pickerNationality 1", "pick pickerEmirate 1", "pick pickerEmployer 1", "pick pickerMobileCode 1",
+                "type entryIdentCardNo 12345678", "type entryCompanyName Ministry", "tap btnContinue");
+            Assert.Contains("\"Alexandria University\"", app.Do("tap ListLayout 1 View", "tap btnCancel"));
+            app.Do("type entryCertificateName Bachelor of Structural Engineering", "pick pickerCountry 1", "pick pickerCertificateLevel 3", "pick pickerExamCountry 2", "pick pickerStudyArea 1",
+                "pick pickerStudyType 1", "pick pickerSponsoredBy 1", "tap btnPublic");
+            Assert.Contains("The draft has been saved.", app.Do("tap btnSave"));
+            lock (AppSession.Store)
+                Assert.Equal("Bachelor of Structural Engineering", (string)JsonNode.Parse(a.DraftJson)["certificateDetails"]["title"]);
         }
     }
 }

@@ -36,9 +36,9 @@ namespace JaldeZo.Tests
             screen = app.Do("tap 21");
             Assert.Contains("VerticalServiceLayout: 5 items", screen);
             Assert.DoesNotContain("Customer Happiness Centre", screen);
-            app.Do("tap GroupList 1", "tap VerticalServiceLayout 3", "tap row_about");
+            app.Do("tap GroupList 1", "pick VerticalServiceLayout EmSAT Exam Retake", "tap row_about");
             Assert.Contains("Book a retake of an EmSAT subject.", Html("webView"));
-            app.Do("back", "back", "tap VerticalServiceLayout 2", "tap row_about");
+            app.Do("back", "back", "pick VerticalServiceLayout EmSAT Exam Registration", "tap row_about");
             Assert.Contains("Register for an Emirates Standardized Test (EmSAT) session.", Html("webView"));
             Assert.Contains("== Login ==", app.Do("back", "tap btn_startservice"));
         }

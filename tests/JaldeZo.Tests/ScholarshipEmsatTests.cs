@@ -30,7 +30,7 @@ namespace JaldeZo.Tests
         [Fact]
         public void ApplyForAScholarshipFromADraftThenTheRuleRefusesASecond()
         {
-            var app = Start(26);
+            var app = Start(27);
             app.Do("tap agreeButton", "pick pApplicationTerm 1", "pick pScholarshipTransferStatus 1", "pick pAppliedScholarshipEarly 2",
                 "pick pUnderELLATECScholarship 2", "pick pAcceptedInUniversity 1", "pick pCountryOfStudy 2", "pick pUniversityName 1",
                 "pick pDegreeLevel Master", "pick pAnyLanguageProficiency 1", "pick pFieldOfStudy 1", "type eAdmissionOfferMajor Computing",
@@ -84,7 +84,7 @@ namespace JaldeZo.Tests
                 Assert.Equal(2, AppSession.Store.Documents.Count(d => Store.Text(d, "ApplicationId") == submitted.Id));
 
             Assert.Contains("You already have a scholarship application in progress.",
-                app.Do("tap next_view_Btn", "tap btn_allservice", "tap VerticalServiceLayout 26", "tap btn_startservice"));
+                app.Do("tap next_view_Btn", "tap btn_allservice", "tap VerticalServiceLayout 27", "tap btn_startservice"));
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace JaldeZo.Tests
         {
             var app = AppSession.Start();
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
-                "tap btn_allservice", "tap VerticalServiceLayout 26");
+                "tap btn_allservice", "tap VerticalServiceLayout 27");
             Assert.Contains("This service is available to UAE nationals only.", app.Do("tap btn_startservice"));
         }
 
@@ -177,6 +177,25 @@ namespace JaldeZo.Tests
             Assert.Contains("\"English\"", screen);
             Assert.Contains("\"2027-01-16\"", screen);
             Assert.Contains("\"Morning 08:00\"", screen);
+        }
+
+        [Fact]
+        public void ACandidateNotYetRegisteredCompletesTheEmsatRegistrationThenBooks()
+        {
+            var app = AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail mariam.student@edu.example", "type entryPassword Emsat@1234", "tap btn_login",
+                "tap btn_allservice", "tap VerticalServiceLayout 2", "tap btn_startservice");
+            if (app.Screen.Contains("Your profile is incomplete."))
+                app.Do("tap btnConfirm", "pick pickerEmirate 1", "tap btnSave", "tap btn_startservice");
+            Assert.Contains("Your EmSAT profile is not complete.", app.Screen);
+            var photo = Path.Combine(Path.GetTempPath(), "emsat-photo.png");
+            File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10 });
+            // The popup stand-in re-fires the page's appearing, so the question comes twice.
+            Assert.Contains("Please select Category", app.Do("tap btnConfirm", "tap btnConfirm", "tap btn_save"));
+            app.Do("tap btnConfirm", "pick category 1", "pick Emirates 1", "pick Institutes 1", "tap 6", "file " + photo, "tap btn_save");
+            lock (AppSession.Store)
+                Assert.Contains(AppSession.Store.Messages, m => m.Kind == "emsat-profile" && Store.Text(m.Body, "EmiratesId") == "784200711223344" && Store.Text(m.Body, "Photo").StartsWith("data:image/png;base64,"));
+            Assert.Contains("picker subjects \"Subject\": none (3 items)", app.Do("tap btnBack"));
         }
     }
 }

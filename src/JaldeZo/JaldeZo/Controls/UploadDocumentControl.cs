@@ -94,6 +94,7 @@ namespace JaldeZo.Controls
                     return;
                 }
                 document.File = bytes;
+                document.Content = Convert.ToBase64String(bytes);
                 if (!string.IsNullOrEmpty(document.ApplicationId))
                 {
                     var id = string.IsNullOrEmpty(document.DocumentId)
@@ -127,6 +128,7 @@ namespace JaldeZo.Controls
                     return;
                 }
                 document.File = null;
+                document.Content = null;
                 document.FileName = null;
                 document.DocumentId = null;
                 Build();
