@@ -57,7 +57,7 @@ namespace JaldeZo.Host
     {
         public string SaveViewFile(byte[] bytes, ServiceFileType type, string fileName, string fileExtension)
         {
-            var path = Path.Combine(PlatformHead.DataFolder, fileName + fileExtension);
+            var path = Path.Combine(PlatformHead.DataFolder, string.Join("-", fileName.Split(Path.GetInvalidFileNameChars())) + fileExtension);
             File.WriteAllBytes(path, bytes);
             Console.WriteLine("(opens) " + path);
             return path;

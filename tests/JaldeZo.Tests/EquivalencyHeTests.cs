@@ -88,7 +88,7 @@ namespace JaldeZo.Tests
             Assert.Contains("HappinessMeterView", app.Do("tap Button_SubmitReview"));
             lock (AppSession.Store)
             {
-                var a = AppSession.Store.Applications.Single(x => x.Owner.Email == email && x.ProductNumber == "109.12.026.000" && x.Status == RoutesEquivalency.Submitted);
+                var a = AppSession.Store.Applications.Single(x => x.Owner?.Email == email && x.ProductNumber == "109.12.026.000" && x.Status == RoutesEquivalency.Submitted);
                 var data = JsonNode.Parse(a.DraftJson);
                 Assert.Equal("Bachelor of Civil Engineering", (string)data["certificateDetails"]["title"]);
                 Assert.Equal(2, data["previousCertificates"].AsArray().Count);

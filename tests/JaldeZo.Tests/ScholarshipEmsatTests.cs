@@ -195,7 +195,19 @@ namespace JaldeZo.Tests
             app.Do("tap btnConfirm", "pick category 1", "pick Emirates 1", "pick Institutes 1", "tap 6", "file " + photo, "tap btn_save");
             lock (AppSession.Store)
                 Assert.Contains(AppSession.Store.Messages, m => m.Kind == "emsat-profile" && Store.Text(m.Body, "EmiratesId") == "784200711223344" && Store.Text(m.Body, "Photo").StartsWith("data:image/png;base64,"));
-            Assert.Contains("picker subjects \"Subject\": none (3 items)", app.Do("tap btnBack"));
+            Assert.Contains("picker subjects \"Subject\": none (4 items)", app.Do("tap btnBack"));
+        }
+
+        [Fact]
+        public void PrintThenCancelABookedExamFromInProgress()
+        {
+            var app = Start(2);
+            app.Do("pick subjects Chemistry", "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 1", "tap CheckBox_Condition", "tap btn_Submit",
+                "tap 4", "tap btnBack", "tap btnBack", "back", "tap btn_activeServices", "tap requestList 1", "tap btnPrint");
+            Assert.Contains("The file has been downloaded successfully.", app.Do("show"));
+            Assert.Contains("requestList: 1 items", app.Do("tap btnConfirm", "tap requestList 1", "tap btnCancelExam", "tap btnCancel"));
+            Assert.Contains("Your request has been submitted successfully.", app.Do("tap requestList 1", "tap btnCancelExam", "tap btnConfirm"));
+            Assert.Contains("requestList: 0 items", app.Do("tap btnConfirm"));
         }
     }
 }

@@ -42,6 +42,9 @@ namespace JaldeZo.Views
             btnView.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.ViewServiceAction);
             btnEdit.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.EditServiceAction);
             btnPay.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PaymentAction);
+            btnPrint.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PrintServiceAction);
+            btnCancelExam.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.CancelServiceAction);
+            btnRetake.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.RetakeAction);
         }
 
         protected override async void OnAppearing()
@@ -78,6 +81,12 @@ namespace JaldeZo.Views
                         if (a.StatusCode == ServiceStatusEnum.PendingPayment)
                         {
                             request.Request_Action.Add(Action(2, "ProceedToPay"));
+                        }
+                        if (request.ServiceId == ((int)MobileSettingEnum.ServiceSetting.scheduleExamEMSAT).ToString() && a.StatusCode != ServiceStatusEnum.Draft && a.StatusCode != ServiceStatusEnum.Canceled)
+                        {
+                            request.Request_Action.Add(Action(4, "Print"));
+                            request.Request_Action.Add(Action(5, "Cancel"));
+                            request.Request_Action.Add(Action(9, "Retake"));
                         }
                         return request;
                     }));
