@@ -94,7 +94,7 @@ namespace JaldeZo.Server
                     {
                         return Ok(new { IsSuccess = false, Status = 400, Message = problem });
                     }
-                    var a = store.Applications.FirstOrDefault(x => x.Owner == c.User && x.Id == c["CRMApplicationId"]) ?? Add(store, c.User, retake ? RetakeProduct : NewExamProduct);
+                    var a = store.Applications.FirstOrDefault(x => x.Owner == c.User && x.Id == c["CRMApplicationId"] && x.Status != PendingPayment) ?? Add(store, c.User, retake ? RetakeProduct : NewExamProduct);
                     var exam = (JsonObject)c.Body.DeepClone();
                     exam["ExamId"] = "EX-" + store.Next().ToString("D6");
                     exam["Retake"] = retake;
@@ -170,7 +170,8 @@ namespace JaldeZo.Server
             r.On("GET", Emsat + "ScheduleExam/{id}/check-retake", Need.User, c =>
             {
                 var a = Scheduled(store, c);
-                return Ok(new { timeStamp = DateTime.Now, status = a != null && a.Status != Cancelled ? "Success" : "Failed" });
+                return a != null && a.Status != Cancelled ? Ok(new { timeStamp = DateTime.Now, status = "Success" })
+                    : Fail(400, new { timeStamp = DateTime.Now, status = "Failed", errorMessages = new { en = "There is no exam with this number to retake.", ar = "لا يوجد اختبار بهذا الرقم لإعادته." } });
             });
             r.On("POST", Emsat + "ScheduleExam/{id}/cancel", Need.User, c =>
             {
@@ -212,9 +213,9 @@ namespace JaldeZo.Server
             {
                 var ids = (c.Body["institutes"] as JsonArray)?.Select(i => i?.ToString()).Where(i => !string.IsNullOrWhiteSpace(i)).ToList() ?? new List<string>();
                 var known = Rows(E("institutions")).Select(i => Text(i, 0)).ToList();
-                if (ids.Count == 0 || ids.Any(i => !known.Contains(i)))
+                if (ids.Any(i => !known.Contains(i)))
                 {
-                    return Result("Failed", null, ids.Count == 0 ? "Choose at least one institution." : "Unknown institution.");
+                    return Result("Failed", null, "Unknown institution.");
                 }
                 store.Messages.Add(new Message("emsat-permit", c.User, new JsonObject { ["institutes"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray()) }, DateTime.Now));
                 return Result("Success", null, null);
@@ -310,8 +311,8 @@ namespace JaldeZo.Server
 
         static HashSet<string> Permitted(Store store, Account user)
         {
-            return store.Messages.Where(m => m.Kind == "emsat-permit" && m.Sender == user)
-                .SelectMany(m => m.Body["institutes"].AsArray().Select(i => i.ToString())).ToHashSet();
+            return store.Messages.LastOrDefault(m => m.Kind == "emsat-permit" && m.Sender == user)?.Body["institutes"].AsArray().Select(i => i.ToString()).ToHashSet()
+                ?? new HashSet<string>();
         }
 
         static List<(string Subject, string Score)> Scores(Store store, Account user)
@@ -333,13 +334,13 @@ namespace JaldeZo.Server
                 return Result("Failed", null, problem + " is not valid.");
             }
             var a = existing ?? Add(store, c.User, product);
-            return Result("Success", Submit(a, c.Body, Submitted), null);
+            return Result("Success", Submit(a, c.Body, existing?.Status ?? Submitted), null);
         }
 
         static ServiceApplication Scheduled(Store store, Call c)
         {
             return store.Applications.FirstOrDefault(a => a.Owner == c.User && (a.ProductNumber == NewExamProduct || a.ProductNumber == RetakeProduct)
-                && (a.BackendRequestId == c["id"] || a.Id == c["id"]));
+                && (a.BackendRequestId == c["id"] || a.Id == c["id"] || Digits(a.BackendRequestId) == c["id"]));
         }
 
         static object Detail(Store store, ServiceApplication a)

@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using JaldeZo.Server;
 using Xunit;
 
@@ -10,22 +12,45 @@ namespace JaldeZo.Tests
     {
         const string Omar = "omar.student@edu.example";
 
-        // Signs Omar in with his EMSAT account and presses the start button of catalogue item n, completing his profile when asked.
-        static AppSession Start(int service)
+        // Signs Omar (or another candidate) in and presses the start button of catalogue item n, completing the profile when asked.
+        static AppSession Start(int service, string email = Omar, AppSession app = null)
         {
-            var app = AppSession.Start();
-            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + Omar, "type entryPassword Emsat@1234", "tap btn_login",
+            app ??= AppSession.Start();
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Emsat@1234", "tap btn_login",
                 "tap btn_allservice", "tap VerticalServiceLayout " + service, "show", "tap btn_startservice");
             if (app.Screen.Contains("Your profile is incomplete."))
                 app.Do("tap btnConfirm", "pick pickerEmirate 1", "tap btnSave", "tap btn_startservice");
             return app;
         }
 
-        static ServiceApplication Last(string product)
+        static ServiceApplication Last(string product, string email = Omar)
         {
             lock (AppSession.Store)
-                return AppSession.Store.Applications.LastOrDefault(a => a.ProductNumber == product && a.Owner?.Email == Omar);
+                return AppSession.Store.Applications.LastOrDefault(a => a.ProductNumber == product && a.Owner?.Email == email);
         }
+
+        // A candidate of their own (Omar's EMSAT record under another e-mail and Emirates ID): their bookings take any subject.
+        // The app's session must be started first (it starts the server).
+        static string NewCandidate()
+        {
+            var email = "emsat" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@edu.example";
+            lock (AppSession.Store)
+            {
+                var candidates = AppSession.Store.Section("emsat");
+                var record = candidates.OfType<JsonObject>().Single(e => Store.Text(e["EmsatApplication"].AsObject(), "Email") == Omar).DeepClone();
+                record["EmsatApplication"]["Email"] = email;
+                record["EmsatApplication"]["EmiratesId"] = "7842008" + new Random().Next(10000000, 99999999);
+                candidates.Add(record);
+            }
+            return email;
+        }
+
+        // From the payment page of a booking back to the home.
+        static readonly string[] Home = { "tap 4", "tap btnBack", "tap btnBack", "back" };
+
+        // A booking of the subject on the new-exam form.
+        static string[] Book(string subject) =>
+            new[] { "pick subjects " + subject, "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 1", "tap CheckBox_Condition", "tap btn_Submit" };
 
         [Fact]
         public void ApplyForAScholarshipFromADraftThenTheRuleRefusesASecond()
@@ -131,9 +156,11 @@ namespace JaldeZo.Tests
             var screen = app.Do("tap btnConfirm", "pick 3 Khalifa University", "tap 5", "pick 3 Higher Colleges of Technology", "tap 5");
             Assert.Contains("ListLayout: 2 items", screen);
             Assert.Contains("Higher Colleges of Technology", screen);
+            // Removed by its delete icon: the server keeps the list posted last, the empty one too.
+            Assert.Contains("1: \"Higher Colleges of Technology\"", app.Do("tap ListLayout 1 ic_delete", "tap btnConfirm"));
             lock (AppSession.Store)
-                Assert.Equal(2, AppSession.Store.Messages.Where(m => m.Kind == "emsat-permit" && m.Sender?.Email == Omar)
-                    .SelectMany(m => m.Body["institutes"].AsArray()).Select(i => i.ToString()).Distinct().Count());
+                Assert.Equal("[\"3\"]", AppSession.Store.Messages.Last(m => m.Kind == "emsat-permit" && m.Sender?.Email == Omar).Body["institutes"].ToJsonString());
+            Assert.Contains("ListLayout: 0 items", app.Do("tap ListLayout 1 ic_delete", "tap btnConfirm"));
         }
 
         [Fact]
@@ -151,6 +178,9 @@ namespace JaldeZo.Tests
             Assert.Contains("Al Bateen Secondary School", a.DraftJson);
             lock (AppSession.Store)
                 Assert.Contains(AppSession.Store.Documents, d => Store.Text(d, "ApplicationId") == a.Id && Store.Text(d, "FileName") == "emsat-eid.pdf");
+            // Saved to pay later (116020005), it is listed as pending payment.
+            Assert.Contains(a.BackendRequestId + " | Service name | EmSAT Certificate for Non-current Grade 12 Students | Status description | Pending payment",
+                app.Do("tap 4", "tap next_view_Btn", "tap lblAllApplications"));
         }
 
         [Fact]
@@ -164,19 +194,51 @@ namespace JaldeZo.Tests
             Assert.False(Last("109.10.020.001").ApplicationPaid);
             lock (AppSession.Store)
                 Assert.Equal("3", Store.Text(AppSession.Store.Messages.Last(m => m.Kind == "emsat-exam" && m.Sender?.Email == Omar && m.Body["Retake"]?.GetValue<bool>() == true).Body, "SubjectId"));
+            // The booked retake is a scheduled exam in the active services.
+            var screen = app.Do(Home.Concat(new[] { "tap btn_activeServices", "tap requestList 1", "tap btnView" }).ToArray());
+            Assert.Contains("== EMSATScheduleExam ==", screen);
+            Assert.Contains("\"Physics\"", screen);
         }
 
         [Fact]
-        public void ViewABookedExamByItsApplicationNumberFromInProgress()
+        public void EditABookedExamFromInProgressThenViewItsNewDate()
         {
             var app = Start(2);
-            app.Do("pick subjects English", "pick dates 1", "pick zones 1", "pick centers 1", "pick shifts 1", "tap CheckBox_Condition", "tap btn_Submit",
-                "tap 4", "tap btnBack", "tap btnBack", "back", "tap btn_activeServices", "tap requestList 1");
-            var screen = app.Do("tap btnView");
+            app.Do(Book("English").Concat(Home).Concat(new[] { "tap btn_activeServices", "tap requestList 1" }).ToArray());
+            Assert.Contains("picker pDate \"Test date\": \"2027-01-16\"", app.Do("tap btnEdit"));
+            Assert.Contains("The schedule has been updated successfully.", app.Do("pick pDate 2027-02-20", "tap btnSubmit"));
+            var screen = app.Do("tap btnConfirm", "tap btn_activeServices", "tap requestList 1", "tap btnView");
             Assert.Contains("== EMSATScheduleExam ==", screen);
             Assert.Contains("\"English\"", screen);
-            Assert.Contains("\"2027-01-16\"", screen);
+            Assert.Contains("\"2027-02-20\"", screen);
             Assert.Contains("\"Morning 08:00\"", screen);
+            Assert.Equal(116020006, Last("109.10.020.000").Status);
+        }
+
+        [Fact]
+        public void RetakeByApplicationNumberRefusesAnUnknownNumberAndTakesTheBookedOne()
+        {
+            var app = AppSession.Start();
+            var email = NewCandidate();
+            Start(2, email, app);
+            app.Do(Book("English").Concat(Home).Concat(new[] { "tap btn_activeServices", "tap requestList 1", "tap btnRetake" }).ToArray());
+            var number = Last("109.10.020.000", email).BackendRequestId.Substring(4);
+            Assert.Contains("entry ApplicationNumber: \"" + number + "\"", app.Screen);
+            Assert.Contains("There is no exam with this number to retake.", app.Do("type ApplicationNumber 999999", "tap Search"));
+            Assert.Contains("picker pSubject", app.Do("tap btnConfirm", "type ApplicationNumber " + number, "tap Search"));
+        }
+
+        [Fact]
+        public void TwoBookingsFromOneFormAreKeptApart()
+        {
+            var app = AppSession.Start();
+            var email = NewCandidate();
+            Start(2, email, app);
+            // Back from the payment page the form is new (its terms still accepted).
+            app.Do(Book("Physics").Concat(new[] { "tap 4" }).Concat(Book("Chemistry").Except(new[] { "tap CheckBox_Condition" })).ToArray());
+            lock (AppSession.Store)
+                Assert.Equal(new[] { "3", "4" }, AppSession.Store.Applications.Where(a => a.Owner?.Email == email && a.ProductNumber == "109.10.020.000")
+                    .Select(a => Store.Text(JsonNode.Parse(a.DraftJson).AsObject(), "subjectId")).ToArray());
         }
 
         [Fact]

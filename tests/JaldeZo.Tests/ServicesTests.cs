@@ -214,6 +214,38 @@ namespace JaldeZo.Tests
         }
 
         [Fact]
+        public void SchoolAttestationIsViewedFilledFromInProgressItsCloseAndBackArrowReturn()
+        {
+            var app = SignedInAsNew(out _);
+            var certificate = Path.Combine(app.DataFolder, "school-certificate.pdf");
+            File.WriteAllText(certificate, "%PDF-1.4 school");
+            var n = Regex.Match(app.Do("tap btn_allservice"), @"(\d+): ""Attestation of General Education Certificates""").Groups[1].Value;
+            app.Do("tap VerticalServiceLayout " + n, "tap btn_startservice", "tap btn_continue", "pick requestType 1", "pick educationalZone 2", "type schoolName Al Noor School",
+                "pick grade 3", "pick certificateType 1", "pick academicYear 2", "tap btn_continue", "tap 8", "file " + certificate, "tap acknowledge", "tap btn_continue",
+                "tap 4", "tap btnBack", "tap btnClose", "tap btnBack", "back", "tap btn_activeServices", "tap requestList 1", "tap btnView");
+            Assert.Contains("entry schoolName: \"Al Noor School\"", app.Do("tap Button_Continue"));
+            Assert.Contains("== MyActiveServices ==", app.Do("tap btnClose"));
+            Assert.Contains("== Home ==", app.Do("tap btnBack"));
+        }
+
+        [Fact]
+        public void OlderEquivalencyDraftOffersUploadAndAddCertificateInProgress()
+        {
+            var app = SignedInAsNew(out Account user);
+            lock (AppSession.Store)
+                AppSession.Store.Applications.Add(new ServiceApplication
+                {
+                    Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-7" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-5035", ProductNumber = "109.12.026.000",
+                    Owner = user, Status = Store.Draft, CreationDate = DateTime.Now
+                });
+            var screen = app.Do("tap btn_activeServices", "tap requestList 1");
+            Assert.Contains("button btnUpload \"Upload\"", screen);
+            Assert.Contains("button btnAddCertificate \"Add certificate\"", screen);
+            Assert.Contains("== CertificateEquivalencyHigherEducation6 ==", app.Do("tap btnUpload"));
+            Assert.Contains("entryCertificateName", app.Do("back", "tap requestList 1", "tap btnAddCertificate"));
+        }
+
+        [Fact]
         public void EquivalencyFollowUpListsTheUsersApplicationsFromTheServer()
         {
             var app = SignedInAsNew(out Account user);

@@ -598,7 +598,8 @@ namespace JaldeZo.ViewModels
             {
                 base.OnViewAppearing();
 
-                if (EMSATSubjectList?.Count == 0)
+                // An edit reads the booking first: the lists select its subject, zone, date, centre and shift.
+                if (EMSATSubjectList?.Count == 0 && !IsEditForm)
                     LoadEMSATSubjectList();
                
 
@@ -623,6 +624,8 @@ namespace JaldeZo.ViewModels
                     IsScheduleExamForm = false;
                     ShowSaveButton = true;
                     await GetScheduleExamViewbyid();
+                    if (EMSATSubjectList?.Count == 0)
+                        LoadEMSATSubjectList();
                 }
                 else if (IsViewForm)
                 {

@@ -9,6 +9,7 @@ namespace JaldeZo.Model.JsonModels
         public string Request_Date { get; set; }
         public string Request_Status { get; set; }
         public string ServiceId { get; set; }
+        public string BackendRequestId { get; set; }
         public List<RequestActionModel> Request_Action { get; set; } = new List<RequestActionModel>();
         public string PaymentAction { get; set; }
         public string ViewServiceAction { get; set; }

@@ -18,6 +18,7 @@ using JaldeZo.Controls;
 using System.Linq;
 using JaldeZo.Enums;
 using JaldeZo.Interfaces;
+using JaldeZo.Model.UiModels;
 
 namespace JaldeZo.ViewModels
 {
@@ -50,7 +51,7 @@ namespace JaldeZo.ViewModels
         }
         private async void goback_fun()
         {
-            await this.Navigation.PopAsync();
+            await this.Navigation.PopModalAsync();
         }
 
         private bool _actionSheet;
@@ -133,7 +134,8 @@ namespace JaldeZo.ViewModels
                 if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.scheduleExamEMSAT).ToString())
                 {
                     JaldeZo.AppClient.CashedHigherEducationModel = null;
-                    await Navigation.PushModalAsync(new RetakeScheduleExam(Request_Name, 7547, id));
+                    var BackendRequestId = UserRequests.FirstOrDefault(x => x.Request_Number == id).BackendRequestId;
+                    await Navigation.PushModalAsync(new RetakeScheduleExam(Request_Name, 7547, new string(BackendRequestId.Where(char.IsDigit).ToArray())));
 
                 }
 
@@ -274,7 +276,8 @@ namespace JaldeZo.ViewModels
 
                 if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.AttestationDegree).ToString())
                 {
-                    await Navigation.PushModalAsync(new AttestationGEStep1(id));
+                    var service = DataManager<NewServiceUIModel>.Instance.GetAll()?.FirstOrDefault(x => x.ServiceCardId.ToString() == ServiceId);
+                    await Navigation.PushModalAsync(new AttestationGEStep1(service?.Id, id, false, ServiceStatusEnum.Submitted, UserRequests.FirstOrDefault(x => x.Request_Number == id).BackendRequestId, Request_Name));
 
                 }
                 else if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.AttestationSchoolCertificates).ToString())
@@ -345,7 +348,7 @@ namespace JaldeZo.ViewModels
                 }
                 else if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.scheduleExamECA).ToString())
                 {
-                    await Navigation.PushModalAsync(new CertificateEquivalencyHigherEducation6(new CertificateEquivalencyHigherEducationVM(Request_Name, null, null, null, false, true,false)));
+                    await Navigation.PushModalAsync(new CertificateEquivalencyHigherEducation6(new CertificateEquivalencyHigherEducationVM(Request_Name, null, null, id, false, true,false)));
                 }
                 else if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.ApplicationforScholarships).ToString())
                 {

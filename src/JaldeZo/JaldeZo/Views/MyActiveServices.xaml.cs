@@ -45,6 +45,8 @@ namespace JaldeZo.Views
             btnPrint.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.PrintServiceAction);
             btnCancelExam.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.CancelServiceAction);
             btnRetake.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.RetakeAction);
+            btnUpload.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.UploadServiceAction);
+            btnAddCertificate.IsVisible = !string.IsNullOrEmpty(_vm.RequestActions?.AddCertificateAction);
         }
 
         protected override async void OnAppearing()
@@ -71,12 +73,20 @@ namespace JaldeZo.Views
                             Request_Name = a.ServiceName,
                             Request_Date = a.CreationDate.ToString("dd-MM-yyyy"),
                             Request_Status = ApplicationResource.ResourceManager.GetString(a.StatusCode.ToString(), culture),
-                            ServiceId = cards?.FirstOrDefault(x => x.ProductNumber == a.ProductNumber)?.ServiceCardId.ToString() ?? a.ServiceId
+                            BackendRequestId = a.BackendRequestId,
+                            // A booked retake (109.10.020.001) is a scheduled exam as the new one is.
+                            ServiceId = a.ProductNumber == "109.10.020.001" ? ((int)MobileSettingEnum.ServiceSetting.scheduleExamEMSAT).ToString()
+                                : cards?.FirstOrDefault(x => x.ProductNumber == a.ProductNumber)?.ServiceCardId.ToString() ?? a.ServiceId
                         };
                         request.Request_Action.Add(Action(0, "View"));
                         if (a.StatusCode == ServiceStatusEnum.Draft || a.StatusCode == ServiceStatusEnum.Returned)
                         {
                             request.Request_Action.Add(Action(1, "Edit"));
+                            if (request.ServiceId == ((int)MobileSettingEnum.ServiceSetting.scheduleExamECA).ToString())
+                            {
+                                request.Request_Action.Add(Action(3, "Upload"));
+                                request.Request_Action.Add(Action(7, "AddCertificate"));
+                            }
                         }
                         if (a.StatusCode == ServiceStatusEnum.PendingPayment)
                         {
@@ -84,6 +94,7 @@ namespace JaldeZo.Views
                         }
                         if (request.ServiceId == ((int)MobileSettingEnum.ServiceSetting.scheduleExamEMSAT).ToString() && a.StatusCode != ServiceStatusEnum.Draft && a.StatusCode != ServiceStatusEnum.Canceled)
                         {
+                            request.Request_Action.Add(Action(1, "Edit"));
                             request.Request_Action.Add(Action(4, "Print"));
                             request.Request_Action.Add(Action(5, "Cancel"));
                             request.Request_Action.Add(Action(9, "Retake"));

@@ -577,6 +577,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 {
                     SelectedShift = null;
                     SelectedSubject = SelectedZone = SelectedDate = SelectedCenter = null;
+                    _emsatExamSubmit.CRMApplicationId = null;
+                    _serviceDraft = new ServiceDraftResponse();
                 }
 
                 var channel = Settings.UserProfile.Channel?.ToLower();

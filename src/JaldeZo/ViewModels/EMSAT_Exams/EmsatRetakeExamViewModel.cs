@@ -586,6 +586,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 PageIsBusy = true;
 
                 SelectedSubject = SelectedZone = SelectedDate = SelectedCenter = SelectedShift = null;
+                _emsatExamSubmit.CRMApplicationId = null;
+                _serviceDraft = new ServiceDraftResponse();
 
                 if (StringHelper.IsNullOrWhiteSpace(Settings.UserProfile.Channel?.ToLower()) ||
                   !EmsatChannelConstants.EmsatChannels.Contains(Settings.UserProfile.Channel?.ToLower())

@@ -44,7 +44,7 @@ namespace JaldeZo.ViewModels
             });
 
             this.SetupCommands();
-            if (Requestid != null && iseditmode == false && IsAddCertificate == false)
+            if (Requestid != null && iseditmode == false && IsAddCertificate == false && isUploademode == false)
             {
                 this.IsViewMode = true;
                 HideSubmit = false;

@@ -692,7 +692,7 @@ namespace JaldeZo.ViewModels
 
         public async Task activeCommand()
         {
-            await _navigationService.NavigateAsync("MyActiveServices");
+            await _navigationService.NavigateAsync("MyActiveServices", useModalNavigation: true);
         }
 
 
@@ -706,7 +706,7 @@ namespace JaldeZo.ViewModels
 
         public async Task completedCommand()
         {
-            await _navigationService.NavigateAsync("MyCompletedServices");
+            await _navigationService.NavigateAsync("MyCompletedServices", useModalNavigation: true);
         }
 
 
