@@ -1,5 +1,5 @@
 // Stand-in for Rg.Plugins.Popup: a popup page is shown as a modal page of Application.Current.MainPage.Navigation, so the
-// modal stack is the popup stack; the animations are plain settings.
+// modal stack is the popup stack; the page beneath stays shown (no Disappearing/Appearing); the animations are plain settings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,7 +103,9 @@ namespace Rg.Plugins.Popup.Services
 
         class ModalPopupNavigation : IPopupNavigation
         {
-            static INavigation Navigation => Application.Current?.MainPage?.Navigation ?? throw new InvalidOperationException("The application has no main page to show a popup on.");
+            static Application App => Application.Current?.MainPage != null ? Application.Current : throw new InvalidOperationException("The application has no main page to show a popup on.");
+
+            static INavigation Navigation => App.MainPage.Navigation;
 
             public IReadOnlyList<PopupPage> PopupStack => Application.Current?.MainPage?.Navigation.ModalStack.OfType<PopupPage>().ToList() ?? new List<PopupPage>();
 
@@ -114,7 +116,7 @@ namespace Rg.Plugins.Popup.Services
                     throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before to push it again");
                 }
                 page.OnAppearingAnimationBegin();
-                await Navigation.PushModalAsync(page, animate);
+                await App.PushModal(page, false);
                 page.OnAppearingAnimationEnd();
             });
 

@@ -1,4 +1,4 @@
-// Stand-in for the phone's touch screen and back button: runs the typed commands (tap, type, pick, answer, file, go, back).
+// Stand-in for the phone's touch screen and back button: runs the typed commands (tap, hold, type, pick, answer, file, go, back).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Input;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.ConsoleRenderer
@@ -132,7 +133,7 @@ namespace Xamarin.Forms.ConsoleRenderer
         {
             string rest = line;
             string verb = Word(ref rest).ToLowerInvariant();
-            object target = verb == "tap" || verb == "type" || verb == "pick" || verb == "go" ? Find(Word(ref rest)) : null;
+            object target = verb == "tap" || verb == "hold" || verb == "type" || verb == "pick" || verb == "go" ? Find(Word(ref rest)) : null;
             switch (verb)
             {
                 case "":
@@ -144,6 +145,9 @@ namespace Xamarin.Forms.ConsoleRenderer
                     string n = Word(ref rest);
                     Require(n.Length == 0 || int.TryParse(n, out _), "tap <ref> [n]: n is a number");
                     Tap(target, n.Length > 0 ? int.Parse(n) : 0, Unquote(rest));
+                    return;
+                case "hold":
+                    Hold(target);
                     return;
                 case "type":
                     TypeText(target, Unquote(rest));
@@ -164,7 +168,7 @@ namespace Xamarin.Forms.ConsoleRenderer
                     Back();
                     return;
                 default:
-                    throw new InvalidOperationException("unknown command " + verb + " (show, tap, type, pick, answer, file, go, back, quit)");
+                    throw new InvalidOperationException("unknown command " + verb + " (show, tap, hold, type, pick, answer, file, go, back, quit)");
             }
         }
 
@@ -314,6 +318,26 @@ namespace Xamarin.Forms.ConsoleRenderer
             TapElement(touchable);
         }
 
+        // A long press: the community toolkit's TouchEffect.LongPressCommand at or above the element runs with its parameter.
+        private static void Hold(object target)
+        {
+            Type touch = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("Xamarin.CommunityToolkit.Effects.TouchEffect")).FirstOrDefault(t => t != null);
+            BindableProperty command = touch?.GetField("LongPressCommandProperty")?.GetValue(null) as BindableProperty;
+            BindableProperty parameter = touch?.GetField("LongPressCommandParameterProperty")?.GetValue(null) as BindableProperty;
+            Element e = target as Element;
+            while (e != null && !(e is Page) && (command == null || e.GetValue(command) == null))
+            {
+                e = e.Parent;
+            }
+            Require(e != null && !(e is Page), ((target as Element)?.StyleId ?? target?.GetType().Name) + " takes no long press");
+            ICommand run = (ICommand)e.GetValue(command);
+            object value = e.GetValue(parameter);
+            if (run.CanExecute(value))
+            {
+                run.Execute(value);
+            }
+        }
+
         // Typing: focus, the text (TextChanged), the return key (Completed), focus leaves.
         private static void TypeText(object target, string text)
         {
@@ -332,7 +356,7 @@ namespace Xamarin.Forms.ConsoleRenderer
             {
                 case Picker picker:
                     IList items = PickerItems(picker);
-                    int index = int.TryParse(choice, out int n) ? n - 1 : IndexOf(items.Cast<object>().Select(i => i?.ToString()).ToList(), choice);
+                    int index = ChoiceIndex(items.Cast<object>().Select(i => i?.ToString()).ToList(), choice);
                     Require(index >= 0 && index < items.Count, "no choice " + choice + " (" + items.Count + " items)");
                     Require(picker.IsEnabled, (picker.StyleId ?? "the picker") + " is disabled");
                     picker.SelectedIndex = index;
@@ -345,11 +369,24 @@ namespace Xamarin.Forms.ConsoleRenderer
                     return;
                 case ItemsView list:
                     List<Row> rows = Rows(list).Where(r => !r.IsGroup).ToList();
-                    TapItem(list, int.TryParse(choice, out int k) ? k : IndexOf(rows.Select(ItemText).ToList(), choice) + 1, "");
+                    TapItem(list, ChoiceIndex(rows.Select(ItemText).ToList(), choice) + 1, "");
+                    return;
+                case Slider slider:
+                    Require(double.TryParse(choice, NumberStyles.Float, CultureInfo.InvariantCulture, out double value) && value >= slider.Minimum && value <= slider.Maximum,
+                        "a value from " + slider.Minimum.ToString(CultureInfo.InvariantCulture) + " to " + slider.Maximum.ToString(CultureInfo.InvariantCulture));
+                    Require(slider.IsEnabled, (slider.StyleId ?? "the slider") + " is disabled");
+                    slider.Value = value;
                     return;
                 default:
-                    throw new InvalidOperationException("can only pick from a picker, date picker or list");
+                    throw new InvalidOperationException("can only pick from a picker, date picker, list or slider");
             }
+        }
+
+        // A choice whose text is exactly that, else item n, else the first choice that contains the text.
+        private static int ChoiceIndex(List<string> choices, string text)
+        {
+            int exact = choices.FindIndex(c => string.Equals(c?.Trim(), text, StringComparison.OrdinalIgnoreCase));
+            return exact >= 0 ? exact : int.TryParse(text, out int n) ? n - 1 : IndexOf(choices, text);
         }
 
         // Exact text first, then the first choice that contains it (case ignored); -1 when none does.

@@ -1,9 +1,12 @@
-// Stand-in for the phone's screen: prints the page on top as text, a numbered line for each element that shows text or takes a touch.
+// Stand-in for the phone's screen: prints the page on top as text, a numbered line for each element that shows text or takes a touch
+// (an image that takes none: an unnumbered line with its source).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -120,6 +123,11 @@ namespace Xamarin.Forms.ConsoleRenderer
             {
                 sb.Append(Number(e, text)).Append(' ').AppendLine(desc);
             }
+            else if (e is Image picture && picture.Source != null)
+            {
+                // an image that takes no touch: its source, without a number
+                sb.Append("    image").Append(Name(e)).Append(" (").Append(SourceName(picture.Source)).AppendLine(")");
+            }
             if (e is ItemsView)
             {
                 ItemLines(e, sb);
@@ -186,8 +194,12 @@ namespace Xamarin.Forms.ConsoleRenderer
                     desc = (e is ListView ? "list" : e is CarouselView ? "carousel" : "collection") + name + ": " + Rows(e).Count(r => !r.IsGroup) + " items";
                     desc += items.EmptyView is string empty && Rows(e).Count == 0 ? " (" + Clean(empty) + ")" : "";
                     break;
+                case Slider slider:
+                    desc = "slider" + name + ": " + slider.Value.ToString(CultureInfo.InvariantCulture)
+                        + " (" + slider.Minimum.ToString(CultureInfo.InvariantCulture) + " to " + slider.Maximum.ToString(CultureInfo.InvariantCulture) + ")";
+                    break;
                 case WebView web:
-                    desc = "web" + name + ": " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource ? "(html)" : "(blank)");
+                    desc = "web" + name + ": " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? Quote(HtmlText(html.Html)) : "(blank)");
                     break;
                 default:
                     desc = Other(e, name, tap, out text);
@@ -222,6 +234,12 @@ namespace Xamarin.Forms.ConsoleRenderer
                 return null;
             }
             return kind + name + (e is Image image && name.Length == 0 ? " (" + SourceName(image.Source) + ")" : "");
+        }
+
+        // The text an HTML page shows: without its scripts, styles and tags, entities decoded.
+        private static string HtmlText(string html)
+        {
+            return Clean(WebUtility.HtmlDecode(Regex.Replace(html ?? "", @"<(script|style)\b.*?</\1\s*>|<[^>]*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase)));
         }
 
         private static PropertyInfo CheckProperty(Element e)

@@ -116,13 +116,16 @@ namespace Xamarin.Forms
         // The page on top: the last modal page, else the main page.
         public Page TopPage => _modals.LastOrDefault() ?? _mainPage;
 
-        internal Task PushModal(Page page)
+        internal Task PushModal(Page page) => PushModal(page, true);
+
+        // A page that doesn't cover the one beneath (a popup) leaves it shown: it neither disappears now nor appears again when the popup closes.
+        public Task PushModal(Page page, bool covers)
         {
             if (page == null)
             {
                 throw new ArgumentNullException(nameof(page));
             }
-            Page old = TopPage;
+            Page old = covers ? TopPage : null;
             old?.SendDisappearing();
             _modals.Add(page);
             AddLogicalChild(page);

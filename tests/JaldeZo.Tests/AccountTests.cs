@@ -210,6 +210,12 @@ namespace JaldeZo.Tests
             var app = AppSession.Start();
             app.Do("tap btnEnglish", "tap btn_settings", "pick FontSize_picker Large", "pick Color_picker Green");
             Assert.Contains("switch on", app.Do("tap 20"));
+            var stdout = Console.Out;
+            var spoken = new System.IO.StringWriter();
+            Console.SetOut(spoken);
+            app.Do("hold lblHeader");
+            Console.SetOut(stdout);
+            Assert.Contains("(speaks) Settings", spoken.ToString());
             Assert.Contains("label lblLogin \"تسجيل الدخول\"", app.Do("pick language_picker 2"));
             var again = app.Restart();
             Assert.Contains("الرئيسية", again.Screen);
@@ -228,8 +234,10 @@ namespace JaldeZo.Tests
             Assert.Contains("The Ministry of Education leads", app.Do("tap btnEnglish", "tap Menu"));
             Assert.Contains("Cabinet Member and Minister of Education", app.Do("tap btnMinisters"));
             Assert.Contains("== PrivacyPolicyPage ==", app.Do("back", "tap btnPrivacyPolicy"));
-            app.Do("back", "tap SettingMenuView", "tap themeBlue", "tap 1");
-            Assert.Contains("Color_picker: \"Blue\"", app.Do("tap btn_settings"));
+            app.Do("back", "tap SettingMenuView", "tap themeBlue", "pick SizeSlider 2", "tap 1");
+            var screen = app.Do("tap btn_settings");
+            Assert.Contains("Color_picker: \"Blue\"", screen);
+            Assert.Contains("FontSize_picker: \"Large\"", screen);
         }
 
         [Fact]

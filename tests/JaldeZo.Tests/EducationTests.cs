@@ -77,9 +77,7 @@ namespace JaldeZo.Tests
             var app = AppSession.Start();
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail demo@edu.example", "type entryPassword Demo@1234", "tap btn_login",
                 "tap lblAllApplications");
-            var menu = app.Do("type searchBar Home-Track", "tap applicationList 1 Details").Split('\n');
-            var edit = menu.Select((line, i) => (line, i)).First(x => x.line.EndsWith("label \"Edit\"")).i;
-            var screen = app.Do("tap " + menu[edit - 1].Substring(1, menu[edit - 1].IndexOf(']') - 1));
+            var screen = app.Do("type searchBar Home-Track", "tap applicationList 1 Details", "tap Edit");
             Assert.Contains("RegistrationStudentsHomeTrack1", screen);
             Assert.Contains("مريم سالم", screen);
             Assert.Contains("\"Grade 11\"", screen);

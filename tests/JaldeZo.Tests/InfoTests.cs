@@ -15,13 +15,6 @@ namespace JaldeZo.Tests
             return app;
         }
 
-        // The HTML the web view of the page on top shows (the renderer prints only "(html)").
-        static string Html(string name)
-        {
-            var page = Application.Current.MainPage.Navigation.ModalStack.Last();
-            return (page.FindByName<WebView>(name).Source as HtmlWebViewSource)?.Html;
-        }
-
         [Fact]
         public void CatalogueFiltersByLevelAndKeywordAndEachCardShowsItsOwnTexts()
         {
@@ -36,10 +29,9 @@ namespace JaldeZo.Tests
             screen = app.Do("tap 21");
             Assert.Contains("VerticalServiceLayout: 5 items", screen);
             Assert.DoesNotContain("Customer Happiness Centre", screen);
-            app.Do("tap GroupList 1", "pick VerticalServiceLayout EmSAT Exam Retake", "tap row_about");
-            Assert.Contains("Book a retake of an EmSAT subject.", Html("webView"));
-            app.Do("back", "back", "pick VerticalServiceLayout EmSAT Exam Registration", "tap row_about");
-            Assert.Contains("Register for an Emirates Standardized Test (EmSAT) session.", Html("webView"));
+            Assert.Contains("web webView: \"Book a retake of an EmSAT subject.\"", app.Do("tap GroupList 1", "pick VerticalServiceLayout EmSAT Exam Retake", "tap row_about"));
+            Assert.Contains("Register for an Emirates Standardized Test (EmSAT) session.",
+                app.Do("back", "back", "pick VerticalServiceLayout EmSAT Exam Registration", "tap row_about"));
             Assert.Contains("== Login ==", app.Do("back", "tap btn_startservice"));
         }
 
@@ -179,8 +171,9 @@ namespace JaldeZo.Tests
         public void HappinessMeterRatesTheAppAndReturnsHome()
         {
             var app = SignedIn();
-            Assert.Contains("web browser: (html)", app.Do("tap btn_happiness"));
-            Assert.Contains("happinessmeter.gov.ae/webwidget/web.js", Html("browser"));
+            app.Do("tap btn_happiness");
+            var page = Application.Current.MainPage.Navigation.ModalStack.Last();
+            Assert.Contains("happinessmeter.gov.ae/webwidget/web.js", (page.FindByName<WebView>("browser").Source as HtmlWebViewSource)?.Html);
             Assert.Contains("My applications", app.Do("go browser https://www.google.com/"));
         }
     }

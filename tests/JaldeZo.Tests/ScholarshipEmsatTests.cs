@@ -190,12 +190,11 @@ namespace JaldeZo.Tests
             Assert.Contains("Your EmSAT profile is not complete.", app.Screen);
             var photo = Path.Combine(Path.GetTempPath(), "emsat-photo.png");
             File.WriteAllBytes(photo, new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10 });
-            // The popup stand-in re-fires the page's appearing, so the question comes twice.
-            Assert.Contains("Please select Category", app.Do("tap btnConfirm", "tap btnConfirm", "tap btn_save"));
+            Assert.Contains("Please select Category", app.Do("tap btnConfirm", "tap btn_save"));
             app.Do("tap btnConfirm", "pick category 1", "pick Emirates 1", "pick Institutes 1", "tap 6", "file " + photo, "tap btn_save");
             lock (AppSession.Store)
                 Assert.Contains(AppSession.Store.Messages, m => m.Kind == "emsat-profile" && Store.Text(m.Body, "EmiratesId") == "784200711223344" && Store.Text(m.Body, "Photo").StartsWith("data:image/png;base64,"));
-            Assert.Contains("picker subjects \"Subject\": none (4 items)", app.Do("tap btnBack"));
+            Assert.Contains("picker subjects \"Subject\": none (4 items)", app.Screen);
         }
 
         [Fact]
@@ -207,7 +206,7 @@ namespace JaldeZo.Tests
             Assert.Contains("The file has been downloaded successfully.", app.Do("show"));
             Assert.Contains("requestList: 1 items", app.Do("tap btnConfirm", "tap requestList 1", "tap btnCancelExam", "tap btnCancel"));
             Assert.Contains("Your request has been submitted successfully.", app.Do("tap requestList 1", "tap btnCancelExam", "tap btnConfirm"));
-            Assert.Contains("requestList: 0 items", app.Do("tap btnConfirm"));
+            Assert.Contains("requestList: 0 items", app.Do("tap btnConfirm", "back", "tap btn_activeServices"));
         }
     }
 }
