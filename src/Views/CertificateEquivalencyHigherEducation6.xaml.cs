@@ -10,6 +10,7 @@ namespace JaldeZo.Views
 		public CertificateEquivalencyHigherEducation6(CertificateEquivalencyHigherEducationVM certificateEquivalencyHigherEducationVM)
 		{
 			InitializeComponent();
+			ListLayout.ItemTemplate = new DataTemplate(CreateDocumentCell);
 			FlowDirection = Helpers.Settings.SavedLanguage == "ar" ?
 				FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 			newBaseViewModel.WireViewModel(this, certificateEquivalencyHigherEducationVM);

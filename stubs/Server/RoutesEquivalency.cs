@@ -277,12 +277,12 @@ namespace JaldeZo.Server
             {
                 ["CertificateId"] = "1", ["applicationId"] = a.OrderNumber, ["CertificateName"] = T(cd, "title"), ["CertIssueInstitue"] = T(cd, "instituteName"), ["CountryId"] = T(cd, "studyCountryId"),
                 ["Major"] = T(cd, "major"), ["Specialization"] = T(cd, "specialization"), ["YearOfStartStudy"] = T(cd, "studyStartDate"), ["GraduationYear"] = T(cd, "graduationYear"), ["CountOfCreditHours"] = T(cd, "noofHours"),
-                ["NoOfYears"] = years.ToString(), ["NoOfSemesters"] = (2 * years).ToString()
+                ["CertificateLevelId"] = T(cd, "studyLevelId"), ["NoOfYears"] = years.ToString(), ["NoOfSemesters"] = (2 * years).ToString()
             });
             d["PreviousCertList"] = new JsonArray((d["previousCertificates"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select((p, i) => (JsonNode)new JsonObject
             {
                 ["PreviousCertificateId"] = (i + 1).ToString(), ["applicationId"] = a.OrderNumber, ["CertificateTitle"] = T(p, "title"), ["EducationalEstablishment"] = T(p, "educationalInstitute"),
-                ["FromYear"] = T(p, "studyStartYear"), ["ToYear"] = T(p, "graduationYear")
+                ["FromYear"] = T(p, "studyStartYear"), ["ToYear"] = T(p, "graduationYear"), ["StudyLevelId"] = T(p, "studyLevelId"), ["CountryId"] = T(p, "countryId")
             }).ToArray());
             return d;
         }

@@ -73,8 +73,10 @@ namespace JaldeZo.Tests
                 "type entryMajor Civil Engineering", "type entrySpecialization Structures", "pick pickerLanguage 1", "pick pickerInstituteType 1", "pick pickerStudyType 1",
                 "type entryCreditHours 140", "type entryTransferHours 0", "pick pickerSponsor 1", "tap btnAddCertificate", "pick 14 2", "type 15 Cairo School",
                 "type 16 Secondary Certificate", "pick 17 5", "pick 18 " + Year(2011), "pick 19 " + Year(2015), "tap btnAddCertificate", "pick 21 4",
-                "type 22 Amman Institute", "type 23 Diploma", "pick 24 4", "pick 25 " + Year(2013), "pick 26 " + Year(2014), "tap btnAddTravel",
-                "type 30 01-07-2016", "type 31 01-09-2016", "tap btnAddTravel", "type 33 01-07-2017", "type 34 01-09-2017", "tap btnContinue",
+                "type 22 Amman Institute", "type 23 Diploma", "pick 24 4", "pick 25 " + Year(2013), "pick 26 " + Year(2014));
+            // A travel date is typed as its placeholder says and kept.
+            Assert.Contains("entry: \"\" (Please enter a valid exit date (dd-mm-yyyy).)", app.Do("tap btnAddTravel"));
+            app.Do("type 30 01-07-2016", "type 31 01-09-2016", "tap btnAddTravel", "type 33 01-07-2017", "type 34 01-09-2017", "tap btnContinue",
                 "type entryPassport N1234567", "pick pickerResidency 1", "pick pickerNationality 2", "pick pickerMobileCode 1", "type entryUnifiedNumber 12345678");
             var screen = app.Do("tap btnContinue", "tap 6", "file " + Pdf(app, "degree.pdf"));
             Assert.Contains("degree.pdf", screen);
@@ -95,6 +97,19 @@ namespace JaldeZo.Tests
                 Assert.Equal("01-Jul-2017", (string)data["travelDetails"][1]["exitDate"]);
                 Assert.Equal(2, AppSession.Store.Documents.Count(d => (string)d["ApplicationId"] == a.Id));
             }
+        }
+
+        [Fact]
+        public void PreviousDegreeAndTravelSectionsShowAsTheInstitutesCategoryAsks()
+        {
+            var app = AtService("Equivalency of Higher Education Certificates", out _, out _);
+            var screen = app.Do("tap btn_startservice", "tap CheckBox1", "tap CheckBox2", "pick pickerCountry United Kingdom", "pick pickerInstitute University of Edinburgh",
+                "pick pickerStartMonth 9", "pick pickerStartYear " + Year(2015), "pick pickerEndMonth 6", "pick pickerEndYear " + Year(2019), "pick pickerStudyArea 1", "tap btnContinue");
+            Assert.DoesNotContain("Information about the previous degree", screen);
+            Assert.DoesNotContain("Travel details", screen);
+            screen = app.Do("back", "pick pickerCountry Egypt", "pick pickerInstitute Cairo University", "tap btnContinue");
+            Assert.Contains("btnAddCertificate", screen);
+            Assert.DoesNotContain("btnAddTravel", screen);
         }
 
         [Fact]
@@ -175,33 +190,70 @@ namespace JaldeZo.Tests
             Assert.Equal("Sara Ahmed", Store.Text(Sent(email, "submit:109.12.011.000").Body, "ApplicantName"));
         }
 
-        [Fact]
-        public void DraftIsViewedAndEditedThroughTheOlderFlow()
+        // A draft of the new flow (certificate, two previous certificates) as the older flow reads it, the user signed in.
+        static AppSession SignedInWithDraft(out ServiceApplication draft)
         {
             var app = AppSession.Start();
-            var a = NewUserWithEquivalency(out var email);
+            draft = NewUserWithEquivalency(out var email);
             lock (AppSession.Store)
             {
-                a.Status = Store.Draft;
-                a.DraftJson = new JsonObject
+                draft.Status = Store.Draft;
+                draft.DraftJson = new JsonObject
                 {
                     ["applicantFullName"] = "Mariam Salem", ["eidNumber"] = "784-2001-1234567-8", ["mobileCode"] = "971", ["mobileNumber"] = "1234567", ["dateOfBirth"] = "1995-05-01",
-                    ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = "2",
-                        ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019", ["noofHours"] = "140" }
+                    ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = "2", ["studyLevelId"] = 3,
+                        ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019", ["noofHours"] = "140" },
+                    ["previousCertificates"] = new JsonArray(
+                        new JsonObject { ["countryId"] = "2", ["educationalInstitute"] = "Cairo School", ["title"] = "Secondary Certificate", ["studyLevelId"] = 30, ["studyStartYear"] = 2011, ["graduationYear"] = 2015 },
+                        new JsonObject { ["countryId"] = "4", ["educationalInstitute"] = "Amman Institute", ["title"] = "Diploma", ["studyLevelId"] = 4, ["studyStartYear"] = 2013, ["graduationYear"] = 2014 })
                 }.ToJsonString();
             }
-            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_activeServices");
-            Assert.Contains("\"Mariam Salem\"", app.Do("tap requestList 1", "tap btnView"));
-            app.Do("back", "tap requestList 1", "tap btnEdit");
-            Assert.Contains("Please enter Gender", app.Do("tap btnContinue"));
-            app.Do("tap btnConfirm", "pick pickerGender 2", "pick pickerNationality 1", "pick pickerEmirate 1", "pick pickerEmployer 1", "pick pickerMobileCode 1",
-                "type entryIdentCardNo 12345678", "type entryCompanyName Ministry", "tap btnContinue");
-            Assert.Contains("\"Alexandria University\"", app.Do("tap ListLayout 1 View", "tap btnCancel"));
-            app.Do("type entryCertificateName Bachelor of Structural Engineering", "pick pickerCountry 1", "pick pickerCertificateLevel 3", "pick pickerExamCountry 2", "pick pickerStudyArea 1",
-                "pick pickerStudyType 1", "pick pickerSponsoredBy 1", "tap btnPublic");
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login");
+            return app;
+        }
+
+        [Fact]
+        public void DraftIsViewedAndEditedThroughTheOlderFlowToSubmitted()
+        {
+            var app = SignedInWithDraft(out var a);
+            Assert.Contains("\"Mariam Salem\"", app.Do("tap btn_activeServices", "tap requestList 1", "tap btnView"));
+            // Edit keeps step 1 read-only (nothing saves it) and moves on.
+            Assert.Contains("entry StudentName: \"Mariam Salem\" (Name) (disabled)", app.Do("back", "tap requestList 1", "tap btnEdit"));
+            Assert.Contains("\"Alexandria University\"", app.Do("tap btnContinue", "tap ListLayout 1 View", "tap btnCancel"));
+            app.Do("type entryCertificateName Bachelor of Structural Engineering", "pick pickerCountry 1", "pick pickerExamCountry 2", "pick pickerStudyArea 1",
+                "pick pickerStudyType 1", "pick pickerSponsoredBy 1", "tap btnPublic", "tap btnContinue", "tap btnConfirm");
+            Assert.Contains("TransferHourListLayout: 2 items", app.Do("tap btnContinue"));
+            app.Do("tap TransferHourListLayout 1 View", "type entryCertificateTitle General Secondary Certificate");
             Assert.Contains("The draft has been saved.", app.Do("tap btnSave"));
+            Assert.Contains("\"Amman Institute\"", app.Do("tap btnConfirm", "tap btnHideDetails", "tap TransferHourListLayout 2 View"));
+            app.Do("tap btnContinue", "tap btnConfirm", "tap 5");
+            Assert.Contains("Please attach the required documents.", app.Do("tap btnSubmit"));
+            app.Do("tap btnConfirm", "type FileDescription Degree", "tap btnUpload", "answer Files", "file " + Pdf(app, "degree.pdf"),
+                "type FileDescription Transcript", "tap btnUpload", "answer Files", "file " + Pdf(app, "transcript.pdf"));
+            Assert.Contains("Your request has been submitted successfully.", app.Do("tap btnSubmit"));
             lock (AppSession.Store)
-                Assert.Equal("Bachelor of Structural Engineering", (string)JsonNode.Parse(a.DraftJson)["certificateDetails"]["title"]);
+            {
+                var data = JsonNode.Parse(a.DraftJson);
+                Assert.Equal(RoutesEquivalency.Submitted, a.Status);
+                Assert.Equal("Bachelor of Structural Engineering", (string)data["certificateDetails"]["title"]);
+                Assert.Equal("General Secondary Certificate", (string)data["PreviousCertList"][0]["CertificateTitle"]);
+                Assert.Equal(new[] { "degree.pdf", "transcript.pdf" }, data["Attachments"].AsArray().Select(x => (string)x["FileType"]));
+            }
+        }
+
+        [Fact]
+        public void FollowUpEditsTheApplicationAndAddsACertificateThroughTheOlderFlow()
+        {
+            var app = SignedInWithDraft(out var a);
+            app.Do("tap btn_allservice", "pick VerticalServiceLayout Equivalency application follow-up");
+            Assert.Contains("Certificate | Bachelor of Civil Engineering | Study level | Bachelor", app.Do("tap btn_startservice"));
+            Assert.Contains("entry StudentName: \"Mariam Salem\" (Name) (disabled)", app.Do("tap 2 1 Edit"));
+            app.Do("back", "tap 2 1 Add certificate", "pick pickerCountry 1", "type entryCertIssueInstitue Khalifa University", "tap btnPublic",
+                "type entryCertificateName Master of Structural Engineering", "pick pickerCertificateLevel Master", "pick pickerExamCountry 1", "pick pickerStudyArea 1",
+                "type entryMajor Civil Engineering", "type entryThesis Seismic design", "pick pickerStudyType 1", "tap btnSelfFunded", "type entrySponsoringAuthority Self",
+                "type entrySemesters 4", "type entryYears 2", "type entryStartYear 2020", "type entryGraduationYear 2022");
+            Assert.Contains("The draft has been saved.", app.Do("tap btnSave"));
+            Assert.Contains("Certificate | Master of Structural Engineering | Study level | Master", app.Do("tap btnConfirm", "back"));
         }
     }
 }

@@ -309,7 +309,7 @@ namespace JaldeZo.ViewModels
         {
             try
             {
-                if (CheckValidation == true)
+                if (CheckValidation == true && HideSubmitStep1)
                 {
                     if ((string.IsNullOrWhiteSpace(CertificateEquivalencyHigherEducationUi.StudentName)))
                     {

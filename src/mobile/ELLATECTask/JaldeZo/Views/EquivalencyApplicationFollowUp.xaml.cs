@@ -1,6 +1,7 @@
 using JaldeZo.Controls;
 using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
+using JaldeZo.Model.UiModels;
 using JaldeZo.ViewModels;
 using JaldeZo.Views;
 using System;
@@ -39,11 +40,31 @@ namespace JaldeZo.Views
                 newBaseViewModel.ShowDialog(ApplicationResource.servererror, true);
             }
         }
+        // Add certificate: the row's application opens the older flow's certificate page to add one.
         private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
+            try
+            {
+                var application = (sender as View).BindingContext as EquivalencyApplicationFollowUpUiModel;
+                await Navigation.PushModalAsync(new CertificateEquivalencyHigherEducation2(null, application.ApplicationNumber, true, ApplicationResource.EquivalencyApplicationFollowUpTitel));
+            }
+            catch (Exception ex)
+            {
+                newBaseViewModel.ShowDialog(ApplicationResource.servererror, true);
+            }
         }
+        // Edit: the row's application opens in the older flow in edit mode.
         private async void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
+            try
+            {
+                var application = (sender as View).BindingContext as EquivalencyApplicationFollowUpUiModel;
+                await Navigation.PushModalAsync(new CertificateEquivalencyHigherEducation1(ApplicationResource.EquivalencyApplicationFollowUpTitel, application.ApplicationNumber, true));
+            }
+            catch (Exception ex)
+            {
+                newBaseViewModel.ShowDialog(ApplicationResource.servererror, true);
+            }
         }
         protected override void OnDisappearing()
         {

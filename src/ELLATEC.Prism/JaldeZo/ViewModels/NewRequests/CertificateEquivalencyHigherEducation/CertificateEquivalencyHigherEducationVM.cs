@@ -451,11 +451,14 @@ namespace JaldeZo.ViewModels
         {
             if (CheckValidation)
             {
-                var requestJsonModel = CreateStep5JsonModel();
-                if (requestJsonModel == null)
-                    return;
-
-                var result = await HandleWebRequest<ApiResult>(_icertificateequivalencyHigherEducationWebRequest.AddAttachment(requestJsonModel));
+                // Each listed attachment is sent in a request of its own (the request holds one file).
+                var result = (didSucceed: false, responses: (ApiResult)null);
+                foreach (var attachment in Attachments)
+                {
+                    result = await HandleWebRequest<ApiResult>(_icertificateequivalencyHigherEducationWebRequest.AddAttachment(CreateStep5JsonModel(attachment)));
+                    if (!result.didSucceed)
+                        break;
+                }
                 if (result.didSucceed)
                 {
                     if (IsNormalMode == true)
@@ -488,7 +491,7 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        private AttachmentCertificateequivalencyJsonModel CreateStep5JsonModel()
+        private AttachmentCertificateequivalencyJsonModel CreateStep5JsonModel(AttachmentJsonModel attachment)
         {
             var requestJsonModel = new AttachmentCertificateequivalencyJsonModel
             {
@@ -496,9 +499,9 @@ namespace JaldeZo.ViewModels
             };
 
 
-            requestJsonModel.File = Attachments?.FirstOrDefault()?.fileContent;
-            requestJsonModel.FileType = Attachments?.FirstOrDefault()?.fileName;
-            requestJsonModel.FileDescription = Attachments?.FirstOrDefault()?.requiredDocuments;
+            requestJsonModel.File = attachment?.fileContent;
+            requestJsonModel.FileType = attachment?.fileName;
+            requestJsonModel.FileDescription = attachment?.requiredDocuments;
 
             return requestJsonModel;
         }
