@@ -205,14 +205,14 @@ namespace Xamarin.Forms.ConsoleRenderer
             return found;
         }
 
-        // A visible element at or below e with that StyleId (or showing that text).
+        // A visible element at or below e with that StyleId (or showing that text, or an image of that file).
         private static Element Search(Element e, string name, bool byText)
         {
             if (e is VisualElement ve && !ve.IsVisible)
             {
                 return null;
             }
-            if (e.StyleId == name || byText && string.Equals(Shown(e), name, StringComparison.OrdinalIgnoreCase))
+            if (e.StyleId == name || byText && string.Equals(Shown(e), name, StringComparison.OrdinalIgnoreCase) || e is Image im && im.Source is FileImageSource f && f.File == name)
             {
                 return e;
             }
