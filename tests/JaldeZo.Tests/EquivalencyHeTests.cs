@@ -229,6 +229,7 @@ namespace JaldeZo.Tests
             app.Do("tap btnContinue", "tap btnConfirm", "tap 5");
             Assert.Contains("Please attach the required documents.", app.Do("tap btnSubmit"));
             app.Do("tap btnConfirm", "type FileDescription Degree", "tap btnUpload", "answer Files", "file " + Pdf(app, "degree.pdf"),
+                "type FileDescription Letter", "tap btnUpload", "answer Files", "file " + Pdf(app, "letter.pdf"), "tap ListLayout 2 ic_delete", "tap btnConfirm",
                 "type FileDescription Transcript", "tap btnUpload", "answer Files", "file " + Pdf(app, "transcript.pdf"));
             Assert.Contains("Your request has been submitted successfully.", app.Do("tap btnSubmit"));
             lock (AppSession.Store)
