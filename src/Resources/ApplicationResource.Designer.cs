@@ -303,6 +303,7 @@ namespace JaldeZo.Resources
         public static string Graduationyear => ResourceManager.GetString("Graduationyear", Culture);
         public static string GREScore => ResourceManager.GetString("GREScore", Culture);
         public static string GuardianEmail => ResourceManager.GetString("GuardianEmail", Culture);
+        public static string GuardianEducation => ResourceManager.GetString("GuardianEducation", Culture);
         public static string GuardianNameValidationMessage => ResourceManager.GetString("GuardianNameValidationMessage", Culture);
         public static string GuardianPhoneNo => ResourceManager.GetString("GuardianPhoneNo", Culture);
         public static string GuardianPhoneNoCode => ResourceManager.GetString("GuardianPhoneNoCode", Culture);
@@ -487,6 +488,11 @@ namespace JaldeZo.Resources
         public static string FirstPreference => ResourceManager.GetString("FirstPreference", Culture);
         public static string SecondPreference => ResourceManager.GetString("SecondPreference", Culture);
         public static string ThirdPreference => ResourceManager.GetString("ThirdPreference", Culture);
+        public static string Faculty => ResourceManager.GetString("Faculty", Culture);
+        public static string College => ResourceManager.GetString("College", Culture);
+        public static string Campus => ResourceManager.GetString("Campus", Culture);
+        public static string Stream => ResourceManager.GetString("Stream", Culture);
+        public static string NeedHousing => ResourceManager.GetString("NeedHousing", Culture);
         public static string Religion => ResourceManager.GetString("Religion", Culture);
         public static string StudentRedirectedFrom => ResourceManager.GetString("StudentRedirectedFrom", Culture);
         public static string RedirectingEntityName => ResourceManager.GetString("RedirectingEntityName", Culture);

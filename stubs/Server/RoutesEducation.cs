@@ -81,9 +81,17 @@ namespace JaldeZo.Server
                         }
                         else
                         {
-                            var part = c.Body.DeepClone().AsObject();
+                            // A PUT changes the fields it sends; the section's other fields (the email the website took) stay.
+                            var part = data[key] as JsonObject;
+                            if (method == "POST" || part == null)
+                            {
+                                data[key] = part = new JsonObject();
+                            }
+                            foreach (var field in c.Body.AsObject())
+                            {
+                                part[field.Key] = field.Value?.DeepClone();
+                            }
                             part["id"] = a.OrderNumber;
-                            data[key] = part;
                         }
                         a.DraftJson = data.ToJsonString();
                         return Ok(new { status = "Success", applicationId = a.OrderNumber });

@@ -251,12 +251,33 @@ namespace JaldeZo.ViewModels
                 { }
             }
 
+            void decodeAttempt3()
+            {
+                try
+                {
+                    var result = JsonConvert.DeserializeObject<ApiResult>(jsonMessage);
+                    foreach (var error in result.errors)
+                    {
+                        string errMsg = Settings.SavedLanguage == "ar" ? error.errorMessages?.ar : error.errorMessages?.en;
+                        if (!string.IsNullOrEmpty(errMsg))
+                        {
+                            errorMessages.Add(errMsg);
+                        }
+                    }
+                }
+                catch (Exception)
+                { }
+            }
+
             void decodeAllAttemptsFails() => errorMessages.Add(jsonMessage ?? "Invalid inputs");
 
             decodeAttempt1();
             if (CanReturnMessag()) { return errorMessages; }
 
             decodeAttempt2();
+            if (CanReturnMessag()) { return errorMessages; }
+
+            decodeAttempt3();
             if (CanReturnMessag()) { return errorMessages; }
 
             decodeAllAttemptsFails();

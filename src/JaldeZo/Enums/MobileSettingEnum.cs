@@ -16,7 +16,7 @@ namespace JaldeZo.Enums
             RegistrationStudentTrack1 = 7508,
             scheduleExamECA = 5035,
             scheduleExamEMSAT = 7516,
-            StudentAcadmicRecord = 6905,
+            StudentAcadmicRecord = 7507,
         }
     }
 }

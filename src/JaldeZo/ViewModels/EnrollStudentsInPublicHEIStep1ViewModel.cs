@@ -427,7 +427,7 @@ namespace JaldeZo.ViewModels
                 if (_SelectSchoolJone?.id != null)
                 {
                     EnrollStudentsIPHEIModel.SchoolJoneId = _SelectSchoolJone.name;
-                    if (EnrollStudentsIPHEIModel.SchoolJoneId != null && EnrollStudentsIPHEIModel.SchoolJoneId != (SchoolJone == null ? string.Empty : SchoolJone.id))
+                    if (EnrollStudentsIPHEIModel.SchoolJoneId != null && EnrollStudentsIPHEIModel.SchoolJoneId != (SchoolJone == null ? string.Empty : SchoolJone.name))
                     {
                         SchoolJone = _SelectSchoolJone;
                         Device.BeginInvokeOnMainThread(async () =>

@@ -60,13 +60,12 @@ namespace JaldeZo.ViewModels
 
                 var userProfile = await UsersController.GetUserProfile();
 
-                napoStudentGeneralSSORequest.UserId = "2";
+                napoStudentGeneralSSORequest.UserId = userProfile.ItemID.ToString();
                 napoStudentGeneralSSORequest.EmirateId = userProfile.EmiratesIdNumber;
-                napoStudentGeneralSSORequest.AlManhalStudentId = "sis012457";
-                napoStudentGeneralSSORequest.UserName = "TestUser";
-                napoStudentGeneralSSORequest.ResidentialStatus = "Test";
+                napoStudentGeneralSSORequest.AlManhalStudentId = EnrollStudentsIPHEIModel.SISStudentNumber;
+                napoStudentGeneralSSORequest.UserName = userProfile.UserName;
+                napoStudentGeneralSSORequest.ResidentialStatus = userProfile.ResidentialStatus;
 
-                napoStudentGeneralRequest.registrationId = 2200013;
                 napoStudentGeneralRequest.citizenshipId = EnrollStudentsIPHEIModel.NationalityCategoryId;
                 napoStudentGeneralRequest.nameArabic = EnrollStudentsIPHEIModel.NameArabic;
                 napoStudentGeneralRequest.nameEnglish = EnrollStudentsIPHEIModel.NameEnglish;
@@ -96,7 +95,6 @@ namespace JaldeZo.ViewModels
                 napoStudentGeneralRequest.motherPassportDateOfExpiry = Convert.ToDateTime(EnrollStudentsIPHEIModel.MotherPassportDateExpiry);
 
 
-                napoStudentAddressRequest.registrationId = 2200013;
                 napoStudentAddressRequest.mobileCode = EnrollStudentsIPHEIModel.MobileCode;
                 napoStudentAddressRequest.mobileNo = Int32.Parse(EnrollStudentsIPHEIModel.MobileNumber);
                 napoStudentAddressRequest.mobileCode2 = EnrollStudentsIPHEIModel.MobileCode2;
@@ -114,7 +112,6 @@ namespace JaldeZo.ViewModels
                 napoStudentAddressRequest.legalGuardianPhoneNo = Int32.Parse(EnrollStudentsIPHEIModel.GuardianPhoneNo);
                 napoStudentAddressRequest.legalGuardianEmail = EnrollStudentsIPHEIModel.GuardianEmail;
 
-                napoStudentSchoolRequest.registrationId = 2200013;
                 napoStudentSchoolRequest.studyLevel = 11;
                 napoStudentSchoolRequest.schoolTypeId = EnrollStudentsIPHEIModel.SchoolTypeId;
                 napoStudentSchoolRequest.schoolZoneId = EnrollStudentsIPHEIModel.SchoolJoneId;
@@ -122,13 +119,11 @@ namespace JaldeZo.ViewModels
                 napoStudentSchoolRequest.studyCertificate = EnrollStudentsIPHEIModel.StudyCertificateId;
                 napoStudentSchoolRequest.studyTypeId = Int32.Parse(EnrollStudentsIPHEIModel.StudyTypeId);
 
-                napoStudentHealthRequest.registrationId = 2200013;
                 napoStudentHealthRequest.isDisableId = Int32.Parse(EnrollStudentsIPHEIModel.HaveAnyDisability);
                 napoStudentHealthRequest.disabilityCategoryId = EnrollStudentsIPHEIModel.DisabilityCategory != null ? (Int32?)Int32.Parse(EnrollStudentsIPHEIModel.DisabilityCategory) : null;
                 napoStudentHealthRequest.disabilitySubcategoryId = EnrollStudentsIPHEIModel.DisabilitySubCategory != null ? (Int32?)Int32.Parse(EnrollStudentsIPHEIModel.DisabilitySubCategory) : null;
                 napoStudentHealthRequest.disabilityDescription = EnrollStudentsIPHEIModel.Describespecificdisability;
 
-                napoStudentPreferenceRequest.registrationId = 2200013;
                 napoStudentPreferenceRequest.preference1Id = EnrollStudentsIPHEIModel.Preference1 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference1) : null;
                 napoStudentPreferenceRequest.preference2Id = !string.IsNullOrEmpty(EnrollStudentsIPHEIModel.Preference2) ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference2) : null;
                 napoStudentPreferenceRequest.preference3Id = !string.IsNullOrEmpty(EnrollStudentsIPHEIModel.Preference3) ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.Preference3) : null;
@@ -145,8 +140,8 @@ namespace JaldeZo.ViewModels
                 napoStudentPreferenceRequest.hctStreamPrograme1Id = EnrollStudentsIPHEIModel.HCTMajor1 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.HCTMajor1) : null;
                 napoStudentPreferenceRequest.hctStream2Id = EnrollStudentsIPHEIModel.HCTDivision2;
                 napoStudentPreferenceRequest.hctStreamPrograme2Id = EnrollStudentsIPHEIModel.HCTMajor2 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.HCTMajor2) : null;
-                napoStudentPreferenceRequest.hctStream3Id = "ITEC";
-                napoStudentPreferenceRequest.hctStreamPrograme3Id = 27;
+                napoStudentPreferenceRequest.hctStream3Id = EnrollStudentsIPHEIModel.HCTDivision3;
+                napoStudentPreferenceRequest.hctStreamPrograme3Id = EnrollStudentsIPHEIModel.HCTMajor3 != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.HCTMajor3) : null;
                 napoStudentPreferenceRequest.zuCampusId = EnrollStudentsIPHEIModel.ZUCampus;
                 napoStudentPreferenceRequest.zuFacultyId = EnrollStudentsIPHEIModel.ZUFaculty != null ? (int?)Int32.Parse(EnrollStudentsIPHEIModel.ZUFaculty) : null;
                 napoStudentPreferenceRequest.zuProgrameId = EnrollStudentsIPHEIModel.ZUProgram;

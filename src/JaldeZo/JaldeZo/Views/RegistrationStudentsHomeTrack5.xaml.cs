@@ -73,7 +73,7 @@ namespace JaldeZo.Views
                 ItemDisplayBinding = new Binding("Name")
             };
             documentTypePicker.SetBinding(Picker.ItemsSourceProperty, new Binding("RequiredDocumentList", BindingMode.OneWay));
-            documentTypePicker.SetBinding(Picker.SelectedItemProperty, new Binding("SelectedRequiredDocument", BindingMode.OneWay));
+            documentTypePicker.SetBinding(Picker.SelectedItemProperty, new Binding("SelectedRequiredDocument", BindingMode.TwoWay));
             documentTypePicker.SetDynamicResource(VisualElement.StyleProperty, "ResizablePickerServicesBoldText");
 
             var dropDownImage = new Image

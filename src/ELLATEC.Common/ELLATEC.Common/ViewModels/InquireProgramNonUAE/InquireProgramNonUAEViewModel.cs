@@ -876,6 +876,7 @@ namespace JaldeZo.ViewModels.InquireProgramNonUAE
                     });
                 });
                 this.CountryOfStudyList = new ObservableCollection<LookupsUiModel>(_countries.OrderBy(x => x.Name));
+                this.NationalityList = new ObservableCollection<LookupsUiModel>(_countries.OrderBy(x => x.Name));
             }
         }
         public void GetUserProfileData()

@@ -6,6 +6,8 @@ using JaldeZo.Helpers;
 using JaldeZo.Interfaces;
 using JaldeZo.Resources;
 using JaldeZo.ViewModels;
+using Prism.Ioc;
+using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -207,7 +209,11 @@ $"</script> <script>function callback(data) " + html + @"</script> </body> </htm
                                         await Application.Current.MainPage.Navigation.PopModalAsync(false);
                                 }
                                 await Application.Current.MainPage.Navigation.PopModalAsync();
-                                if (!Application.Current.MainPage.Navigation.ModalStack.Any(x => x.Title == "ServiceConfirmationPage"))
+                                if (string.IsNullOrEmpty(_crmApplicationId))
+                                {
+                                    await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
+                                }
+                                else if (!Application.Current.MainPage.Navigation.ModalStack.Any(x => x.Title == "ServiceConfirmationPage"))
                                 {
                                     await Application.Current.MainPage.Navigation.PushModalAsync(new Services.ConfirmationPage.ServiceConfirmationPage(_crmApplicationId, _stepNum));
                                 }
@@ -258,7 +264,11 @@ $"</script> <script>function callback(data) " + html + @"</script> </body> </htm
                             await Application.Current.MainPage.Navigation.PopModalAsync(false);
                         }
                         await Application.Current.MainPage.Navigation.PopModalAsync();
-                        if (!Application.Current.MainPage.Navigation.ModalStack.Any(x => x.Title == "ServiceConfirmationPage"))
+                        if (string.IsNullOrEmpty(_crmApplicationId))
+                        {
+                            await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
+                        }
+                        else if (!Application.Current.MainPage.Navigation.ModalStack.Any(x => x.Title == "ServiceConfirmationPage"))
                         {
                             await Application.Current.MainPage.Navigation.PushModalAsync(new Services.ConfirmationPage.ServiceConfirmationPage(_crmApplicationId, _stepNum));
                         }
