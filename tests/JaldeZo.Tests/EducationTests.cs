@@ -60,15 +60,21 @@ namespace JaldeZo.Tests
                 "pick studyCertificate UAE Grade 12 certificate", "pick studyType General stream", "type sisNumber 123456789012345", "tap btnContinue");
             app.Do("pick haveDisability Yes", "pick disabilityCategory Visual", "pick disabilitySubCategory Low vision",
                 "type disabilityDetails Needs large print", "tap btnContinue");
-            Assert.Contains("EnrollStudentsInPublicHEIStep5", app.Do("pick preference1 Zayed University", "pick preference2 1", "pick preference3 1"));
-            Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            app.Do("pick preference1 United Arab Emirates University", "pick uaeuFaculty1 College of Engineering", "pick uaeuMajor1 Civil Engineering",
+                "pick preference2 Higher Colleges of Technology", "pick hctCollegeP2 1", "pick hctStream1P2 Business");
+            Assert.Contains("HappinessMeterView", app.Do("pick hctProgramme1P2 Finance", "tap btnSubmit"));
             var (a, data) = Last("109.10.001.000");
             Assert.Equal(Submitted, a.Status);
             Assert.NotNull(a.BackendRequestId);
             Assert.Equal("Ahmed Mohammed Ali", Store.Text(data["napoStudentGeneralRequest"] as JsonObject, "nameEnglish"));
             Assert.Equal("22", Store.Text(data["napoStudentAddressRequest"] as JsonObject, "residenceAreaId"));
+            Assert.Equal("101", Store.Text(data["napoStudentSchoolRequest"] as JsonObject, "schoolId"));
             Assert.Equal("2", Store.Text(data["napoStudentSchoolRequest"] as JsonObject, "studyTypeId"));
-            Assert.Equal("3", Store.Text(data["napoStudentPreferenceRequest"] as JsonObject, "preference1Id"));
+            var sso = data["napoStudentGeneralSSORequest"] as JsonObject;
+            Assert.Equal(new[] { "123456789012345", "demo@edu.example" }, new[] { Store.Text(sso, "AlManhalStudentId"), Store.Text(sso, "UserName") });
+            var preferences = data["napoStudentPreferenceRequest"] as JsonObject;
+            Assert.Equal(new[] { "1", "1", "11", "2", "3", "31" }, new[] { "preference1Id", "uaeuFaculty1Id", "uaeuFacultyProgram1Id", "preference2Id", "hctStream1Id",
+                "hctStreamPrograme1Id" }.Select(x => Store.Text(preferences, x)));
         }
 
         [Fact]
@@ -89,6 +95,48 @@ namespace JaldeZo.Tests
             Assert.Equal("784-2010-1234567-1", Store.Text(general, "emiratesId"));
         }
 
+        // A user of its own whose home-track registration the website started (the seed's draft), signed in and at the active services.
+        static AppSession HomeTrackDraft()
+        {
+            var app = AppSession.Start();
+            var email = "ht" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@edu.example";
+            lock (AppSession.Store)
+            {
+                var store = AppSession.Store;
+                var account = store.AddAccount(email, "Demo@1234");
+                account.Profile = (JsonObject)store.FindAccount("demo@edu.example").Profile.DeepClone();
+                account.Profile["Email"] = email;
+                account.Profile["UserName"] = email;
+                store.Applications.Add(new ServiceApplication
+                {
+                    Id = System.Guid.NewGuid().ToString(), OrderNumber = "ORD-" + store.Next().ToString("D6"), ServiceId = Store.Text(store.FindService("109.10.008.000"), "Id"),
+                    ProductNumber = "109.10.008.000", Owner = account, CreationDate = System.DateTime.Now, Status = Store.Draft,
+                    DraftJson = store.Seed["education"]["homeTrackApplications"][0]["data"].ToJsonString()
+                });
+            }
+            app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login", "tap btn_activeServices");
+            return app;
+        }
+
+        [Fact]
+        public void HomeTrackRegistrationIsSubmittedWithTwoDocuments()
+        {
+            var app = HomeTrackDraft();
+            app.Do("tap requestList 1", "tap btnEdit", "pick gender Female", "type emiratesId 784201012345671", "tap btnContinue", "tap btnContinue", "tap 8", "tap 8");
+            Assert.Contains("studentDocuments is missing.", app.Do("tap 13", "tap btnSubmit"));
+            app.Do("tap btnConfirm", "back", "pick 5 Passport copy", "tap 7", "answer Files", "file " + File("edu-passport.jpg"), "tap 11",
+                "pick 5 Emirates ID copy", "tap 7", "answer Files", "file " + File("edu-eid.pdf"), "tap 11", "tap 13");
+            Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            ServiceApplication a;
+            lock (AppSession.Store)
+            {
+                a = AppSession.Store.Applications.Last(x => x.ProductNumber == "109.10.008.000");
+            }
+            Assert.Equal(Submitted, a.Status);
+            var documents = JsonNode.Parse(a.DraftJson)["studentDocuments"].AsArray();
+            Assert.Equal(new[] { "edu-passport.jpg|1", "edu-eid.pdf|2" }, documents.Select(x => Store.Text(x.AsObject(), "userDocumentName") + "|" + Store.Text(x.AsObject(), "documentType")));
+        }
+
         [Fact]
         public void SpecialNeedsRegistrationIsSentWithTwoAttachments()
         {
@@ -99,24 +147,29 @@ namespace JaldeZo.Tests
                 "tap btnAttach", "answer 2", "file " + File("edu-report.pdf"), "tap btnAttach", "answer 2", "file " + File("edu-letter.pdf"));
             Assert.Contains("edu-letter.pdf", app.Screen);
             Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
+            Assert.Contains("My applications", app.Do("tap 3"));
             var (a, data) = Last("109.10.009.000");
             Assert.Equal(Submitted, a.Status);
             Assert.Equal(new[] { "edu-report.pdf", "edu-letter.pdf" }, data["attachments"].AsArray().Select(x => Store.Text(x.AsObject(), "fileName")));
         }
 
         [Fact]
-        public void StudyProgrammeInquiryNeedsItsAttachmentThenIsSubmitted()
+        public void StudyProgrammeInquiryNeedsTheNationalityAndItsAttachmentThenIsSubmitted()
         {
             var app = Open("Inquire about a Study Programme or Institute Abroad");
-            app.Do("pick country United Kingdom", "pick university University of Edinburgh", "pick studyArea Engineering", "pick startYear 10",
-                "pick studyLevel Bachelor", "type currentMajor Civil Engineering", "type details Is the programme accredited?", "tap btnContinue");
+            app.Do("pick country United Kingdom", "pick university University of Leeds", "pick studyArea Engineering", "pick startYear 10",
+                "pick studyLevel Bachelor", "type currentMajor Civil Engineering", "pick previousLevel Bachelor", "pick modeOfStudy Full time",
+                "type details Is the programme accredited?");
+            Assert.Contains("Please select your nationality.", app.Do("tap btnContinue"));
+            app.Do("tap btnConfirm", "pick nationality United Arab Emirates", "tap btnContinue");
             Assert.Contains("Please attach Passport copy", app.Do("tap btnSubmit"));
             app.Do("tap btnConfirm", "tap 4", "file " + File("edu-passport.pdf"));
             Assert.Contains("HappinessMeterView", app.Do("tap btnSubmit"));
             var (a, data) = Last("109.12.007.000");
             Assert.Equal(Submitted, a.Status);
-            Assert.Equal("1", Store.Text(data, "UniversityId"));
-            Assert.Equal("Category1", Store.Text(data, "documentsConfig"));
+            Assert.Equal("2", Store.Text(data, "UniversityId"));
+            Assert.Equal("other", Store.Text(data, "documentsConfig"));
+            Assert.False(string.IsNullOrEmpty(Store.Text(data, "NationalityId")));
         }
 
         [Fact]
@@ -141,23 +194,28 @@ namespace JaldeZo.Tests
             Assert.Contains("Please attach the required documents.", app.Do("tap 7"));
             app.Do("tap btnConfirm", "tap 3", "answer Files", "file " + File("edu-licence.pdf"));
             Assert.Contains("HappinessMeterView", app.Do("tap 7"));
+            Assert.Contains("My applications", app.Do("go browser https://www.google.com/"));
             var data = Last("109.22.002.003").Data;
             Assert.Equal("edu-licence.pdf", Store.Text(data["attachments"][0].AsObject(), "fileName"));
             Assert.Equal("false", Store.Text(data, "isHasRelationship"));
         }
 
         [Fact]
-        public void AcademicRecordRequestGetsItsNumber()
+        public void AcademicRecordRequestGetsItsNumberAndIsViewedFromTheActiveServices()
         {
             var app = Open("Student Academic Record");
             app.Do("type studentNumber 123456", "type fatherName Ahmed Al Mansoori", "type contactNo 0501234567", "type nationality Emirati",
-                "pick dateofBirthEntry 2001-04-12", "pick gender 2", "type placeOfBirth Abu Dhabi", "tap btnContinue",
-                "type 4 Al Bateen Secondary School", "pick 6 1", "tap btn_continue", "type 4 Zayed University", "tap 7", "answer Files",
-                "file " + File("edu-record.pdf"));
+                "pick dateofBirthEntry 2001-04-12", "pick gender 2", "type placeOfBirth Al Ain", "tap btnContinue",
+                "type 4 Al Bateen Secondary School", "type schoolYearBegin 2016", "type schoolYearEnd 2019", "pick 10 1", "tap btn_continue",
+                "type 4 Zayed University", "tap 7", "answer Files", "file " + File("edu-record.pdf"));
             var screen = app.Do("tap btn_continue");
-            var a = Last("109.12.008.000").Application;
+            var (a, data) = Last("109.12.008.000");
             Assert.Contains("Your request has been submitted successfully. Your request number is: " + a.BackendRequestId, screen);
-            Assert.Equal("Zayed University", Store.Text(Last("109.12.008.000").Data, "whomToSubmit"));
+            Assert.Equal(new[] { "Zayed University", "Al Ain", "2016", "2019" }, new[] { "whomToSubmit", "placeOfBirth", "schoolYearBegin", "schoolYearEnd" }
+                .Select(x => Store.Text(data, x)));
+            app.Do("tap btnConfirm", "go browser https://www.google.com/", "tap btnClosePayment", "tap btn_activeServices", "tap requestList 1");
+            Assert.Contains("placeOfBirth: \"Al Ain\"", app.Do("tap btnView"));
+            Assert.Contains("schoolYearEnd: \"2019\"", app.Do("tap btnContinue"));
         }
 
         [Fact]
