@@ -1,4 +1,5 @@
-// Stand-in for the Xamarin.Forms XAML build task: writes InitializeComponent() and the x:Name fields of each page.
+// Stand-in for the Xamarin.Forms XAML build task: writes InitializeComponent() and the x:Name fields of each page, and fails the
+// build on an element type that no referenced assembly holds (as XamlC does).
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -9,6 +10,7 @@ using System.Xml.Linq;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
+using Microsoft.CodeAnalysis.Text;
 
 namespace XamlGenerator
 {
@@ -17,6 +19,13 @@ namespace XamlGenerator
     {
         private const string X2006 = "http://schemas.microsoft.com/winfx/2006/xaml";
         private const string X2009 = "http://schemas.microsoft.com/winfx/2009/xaml";
+        private static readonly DiagnosticDescriptor UnknownType = new DiagnosticDescriptor("XAML0001", "Unknown XAML type",
+            "Type {0} not found in xmlns {1}", "XamlC", DiagnosticSeverity.Error, true);
+        private static readonly string[] Ignored =
+        {
+            "http://xamarin.com/schemas/2014/forms/design", "http://schemas.openxmlformats.org/markup-compatibility/2006",
+            "http://schemas.microsoft.com/expression/blend/2008",
+        };
 
         public void Initialize(IncrementalGeneratorInitializationContext context)
         {
@@ -36,7 +45,7 @@ namespace XamlGenerator
             {
                 try
                 {
-                    var root = XDocument.Parse(file.Value ?? "").Root;
+                    var root = XDocument.Parse(file.Value ?? "", LoadOptions.SetLineInfo).Root;
                     var className = ((string)root.Attribute(XName.Get("Class", X2009)) ?? (string)root.Attribute(XName.Get("Class", X2006)))?.Trim();
                     if (!string.IsNullOrEmpty(className))
                     {
@@ -58,6 +67,36 @@ namespace XamlGenerator
                 var codeBehinds = new HashSet<string>(type.DeclaringSyntaxReferences.Select(r => r.SyntaxTree.FilePath.Replace('\\', '/')));
                 var chosen = group.FirstOrDefault(p => codeBehinds.Contains(p.Item1.Replace('\\', '/') + ".cs")) ?? group.First();
                 spc.AddSource(group.Key + ".xaml.g.cs", Emit(type, chosen.Item3, chosen.Item4, compilation));
+                ReportUnknownTypes(spc, chosen.Item1, chosen.Item3, chosen.Item3, compilation);
+            }
+        }
+
+        // Each element the run-time loader resolves as a type (all but the root, property elements, x:Array/Null/Static/Type/
+        // Reference/Arguments, OnPlatform/OnIdiom/On, StaticResource/DynamicResource and ignored xmlns) must name a type that
+        // some referenced assembly holds, as XamlC requires.
+        private static void ReportUnknownTypes(SourceProductionContext spc, string path, XElement root, XElement element, Compilation compilation)
+        {
+            var ns = element.Name.NamespaceName;
+            var local = element.Name.LocalName;
+            if (Ignored.Contains(ns) || ((string)root.Attribute(XName.Get("Ignorable", Ignored[1])) ?? "").Split(' ')
+                .Any(p => p.Length > 0 && root.GetNamespaceOfPrefix(p)?.NamespaceName == ns))
+            {
+                return;
+            }
+            var special = ns == X2009 || ns == X2006 ? new[] { "Array", "Null", "Static", "Type", "Reference", "Arguments" }
+                : new[] { "OnPlatform", "OnIdiom", "On", "StaticResource", "DynamicResource" };
+            var typeArgs = (string)element.Attribute(XName.Get("TypeArguments", X2009)) ?? (string)element.Attribute(XName.Get("TypeArguments", X2006));
+            var arity = typeArgs == null ? "" : "`" + typeArgs.Split(',').Length;
+            if (element != root && !local.Contains(".") && !special.Contains(local)
+                && !Namespaces(ns).Any(n => compilation.GetTypesByMetadataName(n + "." + local + arity).Any()))
+            {
+                var line = (System.Xml.IXmlLineInfo)element;
+                var position = new LinePosition(Math.Max(line.LineNumber - 1, 0), Math.Max(line.LinePosition - 1, 0));
+                spc.ReportDiagnostic(Diagnostic.Create(UnknownType, Location.Create(path, default(TextSpan), new LinePositionSpan(position, position)), local, ns));
+            }
+            foreach (var child in element.Elements())
+            {
+                ReportUnknownTypes(spc, path, root, child, compilation);
             }
         }
 

@@ -159,7 +159,7 @@ namespace JaldeZo.Tests
             app.Do("tap btnEnglish", "tap Menu");
             Assert.Contains("The ministry collects only the data needed", app.Do("tap btnPrivacyPolicy"));
             Assert.Contains("you agree to provide accurate information", app.Do("back", "tap btnTerms"));
-            Assert.Contains("== CustomerCharterPage ==", app.Do("back", "tap CharterMenuView"));
+            Assert.Contains("image (https://www.ministry.example/Ar/SiteAssets/CustomerCharterEn.PNG)", app.Do("back", "tap CharterMenuView"));
             var arabic = AppSession.Start();
             arabic.Do("tap btnArabic", "tap 4");
             Assert.Contains("dir=\"rtl\"", arabic.Do("tap btnTerms"));

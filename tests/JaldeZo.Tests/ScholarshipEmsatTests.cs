@@ -121,6 +121,9 @@ namespace JaldeZo.Tests
             var pdf = Path.Combine(app.DataFolder, "EMSATCertificate.pdf");
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
             Assert.Contains("1650", File.ReadAllText(pdf));
+            Assert.Contains("web: " + pdf, app.Do("tap btnConfirm"));
+            Assert.Contains("The file has been downloaded successfully.", app.Do("tap 3", "tap 3", "show"));
+            Assert.Contains("cachedimagecontrol (image)", app.Do("tap btnConfirm"));
         }
 
         [Fact]
