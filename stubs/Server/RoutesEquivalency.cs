@@ -270,8 +270,8 @@ namespace JaldeZo.Server
                 ["ApplicationId"] = a.OrderNumber, ["StudentName"] = T(d, "applicantFullName"), ["IDnumber"] = T(d, "eidNumber"), ["NationalityId"] = T(d, "nationalityId"),
                 ["DateOfBirth"] = T(d, "dateOfBirth"), ["MobileCode"] = T(d, "mobileCode"), ["MobileNumber"] = T(d, "mobileNumber"), ["PhoneCode"] = T(d, "phoneCode"), ["phoneNumber"] = T(d, "phoneNumber")
             };
-            int.TryParse(new string(T(cd, "graduationYear").Take(4).ToArray()), out var end);
-            int.TryParse(new string(T(cd, "studyStartDate").Take(4).ToArray()), out var start);
+            int.TryParse(new string((T(cd, "graduationYear") ?? "").Take(4).ToArray()), out var end);
+            int.TryParse(new string((T(cd, "studyStartDate") ?? "").Take(4).ToArray()), out var start);
             var years = Math.Max(end - start, 1);
             d["CertificateList"] = new JsonArray(new JsonObject
             {

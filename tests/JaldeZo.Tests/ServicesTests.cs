@@ -232,17 +232,23 @@ namespace JaldeZo.Tests
         public void OlderEquivalencyDraftOffersUploadAndAddCertificateInProgress()
         {
             var app = SignedInAsNew(out Account user);
+            var a = new ServiceApplication
+            {
+                Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-7" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-5035", ProductNumber = "109.12.026.000",
+                Owner = user, Status = Store.Draft, CreationDate = DateTime.Now
+            };
             lock (AppSession.Store)
-                AppSession.Store.Applications.Add(new ServiceApplication
-                {
-                    Id = Guid.NewGuid().ToString(), OrderNumber = "ORD-7" + DateTime.Now.ToString("HHmmss"), ServiceId = "svc-5035", ProductNumber = "109.12.026.000",
-                    Owner = user, Status = Store.Draft, CreationDate = DateTime.Now
-                });
+                AppSession.Store.Applications.Add(a);
+            var degree = Path.Combine(app.DataFolder, "degree.pdf");
+            File.WriteAllText(degree, "%PDF-1.4 degree");
             var screen = app.Do("tap btn_activeServices", "tap requestList 1");
             Assert.Contains("button btnUpload \"Upload\"", screen);
             Assert.Contains("button btnAddCertificate \"Add certificate\"", screen);
-            Assert.Contains("== CertificateEquivalencyHigherEducation6 ==", app.Do("tap btnUpload"));
-            Assert.Contains("entryCertificateName", app.Do("back", "tap requestList 1", "tap btnAddCertificate"));
+            Assert.Contains("entryCertificateName", app.Do("tap btnAddCertificate"));
+            // The upload page sends its attachment to this application.
+            app.Do("back", "tap requestList 1", "tap btnUpload", "type FileDescription Degree certificate", "tap btnUpload", "answer Files", "file " + degree);
+            Assert.Contains("Your request number is: " + a.Id, app.Do("tap btnSubmit"));
+            Assert.Contains("degree.pdf", a.DraftJson);
         }
 
         [Fact]
