@@ -482,6 +482,7 @@ namespace JaldeZo.ViewModels
                     {
                         await LoadDraft(_applicationDraftId);
                     }
+                    await GetAttachmentments();
                 }
             }
             catch (Exception e)
@@ -511,8 +512,34 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        private void UploadAttachment_Method(object obj)
+        private async Task UploadAttachment_Method(object obj)
         {
+            //files picked before the application existed are uploaded to it once the draft is saved
+            foreach (var document in AttachmentList?.Where(x => string.IsNullOrEmpty(x.ApplicationId)).ToList() ?? new List<DocumentUIModel>())
+            {
+                document.ApplicationId = _serviceDraft?.CRM_Id;
+                if (document.File != null && string.IsNullOrEmpty(document.DocumentId) && !string.IsNullOrEmpty(document.ApplicationId))
+                {
+                    document.ParentId = document.DocumentId = await DocumentController.UploadDecument(document.ApplicationId, document.File, document.FileName, document.DocumentType, document.AttachmentConfigurationId);
+                }
+            }
+        }
+
+        private async Task GetAttachmentments()
+        {
+            try
+            {
+                IEnumerable<DocumentUIModel> documents = await ServiceCatalogController.GetAttachmentsConfig(_serviceid, _serviceDraft.CRM_Id, null, true);
+                if (!string.IsNullOrWhiteSpace(_applicationDraftId))
+                {
+                    documents = await LoadDraftAttachments(_applicationDraftId, documents);
+                }
+                AttachmentList = new ObservableCollection<DocumentUIModel>(documents);
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
         }
 
         private void CloseServiceMethod(object obj)
@@ -609,7 +636,7 @@ namespace JaldeZo.ViewModels
                 switch (step)
                 {
                     case "Submit":
-                        if (!await Validate(2))
+                        if (!await Validate(2) || !await ValidateAttachments())
                         {
                             return;
                         }
@@ -887,6 +914,7 @@ namespace JaldeZo.ViewModels
                 //draft exists. update it.
                 await UpdateDraft(silent, 1);
             }
+            await UploadAttachment_Method(null);
         }
 
         private async Task SaveDraft(bool silent = true, int cRMApplicationStatus = 1)
