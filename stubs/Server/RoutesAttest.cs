@@ -225,11 +225,14 @@ namespace JaldeZo.Server
         // One of the user's submitted equivalencies (by application number) that no reconsideration names yet.
         static ServiceApplication Reconsiderable(Account user, string number)
         {
-            var a = store.Applications.FirstOrDefault(x => x.Owner == user && IsEquivalency(x) && Number(x).ToString() == number?.Trim());
+            var a = store.Applications.FirstOrDefault(x => x.Owner == user && IsEquivalency(x) && Shows(x, number));
             bool asked = a != null && store.Messages.Any(m => m.Sender == user && (m.Kind == "submit:109.12.025.000" || m.Kind == "submit:7577")
-                && Store.Text(m.Body, "ApplicationId") == number.Trim());
+                && Shows(a, Store.Text(m.Body, "ApplicationId")));
             return asked ? null : a;
         }
+
+        // The numbers an application goes by: the request number My applications shows (REQ-000002), its order number, the bare number.
+        static bool Shows(ServiceApplication a, string number) => Number(a).ToString() == number?.Trim() || Store.Same(a.BackendRequestId, number) || Store.Same(a.OrderNumber, number);
 
         static void MapVerification(Routes r)
         {
