@@ -1520,7 +1520,7 @@ namespace JaldeZo.ViewModels.AttestationHE
 
 
                 studyLevel.IsSelected = true;
-                var selectedInstitute = Institutes.FirstOrDefault(x => x.IsSelected);
+                var selectedInstitute = SelectedInstitue;
 
 
                 var items = await AttestationHEController.GetMajors(selectedInstitute.id, studyLevel.id);
@@ -1577,9 +1577,9 @@ namespace JaldeZo.ViewModels.AttestationHE
                     x.IsSelected = false);
 
                 major.IsSelected = true;
-                var selectedInstitute = Institutes.FirstOrDefault(x => x.IsSelected);
+                var selectedInstitute = SelectedInstitue;
 
-                var selectedStudyLevel = StudyLevels.FirstOrDefault(x => x.IsSelected);
+                var selectedStudyLevel = SelectedStudyLevel;
 
                 var items = await AttestationHEController.GetConcentrates(selectedInstitute.id, selectedStudyLevel.id, major.id);
 
