@@ -231,8 +231,9 @@ namespace JaldeZo.Server
             return asked ? null : a;
         }
 
-        // The numbers an application goes by: the request number My applications shows (REQ-000002), its order number, the bare number.
-        static bool Shows(ServiceApplication a, string number) => Number(a).ToString() == number?.Trim() || Store.Same(a.BackendRequestId, number) || Store.Same(a.OrderNumber, number);
+        // The numbers an application goes by: the request number My applications shows (REQ-000002), its order number, its digits
+        // (000002, what the app's numeric entry keeps of it) or the bare number.
+        static bool Shows(ServiceApplication a, string number) => (int.TryParse(number?.Trim(), out int n) && n == Number(a)) || Store.Same(a.BackendRequestId, number) || Store.Same(a.OrderNumber, number);
 
         static void MapVerification(Routes r)
         {

@@ -59,7 +59,7 @@ namespace JaldeZo.Tests
         }
 
         [Fact]
-        public void HigherEducationAttestationEndsAtTheUnpaidPayment()
+        public void HigherEducationAttestationEndsAtTheUnpaidPaymentAndIsReopened()
         {
             var app = Start("Attestation of Higher Education Certificates");
             app.Do("pick 2 3", "pick 3 1", "pick 4 1", "pick 5 1", "pick 6 1", "pick 7 1", "type 9 2015", "type 11 2019", "type 13 S12345",
@@ -70,6 +70,10 @@ namespace JaldeZo.Tests
             Assert.Contains("P1234567", a.DraftJson);
             Assert.True(HasDocument(a, "graduation-certificate.pdf"));
             Assert.Contains("Pending payment", app.Do("tap 4"));
+            var view = app.Do("tap 13", "tap lblAllApplications", "type searchBar " + a.BackendRequestId, "tap applicationList 1 Details", "tap 11");
+            Assert.Contains("\"Study level\": \"Bachelor\"", view);
+            Assert.Contains("\"Study area\": \"Business\"", view);
+            Assert.Contains("\"Concentration\": \"Finance\"", view);
         }
 
         [Fact]
@@ -147,9 +151,12 @@ namespace JaldeZo.Tests
             var app = Start("Student Graduation Attestation");
             Assert.Contains("Please enter the educational establishment.", app.Do("tap btn_continue"));
             app.Do("tap btnConfirm", "pick Institute_picker 1", "pick StudyLevel_picker 1", "pick Major_picker 1", "type graduatedYear 2020",
-                "type studentId S2016001", "type numberOfDocuments 2", "tap btn_continue", "type previousInstituteName Al Ain College",
-                "pick previousStudyLevel 1", "type previousMajorName Physics", "pick transferCountry 3", "tap btn_continue", "type applicantName Sara Ahmed",
-                "pick nationality 1", "type idNumber 784200112345678", "pick mobileCode 1", "type mobileNumber 1234567", "pick emirate 1");
+                "type studentId S2016001", "type numberOfDocuments 2");
+            Assert.Contains("insideUAE \"Inside the UAE\" ( )", app.Do("tap outsideUAE"));
+            app.Do("tap btn_continue", "type previousInstituteName Al Ain College",
+                "pick previousStudyLevel 1", "type previousMajorName Physics", "pick transferCountry 3", "tap btn_continue", "type applicantName Sara Ahmed");
+            Assert.Contains("male \"Male\" ( )", app.Do("tap female"));
+            app.Do("pick nationality 1", "type idNumber 784200112345678", "pick mobileCode 1", "type mobileNumber 1234567", "pick emirate 1");
             Assert.Contains("HappinessMeterView", app.Do("tap btn_submit"));
             lock (AppSession.Store)
             {
@@ -157,6 +164,8 @@ namespace JaldeZo.Tests
                 Assert.NotNull(a.SubmitDate);
                 Assert.StartsWith("REQ-", a.BackendRequestId);
                 Assert.Contains("Al Ain College", a.DraftJson);
+                Assert.Contains("\"purposeOfAttestation\":2", a.DraftJson);
+                Assert.Contains("\"genderId\":2", a.DraftJson);
             }
         }
     }

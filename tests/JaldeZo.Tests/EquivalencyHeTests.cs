@@ -118,7 +118,7 @@ namespace JaldeZo.Tests
         {
             var app = AtService("Request Reconsideration of an Equivalency Decision", out var email, out var decision);
             Assert.Contains("Please enter Application number", app.Do("tap btn_startservice", "tap 4"));
-            app.Do("tap btnConfirm", "type TxtApplicationNumber " + int.Parse(decision.OrderNumber.Substring(4)), "tap 4");
+            app.Do("tap btnConfirm", "type TxtApplicationNumber " + decision.BackendRequestId, "tap 4");
             Assert.Contains("Please enter Objection type", app.Do("tap 8"));
             app.Do("tap btnConfirm", "pick 3 1", "type 6 The study level is wrong.", "tap 8");
             Assert.Contains("Please attach the required documents.", app.Do("tap 7"));
@@ -171,8 +171,16 @@ namespace JaldeZo.Tests
             app.Do("tap btnConfirm", "type fullNameArabic سارة أحمد", "type fullNameEnglish Sara Ahmed", "pick studyType 1", "pick institute 1", "pick studyLevel 1",
                 "pick major 1", "pick subMajor 1", "type universityName Khalifa University", "type creditHours 120", "type numberOfYears 4",
                 "type numberOfSemesters 8", "pick programme 1", "type details Please attest my degree.");
+            Assert.Contains("Please attach Equivalency certificate", app.Do("tap btn_continue"));
+            app.Do("tap btnConfirm", "tap 29", "file " + Pdf(app, "degree.pdf"), "tap 33", "file " + Pdf(app, "transcript.pdf"));
             Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
             Assert.Equal("Sara Ahmed", Store.Text(Sent(email, "submit:109.12.011.000").Body, "ApplicantName"));
+            lock (AppSession.Store)
+            {
+                var a = AppSession.Store.Applications.Last(x => x.Owner?.Email == email && x.ProductNumber == "109.12.011.000");
+                var files = AppSession.Store.Documents.Where(d => Store.Text(d, "ApplicationId") == a.Id).Select(d => Store.Text(d, "FileName")).ToList();
+                Assert.Equal(new[] { "degree.pdf", "transcript.pdf" }, files.OrderBy(f => f));
+            }
         }
 
         [Fact]
