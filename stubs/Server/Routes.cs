@@ -285,10 +285,10 @@ namespace JaldeZo.Server
             On("PUT", Api + "/Users/profile", Need.User, c =>
             {
                 var mobile = c["MobileNumber"];
-                var eid = c["EmiratesIdNumber"];
+                var eid = c["EmiratesIdNumber"]?.Replace("-", "");
                 var bad = !string.IsNullOrEmpty(mobile) && !Regex.IsMatch(mobile, @"^05\d{8}$") ? "The mobile number must be 05 followed by 8 digits."
                     : !string.IsNullOrEmpty(eid) && !Regex.IsMatch(eid, @"^784\d{12}$") ? "The Emirates ID number must be 15 digits starting with 784."
-                    : !string.IsNullOrEmpty(eid) && store.Accounts.Any(a => a != c.User && Store.Text(a.Profile, "EmiratesIdNumber") == eid) ? "This Emirates ID number belongs to another account."
+                    : !string.IsNullOrEmpty(eid) && store.Accounts.Any(a => a != c.User && Store.Text(a.Profile, "EmiratesIdNumber")?.Replace("-", "") == eid) ? "This Emirates ID number belongs to another account."
                     : null;
                 if (bad != null)
                 {

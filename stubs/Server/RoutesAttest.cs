@@ -166,7 +166,7 @@ namespace JaldeZo.Server
             r.On("POST", Ms + "/grad-att/api/v1/TeachingStaff", Need.User, c =>
                 Submit(c, "7570", null, Missing(c, "applicantName", "mobileNumber", "idNumber", "Email", "instituteId")
                     ?? (c.Body["attachments"] is JsonArray { Count: > 0 } ? null : "An attachment is required.")));
-            r.On("POST", Ms + "/grad-att/api/v1/Attestations", Need.None, c =>
+            r.On("POST", Ms + "/grad-att/api/v1/Attestations", Need.User, c =>
                 Submit(c, "109.12.002.000", null, Missing(c, "instituteId", "studyLevelId", "majorId", "applicantName"), "Success"));
         }
 

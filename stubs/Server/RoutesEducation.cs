@@ -55,7 +55,7 @@ namespace JaldeZo.Server
 
             // The older institute inquiry (CallApi, edu-inst-inq): lookups as APIResultRoot {list}, the inquiry as ApiResult.
             r.On("GET", Ms + "/edu-inst-inq/api/v1/Lookups/{name}", Need.None, c => List(Seed("instituteInquiry")[c["name"]]));
-            r.On("POST", Ms + "/edu-inst-inq/api/v1/Inquiries", Need.None, c => Result(store, c, "edu-inst-inq", "email", "mobileNumber"));
+            r.On("POST", Ms + "/edu-inst-inq/api/v1/Inquiries", Need.User, c => Result(store, c, "edu-inst-inq", "email", "mobileNumber"));
 
             // Home-track registration (HomeTrackWebRequests): one application a user, kept section by section; the website
             // starts them (seed "education.homeTrackApplications"), the app views and edits them.

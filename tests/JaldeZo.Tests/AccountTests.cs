@@ -172,6 +172,25 @@ namespace JaldeZo.Tests
                 "type EmailEntry " + email, "type EntryPassword Old@12345");
             Assert.Contains("My applications", app.Do("tap btn"));
             Assert.Equal("id-" + code, Store.Text(Find(email).Profile, "UAEPASSUUID"));
+            app.Do("tap Menu", "tap btnEditProfile", "pick pickerEmirate 2", "pick pickerResidencyType Local", "type entryAddress Villa 3, Al Ain");
+            Assert.Contains("My applications", app.Do("tap btnSave"));
+            Assert.Equal("Villa 3, Al Ain", Store.Text(Find(email).Profile, "AddressFlatDetails"));
+        }
+
+        [Fact]
+        public void UAEPassSignUpWithARegisteredEmailLinksItOnlyWithItsPassword()
+        {
+            var app = AppSession.Start();
+            var email = NewEmail();
+            lock (AppSession.Store)
+                AppSession.Store.AddAccount(email, "Old@12345");
+            var code = NewIdentity(email);
+            app.Do("tap btnEnglish", "tap lblLogin", "tap uaePassSignInButton", "go webView moeuaeapp://uaepass?code=" + code, "tap btnCancel",
+                "tap chk_Terms", "tap Reister", "tap btnConfirm", "type EntryPassword Wrong@123");
+            Assert.Contains("The user name or password is incorrect.", app.Do("tap btn"));
+            app.Do("tap btnConfirm", "tap Reister", "tap btnConfirm", "type EntryPassword Old@12345");
+            Assert.Contains("My applications", app.Do("tap btn"));
+            Assert.Equal("id-" + code, Store.Text(Find(email).Profile, "UAEPASSUUID"));
         }
 
         [Fact]
@@ -227,7 +246,7 @@ namespace JaldeZo.Tests
             var app = AppSession.Start();
             Assert.Contains("The Ministry of Education leads", app.Do("tap btnEnglish", "tap Menu"));
             Assert.Contains("Cabinet Member and Minister of Education", app.Do("tap btnMinisters"));
-            Assert.Contains("== PrivacyPolicyPage ==", app.Do("back", "tap btnPrivacyPolicy"));
+            Assert.Contains("== PrivacyPolicyPage ==", app.Do("tap btnBack", "tap btnPrivacyPolicy"));
             app.Do("back", "tap SettingMenuView", "tap themeBlue", "tap 1");
             Assert.Contains("Color_picker: \"Blue\"", app.Do("tap btn_settings"));
         }

@@ -151,13 +151,14 @@ namespace JaldeZo.Tests
                 "pick previousStudyLevel 1", "type previousMajorName Physics", "pick transferCountry 3", "tap btn_continue", "type applicantName Sara Ahmed",
                 "pick nationality 1", "type idNumber 784200112345678", "pick mobileCode 1", "type mobileNumber 1234567", "pick emirate 1");
             Assert.Contains("HappinessMeterView", app.Do("tap btn_submit"));
+            var a = Latest("109.12.002.000");
             lock (AppSession.Store)
             {
-                var a = AppSession.Store.Applications.Last(x => x.ProductNumber == "109.12.002.000");
                 Assert.NotNull(a.SubmitDate);
                 Assert.StartsWith("REQ-", a.BackendRequestId);
                 Assert.Contains("Al Ain College", a.DraftJson);
             }
+            Assert.Contains(a.BackendRequestId + " | Submitted | Service name | Student Graduation Attestation", app.Restart().Do("tap Menu", "tap btnMyApplications"));
         }
     }
 }

@@ -61,6 +61,14 @@ namespace JaldeZo.Tests
         }
 
         [Fact]
+        public void TheCardShowsItsNumberOfUsersToASignedInUser()
+        {
+            var app = SignedIn();
+            app.Do("tap btn_allservice", "pick VerticalServiceLayout Student Graduation Attestation", "tap row_numberOfUsers");
+            Assert.Matches(@">\d+</body>", Html("webView"));
+        }
+
+        [Fact]
         public void FavouritesPageAddsAndRemovesServices()
         {
             var app = SignedIn();
@@ -117,6 +125,7 @@ namespace JaldeZo.Tests
             Assert.Contains("NewsView: 5 items", app.Do("tap btnEnglish", "tap Media"));
             Assert.Contains("lblNewsTitle \"Ministry opens registration for the EmSAT winter session\"", app.Do("tap NewsView 1"));
             Assert.Contains("lblNewsTitle \"New digital attestation service launched\"", app.Do("back", "tap NewsView 2"));
+            Assert.Contains("viewpopular: 5 items", app.Do("back", "tap Home"));
         }
 
         [Fact]

@@ -342,7 +342,7 @@ namespace JaldeZo.Views
                 }
                 else
                 {
-                    await Navigation.PushAsync(new AboutUsMinisters());
+                    await Navigation.PushModalAsync(new AboutUsMinisters());
                 }
             }
             viewModel.CheckClickable();

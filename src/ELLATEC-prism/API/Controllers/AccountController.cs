@@ -32,6 +32,7 @@ namespace JaldeZo.API.Controllers
                 if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
                 {
                     client.Authenticator = new OAuth2AuthorizationRequestHeaderAuthenticator(response.Data, "Bearer");
+                    Settings.AccessToken = response.Data;
                     if (isAsyncData)
                     {
                         await UsersController.GetAsyncUserProfile();

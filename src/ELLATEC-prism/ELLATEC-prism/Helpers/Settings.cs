@@ -317,6 +317,7 @@ namespace JaldeZo.Helpers
             set
             {
                 CommonUtils.AccessToken = value;
+                userToken = new Token { access_token = value };
                 Preferences.Set(AccessTokenKey, value);
             }
         }

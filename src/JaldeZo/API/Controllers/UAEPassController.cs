@@ -121,6 +121,7 @@ namespace JaldeZo.API.Controllers
                 try
                 {
                     client.Authenticator = new OAuth2AuthorizationRequestHeaderAuthenticator(token, "Bearer");
+                    Settings.AccessToken = token;
                     return Task.FromResult(true);
                 }
                 catch (Exception ex)

@@ -366,12 +366,12 @@ namespace JaldeZo.ViewModels
                         string EmailPopup = loginUAEPassPopUp.EmailEntry.Text;
                         string passwordPopup = loginUAEPassPopUp.EntryPassword.Text;
 
-                        if (!string.IsNullOrEmpty(EmailPopup) || !string.IsNullOrEmpty(passwordPopup))
+                        if (!string.IsNullOrEmpty(EmailPopup) && !string.IsNullOrEmpty(passwordPopup))
                         {
                             CallApi.Show();
                             LinkerUAEPassResponse linkUser = await UAEPassController.LinkUserWithUAEPass(new LinkUserWithUAEPass { Email = EmailPopup, Username = EmailPopup, Password = passwordPopup, UAEPassId = Settings.UAEPassUserInfo.Uuid });
 
-                            if (!string.IsNullOrEmpty(linkUser.AccessToken))
+                            if (linkUser != null && !string.IsNullOrEmpty(linkUser.AccessToken))
                             {
                                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
                                 CallApi.Show();

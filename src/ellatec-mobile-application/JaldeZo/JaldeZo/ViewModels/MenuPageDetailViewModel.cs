@@ -352,6 +352,7 @@ namespace JaldeZo.ViewModels
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        PopularServices.Clear();
                         foreach (var service in services)
                         {
                             if( PopularServices.Count < 9)
