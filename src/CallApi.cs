@@ -1089,24 +1089,32 @@ namespace JaldeZo
 
         public static async Task<ServiceRatingApiModel> GetServiceRating(int serviceId)
         {
-            return new ServiceRatingApiModel()
+            try
             {
-                ServiceCardRating = new ServiceCardRating()
-                {
-                    Id = 0,
-                    Rating = 1.5147058823529411,
-                    ServiceId = serviceId
-                },
-                Status = "Success",
-                TimeStamp = DateTime.Now,
-            };
+                var response = await client.GetAsync("ServiceRating/" + serviceId.ToString());
+                string jsonString = await response.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<ServiceRatingApiModel>(jsonString);
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+                return new ServiceRatingApiModel { Status = "Unknown" };
+            }
         }
         public static async Task<APIResultRoot> UpdateServiceRating(int serviceId, int rating)
         {
-            return new APIResultRoot()
+            try
             {
-                status = "Success",
-            };
+                var body = JsonConvert.SerializeObject(new ServiceCardRating { ServiceId = serviceId, Rating = rating });
+                var response = await client.PostAsync("ServiceRating", new StringContent(body, Encoding.UTF8, "application/json"));
+                string jsonString = await response.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<APIResultRoot>(jsonString);
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+                return new APIResultRoot { status = "Unknown" };
+            }
         }
         public static async Task<PrivacyPolcyModel> GetPrivacyPolicy()
         {

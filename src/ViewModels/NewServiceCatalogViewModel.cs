@@ -261,7 +261,7 @@ namespace JaldeZo.ViewModels
 
                 if (!string.IsNullOrEmpty(TxtSearchKeyWord))
                 {
-                    copyService = copyService.Where(x => x.Any(y => y.ServiceName.ToLower().Contains(TxtSearchKeyWord.ToLower()))).ToList();
+                    copyService = copyService.Select(x => new ServiceGroupUI(x.HeaderName, x.Where(y => y.ServiceName.ToLower().Contains(TxtSearchKeyWord.ToLower())).ToList())).ToList();
                 }
                 copyService.RemoveAll(x => !x.Any());
                 ServiceGroupedUIs = new ObservableCollection<ServiceGroupUI>(copyService.OrderBy(x => x.HeaderName));

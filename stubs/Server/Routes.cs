@@ -377,6 +377,19 @@ namespace JaldeZo.Server
                 var content = Store.Text(store.Seed["privacy"].AsObject(), c["lang"]);
                 return content == null ? Results.NotFound() : Ok(new { PrivatePolicy = new { content }, timeStamp = DateTime.Now, status = "success" });
             });
+
+            // CallApi.GetServiceRating / UpdateServiceRating: the ratings of a service (ServiceCardRating {ServiceId, Rating}), their average back.
+            On("GET", Ms + "/general/api/v1/ServiceRating/{serviceId}", Need.None, c => Ok(RatingOf(int.TryParse(c["serviceId"], out int id) ? id : 0)));
+            On("POST", Ms + "/general/api/v1/ServiceRating", Need.None, c =>
+            {
+                var service = store.FindService(c["ServiceId"]);
+                if (service == null || !double.TryParse(c["Rating"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double stars) || stars < 1 || stars > 5)
+                {
+                    return Fail(400, new { status = "Failed", message = "A known service and a rating from 1 to 5 are required." });
+                }
+                store.Ratings.Add(new Rating((int)service["ServiceCardId"], stars, DateTime.Now));
+                return Ok(RatingOf((int)service["ServiceCardId"]));
+            });
         }
 
         void MapServices()
@@ -443,6 +456,19 @@ namespace JaldeZo.Server
                 d["customerDescriptionArabic"] = Store.Text(s, "CustomerDescriptionArabic");
                 return Ok(new { subServiceDetails = card, timeStamp = DateTime.Now, status = "success" });
             });
+
+            // CallApi.GetAllSearchServiceCatalog (system token): the mobile services for the service inquiry page's search
+            // (SearchServiceCatalogDto: card id, names, the department as keywords, the group).
+            On("GET", Ms + "/khadamati/api/v1/Khadamati/services", Need.Token, c => Ok(new
+            {
+                items = store.Section("services").OfType<JsonObject>().Where(s => Store.Text(s, "MobileApplicable") == "true").Select(s => new
+                {
+                    value = (int)s["ServiceCardId"], englishText = Store.Text(s, "ServiceNameEn"), arabicText = Store.Text(s, "ServiceNameAr"),
+                    serviceKeywordsEnglish = Store.Text(s, "DepartmentEn"), serviceKeywordsArabic = Store.Text(s, "DepartmentAr"),
+                    serviceGroupEnglish = Store.Text(s, "ServiceGroupEn"), serviceGroupArabic = Store.Text(s, "ServiceGroupAr")
+                }).ToList(),
+                timeStamp = DateTime.Now, status = "success"
+            }));
 
             // CallApi.GetNumberOfUser: how many people applied for the services behind that counter (seed "numberOfUsers").
             On("GET", Ms + "/{service}/api/v1/{name}/numberOfUsers", Need.Token, c =>
@@ -556,6 +582,13 @@ namespace JaldeZo.Server
         static object Draft(ServiceApplication a)
         {
             return new { a.Id, a.OrderNumber, DraftJson = a.DraftJson ?? "", Service = a.ServiceId, a.Status, a.SubmitDate, a.BackendRequestId, a.ApplicationPaid };
+        }
+
+        // ServiceRatingApiModel: the average of the service's ratings (0 when none).
+        object RatingOf(int serviceId)
+        {
+            var stars = store.Ratings.Where(r => r.ServiceId == serviceId).Select(r => r.Stars).ToList();
+            return new { serviceCardRating = new { Id = serviceId, ServiceId = serviceId, Rating = stars.Any() ? stars.Average() : 0 }, timeStamp = DateTime.Now, status = "Success" };
         }
 
         Account LinkedTo(string uuid)

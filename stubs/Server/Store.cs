@@ -30,6 +30,9 @@ namespace JaldeZo.Server
 
     public record Favorite(string Id, Account Owner, string Url, string Name, int Type);
 
+    // A service card's star rating (1 to 5); the card shows the average of its service's ratings.
+    public record Rating(int ServiceId, double Stars, DateTime Date);
+
     // A message sent to the ministry (contact forms) or a profile kept for another system (EMSAT student profile).
     public record Message(string Kind, Account Sender, JsonObject Body, DateTime Date);
 
@@ -45,6 +48,7 @@ namespace JaldeZo.Server
         public Dictionary<string, string> Otps { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase); // e-mail -> last code sent
         public List<ServiceApplication> Applications { get; } = new List<ServiceApplication>();
         public List<Favorite> Favorites { get; } = new List<Favorite>();
+        public List<Rating> Ratings { get; } = new List<Rating>();
         public List<Message> Messages { get; } = new List<Message>();
         public List<JsonObject> Documents { get; } = new List<JsonObject>(); // uploaded attachments: Id, ApplicationId, FileName, Content (base64)...
         int _next;

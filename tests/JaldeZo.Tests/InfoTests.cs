@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using JaldeZo.Server;
 using Xamarin.Forms;
@@ -22,6 +24,23 @@ namespace JaldeZo.Tests
             return (page.FindByName<WebView>(name).Source as HtmlWebViewSource)?.Html;
         }
 
+        // What the phone's launcher was asked to open while the commands ran.
+        static string Opened(AppSession app, params string[] commands)
+        {
+            var printed = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(printed);
+            try
+            {
+                app.Do(commands);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
+        }
+
         [Fact]
         public void CatalogueFiltersByLevelAndKeywordAndEachCardShowsItsOwnTexts()
         {
@@ -32,15 +51,19 @@ namespace JaldeZo.Tests
             Assert.Contains("EmSAT Exam Retake", screen);
             app.Do("tap GroupList 1", "tap search_lbl", "type enSearch retake");
             Assert.Contains("VerticalServiceLayout: 0 items", app.Do("tap 21"));
-            app.Do("tap search_lbl", "tap 15", "type enSearch retake");
+            app.Do("tap search_lbl", "tap 16", "type enSearch retake");
             screen = app.Do("tap 21");
-            Assert.Contains("VerticalServiceLayout: 5 items", screen);
-            Assert.DoesNotContain("Customer Happiness Centre", screen);
+            Assert.Contains("VerticalServiceLayout: 1 items", screen);
+            Assert.DoesNotContain("EmSAT Exam Registration", screen);
             app.Do("tap GroupList 1", "pick VerticalServiceLayout EmSAT Exam Retake", "tap row_about");
             Assert.Contains("Book a retake of an EmSAT subject.", Html("webView"));
             app.Do("back", "back", "pick VerticalServiceLayout EmSAT Exam Registration", "tap row_about");
             Assert.Contains("Register for an Emirates Standardized Test (EmSAT) session.", Html("webView"));
             Assert.Contains("== Login ==", app.Do("back", "tap btn_startservice"));
+            app.Do("back", "back", "pick VerticalServiceLayout Home-Track Student Registration");
+            Assert.Contains("go to the ELLATEC website", app.Do("tap btn_startservice"));
+            Assert.Contains("open: https://www.ministry-portal.example/en/eservices/servicecard/7508", Opened(app, "tap btnConfirm"));
+            Assert.Contains("== ServiceCard ==", app.Screen);
         }
 
         [Fact]
@@ -48,6 +71,9 @@ namespace JaldeZo.Tests
         {
             var app = SignedIn();
             app.Do("tap btnFavoriteServices", "tap btn_allservice", "tap VerticalServiceLayout 4");
+            Assert.Contains("lblRatting \"0 / 5\"", app.Do("tap btnSendRating"));
+            lock (AppSession.Store)
+                Assert.DoesNotContain(AppSession.Store.Ratings, r => r.ServiceId == 99003);
             Assert.Contains("lblRatting \"4 / 5\"", app.Do("tap star4", "tap btnSendRating"));
             Assert.Contains("chkFavorite [x]", app.Do("tap btnFavorite"));
             lock (AppSession.Store)
@@ -58,6 +84,11 @@ namespace JaldeZo.Tests
             Assert.DoesNotContain("My Grade 12 EmSAT Certificate", app.Do("back"));
             lock (AppSession.Store)
                 Assert.DoesNotContain(AppSession.Store.Favorites, f => f.Name == "My Grade 12 EmSAT Certificate");
+            app.Do("tap btn_allservice", "tap VerticalServiceLayout 5", "tap star1", "tap btnSendRating", "back", "tap VerticalServiceLayout 4", "tap star2", "tap btnSendRating", "back");
+            Assert.Contains("lblRatting \"3 / 5\"", app.Do("tap VerticalServiceLayout 4"));
+            app = app.Restart();
+            Assert.Contains("lblRatting \"3 / 5\"", app.Do("tap btn_allservice", "tap VerticalServiceLayout 4"));
+            Assert.Contains("lblRatting \"1 / 5\"", app.Do("back", "tap VerticalServiceLayout 5"));
         }
 
         [Fact]
@@ -87,13 +118,16 @@ namespace JaldeZo.Tests
         }
 
         [Fact]
-        public void ServiceInquirySearchesOnlyWhatItWasGiven()
+        public void ServiceInquiryFindsServicesByWordOrTagAndOpensTheirCard()
         {
             var app = AppSession.Start();
-            Assert.Contains("== ServiceInquiry ==", app.Do("tap btnEnglish", "tap btn_notification", "tap btn_search"));
-            var screen = app.Do("type enSearch equivalency");
-            Assert.Contains("lblResults \"0 results\"", screen);
-            Assert.Contains("Most searched services", app.Do("type enSearch"));
+            Assert.Contains("label \"Examinations Services\"", app.Do("tap btnEnglish", "tap btn_notification", "tap btn_search"));
+            var screen = app.Do("type enSearch attestation");
+            Assert.Contains("Attestation of Higher Education Certificates", screen);
+            Assert.DoesNotContain("EmSAT", screen);
+            Assert.Contains("lblResults \"0 results\"", app.Do("type enSearch xyzzy"));
+            Assert.Contains("lblResults \"5 results\"", app.Do("type enSearch", "tap 8"));
+            Assert.Contains("label title \"EmSAT Exam Retake\"", app.Do("tap serviceList 2"));
         }
 
         [Fact]

@@ -72,6 +72,7 @@ namespace JaldeZo.Tests
                 Assert.StartsWith("REQ-", complaint.BackendRequestId);
                 Assert.Contains(AppSession.Store.Documents, d => (string)d["ApplicationId"] == complaint.Id && (string)d["FileName"] == "evidence.pdf");
             }
+            Assert.Equal("0501234567", Store.Text(LastMessage("ccc-7474").Body, "mobileNumber"));
             screen = app.Do("tap 3");
             Assert.Contains("ServiceConfirmationPage", screen);
             Assert.Contains(complaint.BackendRequestId, screen);
@@ -87,6 +88,7 @@ namespace JaldeZo.Tests
             Assert.Contains("HappinessMeterView", app.Do("tap btnConfirm", "tap btn_submit"));
             Assert.Equal(116020001, Last("109.07.008.000").Status);
             Assert.Equal("When will my equivalency be ready?", Store.Text(LastMessage("ccc-7472").Body, "details"));
+            Assert.Equal("0501234567", Store.Text(LastMessage("ccc-7472").Body, "mobileNumber"));
         }
 
         [Fact]
@@ -102,6 +104,8 @@ namespace JaldeZo.Tests
             Assert.Equal("1,2", Store.Text(body, "beneficaryCategory"));
             Assert.Equal("1", Store.Text(body, "applicationScope"));
             Assert.Equal("2", Store.Text(body, "region"));
+            Assert.Equal("Sara Ahmed Al Mansoori", Store.Text(body, "FullName"));
+            Assert.Equal("784200112345678", Store.Text(body, "EmiratesID"));
             Assert.Equal(116020001, Last("109.07.009.000").Status);
         }
 

@@ -494,7 +494,7 @@ namespace JaldeZo.ViewModels
                     {
                         CRMApplicationId = CRMApplicationId,
                         OrderNumber = OrderNumber,
-                        mobileNumber = Settings.UserProfile.TelephoneNumber,
+                        mobileNumber = Settings.UserProfile.MobileNumber,
                         email = Settings.UserProfile.Email,
                         CaseRegardingId = selectedCaseRegarding.id,
                         servicetId = showService ? selectedService.id : null,

@@ -104,8 +104,16 @@ namespace JaldeZo.ViewModels
             }
         }
 
-        private void LoadData()
+        private async void LoadData()
         {
+            try
+            {
+                _allServiceCatalogs = await _serviceCatalgoBl.GetAllSearchServiceCatalogs() ?? new List<ServiceCatalog>();
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
         }
 
         private void InitilizeContent()
@@ -208,6 +216,16 @@ namespace JaldeZo.ViewModels
 
         private async void loadMostSearchedServices()
         {
+            try
+            {
+                var services = await _serviceCatalgoBl.GetAllSearchServiceCatalogs() ?? new List<ServiceCatalog>();
+                Searchkeyword = new ObservableCollection<string>(services.Select(x => x.ServiceGroup).Where(x => !string.IsNullOrEmpty(x)).Distinct());
+                mostServicesCount = Searchkeyword.Count;
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
         }
     }
 }

@@ -49,8 +49,10 @@ namespace JaldeZo.Views
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 AppClient.CashedHigherEducationModel = null;
+                                vm.IsClicked = false;
                                 await GoToWebsite();
                             });
+                            return;
                         }
                         catch (Exception)
                         {

@@ -471,7 +471,7 @@ namespace JaldeZo.ViewModels
                     {
                         CRMApplicationId = CRMApplicationId,
                         OrderNumber = OrderNumber,
-                        mobileNumber = Settings.UserProfile.TelephoneNumber,
+                        mobileNumber = Settings.UserProfile.MobileNumber,
                         Email = Settings.UserProfile.Email,
                         inquiryTypeId = selectedCaseRegarding.id,
                         servicetId = showService ? selectedService.id : null,

@@ -566,8 +566,8 @@ namespace JaldeZo.ViewModels
                     var draftObj = new CCCSugestionJsonModel
                     {
                         CRMApplicationId = _serviceDraft.CRM_Id,
-                        EmiratesID = ProfileModel.EmirateID,
-                        FullName = ProfileModel.FullName,
+                        EmiratesID = Settings.UserProfile.EmiratesIdNumber,
+                        FullName = Settings.UserProfile.FullName,
                         MobileNumber = Settings.UserProfile.MobileNumber,
                         title = SuggestionModel?.title,
                         details = SuggestionModel?.details,
