@@ -170,7 +170,8 @@ namespace JaldeZo.Server
             r.On("POST", Api + "/EquivalencyGE/SavePaymentDetail", Need.User, SavePayment);
             r.On("GET", Api + "/EquivalencyGE/get", Need.User, Details);
 
-            // School certificate equivalency (cert-equiv GeneralEducation): one request with its attachments, numbered at once.
+            // School certificate equivalency (cert-equiv GeneralEducation): one request with its attachments, numbered at once, kept
+            // under the catalogue service of the request's cert-equiv service id (seed "generalEducationServices").
             r.On("POST", Ms + "/cert-equiv/api/v1/GeneralEducation", Need.User, c =>
             {
                 var missing = new[] { "name", "contactNo", "schoolName", "certificateName", "graduateYear" }.FirstOrDefault(k => string.IsNullOrWhiteSpace(c[k]));
@@ -178,13 +179,24 @@ namespace JaldeZo.Server
                 {
                     return Fail(400, new { ErrorMessage = "Missing " + (missing ?? "attachments") + "." });
                 }
-                var a = NewApplication(c, "svc-7568", c.Body);
-                return Ok(new { status = 200, applicationId = a.OrderNumber, timeStamp = DateTime.Now });
+                var service = (string)Data["generalEducationServices"][c["serviceId"] ?? ""];
+                if (service == null)
+                {
+                    return Fail(400, new { ErrorMessage = "Unknown service." });
+                }
+                var a = NewApplication(c, service, c.Body);
+                return Ok(new { status = 200, applicationId = a.BackendRequestId, timeStamp = DateTime.Now });
             });
+            // The request as sent, its attachments read back as "attachment" (CertificateEquivalenceJsonModel).
             r.On("GET", Ms + "/cert-equiv/api/v1/GeneralEducation/{id}", Need.User, c =>
             {
                 var a = Own(c, c["id"]);
-                return a == null ? Results.NotFound() : Ok(new { certificateEquivalency = JsonNode.Parse(a.DraftJson), timeStamp = DateTime.Now, status = "success" });
+                var data = a == null ? null : JsonNode.Parse(a.DraftJson).AsObject();
+                if (data != null)
+                {
+                    data["attachment"] = data["attachments"]?.DeepClone();
+                }
+                return a == null ? Results.NotFound() : Ok(new { certificateEquivalency = data, timeStamp = DateTime.Now, status = "success" });
             });
             r.On("GET", Ms + "/cert-equiv/api/v1/Lookups/{name}", Need.None, c =>
             {

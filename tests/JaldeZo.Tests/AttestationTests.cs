@@ -83,6 +83,8 @@ namespace JaldeZo.Tests
             var a = Latest("109.12.006.000");
             Assert.NotNull(a.SubmitDate);
             Assert.Contains("S2020123", a.DraftJson);
+            Assert.Contains("Application number: " + a.BackendRequestId, app.Do("go browser https://www.google.com/"));
+            Assert.Contains("gateway/pay?order=" + a.OrderNumber, app.Do("tap btnProceedToPay"));
         }
 
         [Fact]
@@ -97,6 +99,9 @@ namespace JaldeZo.Tests
             Assert.NotNull(a.SubmitDate);
             Assert.Contains("Experience letter", a.DraftJson);
             Assert.Contains("transcript.pdf", a.DraftJson);
+            app.Do("go browser https://www.google.com/");
+            Assert.Contains("gateway/pay?order=" + a.OrderNumber, app.Do("tap btnProceedToPay"));
+            Assert.Contains("applicationId \"" + a.BackendRequestId + "\"", app.Do("tap 4"));
         }
 
         [Fact]

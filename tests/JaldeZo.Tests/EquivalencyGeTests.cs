@@ -75,12 +75,18 @@ namespace JaldeZo.Tests
                 "pick pickerGradeLevel 12", "tap btnForStudy", "pick pickerPickUp 1", "tap btnUpload", "answer Files", "file " + files[0],
                 "tap btnUpload", "answer Gallery", "file " + files[1]);
             var screen = app.Do("tap btnContinue");
-            var a = Last(x => x.ServiceId == "svc-7568");
-            Assert.Contains("Your request number is: " + a.OrderNumber, screen);
+            var a = Last(x => x.ServiceId == "svc-6605");
+            Assert.Contains("Your request number is: " + a.BackendRequestId, screen);
             var data = JsonNode.Parse(a.DraftJson);
             Assert.Equal("2", (string)data["zoneId"]);
             Assert.Equal(new[] { "certificate.pdf", "transcript.jpg" }, data["attachments"].AsArray().Select(x => (string)x["fileName"]));
             Assert.Contains("HappinessMeterView", app.Do("tap btnConfirm"));
+            Assert.Contains("Application number: " + a.BackendRequestId, app.Do("go browser https://www.google.com/"));
+            Assert.Contains("gateway/pay?order=" + a.OrderNumber, app.Do("tap btnProceedToPay"));
+            screen = app.Do("tap 4");
+            Assert.Contains("applicationId \"" + a.BackendRequestId + "\"", screen);
+            Assert.Contains("Equivalency of Bachelor's Degree", screen);
+            Assert.False(a.ApplicationPaid);
         }
 
         [Fact]
@@ -126,6 +132,24 @@ namespace JaldeZo.Tests
             var a = Last("109.12.021.000");
             Assert.Equal(RoutesEquivalency.Submitted, a.Status);
             Assert.Equal("Jordanian", (string)JsonNode.Parse(a.DraftJson)["CertificateDetail"]["Curriculum"]);
+        }
+
+        [Fact]
+        public void ChildsDraftIsReopenedWithTheChildsDetails()
+        {
+            var app = SignedIn();
+            app.Do("pick VerticalServiceLayout Equivalency of School Certificates Issued Outside the UAE", "tap btn_startservice", "pick pickerRequestType 2");
+            Assert.Contains("entryHolderName: \"\"", app.Screen);
+            app.Do("type entryHolderName Omar Sara Al Mansoori", "pick pickerNationality 2", "type entryEmiratesId 784201512345671", "type entryPassport P7654321",
+                "type entryEmail omar.child@edu.example", "pick pickerMobileCode 3", "type entryMobile 501234567", "tap btnSaveDraft", "tap btnConfirm");
+            app = app.Restart();
+            var menu = app.Do("tap Menu", "tap btnMyApplications", "tap headerList 3", "tap applicationList 1 Details");
+            var screen = app.Do("tap " + Before(menu, "label \"Edit\""));
+            Assert.Contains("pickerRequestType \"Request type\": \"Child or sibling\"", screen);
+            Assert.Contains("entryHolderName: \"Omar Sara Al Mansoori\"", screen);
+            Assert.Contains("entryEmiratesId: \"784201512345671\"", screen);
+            Assert.Contains("entryPassport: \"P7654321\"", screen);
+            Assert.Contains("entryEmail: \"omar.child@edu.example\"", screen);
         }
 
         [Fact]

@@ -167,6 +167,36 @@ namespace JaldeZo.Tests
         }
 
         [Fact]
+        public void ViewInMyApplicationsOpensTheSchoolEquivalencySpecialNeedsAndAcademicRecord()
+        {
+            var app = SignedInAsNew(out Account user);
+            string View(string service, string product, string draft)
+            {
+                var a = new ServiceApplication
+                {
+                    Id = Guid.NewGuid().ToString(), ServiceId = service, ProductNumber = product, Owner = user, Status = 116020001, CreationDate = DateTime.Now,
+                    SubmitDate = DateTime.Now, DraftJson = draft
+                };
+                lock (AppSession.Store)
+                {
+                    a.OrderNumber = "ORD-7" + AppSession.Store.Next().ToString("D5");
+                    a.BackendRequestId = "REQ-" + a.OrderNumber.Substring(4);
+                    AppSession.Store.Applications.Add(a);
+                }
+                app = app.Restart();
+                var menu = app.Do("tap Menu", "tap btnMyApplications", "type searchBar " + a.BackendRequestId, "tap applicationList 1 Details");
+                return app.Do("tap " + Regex.Match(menu, @"\[(\d+)\] stacklayout \(tap\)\s*\n\[\d+\] label ""View""").Groups[1].Value);
+            }
+            Assert.Contains("entryStudentNumber: \"556677\"", View("svc-6605", "109.12.026.001",
+                "{\"name\":\"Mona Khalid\",\"studentNumber\":\"556677\",\"certificateSchoolType\":\"Public school\",\"certificateLevel\":\"Secondary\"}"));
+            Assert.Contains("applicantName: \"Khalid Saeed\"", View("svc-6583", "109.10.009.000", "{\"studentName\":\"Mona Khalid\",\"applicantName\":\"Khalid Saeed\"}"));
+            Assert.Contains("studentNumber: \"778899\"", View("svc-7507", "109.12.008.000",
+                "{\"studentName\":\"Mona Khalid\",\"studentNumber\":\"778899\",\"dateOfBirth\":\"4/12/2001 12:00:00 AM\",\"gender\":\"female\",\"schoolType\":\"Public school\",\"attachments\":[]}"));
+            Assert.Contains("This service is under construction.", View("svc-7475", "109.22.002.000", "{\"educationalInstitutionName\":\"Gulf Institute of Technology\"}"));
+            app.Do("tap btnConfirm");
+        }
+
+        [Fact]
         public void ReceiptOfAPaidApplicationIsOpenedAndSaved()
         {
             var app = SignedIn();

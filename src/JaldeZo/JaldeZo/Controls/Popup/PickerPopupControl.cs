@@ -5,11 +5,12 @@ using Xamarin.Forms;
 
 namespace JaldeZo.Controls.Popup
 {
-    /// <summary>A picker of lookup items (shown by their Name) that marks the chosen one IsSelected and runs OnCompleteCommand with it.</summary>
+    /// <summary>A picker of lookup items (shown by their Name) that marks the chosen one IsSelected and runs OnCompleteCommand with the user's choice.</summary>
     public class PickerPopupControl : Picker
     {
         public static readonly BindableProperty OnCompleteCommandProperty = BindableProperty.Create(nameof(OnCompleteCommand), typeof(ICommand), typeof(PickerPopupControl), null);
         public static readonly BindableProperty IsRequiredProperty = BindableProperty.Create(nameof(IsRequired), typeof(bool), typeof(PickerPopupControl), true);
+        private object _itemBeforeIndex;
 
         public PickerPopupControl()
         {
@@ -20,11 +21,21 @@ namespace JaldeZo.Controls.Popup
                 {
                     item.IsSelected = item == SelectedItem;
                 }
-                if (SelectedItem != null && OnCompleteCommand?.CanExecute(SelectedItem) == true)
+                // The user's choice moves the index first and the item follows; a choice the view model sets moves the item first.
+                if (SelectedItem != null && SelectedItem != _itemBeforeIndex && OnCompleteCommand?.CanExecute(SelectedItem) == true)
                 {
                     OnCompleteCommand.Execute(SelectedItem);
                 }
             };
+        }
+
+        protected override void OnPropertyChanging(string propertyName = null)
+        {
+            base.OnPropertyChanging(propertyName);
+            if (propertyName == nameof(SelectedIndex))
+            {
+                _itemBeforeIndex = SelectedItem;
+            }
         }
 
         public ICommand OnCompleteCommand { get => (ICommand)GetValue(OnCompleteCommandProperty); set => SetValue(OnCompleteCommandProperty, value); }

@@ -24,6 +24,7 @@ namespace JaldeZo.Model.JsonModels
         public string graduateYear { get; set; }
         public string gradeLevelId { get; set; }
         public string comments { get; set; }
+        public string serviceId { get; set; }
         public List<AttachmentJsonModel> attachments { get; set; }
         public List<AttachmentJsonModel> attachment { get; set; }
     }

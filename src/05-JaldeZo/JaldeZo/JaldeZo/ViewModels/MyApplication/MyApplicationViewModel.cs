@@ -413,6 +413,20 @@ namespace JaldeZo.ViewModels.MyApplication
                 case "109.10.008.000":
                     await App.Current.MainPage.Navigation.PushModalAsync(new RegistrationStudentsHomeTrack1(application.ServiceName, application.ApplicationId, isEdit));
                     break;
+                case "109.12.026.001":
+                case "109.12.026.002":
+                    await App.Current.MainPage.Navigation.PushModalAsync(new EquivalenceStep1(application.ServiceName, EquivalenceCategory.EquivalenceSchool, application.ApplicationId));
+                    break;
+                case "109.10.009.000":
+                    await App.Current.MainPage.Navigation.PushModalAsync(new SpecialNeedRegisterationPage(application.ServiceName, application.ApplicationId));
+                    break;
+                case "109.12.008.000":
+                    await App.Current.MainPage.Navigation.PushModalAsync(new StudentAcadmicRecord(application.ServiceName, application.ApplicationId));
+                    break;
+                case "109.22.002.000":
+                case "109.22.002.003":
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Serviceconstruction, ApplicationResource.OK);
+                    break;
             }
             CallApi.Hide();
         }

@@ -887,6 +887,7 @@ namespace JaldeZo.ViewModels
                 zoneId = CertificateEquivalenceUiModel.Zone.ToString(),
                 whomToSubmit = CertificateEquivalenceUiModel.WhomToSubmit,
                 comments = CertificateEquivalenceUiModel.Comments,
+                serviceId = _Serviceid.ToString(),
                 attachments = CertificateEquivalenceUiModel.Attachments,
                 schoolName = CertificateEquivalenceUiModel.SchoolName
 
