@@ -185,7 +185,7 @@ namespace JaldeZo.Tests
                 }
                 app = app.Restart();
                 var menu = app.Do("tap Menu", "tap btnMyApplications", "type searchBar " + a.BackendRequestId, "tap applicationList 1 Details");
-                return app.Do("tap " + Regex.Match(menu, @"\[(\d+)\] stacklayout \(tap\)\s*\n\[\d+\] label ""View""").Groups[1].Value);
+                return app.Do("tap " + (int.Parse(Regex.Match(menu, @"\[(\d+)\] label ""View""").Groups[1].Value) - 1));
             }
             Assert.Contains("entryStudentNumber: \"556677\"", View("svc-6605", "109.12.026.001",
                 "{\"name\":\"Mona Khalid\",\"studentNumber\":\"556677\",\"certificateSchoolType\":\"Public school\",\"certificateLevel\":\"Secondary\"}"));
