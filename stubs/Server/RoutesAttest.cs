@@ -166,7 +166,7 @@ namespace JaldeZo.Server
             r.On("POST", Ms + "/grad-att/api/v1/TeachingStaff", Need.User, c =>
                 Submit(c, "7570", null, Missing(c, "applicantName", "mobileNumber", "idNumber", "Email", "instituteId")
                     ?? (c.Body["attachments"] is JsonArray { Count: > 0 } ? null : "An attachment is required.")));
-            r.On("POST", Ms + "/grad-att/api/v1/Attestations", Need.None, c =>
+            r.On("POST", Ms + "/grad-att/api/v1/Attestations", Need.User, c =>
                 Submit(c, "109.12.002.000", null, Missing(c, "instituteId", "studyLevelId", "majorId", "applicantName"), "Success"));
         }
 
@@ -225,11 +225,15 @@ namespace JaldeZo.Server
         // One of the user's submitted equivalencies (by application number) that no reconsideration names yet.
         static ServiceApplication Reconsiderable(Account user, string number)
         {
-            var a = store.Applications.FirstOrDefault(x => x.Owner == user && IsEquivalency(x) && Number(x).ToString() == number?.Trim());
+            var a = store.Applications.FirstOrDefault(x => x.Owner == user && IsEquivalency(x) && Shows(x, number));
             bool asked = a != null && store.Messages.Any(m => m.Sender == user && (m.Kind == "submit:109.12.025.000" || m.Kind == "submit:7577")
-                && Store.Text(m.Body, "ApplicationId") == number.Trim());
+                && Shows(a, Store.Text(m.Body, "ApplicationId")));
             return asked ? null : a;
         }
+
+        // The numbers an application goes by: the request number My applications shows (REQ-000002), its order number, its digits
+        // (000002, what the app's numeric entry keeps of it) or the bare number.
+        static bool Shows(ServiceApplication a, string number) => (int.TryParse(number?.Trim(), out int n) && n == Number(a)) || Store.Same(a.BackendRequestId, number) || Store.Same(a.OrderNumber, number);
 
         static void MapVerification(Routes r)
         {

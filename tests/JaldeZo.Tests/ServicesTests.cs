@@ -72,6 +72,7 @@ namespace JaldeZo.Tests
                 Assert.StartsWith("REQ-", complaint.BackendRequestId);
                 Assert.Contains(AppSession.Store.Documents, d => (string)d["ApplicationId"] == complaint.Id && (string)d["FileName"] == "evidence.pdf");
             }
+            Assert.Equal("0501234567", Store.Text(LastMessage("ccc-7474").Body, "mobileNumber"));
             screen = app.Do("tap 3");
             Assert.Contains("ServiceConfirmationPage", screen);
             Assert.Contains(complaint.BackendRequestId, screen);
@@ -87,6 +88,7 @@ namespace JaldeZo.Tests
             Assert.Contains("HappinessMeterView", app.Do("tap btnConfirm", "tap btn_submit"));
             Assert.Equal(116020001, Last("109.07.008.000").Status);
             Assert.Equal("When will my equivalency be ready?", Store.Text(LastMessage("ccc-7472").Body, "details"));
+            Assert.Equal("0501234567", Store.Text(LastMessage("ccc-7472").Body, "mobileNumber"));
         }
 
         [Fact]
@@ -102,6 +104,8 @@ namespace JaldeZo.Tests
             Assert.Equal("1,2", Store.Text(body, "beneficaryCategory"));
             Assert.Equal("1", Store.Text(body, "applicationScope"));
             Assert.Equal("2", Store.Text(body, "region"));
+            Assert.Equal("Sara Ahmed Al Mansoori", Store.Text(body, "FullName"));
+            Assert.Equal("784200112345678", Store.Text(body, "EmiratesID"));
             Assert.Equal(116020001, Last("109.07.009.000").Status);
         }
 
@@ -164,6 +168,36 @@ namespace JaldeZo.Tests
             Assert.DoesNotContain("| Draft |", screen);
             Assert.Contains("applicationList: 0 items", app.Do("type searchBar ZZZ-404"));
             Assert.Contains("REQ-000002", app.Do("type searchBar REQ-000002"));
+        }
+
+        [Fact]
+        public void ViewInMyApplicationsOpensTheSchoolEquivalencySpecialNeedsAndAcademicRecord()
+        {
+            var app = SignedInAsNew(out Account user);
+            string View(string service, string product, string draft)
+            {
+                var a = new ServiceApplication
+                {
+                    Id = Guid.NewGuid().ToString(), ServiceId = service, ProductNumber = product, Owner = user, Status = 116020001, CreationDate = DateTime.Now,
+                    SubmitDate = DateTime.Now, DraftJson = draft
+                };
+                lock (AppSession.Store)
+                {
+                    a.OrderNumber = "ORD-7" + AppSession.Store.Next().ToString("D5");
+                    a.BackendRequestId = "REQ-" + a.OrderNumber.Substring(4);
+                    AppSession.Store.Applications.Add(a);
+                }
+                app = app.Restart();
+                var menu = app.Do("tap Menu", "tap btnMyApplications", "type searchBar " + a.BackendRequestId, "tap applicationList 1 Details");
+                return app.Do("tap " + (int.Parse(Regex.Match(menu, @"\[(\d+)\] label ""View""").Groups[1].Value) - 1));
+            }
+            Assert.Contains("entryStudentNumber: \"556677\"", View("svc-6605", "109.12.026.001",
+                "{\"name\":\"Mona Khalid\",\"studentNumber\":\"556677\",\"certificateSchoolType\":\"Public school\",\"certificateLevel\":\"Secondary\"}"));
+            Assert.Contains("applicantName: \"Khalid Saeed\"", View("svc-6583", "109.10.009.000", "{\"studentName\":\"Mona Khalid\",\"applicantName\":\"Khalid Saeed\"}"));
+            Assert.Contains("studentNumber: \"778899\"", View("svc-7507", "109.12.008.000",
+                "{\"studentName\":\"Mona Khalid\",\"studentNumber\":\"778899\",\"dateOfBirth\":\"4/12/2001 12:00:00 AM\",\"gender\":\"female\",\"schoolType\":\"Public school\",\"attachments\":[]}"));
+            Assert.Contains("This service is under construction.", View("svc-7475", "109.22.002.000", "{\"educationalInstitutionName\":\"Gulf Institute of Technology\"}"));
+            app.Do("tap btnConfirm");
         }
 
         [Fact]
