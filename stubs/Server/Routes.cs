@@ -568,6 +568,8 @@ namespace JaldeZo.Server
                 a.DraftJson = draft is JsonValue v && v.TryGetValue(out string text) ? text : draft.ToJsonString();
             }
             var status = int.TryParse(c["status"], out int st) ? st : Store.Draft;
+            // Saved to pay later (116020005), it is pending payment (116020006), the status the app's pages read back.
+            status = status == 116020005 ? 116020006 : status;
             // A draft save after the booking (the EMSAT view models save the draft again) keeps it pending payment.
             a.Status = status == Store.Draft && a.Status == 116020006 ? a.Status : status;
             a.Source = int.TryParse(c["source"], out int source) ? source : 2;

@@ -181,9 +181,11 @@ namespace JaldeZo.Tests
             Assert.Contains("Al Bateen Secondary School", a.DraftJson);
             lock (AppSession.Store)
                 Assert.Contains(AppSession.Store.Documents, d => Store.Text(d, "ApplicationId") == a.Id && Store.Text(d, "FileName") == "emsat-eid.pdf");
-            // Saved to pay later (116020005), it is listed as pending payment.
-            Assert.Contains(a.BackendRequestId + " | Service name | EmSAT Certificate for Non-current Grade 12 Students | Status description | Pending payment",
-                app.Do("tap 4", "tap next_view_Btn", "tap lblAllApplications"));
+            // Saved to pay later (116020005), it is pending payment on its confirmation, in My applications and under its filter.
+            Assert.Contains("applicationStatus \"Pending payment\"", app.Do("tap 4"));
+            Assert.Contains(a.BackendRequestId + " | Pending payment | Service name | EmSAT Certificate for Non-current Grade 12 Students | Status description | Pending payment",
+                app.Do("tap 13", "tap lblAllApplications"));
+            Assert.Contains(a.BackendRequestId, app.Do("pick headerList Pending payment"));
         }
 
         [Fact]
