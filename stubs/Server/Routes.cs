@@ -530,7 +530,7 @@ namespace JaldeZo.Server
             // ServiceCatalogController.GetDraft: ServiceDraftResponse of one of the caller's applications (by id, order or request number).
             On("GET", Api + "/Application/{id}", Need.User, c =>
             {
-                var a = store.Applications.FirstOrDefault(x => (x.Id == c["id"] || x.OrderNumber == c["id"] || x.BackendRequestId == c["id"]) && x.Owner == c.User);
+                var a = store.FindApplication(c.User, c["id"]);
                 return a == null ? Results.NotFound() : Ok(Draft(a));
             });
 

@@ -28,7 +28,7 @@ namespace JaldeZo.Server
 
         static object Root(List<object> list) => new { list, timeStamp = DateTime.Now, status = "success" };
 
-        static ServiceApplication Own(Call c, string id) => store.Applications.FirstOrDefault(a => a.Owner == c.User && (a.Id == id || a.OrderNumber == id || a.BackendRequestId == id));
+        static ServiceApplication Own(Call c, string id) => store.FindApplication(c.User, id);
 
         // The services this area adds to the catalogue, and the attachment configurations their view models ask for by name.
         static void SeedServices()

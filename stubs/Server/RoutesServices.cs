@@ -25,8 +25,7 @@ namespace JaldeZo.Server
         static bool Empty(string s) => string.IsNullOrWhiteSpace(s);
         static IResult Error(int status, string message) => Fail(status, new { ErrorMessage = message, status, reason = message });
 
-        // One of the caller's applications by any number the app holds: its id, order number or request number.
-        static ServiceApplication Own(Call c, string id) => store.Applications.FirstOrDefault(a => id != null && (a.Id == id || a.OrderNumber == id || a.BackendRequestId == id) && a.Owner == c.User);
+        static ServiceApplication Own(Call c, string id) => store.FindApplication(c.User, id);
 
         static void MapCustomerCare(Routes r)
         {

@@ -145,6 +145,12 @@ namespace JaldeZo.Server
                 Same(Text(s, "Id"), key) || Same(Text(s, "ProductNumber"), key) || Text(s, "ServiceCardId") == key);
         }
 
+        // One of the user's applications by any number the app holds: its id, order number or request number.
+        public ServiceApplication FindApplication(Account user, string number)
+        {
+            return number == null ? null : Applications.FirstOrDefault(a => a.Owner == user && (a.Id == number || a.OrderNumber == number || a.BackendRequestId == number));
+        }
+
         public static string Text(JsonObject o, string name)
         {
             var node = o?[name];
