@@ -332,10 +332,29 @@ namespace JaldeZo.Server
                     details[to] = c[from] ?? Store.Text(details, to);
                 }
             }
+            // Previous certificates written back in the new flow's shape (the reverse of LegacyView's), each over the one it was read from.
+            if (list == "PreviousCertList" && data["previousCertificates"] is JsonArray previous)
+            {
+                var written = new JsonArray(items.OfType<JsonObject>().Select((p, i) =>
+                {
+                    var back = (previous.ElementAtOrDefault(i) as JsonObject)?.DeepClone().AsObject() ?? new JsonObject();
+                    foreach (var (from, to) in new[] { ("CertificateTitle", "title"), ("EducationalEstablishment", "educationalInstitute"), ("CountryId", "countryId") })
+                    {
+                        back[to] = Store.Text(p, from) ?? Store.Text(back, to);
+                    }
+                    foreach (var (from, to) in new[] { ("FromYear", "studyStartYear"), ("ToYear", "graduationYear"), ("StudyLevelId", "studyLevelId") })
+                    {
+                        back[to] = int.TryParse(Store.Text(p, from), out int n) ? n : back[to]?.DeepClone();
+                    }
+                    return (JsonNode)back;
+                }).ToArray());
+                data["previousCertificates"] = written;
+            }
             if (list == "Attachments")
             {
                 a.Status = Submitted;
                 a.SubmitDate ??= DateTime.Now;
+                a.BackendRequestId ??= "REQ-" + a.OrderNumber.Substring(4);
             }
             a.DraftJson = data.ToJsonString();
             return Ok(new { status = "success", applicationId = a.OrderNumber, certificateId = Store.Text(item, "CertificateId") });

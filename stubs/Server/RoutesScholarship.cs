@@ -359,7 +359,7 @@ namespace JaldeZo.Server
                 centerArabicName = Name(ce, 1, 2), zoneId = Name(ce, 0, 1), shiftId = Name(sh, 0, 0), shiftEnglishName = Name(sh, 0, 1), shiftArabicName = Name(sh, 0, 2),
                 statusId = a.Status.ToString(), statusEnglishName = Store.Text(status, "En"), statusArabicName = Store.Text(status, "Ar"),
                 score = score == null ? null : Text(score, 1),
-                scoreDetails = score == null ? new object[0] : new object[] { new { subject = Name(s, 0, 1), result = Text(score, 1) } }
+                scoreDetails = score == null ? new object[0] : new object[] { new { score = Text(score, 1), scoreEnglishLabel = Name(s, 0, 1), scoreArabicLabel = Name(s, 0, 2) } }
             };
         }
 

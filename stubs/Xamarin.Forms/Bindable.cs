@@ -201,6 +201,7 @@ namespace Xamarin.Forms
             public string DynamicKey;
             public bool Applying;
             public bool FromStyle;
+            public bool NestedSet;
         }
 
         public static readonly BindableProperty BindingContextProperty = BindableProperty.Create(nameof(BindingContext), typeof(object),
@@ -302,6 +303,12 @@ namespace Xamarin.Forms
             {
                 slot.Applying = was;
             }
+            // A value set by a handler while the binding applied its own is written back once the apply ends, as Xamarin.Forms does.
+            if (!was && slot.NestedSet)
+            {
+                slot.NestedSet = false;
+                slot.Expression?.WriteBack();
+            }
         }
 
         private void SetValueCore(BindableProperty property, object value, bool fromUser)
@@ -338,6 +345,7 @@ namespace Xamarin.Forms
             {
                 slot.Expression.WriteBack();
             }
+            slot.NestedSet |= fromUser && slot.Applying;
             OnPropertyChanged(property.PropertyName);
             property.Changed?.Invoke(this, old, value);
         }

@@ -61,8 +61,9 @@ namespace JaldeZo.Tests
             app.Do("pick haveDisability Yes", "pick disabilityCategory Visual", "pick disabilitySubCategory Low vision",
                 "type disabilityDetails Needs large print", "tap btnContinue");
             app.Do("pick preference1 United Arab Emirates University", "pick uaeuFaculty1 College of Engineering", "pick uaeuMajor1 Civil Engineering",
-                "pick preference2 Higher Colleges of Technology", "pick hctCollegeP2 1", "pick hctStream1P2 Business");
-            Assert.Contains("HappinessMeterView", app.Do("pick hctProgramme1P2 Finance", "tap btnSubmit"));
+                "pick preference2 Higher Colleges of Technology", "pick hctCollegeP2 1", "pick hctStream1P2 Business", "pick hctProgramme1P2 Finance",
+                "pick hctStream2P2 Computer Information Science", "pick hctProgramme2P2 Networking", "pick hctStream3P2 Engineering Technology");
+            Assert.Contains("HappinessMeterView", app.Do("pick hctProgramme3P2 Electrical Engineering Technology", "tap btnSubmit"));
             var (a, data) = Last("109.10.001.000");
             Assert.Equal(Submitted, a.Status);
             Assert.NotNull(a.BackendRequestId);
@@ -75,6 +76,7 @@ namespace JaldeZo.Tests
             var preferences = data["napoStudentPreferenceRequest"] as JsonObject;
             Assert.Equal(new[] { "1", "1", "11", "2", "3", "31" }, new[] { "preference1Id", "uaeuFaculty1Id", "uaeuFacultyProgram1Id", "preference2Id", "hctStream1Id",
                 "hctStreamPrograme1Id" }.Select(x => Store.Text(preferences, x)));
+            Assert.Equal(new[] { "1", "11" }, new[] { "hctStream3Id", "hctStreamPrograme3Id" }.Select(x => Store.Text(preferences, x)));
         }
 
         [Fact]
@@ -120,7 +122,7 @@ namespace JaldeZo.Tests
         public void HomeTrackRegistrationIsSubmittedWithTwoDocuments()
         {
             var app = HomeTrackDraft();
-            app.Do("tap requestList 1", "tap btnEdit", "pick gender Female", "type emiratesId 784201012345671", "tap btnContinue", "tap btnContinue", "tap 8", "tap 8");
+            app.Do("tap requestList 1", "tap btnEdit", "pick gender Female", "tap btnContinue", "tap btnContinue", "tap 8", "tap 8");
             Assert.Contains("studentDocuments is missing.", app.Do("tap 13", "tap btnSubmit"));
             app.Do("tap btnConfirm", "back", "pick 5 Passport copy", "tap 7", "answer Files", "file " + File("edu-passport.jpg"), "tap 11",
                 "pick 5 Emirates ID copy", "tap 7", "answer Files", "file " + File("edu-eid.pdf"), "tap 11", "tap 13");

@@ -87,10 +87,14 @@ namespace JaldeZo.Tests
             Assert.Contains("applicationId \"" + a.BackendRequestId + "\"", screen);
             Assert.Contains("Equivalency of Bachelor's Degree", screen);
             Assert.False(a.ApplicationPaid);
+            // Viewed from In progress, read-only to its last step.
+            var view = SignedIn();
+            Assert.Contains("titeltext \"Equivalency certificate\"", view.Do("back", "tap btn_activeServices", "tap requestList 1", "tap btnView"));
+            Assert.DoesNotContain("btnUpload", view.Do("tap btnContinue", "tap 13"));
         }
 
         [Fact]
-        public void SchoolCertificateEquivalencyChecksTheApplicantsFields()
+        public void MastersEquivalencyChecksTheApplicantsFieldsThenIsViewedAsTheMasters()
         {
             var app = SignedIn();
             Assert.Contains("Please enter Student number", app.Do("pick VerticalServiceLayout Equivalency of Master's Degree", "tap btn_startservice", "tap btnContinue"));
@@ -98,6 +102,14 @@ namespace JaldeZo.Tests
                 "pick pickerGender 2", "type entryContactNo 1234567");
             Assert.Contains("Please enter a valid mobile number.", app.Do("tap btnContinue"));
             Assert.Contains("EquivalenceStep2", app.Do("tap btnConfirm", "type entryContactNo 0501234567", "tap btnContinue"));
+            app.Do("type 4 Al Noor School", "type 6 Jordan", "pick 8 2", "tap 13", "type entryWhomToSubmit University of Sharjah", "type entryGraduateYear 2022",
+                "type entryCertificateName Secondary School Certificate", "tap btnSecondary", "type entryCertificateSchoolName Al Noor School", "pick pickerGradeLevel 12", "tap btnForStudy", "pick pickerPickUp 1",
+                "tap btnUpload", "answer Files", "file " + Files(app)[0]);
+            Assert.Contains("Your request number is", app.Do("tap btnContinue"));
+            // Viewed from My applications as the Master's, with no Submit.
+            var view = SignedIn();
+            Assert.Contains("titeltext \"Certificate equivalency - General education\"", view.Do("back", "tap Menu", "tap btnMyApplications", "tap applicationList 1 Details", "tap View"));
+            Assert.DoesNotContain("btnContinue", view.Do("tap btnContinue", "tap 13"));
         }
 
         [Fact]

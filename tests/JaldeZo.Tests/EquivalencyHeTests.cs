@@ -198,6 +198,15 @@ namespace JaldeZo.Tests
             }
         }
 
+        [Fact]
+        public void EquivalencyAndAttestationDraftIsReopenedWithItsConcentration()
+        {
+            var app = AtService("Equivalency and Attestation Request", out _, out _);
+            app.Do("tap btn_startservice", "pick studyType 1", "pick institute 1", "pick studyLevel 1", "pick major 2", "pick subMajor 1", "tap btn_SaveAsDraft",
+                "tap btnConfirm", "tap btnClose", "tap btnConfirm", "back", "tap Menu", "tap btnMyApplications");
+            Assert.Contains("picker subMajor \"Concentration\": \"Robotics\"", app.Do("tap applicationList 1 Details", "tap Edit"));
+        }
+
         // A draft of the new flow (certificate, two previous certificates) as the older flow reads it, the user signed in.
         static AppSession SignedInWithDraft(out ServiceApplication draft)
         {
@@ -206,6 +215,7 @@ namespace JaldeZo.Tests
             lock (AppSession.Store)
             {
                 draft.Status = Store.Draft;
+                draft.BackendRequestId = null;
                 draft.DraftJson = new JsonObject
                 {
                     ["applicantFullName"] = "Mariam Salem", ["eidNumber"] = "784-2001-1234567-8", ["mobileCode"] = "971", ["mobileNumber"] = "1234567", ["dateOfBirth"] = "1995-05-01",
@@ -244,6 +254,9 @@ namespace JaldeZo.Tests
             {
                 var data = JsonNode.Parse(a.DraftJson);
                 Assert.Equal(RoutesEquivalency.Submitted, a.Status);
+                Assert.Equal("REQ-" + a.OrderNumber.Substring(4), a.BackendRequestId);
+                // The edited previous certificate is also what the new flow's pages read.
+                Assert.Equal("General Secondary Certificate", (string)data["previousCertificates"][0]["title"]);
                 Assert.Equal("Bachelor of Structural Engineering", (string)data["certificateDetails"]["title"]);
                 Assert.Equal("General Secondary Certificate", (string)data["PreviousCertList"][0]["CertificateTitle"]);
                 Assert.Equal(new[] { "degree.pdf", "transcript.pdf" }, data["Attachments"].AsArray().Select(x => (string)x["FileType"]));

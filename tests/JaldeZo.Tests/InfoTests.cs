@@ -87,8 +87,13 @@ namespace JaldeZo.Tests
         public void TheCardShowsItsNumberOfUsersToASignedInUser()
         {
             var app = SignedIn();
-            app.Do("tap btn_allservice", "pick VerticalServiceLayout Student Graduation Attestation");
-            Assert.Matches(@"webView: ""\d+""", app.Do("tap row_numberOfUsers"));
+            app.Do("tap btn_allservice");
+            // The special-needs and academic-record counters share their paths with those services' {id} routes.
+            foreach (var card in new[] { "Student Graduation Attestation", "Registration of Students with Special Needs", "Student Academic Record" })
+            {
+                Assert.Matches(@"webView: ""\d+""", app.Do("pick VerticalServiceLayout " + card, "tap row_numberOfUsers"));
+                app.Do("back", "back");
+            }
         }
 
         [Fact]

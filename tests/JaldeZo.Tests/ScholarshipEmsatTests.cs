@@ -216,6 +216,7 @@ namespace JaldeZo.Tests
             Assert.Contains("== EMSATScheduleExam ==", screen);
             Assert.Contains("\"English\"", screen);
             Assert.Contains("\"2027-02-20\"", screen);
+            Assert.Contains("\"English | 1650\"", screen);
             Assert.Contains("\"Morning 08:00\"", screen);
             Assert.Equal(116020006, Last("109.10.020.000").Status);
         }

@@ -1796,7 +1796,11 @@ namespace JaldeZo.ViewModels
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-
+                            var Result = await EnrollStudentsInPublicHEIController.GetHCTPrograms(EnrollStudentsIPHEIModel.HCTCollege, EnrollStudentsIPHEIModel.HCTDivision3);
+                            if (Result.list.Count > 0)
+                            {
+                                HCTMajorList2 = new ObservableCollection<LookUpData>(Result.list);
+                            }
                         });
                     }
                 }

@@ -286,6 +286,10 @@ namespace JaldeZo.ViewModels
                 }
                 else if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.EquivalenceCertificates).ToString())
                 {
+                    await Navigation.PushModalAsync(new EquivalenceStep1(Request_Name, EquivalenceCategory.AtteStationSchool, id));
+                }
+                else if (ServiceId == ((int)LocalServiceEnum.EquivalenceClassTransfer).ToString())
+                {
                     await Navigation.PushModalAsync(new EquivalenceStep1(Request_Name, EquivalenceCategory.EquivalenceSchool, id));
                 }
                 else if (ServiceId == ((int)MobileSettingEnum.ServiceSetting.StudentAcadmicRecord).ToString())

@@ -739,7 +739,14 @@ namespace JaldeZo.ViewModels
           {
             Device.BeginInvokeOnMainThread(async () =>
             {
-               });
+              var responseURLsList =
+                  await EnrollStudentsInPublicHEIController.GetHCTPrograms(EnrollStudentsIPHEIModel.HCTCollege,
+                      EnrollStudentsIPHEIModel.HCTDivision3);
+              if (responseURLsList.list.Count > 0)
+              {
+                HCTMajorList2P3 = new ObservableCollection<LookUpData>(responseURLsList.list);
+              }
+            });
           }
           
         }

@@ -414,8 +414,10 @@ namespace JaldeZo.ViewModels.MyApplication
                     await App.Current.MainPage.Navigation.PushModalAsync(new RegistrationStudentsHomeTrack1(application.ServiceName, application.ApplicationId, isEdit));
                     break;
                 case "109.12.026.001":
-                case "109.12.026.002":
                     await App.Current.MainPage.Navigation.PushModalAsync(new EquivalenceStep1(application.ServiceName, EquivalenceCategory.EquivalenceSchool, application.ApplicationId));
+                    break;
+                case "109.12.026.002":
+                    await App.Current.MainPage.Navigation.PushModalAsync(new EquivalenceStep1(application.ServiceName, EquivalenceCategory.AtteStationSchool, application.ApplicationId));
                     break;
                 case "109.10.009.000":
                     await App.Current.MainPage.Navigation.PushModalAsync(new SpecialNeedRegisterationPage(application.ServiceName, application.ApplicationId));

@@ -269,6 +269,7 @@ namespace JaldeZo.ViewModels
                 }
 
                 _selectedSubMajor = value;
+                NotifyPropertyChanged("SelectedSubMajor");
             }
         }
 

@@ -384,6 +384,10 @@ namespace JaldeZo.ViewModels {
 
                     if (EnrollStudentsIPHEIModel.HCTDivision3 != null) {
                         Device.BeginInvokeOnMainThread(async () => {
+                            LookUpModel HCTMajors = await EnrollStudentsInPublicHEIController.GetHCTPrograms(EnrollStudentsIPHEIModel.HCTCollege, EnrollStudentsIPHEIModel.HCTDivision3);
+                            if (HCTMajors.list.Count > 0) {
+                                HCTMajorList2P2 = new ObservableCollection<LookUpData>(HCTMajors.list);
+                            }
                         });
                     }
                 } else {
