@@ -38,9 +38,9 @@ namespace JaldeZo.Server
         }
 
         // Maps a handler that runs under the store's lock; without the token `need` asks for it answers 401.
-        public void On(string method, string path, Need need, Func<Call, IResult> handler)
+        public IEndpointConventionBuilder On(string method, string path, Need need, Func<Call, IResult> handler)
         {
-            app.MapMethods(path, new[] { method }, async http =>
+            return app.MapMethods(path, new[] { method }, async http =>
             {
                 var call = new Call { Request = http.Request, Body = await ReadBody(http.Request) };
                 if (call.Body == null)
@@ -470,7 +470,8 @@ namespace JaldeZo.Server
                 timeStamp = DateTime.Now, status = "success"
             }));
 
-            // CallApi.GetNumberOfUser: how many people applied for the services behind that counter (seed "numberOfUsers").
+            // CallApi.GetNumberOfUser: how many people applied for the services behind that counter (seed "numberOfUsers"); it goes
+            // before a service's own GET .../{name}/{id}, which matches the same path.
             On("GET", Ms + "/{service}/api/v1/{name}/numberOfUsers", Need.Token, c =>
             {
                 var products = store.Seed["numberOfUsers"]?[c["name"]]?.AsArray().Select(p => (string)p).ToList();
@@ -479,7 +480,7 @@ namespace JaldeZo.Server
                     numberOfUsers = store.Applications.Where(a => products.Contains(a.ProductNumber)).Select(a => a.Owner).Distinct().Count(),
                     timeStamp = DateTime.Now, status = "success"
                 });
-            });
+            }).WithOrder(-1);
 
             // FavoriteController: the caller's favourite services; Url holds the service's product number.
             On("GET", Api + "/UserFavoritePage/GetFavoriteServices", Need.User, c => Ok(store.Favorites.Where(f => f.Owner == c.User)

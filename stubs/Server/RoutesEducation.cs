@@ -142,11 +142,11 @@ namespace JaldeZo.Server
             // Special-needs registration (SpecialNeedRegisterationWebRequest): stored, viewed and edited by request number.
             r.On("POST", Ms + "/spc-adm/api/v1/SpecialNeedAdmission", Need.User, c => Result(store, c, "109.10.009.000", "studentName", "applicantName"));
             r.On("PUT", Ms + "/spc-adm/api/v1/SpecialNeedAdmission", Need.User, c => Change(store, c, Find(c.Body, "requestId") ?? Find(c.Body, "id")));
-            r.On("GET", Ms + "/spc-adm/api/v1/SpecialNeedAdmission/{id:regex(^(?!numberOfUsers$))}", Need.User, c => View(store, c, "specialNeedAdmissionDetails"));
+            r.On("GET", Ms + "/spc-adm/api/v1/SpecialNeedAdmission/{id}", Need.User, c => View(store, c, "specialNeedAdmissionDetails"));
 
-            // Student academic record (TWIMC sequence). The {id} routes leave .../numberOfUsers to the counter (Routes.cs).
+            // Student academic record (TWIMC sequence).
             r.On("POST", Ms + "/twimc-seq/api/v1/TWIMCSequence", Need.User, c => Receive(store, c, "109.12.008.000", "studentName", "whomToSubmit"));
-            r.On("GET", Ms + "/twimc-seq/api/v1/TWIMCSequence/{id:regex(^(?!numberOfUsers$))}", Need.User, c => View(store, c, "twimcSequence"));
+            r.On("GET", Ms + "/twimc-seq/api/v1/TWIMCSequence/{id}", Need.User, c => View(store, c, "twimcSequence"));
 
             // HE-institution licence and its renewal: the application with its attachments.
             r.On("POST", Ms + "/lice-inst/api/v1/Licensure", Need.User, c => Receive(store, c, "109.22.002.000", "educationalInstitutionName", "applicantName"));

@@ -63,6 +63,14 @@ namespace JaldeZo.Tests
             return app.Do("tap 4", "file " + files[0], "tap 8", "file " + files[1], "tap CheckBox_Condition", "tap btn_continue");
         }
 
+        // The school certificate request's steps 2 and 3, up to its first upload's file.
+        static readonly string[] SchoolAndCertificate =
+        {
+            "type 4 Al Noor School", "type 6 Jordan", "pick 8 2", "tap 13", "type entryWhomToSubmit University of Sharjah", "type entryGraduateYear 2022",
+            "type entryCertificateName Secondary School Certificate", "tap btnSecondary", "type entryCertificateSchoolName Al Noor School",
+            "pick pickerGradeLevel 12", "tap btnForStudy", "pick pickerPickUp 1", "tap btnUpload", "answer Files"
+        };
+
         [Fact]
         public void SchoolCertificateEquivalencyIsSubmittedWithItsAttachments()
         {
@@ -70,10 +78,8 @@ namespace JaldeZo.Tests
             var files = Files(app);
             app.Do("pick VerticalServiceLayout Equivalency of Bachelor's Degree", "tap btn_startservice", "type entryStudentNumber 784123", "type entryFatherName Ahmed",
                 "type entryContactNo 0501234567", "pick dateofBirthEntry 2005-03-04", "pick pickerNationality 2", "pick pickerGender 2", "tap btnContinue");
-            app.Do("type 4 Al Noor School", "type 6 Jordan", "pick 8 2", "tap 13", "type entryWhomToSubmit University of Sharjah", "type entryGraduateYear 2022",
-                "type entryCertificateName Secondary School Certificate", "tap btnSecondary", "type entryCertificateSchoolName Al Noor School",
-                "pick pickerGradeLevel 12", "tap btnForStudy", "pick pickerPickUp 1", "tap btnUpload", "answer Files", "file " + files[0],
-                "tap btnUpload", "answer Gallery", "file " + files[1]);
+            app.Do(SchoolAndCertificate);
+            app.Do("file " + files[0], "tap btnUpload", "answer Gallery", "file " + files[1]);
             var screen = app.Do("tap btnContinue");
             var a = Last(x => x.ServiceId == "svc-6605");
             Assert.Contains("Your request number is: " + a.BackendRequestId, screen);
@@ -102,9 +108,8 @@ namespace JaldeZo.Tests
                 "pick pickerGender 2", "type entryContactNo 1234567");
             Assert.Contains("Please enter a valid mobile number.", app.Do("tap btnContinue"));
             Assert.Contains("EquivalenceStep2", app.Do("tap btnConfirm", "type entryContactNo 0501234567", "tap btnContinue"));
-            app.Do("type 4 Al Noor School", "type 6 Jordan", "pick 8 2", "tap 13", "type entryWhomToSubmit University of Sharjah", "type entryGraduateYear 2022",
-                "type entryCertificateName Secondary School Certificate", "tap btnSecondary", "type entryCertificateSchoolName Al Noor School", "pick pickerGradeLevel 12", "tap btnForStudy", "pick pickerPickUp 1",
-                "tap btnUpload", "answer Files", "file " + Files(app)[0]);
+            app.Do(SchoolAndCertificate);
+            app.Do("file " + Files(app)[0]);
             Assert.Contains("Your request number is", app.Do("tap btnContinue"));
             // Viewed from My applications as the Master's, with no Submit.
             var view = SignedIn();
