@@ -287,14 +287,14 @@ namespace JaldeZo.Server
             var years = Math.Max(end - start, 1);
             d["CertificateList"] = new JsonArray(new JsonObject
             {
-                ["CertificateId"] = "1", ["applicationId"] = a.OrderNumber, ["CertificateName"] = T(cd, "title"), ["CertIssueInstitue"] = T(cd, "instituteName"), ["CountryId"] = T(cd, "studyCountryId"),
+                ["CertificateId"] = "1", ["applicationId"] = a.OrderNumber, ["CertificateName"] = T(cd, "title"), ["CertIssueInstitue"] = T(cd, "instituteName"), ["CountryId"] = PlainCountry(T(cd, "studyCountryId")),
                 ["Major"] = T(cd, "major"), ["Specialization"] = T(cd, "specialization"), ["YearOfStartStudy"] = T(cd, "studyStartDate"), ["GraduationYear"] = T(cd, "graduationYear"), ["CountOfCreditHours"] = T(cd, "noofHours"),
                 ["CertificateLevelId"] = T(cd, "studyLevelId"), ["NoOfYears"] = years.ToString(), ["NoOfSemesters"] = (2 * years).ToString()
             });
             d["PreviousCertList"] = new JsonArray((d["previousCertificates"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select((p, i) => (JsonNode)new JsonObject
             {
                 ["PreviousCertificateId"] = (i + 1).ToString(), ["applicationId"] = a.OrderNumber, ["CertificateTitle"] = T(p, "title"), ["EducationalEstablishment"] = T(p, "educationalInstitute"),
-                ["FromYear"] = T(p, "studyStartYear"), ["ToYear"] = T(p, "graduationYear"), ["StudyLevelId"] = T(p, "studyLevelId"), ["CountryId"] = T(p, "countryId")
+                ["FromYear"] = T(p, "studyStartYear"), ["ToYear"] = T(p, "graduationYear"), ["StudyLevelId"] = T(p, "studyLevelId"), ["CountryId"] = PlainCountry(T(p, "countryId"))
             }).ToArray());
             return d;
         }
@@ -338,10 +338,11 @@ namespace JaldeZo.Server
                 var written = new JsonArray(items.OfType<JsonObject>().Select((p, i) =>
                 {
                     var back = (previous.ElementAtOrDefault(i) as JsonObject)?.DeepClone().AsObject() ?? new JsonObject();
-                    foreach (var (from, to) in new[] { ("CertificateTitle", "title"), ("EducationalEstablishment", "educationalInstitute"), ("CountryId", "countryId") })
+                    foreach (var (from, to) in new[] { ("CertificateTitle", "title"), ("EducationalEstablishment", "educationalInstitute") })
                     {
                         back[to] = Store.Text(p, from) ?? Store.Text(back, to);
                     }
+                    back["countryId"] = ConfigCountry(Store.Text(p, "CountryId")) ?? Store.Text(back, "countryId");
                     foreach (var (from, to) in new[] { ("FromYear", "studyStartYear"), ("ToYear", "graduationYear"), ("StudyLevelId", "studyLevelId") })
                     {
                         back[to] = int.TryParse(Store.Text(p, from), out int n) ? n : back[to]?.DeepClone();
@@ -360,6 +361,11 @@ namespace JaldeZo.Server
             return Ok(new { status = "success", applicationId = a.OrderNumber, certificateId = Store.Text(item, "CertificateId") });
         }
 
-        static bool Same(string a, string b) => Store.Same(a, b) || Guid.TryParse(b, out var g) && Store.Same(a, g.ToString("N").TrimStart('0'));
+        static bool Same(string a, string b) => Store.Same(a, b) || Store.Same(a, PlainCountry(b));
+
+        // A country as the Configuration list (the new flow) gives it, a GUID ending in its number, and as the equivalency lookups (the older flow) do, the number alone.
+        static string PlainCountry(string id) => Guid.TryParse(id, out var g) ? g.ToString("N").TrimStart('0') : id;
+
+        static string ConfigCountry(string id) => int.TryParse(id, out var n) ? new Guid(n.ToString("D32")).ToString() : id;
     }
 }

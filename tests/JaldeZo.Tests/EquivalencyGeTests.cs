@@ -113,8 +113,13 @@ namespace JaldeZo.Tests
             Assert.Contains("Your request number is", app.Do("tap btnContinue"));
             // Viewed from My applications as the Master's, with no Submit.
             var view = SignedIn();
-            Assert.Contains("titeltext \"Certificate equivalency - General education\"", view.Do("back", "tap Menu", "tap btnMyApplications", "tap applicationList 1 Details", "tap View"));
-            Assert.DoesNotContain("btnContinue", view.Do("tap btnContinue", "tap 13"));
+            var screen = view.Do("back", "tap Menu", "tap btnMyApplications", "tap applicationList 1 Details", "tap View");
+            Assert.Contains("titeltext \"Certificate equivalency - General education\"", screen);
+            Assert.Contains("lblNationality \"Egypt\"", screen);
+            screen = view.Do("tap btnContinue", "tap 13");
+            Assert.DoesNotContain("btnContinue", screen);
+            Assert.Contains("btnForStudy \"For study\" (o)", screen);
+            Assert.Contains("lblPickUp \"School of the student\"", screen);
         }
 
         [Fact]

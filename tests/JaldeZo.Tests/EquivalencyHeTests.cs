@@ -207,6 +207,9 @@ namespace JaldeZo.Tests
             Assert.Contains("picker subMajor \"Concentration\": \"Robotics\"", app.Do("tap applicationList 1 Details", "tap Edit"));
         }
 
+        // Countries as the new flow stores them (the Configuration list's ids).
+        const string Egypt = "00000000-0000-0000-0000-000000000002", Jordan = "00000000-0000-0000-0000-000000000004";
+
         // A draft of the new flow (certificate, two previous certificates) as the older flow reads it, the user signed in.
         static AppSession SignedInWithDraft(out ServiceApplication draft)
         {
@@ -219,11 +222,11 @@ namespace JaldeZo.Tests
                 draft.DraftJson = new JsonObject
                 {
                     ["applicantFullName"] = "Mariam Salem", ["eidNumber"] = "784-2001-1234567-8", ["mobileCode"] = "971", ["mobileNumber"] = "1234567", ["dateOfBirth"] = "1995-05-01",
-                    ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = "2", ["studyLevelId"] = 3,
+                    ["certificateDetails"] = new JsonObject { ["title"] = "Bachelor of Civil Engineering", ["instituteName"] = "Alexandria University", ["studyCountryId"] = Egypt, ["studyLevelId"] = 3,
                         ["major"] = "Civil Engineering", ["specialization"] = "Structures", ["studyStartDate"] = "2015", ["graduationYear"] = "2019", ["noofHours"] = "140" },
                     ["previousCertificates"] = new JsonArray(
-                        new JsonObject { ["countryId"] = "2", ["educationalInstitute"] = "Cairo School", ["title"] = "Secondary Certificate", ["studyLevelId"] = 30, ["studyStartYear"] = 2011, ["graduationYear"] = 2015 },
-                        new JsonObject { ["countryId"] = "4", ["educationalInstitute"] = "Amman Institute", ["title"] = "Diploma", ["studyLevelId"] = 4, ["studyStartYear"] = 2013, ["graduationYear"] = 2014 })
+                        new JsonObject { ["countryId"] = Egypt, ["educationalInstitute"] = "Cairo School", ["title"] = "Secondary Certificate", ["studyLevelId"] = 30, ["studyStartYear"] = 2011, ["graduationYear"] = 2015 },
+                        new JsonObject { ["countryId"] = Jordan, ["educationalInstitute"] = "Amman Institute", ["title"] = "Diploma", ["studyLevelId"] = 4, ["studyStartYear"] = 2013, ["graduationYear"] = 2014 })
                 }.ToJsonString();
             }
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Demo@1234", "tap btn_login");
@@ -237,11 +240,13 @@ namespace JaldeZo.Tests
             Assert.Contains("\"Mariam Salem\"", app.Do("tap btn_activeServices", "tap requestList 1", "tap btnView"));
             // Edit keeps step 1 read-only (nothing saves it) and moves on.
             Assert.Contains("entry StudentName: \"Mariam Salem\" (Name) (disabled)", app.Do("back", "tap requestList 1", "tap btnEdit"));
-            Assert.Contains("\"Alexandria University\"", app.Do("tap btnContinue", "tap ListLayout 1 View", "tap btnCancel"));
+            var screen = app.Do("tap btnContinue", "tap ListLayout 1 View", "tap btnCancel");
+            Assert.Contains("\"Alexandria University\"", screen);
+            Assert.Contains("pickerCountry \"Country of study for the certificate\": \"Egypt\"", screen);
             app.Do("type entryCertificateName Bachelor of Structural Engineering", "pick pickerCountry 1", "pick pickerExamCountry 2", "pick pickerStudyArea 1",
                 "pick pickerStudyType 1", "pick pickerSponsoredBy 1", "tap btnPublic", "tap btnContinue", "tap btnConfirm");
             Assert.Contains("TransferHourListLayout: 2 items", app.Do("tap btnContinue"));
-            app.Do("tap TransferHourListLayout 1 View", "type entryCertificateTitle General Secondary Certificate");
+            Assert.Contains("pickerCountry \"Country\": \"Egypt\"", app.Do("tap TransferHourListLayout 1 View", "type entryCertificateTitle General Secondary Certificate"));
             Assert.Contains("The draft has been saved.", app.Do("tap btnSave"));
             Assert.Contains("\"Amman Institute\"", app.Do("tap btnConfirm", "tap btnHideDetails", "tap TransferHourListLayout 2 View"));
             app.Do("tap btnContinue", "tap btnConfirm", "tap 5");
@@ -257,6 +262,7 @@ namespace JaldeZo.Tests
                 Assert.Equal("REQ-" + a.OrderNumber.Substring(4), a.BackendRequestId);
                 // The edited previous certificate is also what the new flow's pages read.
                 Assert.Equal("General Secondary Certificate", (string)data["previousCertificates"][0]["title"]);
+                Assert.Equal(new[] { Egypt, Jordan }, data["previousCertificates"].AsArray().Select(x => (string)x["countryId"]));
                 Assert.Equal("Bachelor of Structural Engineering", (string)data["certificateDetails"]["title"]);
                 Assert.Equal("General Secondary Certificate", (string)data["PreviousCertList"][0]["CertificateTitle"]);
                 Assert.Equal(new[] { "degree.pdf", "transcript.pdf" }, data["Attachments"].AsArray().Select(x => (string)x["FileType"]));
