@@ -172,6 +172,7 @@ namespace JaldeZo.ViewModels.MyApplication
             {
                 ShowSearchList = false;
                 MyApplicationList = new ObservableCollection<MyApplicationUIModel>(tempSearchApplications);
+                IsEmpty = MyApplicationList.Count == 0;
                 return;
             }
             ShowSearchList = true;
@@ -308,6 +309,7 @@ namespace JaldeZo.ViewModels.MyApplication
             }
             catch (Exception ex)
             {
+                CallApi.Hide();
                 CommonUtils.ReportException(ex);
             }
         }
@@ -352,6 +354,7 @@ namespace JaldeZo.ViewModels.MyApplication
                     var result = await ServiceCatalogController.GetDraft(application.ApplicationId);
                     if (result == null || string.IsNullOrEmpty(result.DraftJson))
                     {
+                        CallApi.Hide();
                         return;
                     }
                     EquivalencyHESubmitJsonModel equivalencyHESubmitJsonModel = JsonConvert.DeserializeObject<EquivalencyHESubmitJsonModel>(result.DraftJson);
@@ -598,6 +601,7 @@ namespace JaldeZo.ViewModels.MyApplication
             }
             catch (Exception ex)
             {
+                CallApi.Hide();
                 CommonUtils.ReportException(ex);
             }
         }
