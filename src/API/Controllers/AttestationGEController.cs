@@ -23,7 +23,7 @@ namespace JaldeZo.API.Controllers
 				var response = await client.ExecuteGetAsync<AttestationLookupModel>(request);
 
 				if (response.StatusCode == HttpStatusCode.Unauthorized)
-					await AccountController.Run(() => GetAttestationLookups(), retryCount: 1,
+					return await AccountController.Run(() => GetAttestationLookups(), retryCount: 1,
 						timeToWait: TimeSpan.FromSeconds(5));
 
 				if (response.ResponseStatus == ResponseStatus.Error)
@@ -50,7 +50,7 @@ namespace JaldeZo.API.Controllers
 				var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
 				if (response.StatusCode == HttpStatusCode.Unauthorized)
-					await AccountController.Run(() => SubmitAttestation(model), retryCount: 1,
+					return await AccountController.Run(() => SubmitAttestation(model), retryCount: 1,
 						timeToWait: TimeSpan.FromSeconds(5));
 
 				if (response.ResponseStatus == ResponseStatus.Error)
@@ -87,7 +87,7 @@ namespace JaldeZo.API.Controllers
 				var response = await client.ExecuteAsync<ReceiveJsonModel>(request);
 
 				if (response.StatusCode == HttpStatusCode.Unauthorized)
-					await AccountController.Run(() => UpdateApplication(model), retryCount: 1,
+					return await AccountController.Run(() => UpdateApplication(model), retryCount: 1,
 						timeToWait: TimeSpan.FromSeconds(5));
 
 
