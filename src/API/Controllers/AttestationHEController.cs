@@ -23,7 +23,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<AttestationHELookups>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => GetAttestationHELookups(), retryCount: 1,
+                    return await AccountController.Run(() => GetAttestationHELookups(), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -52,7 +52,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => GetStudyLevels(institutesId), retryCount: 1,
+                    return await AccountController.Run(() => GetStudyLevels(institutesId), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -73,7 +73,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => GetMajors(instituteId, studyLevelId), retryCount: 1,
+                    return await AccountController.Run(() => GetMajors(instituteId, studyLevelId), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -96,7 +96,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => GetConcentrates(instituteId, studyLevelId, majorId),
+                    return await AccountController.Run(() => GetConcentrates(instituteId, studyLevelId, majorId),
                         retryCount: 1, timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -118,7 +118,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => SubmitAttestation(model), retryCount: 1,
+                    return await AccountController.Run(() => SubmitAttestation(model), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -140,7 +140,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => UpdateAttestation(model), retryCount: 1,
+                    return await AccountController.Run(() => UpdateAttestation(model), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
@@ -161,7 +161,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<AttestationHE_SubmitModel>(request);
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(() => GetAttestationDetails(attestationId), retryCount: 1,
+                    return await AccountController.Run(() => GetAttestationDetails(attestationId), retryCount: 1,
                         timeToWait: TimeSpan.FromSeconds(5));
 
                 if (!response.IsSuccessful)
