@@ -19,7 +19,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<CCCCheckProfileResponseModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => CheckProfileIsComplete(fullName, mobileNumber, emiratesID), retryCount: 1,
+                return await AccountController.Run(() => CheckProfileIsComplete(fullName, mobileNumber, emiratesID), retryCount: 1,
                     timeToWait: TimeSpan.FromSeconds(5));
 
 
@@ -43,7 +43,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<CCCUpdateProfileResponseModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => UpdateCCCProfile(customerID, genderID, nationalityID, emirateID), retryCount: 1, timeToWait: TimeSpan.FromSeconds(5));
+                return await AccountController.Run(() => UpdateCCCProfile(customerID, genderID, nationalityID, emirateID), retryCount: 1, timeToWait: TimeSpan.FromSeconds(5));
 
 
             if (response.ResponseStatus == ResponseStatus.Error)
@@ -82,7 +82,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => PostSuggestion(model), retryCount: 1,
+                return await AccountController.Run(() => PostSuggestion(model), retryCount: 1,
                     timeToWait: TimeSpan.FromSeconds(5));
 
             if (response.ResponseStatus == ResponseStatus.Error)
@@ -105,7 +105,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => AddInquiry(model), retryCount: 1,
+                return await AccountController.Run(() => AddInquiry(model), retryCount: 1,
                     timeToWait: TimeSpan.FromSeconds(5));
 
 
@@ -135,7 +135,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => AddComplaint(model), retryCount: 1,
+                return await AccountController.Run(() => AddComplaint(model), retryCount: 1,
                     timeToWait: TimeSpan.FromSeconds(5));
 
             if (response.ResponseStatus == ResponseStatus.Error)
@@ -164,7 +164,7 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<CCCLookupsJsonModel>(request);
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => GetCCCLookups(), retryCount: 1,
+                return await AccountController.Run(() => GetCCCLookups(), retryCount: 1,
                     timeToWait: TimeSpan.FromSeconds(5));
 
             if (response.ResponseStatus == ResponseStatus.Error)
