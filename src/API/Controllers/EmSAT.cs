@@ -32,7 +32,7 @@ namespace JaldeZo.API.Controllers
                 var response =
                     await client.ExecuteGetAsync<IssueEmsatCertificateNonCurrentGrade12LookUpsModel_v2>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(GetIssueEmsatCertificateNonCurrentGrade12Lookups);
+                    return await AccountController.Run(GetIssueEmsatCertificateNonCurrentGrade12Lookups);
 
                 if (response.ResponseStatus == ResponseStatus.Error) throw new ConnectionErrorException();
 
@@ -56,7 +56,7 @@ namespace JaldeZo.API.Controllers
                 var request = new RestRequest("/EMSATPesPrinting/submit").AddJsonBody(model);
                 var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(async () =>
+                    return await AccountController.Run(async () =>
                         await SubmitEmsatCertificateNonCurrentGrade12JsonModel(model));
 
                 if (response.ResponseStatus == ResponseStatus.Error) throw new ConnectionErrorException();
@@ -89,7 +89,7 @@ namespace JaldeZo.API.Controllers
                     .AddParameter("application/json", model.Serialize(), ParameterType.RequestBody);
                 var response = await client.ExecuteAsync<ReceiveJsonModel>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(async () =>
+                    return await AccountController.Run(async () =>
                         await UpdateEmsatCertificateNonCurrentGrade12JsonModel(model));
 
                 if (response.ResponseStatus == ResponseStatus.Error) throw new ConnectionErrorException();
@@ -122,7 +122,7 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetSubjectsLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetExamSubjectsLookup(emirateId, email));
+                return await AccountController.Run(async () => await GetExamSubjectsLookup(emirateId, email)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -143,7 +143,7 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetDatesLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}/subjectId/{subjectId}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetExamDatesLookup(emirateId, email, subjectId));
+                return await AccountController.Run(async () => await GetExamDatesLookup(emirateId, email, subjectId)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -163,7 +163,7 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetZonesLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}");
             var response = await client.ExecuteGetAsync<List<EmsatExamLookupResponse>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetExamZonesLookup(emirateId, email));
+                return await AccountController.Run(async () => await GetExamZonesLookup(emirateId, email)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -184,8 +184,8 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetCentersLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}/subjectId/{subjectId}/dateId/{dateId}/zoneId/{zoneId}");
             var response = await client.ExecuteGetAsync<List<EmsatExamLookupResponse>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () =>
-                    await GetCentersLookup(emirateId, email, subjectId, zoneId, dateId));
+                return await AccountController.Run(async () =>
+                    await GetCentersLookup(emirateId, email, subjectId, zoneId, dateId)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -206,8 +206,8 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetShiftsLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}/subjectId/{subjectId}/dateId/{dateId}/centerId/{ceneterId}");
             var response = await client.ExecuteGetAsync<List<EmsatExamLookupResponse>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () =>
-                    await GetShiftsLookup(emirateId, email, subjectId, dateId, ceneterId));
+                return await AccountController.Run(async () =>
+                    await GetShiftsLookup(emirateId, email, subjectId, dateId, ceneterId)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -227,7 +227,7 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetSubjectsForRetakeLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}");
             var response = await client.ExecuteGetAsync<List<EmsatExamLookupResponse>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetRetakeSubjectLookups(emirateId, email));
+                return await AccountController.Run(async () => await GetRetakeSubjectLookups(emirateId, email)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -248,7 +248,7 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetDatesForRetakeLookup/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}/subjectId/{subjectId}");
             var response = await client.ExecuteGetAsync<List<EmsatExamLookupResponse>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetRetakeDatesLookups(emirateId, email, subjectId));
+                return await AccountController.Run(async () => await GetRetakeDatesLookups(emirateId, email, subjectId)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -268,7 +268,7 @@ namespace JaldeZo.API.Controllers
                     $"/EMSAT/CheckEMSATBusinessRules/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}");
                 var response = await client.ExecuteGetAsync<EMSATCheckBusinessRuleResponse>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
-                    await AccountController.Run(async () => await CheckEMSATBusinessRules(emirateId, email));
+                    return await AccountController.Run(async () => await CheckEMSATBusinessRules(emirateId, email));
 
                 if (response.Data == null)
                 {
@@ -291,7 +291,10 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest("/EMSAT/SubmitEMSATExam/").AddJsonBody(model);
             var response = await client.ExecutePostAsync<EmsatExamResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => EmsatSubmitNewExam(model));
+                return await AccountController.Run(() => EmsatSubmitNewExam(model));
+
+            if (response.Data == null)
+                return (false, ApplicationResource.SomethingWrong, null);
 
             return (response.Data.Status == 200, response.Data.Message, response.Data);
         }
@@ -305,7 +308,10 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest("/EMSAT/SubmitEMSATRetakeExam/").AddJsonBody(model);
             var response = await client.ExecutePostAsync<EmsatExamResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => EmsatSubmitRetakeExam(model));
+                return await AccountController.Run(() => EmsatSubmitRetakeExam(model));
+
+            if (response.Data == null)
+                return (false, ApplicationResource.SomethingWrong, null);
 
             return (response.Data.Status == 200, response.Data.Message, response.Data);
         }
@@ -321,7 +327,10 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/GetEMSATExamsList/emiratesId/{emirateId}/lang/{Settings.SavedLanguage}/email/{email}");
             var response = await client.ExecuteGetAsync<EmsatExamDetailsResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () => await GetEmastExamsList(emirateId, email));
+                return await AccountController.Run(async () => await GetEmastExamsList(emirateId, email));
+
+            if (response.Data == null)
+                return (ApplicationResource.SomethingWrong, null);
 
             if (!string.IsNullOrEmpty(response.Data.Message))
                 return (response.Data.Message, null);
@@ -363,7 +372,7 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest($"/EMSAT/lookup/GetCategoryLookup/{Settings.SavedLanguage}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(GetCategoryLookup);
+                return await AccountController.Run(GetCategoryLookup) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -383,8 +392,8 @@ namespace JaldeZo.API.Controllers
                 $"/EMSAT/lookup/GetAgencyInstitutesLookup/emirateId/{emirateId}/lang/{Settings.SavedLanguage}/grad/{categoryId}/genderId/{genderId}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(async () =>
-                    await GetAgencyInstitutesLookup(emirateId, categoryId, genderId));
+                return await AccountController.Run(async () =>
+                    await GetAgencyInstitutesLookup(emirateId, categoryId, genderId)) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -402,7 +411,7 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest($"/EMSAT/lookup/GetCurriculums/{Settings.SavedLanguage}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(GetCurriculumsLookup);
+                return await AccountController.Run(GetCurriculumsLookup) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -420,7 +429,7 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest($"/EMSAT/lookup/GetTrackLookup/{Settings.SavedLanguage}");
             var response = await client.ExecuteGetAsync<List<LookupsJsonModel>>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(GetTracksLookup);
+                return await AccountController.Run(GetTracksLookup) ?? new List<LookupsUiModel>();
 
             var data = new List<LookupsUiModel>();
             if (response.Data == null || !response.Data.Any())
@@ -438,7 +447,10 @@ namespace JaldeZo.API.Controllers
             var request = new RestRequest("/EMSAT/CreateEmsatApplication", Method.POST).AddJsonBody(model);
             var response = await client.ExecutePostAsync<CreateEmsatApplicationResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
-                await AccountController.Run(() => CreateEmsatApplication(model));
+                return await AccountController.Run(() => CreateEmsatApplication(model));
+
+            if (response.Data == null)
+                return (false, ApplicationResource.SomethingWrong);
 
             return (response.Data.Status == 200, response.Data.Message);
         }
