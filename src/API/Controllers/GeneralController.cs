@@ -9,6 +9,7 @@ using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using JaldeZo.Model.ResponseModel;
 using JaldeZo.Enums;
@@ -28,6 +29,7 @@ namespace JaldeZo.API.Controllers
     public class GeneralController
     {
         private static readonly RestClient client = ApiClient.Instance.Client;
+        private static readonly AsyncLocal<bool> retryingContactUsInfo = new AsyncLocal<bool>();
 
         public static async Task<string> GetAboutUs()
         {
@@ -41,7 +43,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => GetAboutUs(), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => GetAboutUs(), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -70,10 +72,10 @@ namespace JaldeZo.API.Controllers
                     RestRequest request = new RestRequest($"MobileGeneral/GetContactUsInfo");
                     IRestResponse<APIResultRoot<ContactUsDto>> response = await client.ExecuteGetAsync<APIResultRoot<ContactUsDto>>(request);
 
-                    if (response.StatusCode == HttpStatusCode.Unauthorized)
+                    if (response.StatusCode == HttpStatusCode.Unauthorized && !retryingContactUsInfo.Value)
                     {
-
-                        await AccountController.Run(() => GetContactUsInfo(), 1, TimeSpan.FromSeconds(5));
+                        retryingContactUsInfo.Value = true;
+                        return await AccountController.Run(() => GetContactUsInfo(), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -104,7 +106,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => GetFAQGroupsAsync(), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => GetFAQGroupsAsync(), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -135,7 +137,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => GETFAQAsync(groupid, count), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => GETFAQAsync(groupid, count), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -172,7 +174,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => GetTopNews(count), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => GetTopNews(count), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -207,7 +209,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => PasswordReset(model), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => PasswordReset(model), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -246,16 +248,19 @@ namespace JaldeZo.API.Controllers
                     IRestResponse<ApiResult> response = await client.ExecuteAsync<ApiResult>(request);
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        await AccountController.Run(() => UpdatePassword(email, currentPassword, newPassword), 1, TimeSpan.FromSeconds(5));
-                        return null;
+                        return await AccountController.Run(() => UpdatePassword(email, currentPassword, newPassword), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
                     {
                         ApiClient.LogError(response);
-                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Unauthorized,  ApplicationResource.OK);
-                        App.PopToRootModal();
-                        ((App)App.Current).GoToLoginpageAndDeleteLocalStorage();
+                        if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
+                        {
+                            await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Unauthorized,  ApplicationResource.OK);
+                            App.PopToRootModal();
+                            ((App)App.Current).GoToLoginpageAndDeleteLocalStorage();
+                        }
+                        return null;
                     }
 
                     return response.Data;
@@ -353,7 +358,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => ContactToMinistryAsync(contactUsModel), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => ContactToMinistryAsync(contactUsModel), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
@@ -386,7 +391,7 @@ namespace JaldeZo.API.Controllers
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
 
-                        await AccountController.Run(() => ContantToMinsterAsync(contactUsModel), 1, TimeSpan.FromSeconds(5));
+                        return await AccountController.Run(() => ContantToMinsterAsync(contactUsModel), 1, TimeSpan.FromSeconds(5));
                     }
 
                     if (!response.IsSuccessful)
