@@ -21,7 +21,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<PaymentDetail>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetPaymentDetails(applicationId), 1, TimeSpan.FromSeconds(5));
+                PaymentDetail retried = null;
+                await AccountController.Run(async () => retried = await GetPaymentDetails(applicationId), 1, TimeSpan.FromSeconds(5));
+                return retried;
             }
 
             if (response.IsSuccessful == false)
@@ -43,7 +45,9 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecutePostAsync<PaymentDetailUrlResponse>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await PostPaymentDetail(model), 1, TimeSpan.FromSeconds(5));
+                    PaymentDetailUrlResponse retried = null;
+                    await AccountController.Run(async () => retried = await PostPaymentDetail(model), 1, TimeSpan.FromSeconds(5));
+                    return retried;
                 }
 
                 if (response.IsSuccessful == false)
@@ -94,7 +98,9 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<List<PaymentTransactionDetails>>(request);
                 if(response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetPaymentHistory(), 1, TimeSpan.FromSeconds(5));
+                    List<PaymentTransactionDetails> retried = null;
+                    await AccountController.Run(async () => retried = await GetPaymentHistory(), 1, TimeSpan.FromSeconds(5));
+                    return retried;
                 }
                 if (response.IsSuccessful == false)
                 {
