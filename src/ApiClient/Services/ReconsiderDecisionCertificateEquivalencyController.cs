@@ -22,7 +22,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<ReconsiderDecisionCertificateEquivalencyLookup>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetLookups(), 1, System.TimeSpan.FromSeconds(5));
+                ReconsiderDecisionCertificateEquivalencyLookup retryResult = null;
+                await AccountController.Run(async () => retryResult = await GetLookups(), 1, System.TimeSpan.FromSeconds(5));
+                return retryResult;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -42,7 +44,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<bool>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await CheckAvailability(applicationNumber), 1, System.TimeSpan.FromSeconds(5));
+                bool retryResult = false;
+                await AccountController.Run(async () => retryResult = await CheckAvailability(applicationNumber), 1, System.TimeSpan.FromSeconds(5));
+                return retryResult;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -63,7 +67,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await SubmitData(model), 1, System.TimeSpan.FromSeconds(5));
+                ReceiveJsonModel retryResult = null;
+                await AccountController.Run(async () => retryResult = await SubmitData(model), 1, System.TimeSpan.FromSeconds(5));
+                return retryResult;
             }
 
      
@@ -95,7 +101,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<ReconsiderEquivalencyResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetEquivalencyList(username), 1, System.TimeSpan.FromSeconds(5));
+                ReconsiderEquivalencyResponse retryResult = null;
+                await AccountController.Run(async () => retryResult = await GetEquivalencyList(username), 1, System.TimeSpan.FromSeconds(5));
+                return retryResult;
             }
 
             if (response.ResponseStatus == ResponseStatus.TimedOut)
