@@ -24,7 +24,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<ScholarshipLookupsModel>(request);
             if(response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetScholarshipLookups(), 1, TimeSpan.FromSeconds(5));
+                ScholarshipLookupsModel retried = null;
+                await AccountController.Run(async () => retried = await GetScholarshipLookups(), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if(response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -46,7 +48,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<UniversitiesResponse>(request);
             if(response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetUniversities(countryId), 1, TimeSpan.FromSeconds(5));
+                UniversitiesResponse retried = null;
+                await AccountController.Run(async () => retried = await GetUniversities(countryId), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if(response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -75,7 +79,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<ScholarshipAttachmentsResponse>(request);
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await GetScholarshipDocuments(transferDegreeId, transferStatusId, crmAppliationId), 1, TimeSpan.FromSeconds(5));
+                List<DocumentUIModel> retried = null;
+                await AccountController.Run(async () => retried = await GetScholarshipDocuments(transferDegreeId, transferStatusId, crmAppliationId), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -116,7 +122,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<BusinessRuleResponseModel>(request);
             if(response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await CheckBusinessRulesByItemId(itemId), 1, TimeSpan.FromSeconds(5));
+                BusinessRuleResponseModel retried = null;
+                await AccountController.Run(async () => retried = await CheckBusinessRulesByItemId(itemId), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -137,7 +145,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecuteGetAsync<BusinessRuleResponseModel>(request);
             if(response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await CheckBusinessRulesByEmirateId(emirateId), 1, TimeSpan.FromSeconds(5));
+                BusinessRuleResponseModel retried = null;
+                await AccountController.Run(async () => retried = await CheckBusinessRulesByEmirateId(emirateId), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -158,7 +168,9 @@ namespace JaldeZo.API.Controllers
             var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
             if(response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await SubmitScholarship(application), 1, TimeSpan.FromSeconds(5));
+                ReceiveJsonModel retried = null;
+                await AccountController.Run(async () => retried = await SubmitScholarship(application), 1, TimeSpan.FromSeconds(5));
+                if (retried != null) return retried;
             }
             if (response.ResponseStatus == ResponseStatus.TimedOut)
             {
@@ -180,7 +192,9 @@ namespace JaldeZo.API.Controllers
 			var response = await client.ExecutePostAsync<ResubmitDocumentsResponseModel>(request);
 			if (response.StatusCode == HttpStatusCode.Unauthorized)
 			{
-				await AccountController.Run(async () => await ReSubmitDocuments(applicationId, backendRequestId), 1, TimeSpan.FromSeconds(5));
+				ResubmitDocumentsResponseModel retried = null;
+				await AccountController.Run(async () => retried = await ReSubmitDocuments(applicationId, backendRequestId), 1, TimeSpan.FromSeconds(5));
+				if (retried != null) return retried;
 			}
 			if (response.ResponseStatus == ResponseStatus.TimedOut)
 			{
