@@ -17,16 +17,7 @@ namespace JaldeZo
         {
             InitializeComponent();
 
-            var checkMaintenance = CheckMaintenenc().Result;
-
-            if (checkMaintenance)
-            {
-                var checkLogin = CheckLogin().Result;
-
-                if (checkLogin)
-                    InitRootPages();
-
-            }
+            RunStartupChecks();
 
 
             AppCenter.Start("ios={your-ios-app-secret};" +
@@ -34,6 +25,20 @@ namespace JaldeZo
 
 
         }
+        private async void RunStartupChecks()
+        {
+            var checkMaintenance = await CheckMaintenenc();
+
+            if (checkMaintenance)
+            {
+                var checkLogin = await CheckLogin();
+
+                if (checkLogin)
+                    InitRootPages();
+
+            }
+        }
+
         private async Task<bool> CheckLogin()
         {
             var IsConnected = await CrossServices.connectionivityService.IsConnected(2);
