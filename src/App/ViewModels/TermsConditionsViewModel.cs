@@ -72,6 +72,8 @@ namespace JaldeZo.ViewModels
         {
             // Load the call api response and assign into TermsConditionsDetails.
             CallApi.Show();
+            try
+            {
             await Task.Run(async () =>
             {
                 var response = await CallApi.GetTermsConditions();
@@ -101,7 +103,11 @@ namespace JaldeZo.ViewModels
 
             }
                                      );
-            CallApi.Hide();
+            }
+            finally
+            {
+                CallApi.Hide();
+            }
         }
         #endregion
 
