@@ -56,7 +56,15 @@ namespace JaldeZo.ViewModels
             CallApi.Show();
             await Task.Run(() =>
             {
-                var response=  CallApi.GetTermsAndConditions().TermsConditions?.Content;
+                string response = null;
+                try
+                {
+                    response = CallApi.GetTermsAndConditions()?.TermsConditions?.Content;
+                }
+                catch (System.Exception)
+                {
+                    response = null;
+                }
                 if (string.IsNullOrWhiteSpace(response))
                 {
                     CustomAlert.DisplayAlert(AlertTypeEnum.Error,
