@@ -74,9 +74,12 @@ namespace JaldeZo
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.userToken?.access_token);
 
                     var response = client.GetAsync(url).Result;
+                    response.EnsureSuccessStatusCode();
                     var responseContent = response.Content;
                     string jsonString = responseContent.ReadAsStringAsync().Result;
                     NumberOfUserModel obj = JsonConvert.DeserializeObject<NumberOfUserModel>(jsonString);
+                    if (obj == null)
+                        return null;
                     obj.url = url;
                     DataManager<NumberOfUserModel>.Instance.Insert(new List<NumberOfUserModel> { obj });
 
@@ -543,7 +546,7 @@ namespace JaldeZo
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.systemToken?.access_token);
 
-                var response = client.GetAsync(Constants.MainServerurl + "edu-inst-inq/api/v1/ get-request/{" + id.ToString()).Result;
+                var response = client.GetAsync(Constants.MainServerurl + "edu-inst-inq/api/v1/get-request/" + id.ToString()).Result;
                 var responseContent = response.Content;
                 string jsonString = responseContent.ReadAsStringAsync().Result;
                 APIResultRoot<InquireEducationalInstitutesRequest> obj = JsonConvert.DeserializeObject<APIResultRoot<InquireEducationalInstitutesRequest>>(jsonString);
@@ -592,8 +595,9 @@ namespace JaldeZo
             try
             {
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", userToken);
-                var response = client.GetAsync("edu-inst-inq/api/v1/Inquiries/my-attachments/" + requestNo).Result;
+                var request = new HttpRequestMessage(HttpMethod.Get, inquiryUrl + "my-attachments/" + requestNo);
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", userToken);
+                var response = client.SendAsync(request).Result;
                 var responseContent = response.Content;
 
                 string jsonString = responseContent.ReadAsStringAsync().Result;
@@ -613,8 +617,9 @@ namespace JaldeZo
             try
             {
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", userToken);
-                var response = client.GetAsync("edu-inst-inq/api/v1/Inquiries/attachment/" + fileName).Result;
+                var request = new HttpRequestMessage(HttpMethod.Get, inquiryUrl + "attachment/" + Uri.EscapeDataString(fileName));
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", userToken);
+                var response = client.SendAsync(request).Result;
                 var responseContent = response.Content;
 
                 string jsonString = responseContent.ReadAsStringAsync().Result;
@@ -686,7 +691,7 @@ namespace JaldeZo
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.systemToken?.access_token);
 
-                var response = client.GetAsync(Constants.MainServerurl + "/api/v1/Attestations/my-requests/{" + id.ToString()).Result;
+                var response = client.GetAsync(attestationUrl + "my-requests/" + id.ToString()).Result;
                 var responseContent = response.Content;
                 string jsonString = responseContent.ReadAsStringAsync().Result;
                 APIResultRoot<graduateAttestation> obj = JsonConvert.DeserializeObject<APIResultRoot<graduateAttestation>>(jsonString);
@@ -824,11 +829,10 @@ namespace JaldeZo
         {
             try
             {
-                client.BaseAddress = new Uri(Constants.MainServerurl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Settings.systemToken?.access_token);
 
-                var response = client.GetAsync("sso/api/v1/Account/recovery/options").Result;
+                var response = client.GetAsync(Constants.MainServerurl + "sso/api/v1/Account/recovery/options").Result;
                 var responseContent = response.Content;
                 string jsonString = responseContent.ReadAsStringAsync().Result;
                 LookUps obj = JsonConvert.DeserializeObject<LookUps>(jsonString);
@@ -846,11 +850,10 @@ namespace JaldeZo
         {
             try
             {
-                client.BaseAddress = new Uri(Constants.MainServerurl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
-                var response = client.GetAsync("profile/api/v1/Lookups/genders").Result;
+                var response = client.GetAsync(Constants.MainServerurl + "profile/api/v1/Lookups/genders").Result;
                 var responseContent = response.Content;
                 string jsonString = await responseContent.ReadAsStringAsync();
                 LookUps obj = JsonConvert.DeserializeObject<LookUps>(jsonString);
@@ -868,11 +871,10 @@ namespace JaldeZo
         {
             try
             {
-                client.BaseAddress = new Uri(Constants.MainServerurl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
-                var response = client.GetAsync("profile/api/v1/Lookups/nationalities").Result;
+                var response = client.GetAsync(Constants.MainServerurl + "profile/api/v1/Lookups/nationalities").Result;
                 var responseContent = response.Content;
                 string jsonString = await responseContent.ReadAsStringAsync();
                 LookUps obj = JsonConvert.DeserializeObject<LookUps>(jsonString);
@@ -889,11 +891,10 @@ namespace JaldeZo
         {
             try
             {
-                client.BaseAddress = new Uri(Constants.MainServerurl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
-                var response = client.GetAsync("profile/api/v1/Lookups/Emirates").Result;
+                var response = client.GetAsync(Constants.MainServerurl + "profile/api/v1/Lookups/Emirates").Result;
                 var responseContent = response.Content;
                 string jsonString = await responseContent.ReadAsStringAsync();
                 LookUps obj = JsonConvert.DeserializeObject<LookUps>(jsonString);
@@ -910,11 +911,10 @@ namespace JaldeZo
         {
             try
             {
-                client.BaseAddress = new Uri(Constants.MainServerurl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
 
-                var response = client.GetAsync("profile/api/v1/Lookups/residential-types").Result;
+                var response = client.GetAsync(Constants.MainServerurl + "profile/api/v1/Lookups/residential-types").Result;
                 var responseContent = response.Content;
                 string jsonString = await responseContent.ReadAsStringAsync();
                 LookUps obj = JsonConvert.DeserializeObject<LookUps>(jsonString);
