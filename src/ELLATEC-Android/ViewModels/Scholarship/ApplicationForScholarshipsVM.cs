@@ -301,6 +301,11 @@ namespace JaldeZo.ViewModels
                     await Navigation.PushModalAsync(new HappinessMeterView(8515.ToString(), response.applicationId, false,
                         isComeFromSuccess: false, CRMApplicationId, 7));
                 }
+                else
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError,
+                       response.ErrorMessage ?? response.reason ?? ApplicationResource.servererror, ApplicationResource.TryAgain);
+                }
             }
             catch (Exception e)
             {
