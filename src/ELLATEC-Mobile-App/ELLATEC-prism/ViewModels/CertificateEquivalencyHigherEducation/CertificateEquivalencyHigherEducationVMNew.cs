@@ -257,7 +257,9 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
                 }
                 catch (Exception ex)
                 {
-
+                    CallApi.Hide();
+                    CommonUtils.ReportException(ex);
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
                 }
             });
         }
@@ -2457,9 +2459,9 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
 
         void ReadPreviousCertificateDetails()
         {
+            PreviousCertificatesList = new List<PreviousCertificate>();
             if (PreviousCertificateDetails != null && PreviousCertificateDetails.Any())
             {
-                PreviousCertificatesList = new List<PreviousCertificate>();
                 foreach (var detail in PreviousCertificateDetails)
                 {
                     try
@@ -2487,6 +2489,7 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
 
         void ReadTravelDetails()
         {
+            TravelDetailList = new List<TravelDetail>();
             if (TravelDetails != null && TravelDetails.Any())
             {
                 try
@@ -2497,10 +2500,10 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
                         if (detail.EntryDate != null && detail.ExitDate != null)
                         {
                             var exitDate = DateTime.ParseExact(detail.ExitDate, _travelUIDateFormat, CultureInfo.InvariantCulture);
-                            var company_exitDate = exitDate.ToString(_travelSubmitDateFormat);
+                            var company_exitDate = exitDate.ToString(_travelSubmitDateFormat, CultureInfo.InvariantCulture);
 
                             var entryDate = DateTime.ParseExact(detail.EntryDate, _travelUIDateFormat, CultureInfo.InvariantCulture);
-                            var company_entryDate = entryDate.ToString(_travelSubmitDateFormat);
+                            var company_entryDate = entryDate.ToString(_travelSubmitDateFormat, CultureInfo.InvariantCulture);
 
                             var travelDetail = new TravelDetail
                             {
@@ -2885,7 +2888,7 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
                         {
                             return ApplicationResource.Enter_Major;
                         }
-                        if (SelectedCertificateLanguage == null)
+                        if (SelectedCertificateLanguage == null || string.IsNullOrWhiteSpace(SelectedCertificateLanguage.id))
                         {
                             return ApplicationResource.SelectLanguageOfCertificateIssue;
                         }
@@ -3054,10 +3057,11 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
 
                 var jsonoutput = JsonConvert.SerializeObject(SubmitJsonModel);
                 CallApi.Show();
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceId, jsonoutput, cRMApplicationStatus);
+                var savedDraft = await ServiceCatalogController.SaveDraft(_serviceId, jsonoutput, cRMApplicationStatus);
                 CallApi.Hide();
-                if (_serviceDraft != null)
+                if (savedDraft != null)
                 {
+                    _serviceDraft = savedDraft;
                     SubmitJsonModel.crmApplicationId = _serviceDraft.CRM_Id;
                     if (!silent)
                     {
@@ -3711,6 +3715,9 @@ namespace JaldeZo.ViewModels.CertificateEquivalencyHigherEducation
             }
             catch (Exception ex)
             {
+                CallApi.Hide();
+                CommonUtils.ReportException(ex);
+                await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.TryAgain);
             }
         }
 
