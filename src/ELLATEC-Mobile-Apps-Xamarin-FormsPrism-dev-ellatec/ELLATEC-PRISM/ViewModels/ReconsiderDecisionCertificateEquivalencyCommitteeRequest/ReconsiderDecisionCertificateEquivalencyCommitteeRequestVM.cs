@@ -42,6 +42,7 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
         private bool _isLoaded = false;
         private ServiceDraftResponse _serviceDraft;
         private string _lastSavedDraftJson;
+        private bool _attachmentsLoadFailed;
 
         [Xamarin.Forms.Internals.Preserve]
         public DelegateCommand<object> SaveAsDraftCommand
@@ -559,6 +560,14 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
 
         private async Task<bool> ValidateAttachments()
         {
+            if (_attachmentsLoadFailed)
+            {
+                await CustomAlert.DisplayAlert(AlertTypeEnum.Error,
+                     ApplicationResource.ErrorTitle,
+                     ApplicationResource.servererror,
+                     ApplicationResource.OK);
+                return false;
+            }
             if (AttachmentList != null && AttachmentList.Any())
             {
                 var requiredAttachment = AttachmentList.FirstOrDefault(p => p.Requirement == AttachmentRequirementEnum.Required && (p.FileName == null || p.FileName == string.Empty));
@@ -776,10 +785,11 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
                 PrepareSubmitModel();
                 var model = JsonConvert.SerializeObject(SubmitJsonModel);
                 CallApi.Show();
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceId, model, cRMApplicationStatus);
+                var savedDraft = await ServiceCatalogController.SaveDraft(_serviceId, model, cRMApplicationStatus);
                 CallApi.Hide();
-                if (_serviceDraft != null)
+                if (savedDraft != null)
                 {
+                    _serviceDraft = savedDraft;
                     SubmitJsonModel.CrmApplicationId = _serviceDraft.CRM_Id;
 
                     if (!silent)
@@ -895,6 +905,7 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
                 CallApi.Show();
                 try
                 {
+                    _attachmentsLoadFailed = false;
                     var configuration = await ServiceCatalogController.GetAttachmentsConfig(_serviceId, _serviceDraft.CRM_Id, null, true);
                     if (configuration != null && configuration.Any())
                     {
@@ -907,7 +918,7 @@ namespace JaldeZo.ViewModels.ReconsiderDecisionCertificateEquivalencyCommitteeRe
                 }
                 catch (Exception)
                 {
-
+                    _attachmentsLoadFailed = true;
                 }
                 finally
                 {
