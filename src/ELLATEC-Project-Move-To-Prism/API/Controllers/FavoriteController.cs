@@ -66,7 +66,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() => AddFavorite(model), 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(() => AddFavorite(model), 1, TimeSpan.FromSeconds(5));
                 }
 
                 if (response.StatusCode == HttpStatusCode.InternalServerError)
