@@ -26,7 +26,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() => GetLookups(), 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(() => GetLookups(), 1, TimeSpan.FromSeconds(5));
                 }
 
                 if (!response.IsSuccessful)
@@ -50,7 +50,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() => GetUniversityCategory(universityId, studyAreaCode, studyStartYear), 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(() => GetUniversityCategory(universityId, studyAreaCode, studyStartYear), 1, TimeSpan.FromSeconds(5));
                 }
 
                 if (!response.IsSuccessful)
@@ -74,7 +74,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() => SubmitApplication(model), 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(() => SubmitApplication(model), 1, TimeSpan.FromSeconds(5));
                 }
 
                 if (response.StatusCode == HttpStatusCode.InternalServerError)
@@ -104,7 +104,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() => GetUniversities(countryId), 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(() => GetUniversities(countryId), 1, TimeSpan.FromSeconds(5));
                 }
 
                 if (!response.IsSuccessful)
