@@ -109,9 +109,9 @@ namespace JaldeZo.Views
                 this.profileMenuArrow.IsVisible = true;
                 this.profileView.IsVisible = true;
                 this.LoginMenuView.IsVisible = false;
-                this.MenuView.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
+                this.MenuView.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
                 this.MenuView.RowDefinitions[4].Height = new GridLength(0, GridUnitType.Absolute);
-                this.MenuArrowView.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
+                this.MenuArrowView.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
                 this.MenuArrowView.RowDefinitions[4].Height = new GridLength(0, GridUnitType.Absolute);
             }
         }
