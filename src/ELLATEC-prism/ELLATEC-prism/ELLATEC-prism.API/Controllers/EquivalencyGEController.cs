@@ -27,7 +27,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecuteGetAsync<GEEquicaleny12GradeLookupModel>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(GetLookups, 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(GetLookups, 1, TimeSpan.FromSeconds(5));
                 }
                 if (!response.IsSuccessful)
                 {
@@ -56,7 +56,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return GetEquivalencyGEDetails(CRMApplicationId, BackendRequestId);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -91,7 +91,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return SubmitEquivalencyGE(model);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -123,7 +123,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return UpdateEquivalencyGE(model);
                     }, 1, TimeSpan.FromSeconds(5));
