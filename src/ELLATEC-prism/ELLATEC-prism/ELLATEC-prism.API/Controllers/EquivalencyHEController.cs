@@ -29,7 +29,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(GetLookups, 1, TimeSpan.FromSeconds(5));
+                    return await AccountController.Run(GetLookups, 1, TimeSpan.FromSeconds(5));
                 }
                 if (response.ResponseStatus == ResponseStatus.Error)
                 {
@@ -55,7 +55,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return GetInstituteCategory(instituteId, studyAreaCode, studyStartYear);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -83,7 +83,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(
+                    return await AccountController.Run(
                         () =>
                     {
                         return GetEquivalencyHEInstitutes(countryCode);
@@ -117,7 +117,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return GetEquivalencyHEDetails(CRMApplicationId, BackendRequestId);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -146,7 +146,7 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return SubmitEquivalencyHE(model);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -180,7 +180,7 @@ namespace JaldeZo.API.Controllers
                 var response = await client.ExecutePostAsync<ReceiveJsonModel>(request);
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return UpdateEquivalencyHE(model);
                     }, 1, TimeSpan.FromSeconds(5));
@@ -353,7 +353,7 @@ namespace JaldeZo.API.Controllers
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
 
-                    await AccountController.Run(() =>
+                    return await AccountController.Run(() =>
                     {
                         return VerifyIssueCertificate(documentNo, verificationNo);
                     }, 1, TimeSpan.FromSeconds(5));
