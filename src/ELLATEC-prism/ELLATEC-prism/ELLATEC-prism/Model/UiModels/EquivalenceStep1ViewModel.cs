@@ -915,6 +915,7 @@ namespace JaldeZo.ViewModels
         {
             try
             {
+                IsViewMode = true;
                 IsVisibleMode = false;
                 IsShowMode = true;
                 var getdatarequest = _certificateEquivelance.GetServiceViewData(Requestid);
@@ -1057,7 +1058,7 @@ namespace JaldeZo.ViewModels
             }
             else
             {
-                this.IsViewMode = true;
+                this.IsViewMode = false;
                 this.IsVisibleMode = true;
                 this.IsShowMode = false;
                 if (UserProfileData.userProfile == null)
