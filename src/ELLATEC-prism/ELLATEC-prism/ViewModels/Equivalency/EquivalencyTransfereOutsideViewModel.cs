@@ -315,6 +315,7 @@ namespace JaldeZo.ViewModels.Equivalency
             RequestTypes[1].IsSelected = true;
 
             PhoneNumber = PassportNumber = Email = EmirateID = CertificateHolderName = MobileNumber = MobileNumber = string.Empty;
+            Nationalities.ForEach(x => x.IsSelected = false);
             SelectedNationality = null;
             SelectedMobileCode = null;
         }
@@ -407,7 +408,7 @@ namespace JaldeZo.ViewModels.Equivalency
             if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
                 serviceDraftResponse = await SaveAsDraft(ServiceDetails.ServiceId, _equivalencySubmitModel);
-                _serviceDraft = serviceDraftResponse;
+                _serviceDraft = serviceDraftResponse ?? _serviceDraft;
 
                 _equivalencySubmitModel.CrmApplicationId = _serviceDraft.CRM_Id;
             }
@@ -423,7 +424,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 }
 
                 serviceDraftResponse = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, _equivalencySubmitModel, isPayLater);
-                _serviceDraft = serviceDraftResponse;
+                _serviceDraft = serviceDraftResponse ?? _serviceDraft;
             }
 
             if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id) && obj != null)
@@ -803,7 +804,7 @@ namespace JaldeZo.ViewModels.Equivalency
             }
 
             int year = DateTime.Now.Year;
-            if ((int.TryParse(YearOfStudyFromKG, out int yearOfStudyFromKG) && (yearOfStudyFromKG > year || yearOfStudyFromKG < 1900)))
+            if ((!int.TryParse(YearOfStudyFromKG, out int yearOfStudyFromKG) || (yearOfStudyFromKG > year || yearOfStudyFromKG < 1900)))
             {
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.YearOfStudyFromKGValidationMessage, ApplicationResource.OK);
                 return false;
@@ -816,7 +817,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 return false;
             }
 
-            if ((int.TryParse(YearOfStudyEndGrade, out int yearOfStudyEndGrade) && (yearOfStudyEndGrade > year || yearOfStudyEndGrade < 1900)))
+            if ((!int.TryParse(YearOfStudyEndGrade, out int yearOfStudyEndGrade) || (yearOfStudyEndGrade > year || yearOfStudyEndGrade < 1900)))
             {
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.YearOfStudyEndGradeValidationMessage, ApplicationResource.OK);
                 return false;
@@ -978,7 +979,7 @@ namespace JaldeZo.ViewModels.Equivalency
             }
 
             MobileNumber = UpdateMobileNumberWithCode(serviceDraftModel.MobileNumber);
-            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == serviceDraftModel.MobileCode.ToString());
+            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == serviceDraftModel.MobileCode?.ToString()) ?? SelectedMobileCode;
             if (SelectedMobileCode != null)
             {
                 SelectedMobileCodeChanged(SelectedMobileCode);
@@ -1068,12 +1069,12 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     if (mobileNumber.StartsWith(x.Name))
                     {
-                        extractCode = mobileNumber.Replace(x.Name, string.Empty);
+                        extractCode = mobileNumber.Substring(x.Name.Length);
                         SelectedMobileCode = x;
                     }
                     else if (mobileNumber.StartsWith(x.id))
                     {
-                        extractCode = mobileNumber.Replace(x.id, string.Empty);
+                        extractCode = mobileNumber.Substring(x.id.Length);
                         SelectedMobileCode = x;
                     }
                 });
@@ -1092,7 +1093,11 @@ namespace JaldeZo.ViewModels.Equivalency
 
             var nationality = Nationalities.FirstOrDefault(x => x.id == nationalityId);
             if(nationality!=null)
+            {
+                Nationalities.ForEach(x => x.IsSelected = false);
+                nationality.IsSelected = true;
                 SelectedNationality = nationality;
+            }
         }
         #endregion
     }
