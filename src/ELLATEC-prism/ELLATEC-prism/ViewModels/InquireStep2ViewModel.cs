@@ -390,7 +390,7 @@ namespace JaldeZo.ViewModels
 
             try
             {
-                if (string.IsNullOrEmpty(studyNumberOfYears) || int.Parse(studyNumberOfYears) < 1 || int.Parse(studyNumberOfYears) > 9)
+                if (string.IsNullOrEmpty(studyNumberOfYears) || !int.TryParse(studyNumberOfYears, out int years) || years < 1 || years > 9)
                 {
                     ErrorMsg = ApplicationResource.invalid_numberOfCreditHours;
                     valid = false;
@@ -411,7 +411,7 @@ namespace JaldeZo.ViewModels
             }
             try
             {
-                if (int.Parse(studyNumberOfSemesters) > 4)
+                if (!int.TryParse(studyNumberOfSemesters, out int semesters) || semesters > 4)
                 {
                     ErrorMsg = ApplicationResource.InValidation_numberOfSemster;
                     valid = false;
