@@ -45,6 +45,7 @@ namespace JaldeZo.ViewModels
         #endregion
         #region -------Private Helpers-------
         private int _serviceid;
+        private string _testDateSubjectId;
         private string _ApplicationNumber;
         public string ApplicationNumber
         {
@@ -220,8 +221,9 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged(nameof(SelectedEMSATSubject));
                 if (SelectedEMSATSubject?.id != null)
                 {
-                    if (TestDateList?.Count == 0)
+                    if (TestDateList?.Count == 0 || _testDateSubjectId != SelectedEMSATSubject.id)
                     {
+                        _testDateSubjectId = SelectedEMSATSubject.id;
                         LoadTestDateList();
                     }
                 }
@@ -664,7 +666,7 @@ namespace JaldeZo.ViewModels
                             EMSATScheduleExamUi.TestDate = Settings.SavedLanguage == "ar" ? ViewData?.dateArabicName : ViewData?.dateEnglishName;
                             EMSATScheduleExamUi.TestShift = Settings.SavedLanguage == "ar" ? ViewData?.shiftArabicName : ViewData?.shiftEnglishName;
                             EMSATScheduleExamUi.Score = ViewData?.score;
-                            if (ViewData.scoreDetails != null)
+                            if (ViewData?.scoreDetails != null)
                             {
                                 ScoreList = new ObservableCollection<ScoreUIModel>(ScoreUIModel.GetListUiFromJsonModel(ViewData.scoreDetails));
                                 DataAvailable = true;
