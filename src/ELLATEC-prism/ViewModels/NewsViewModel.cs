@@ -83,6 +83,7 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
+                IsRefreshing = false;
                 CommonUtils.ReportException(ex);
             }
         }
