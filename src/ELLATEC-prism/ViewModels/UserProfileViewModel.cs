@@ -522,7 +522,7 @@ namespace JaldeZo.ViewModels
                             FirstNameEN = FirstName,
                             LastNameEN = LastName,
                             SecondNameEN = SecondName,
-                            NationalityId = Nationality.id,
+                            NationalityId = NationalityID ?? Nationality?.id,
                             FullName = $"{FirstName} {SecondName} {LastName}"
                         };
                         var t4 = await UsersController.UpdateUserProfile(profile);
@@ -541,7 +541,7 @@ namespace JaldeZo.ViewModels
                                 {
                                     CrossSecureStorage.Current.SetValue(Settings.UserNameKey, profile.UserName);
                                 }
-                                CrossSecureStorage.Current.SetValue(Settings.email, profile.Email);
+                                Settings.email = profile.Email;
                                 CrossSecureStorage.Current.SetValue(Settings.PasswordKey, string.Empty);
                                 await _navigationService.NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
                             }
@@ -685,7 +685,7 @@ namespace JaldeZo.ViewModels
                             Email = Settings.UAEPassUserInfo.Email,
                             Uuid = Settings.UAEPassUserInfo.Uuid,
                             MobileNumber = areaCode + mobile,
-                            Gender = Settings.UAEPassUserInfo.Gender.ToLower() == "male" ? 1 : 2,
+                            Gender = (Settings.UAEPassUserInfo.Gender ?? "").ToLower() == "male" ? 1 : 2,
                             TelephoneNumber = PhoneNumberData,
                             FullName = Settings.UAEPassUserInfo.FullNameEN,
                             NationalityAr = Settings.UAEPassUserInfo.NationalityAR,
