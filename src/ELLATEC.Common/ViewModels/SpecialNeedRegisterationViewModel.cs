@@ -340,7 +340,7 @@ namespace JaldeZo.ViewModels
             Device.BeginInvokeOnMainThread(async () =>
             {
 
-                if (IsViewMode)
+                if (!IsViewMode)
                 {
                     await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
                 }
@@ -564,7 +564,7 @@ namespace JaldeZo.ViewModels
                 var modelEdutionalzone = await HandleWebRequest(LookupsEdutionalzonecall);
                 if (modelEdutionalzone.Item1)
                 {
-                    eductionalZoneList = LookupsUiModel.GetListUiFromJsonModel(modelEdutionalzone.Item2.list);
+                    EductionalZoneList = LookupsUiModel.GetListUiFromJsonModel(modelEdutionalzone.Item2.list);
                 }
             }
             catch (Exception)
@@ -659,6 +659,10 @@ namespace JaldeZo.ViewModels
                     Attachments = new ObservableCollection<AttachmentJsonModel>(asd.Item2?.specialNeedAdmissionDetails?.attachments);
 
                     ListHeight = Attachments.Count * 100;
+                    if (Attachments.Count > 0)
+                    {
+                        ImageFileName = Attachments[0].fileName;
+                    }
                 }
             }
             catch (Exception)
@@ -726,7 +730,7 @@ namespace JaldeZo.ViewModels
             return specialNeedRegisterationJsonModel;
         }
 
-        private async void GetlookupsData()
+        private async Task GetlookupsData()
         {
             if (emirateList?.Count == 0 || emirateList == null)
             {
@@ -773,7 +777,7 @@ namespace JaldeZo.ViewModels
                 
             }
 
-            GetlookupsData();
+            await GetlookupsData();
             if (Requestid != null)
             {
                 if (Isfristtime)
