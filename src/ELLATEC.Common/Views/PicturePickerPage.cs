@@ -53,8 +53,11 @@ namespace JaldeZo.Views
                 if (status == PermissionStatus.Granted)
                 {
                     var m = await CrossMedia.Current.PickPhotoAsync();
-                    img = new Image() { Source = ImageSource.FromStream(() => { return m.GetStream(); }) };
-                    MessagingCenter.Send(this, "image");
+                    if (m != null)
+                    {
+                        img = new Image() { Source = ImageSource.FromStream(() => { return m.GetStream(); }) };
+                        MessagingCenter.Send(this, "image");
+                    }
 
                 }
                 else
@@ -62,6 +65,7 @@ namespace JaldeZo.Views
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, "Permissions Denied", "Unable to pick photos.", ApplicationResource.OK);
                     CrossPermissions.Current.OpenAppSettings();
                 }
+                pickPictureButton.IsEnabled = true;
 
             };
 
@@ -77,8 +81,11 @@ namespace JaldeZo.Views
             if (status == PermissionStatus.Granted)
             {
                 var m = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { Directory = "ELLATEC", Name = "test.jpg" });
-                img = new Image() { Source = ImageSource.FromStream(() => { return m.GetStream(); }) };
-                MessagingCenter.Send(this, "image");
+                if (m != null)
+                {
+                    img = new Image() { Source = ImageSource.FromStream(() => { return m.GetStream(); }) };
+                    MessagingCenter.Send(this, "image");
+                }
 
             }
             else
