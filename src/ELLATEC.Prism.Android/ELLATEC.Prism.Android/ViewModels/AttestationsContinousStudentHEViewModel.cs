@@ -168,6 +168,8 @@ namespace JaldeZo.ViewModels
                 if (selectInstitute?.id != null)
                 {
                     AttestationfModel.instituteId = int.Parse(selectInstitute?.id);
+                    AttestationfModel.studyLevelId = 0;
+                    AttestationfModel.majorId = 0;
                     LoadStudyLevel();
 
                     MajorList.Clear();
@@ -198,6 +200,7 @@ namespace JaldeZo.ViewModels
                 if (selectStudyLevel?.id != null)
                 {
                     AttestationfModel.studyLevelId = int.Parse(selectStudyLevel?.id);
+                    AttestationfModel.majorId = 0;
                     LoadMajor();
 
                 }
