@@ -133,7 +133,7 @@ namespace JaldeZo.ViewModels
                 );
 
             }
-            AbouUsMinisterList = _AbouUsMinisterList;
+            RaisePropertyChanged(nameof(AbouUsMinisterList));
             MinistersImages = (from minister in _AbouUsMinisterList select minister.imageUrl).ToArray();
             if (_AbouUsMinisterList.Count > 0)
                 showMinisterInfo(_AbouUsMinisterList[0]);
