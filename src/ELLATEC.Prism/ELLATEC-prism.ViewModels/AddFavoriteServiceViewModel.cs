@@ -186,10 +186,10 @@ namespace JaldeZo.ViewModels
                         var item = FavouritesList.FirstOrDefault(x => x.ProductNumber == servicesCatalogModel.ProductNumber);
                         if (item != null)
                         {
-                            FavouritesList.Remove(item);
+                            Device.BeginInvokeOnMainThread(() => FavouritesList.Remove(item));
                         }
 
-                        MessagingCenter.Send<AddFavoriteServiceViewModel>(this, "StatusChanged");
+                        Device.BeginInvokeOnMainThread(() => MessagingCenter.Send<AddFavoriteServiceViewModel>(this, "StatusChanged"));
 
                     }
                     else
@@ -222,7 +222,7 @@ namespace JaldeZo.ViewModels
                         }
                         else
                         {
-                            RemoveFavorite(serviceUI);
+                            RemoveFavorite(item);
                         }
                     }
                 }
@@ -254,8 +254,11 @@ namespace JaldeZo.ViewModels
                     serviceUI.StarImage = "gold_star.png";
                     serviceUI.IsFavorite = true;
                     serviceUI.FavoriteId = response;
-                    FavouritesList.Add(serviceUI);
-                    MessagingCenter.Send<AddFavoriteServiceViewModel>(this, "StatusChanged");
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        FavouritesList.Add(serviceUI);
+                        MessagingCenter.Send<AddFavoriteServiceViewModel>(this, "StatusChanged");
+                    });
                 }
 
                 CallApi.Hide();
@@ -325,6 +328,7 @@ namespace JaldeZo.ViewModels
 
                         IsBusy = false;
                     }
+                    IsBusy = false;
                 }
             }
             catch (Exception)
