@@ -83,15 +83,17 @@ namespace JaldeZo.ViewModels
                 stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
                 stackLayout.Orientation = StackOrientation.Horizontal;
                 stackLayout.VerticalOptions = LayoutOptions.StartAndExpand;
-                stackLayout.Children.Add(new ResizablePicker
+                var countryPicker = new ResizablePicker
                 {
                     Title = ApplicationResource.Country,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Style = GetResourceValue("ResizablePickerServices") as Style,
                     ItemDisplayBinding = new Binding("Name"),
                     ItemsSource = CountryList,
-                    SelectedItem = SelectCountry
-                });
+                    SelectedItem = SelectCountry4
+                };
+                countryPicker.SetBinding(Picker.SelectedItemProperty, new Binding(nameof(SelectCountry4), BindingMode.TwoWay, source: this));
+                stackLayout.Children.Add(countryPicker);
                 stackLayout.Children.Add(new Image
                 {
                     Margin = new Thickness(0, 10, 0, 0),
