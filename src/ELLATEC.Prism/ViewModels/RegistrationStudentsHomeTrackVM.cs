@@ -267,6 +267,7 @@ namespace JaldeZo.ViewModels
                 if (response.didSucceed)
                 {
                     GenderList = new ObservableCollection<LookupsUiModel>(LookupsUiModel.GetListUiFromJsonModel(response.responses.items));
+                    SelectedGender = GenderList.FirstOrDefault(x => x.id == ViewData?.studentGeneral?.studentGender?.id.ToString()) ?? SelectedGender;
                     if (NationalityList.Count == 0)
                         LoadNationality();
                 }
@@ -1753,21 +1754,27 @@ namespace JaldeZo.ViewModels
             {
                 Task<ApiResult> response;
 
-                var realData = CreateStudentDocumentJsonModel();
-
-                if (realData == null)
-                    return;
-
-                response = _homeTrackWebRequests.PostStudentDocument(realData);
-
-                if (response != null)
+                foreach (var attachment in Attachments.ToList())
                 {
+                    if (ViewData?.studentDocuments?.Any(x => x?.userDocumentName == attachment.fileName && x?.file == attachment.fileContent) == true)
+                        continue;
+
+                    var realData = CreateStudentDocumentJsonModel(attachment);
+
+                    if (realData == null)
+                        return;
+
+                    response = _homeTrackWebRequests.PostStudentDocument(realData);
+
+                    if (response == null)
+                        return;
+
                     var responseResult = await HandleWebRequest(response, true, Resources.ApplicationResource.Loading);
 
-                    if (responseResult.didSucceed)
-                    {
-                        Attachments.Clear();
-                    }
+                    if (!responseResult.didSucceed)
+                        return;
+
+                    Attachments.Remove(attachment);
                 }
             }
             catch (Exception ex)
@@ -1811,7 +1818,7 @@ namespace JaldeZo.ViewModels
         {
             if (SelectHaveAnyDisability?.id != "1")
             {
-                SelectDisabilitySubCategory = null;
+                SelectDisabilitySubCategory = new LookupsUiModel();
                 RegistrationStudentsHomeTrackUi.DisabilityDescription = "";
             }
             return new HomeTrackStudentHealth
@@ -1838,14 +1845,14 @@ namespace JaldeZo.ViewModels
                 isEmployee = SelectAreYouAnEmployee?.id,
             };
         }
-        HomeTrackStudentDocument CreateStudentDocumentJsonModel()
+        HomeTrackStudentDocument CreateStudentDocumentJsonModel(AttachmentJsonModel attachment)
         {
-            var DocType = RequiredDocumentList?.FirstOrDefault(x => x.Name == Attachments?.FirstOrDefault().requiredDocuments).id;
+            var DocType = RequiredDocumentList?.FirstOrDefault(x => x.Name == attachment.requiredDocuments).id;
             return new HomeTrackStudentDocument
             {
                 documentType = DocType,
-                File = Attachments?.FirstOrDefault().fileContent,
-                userDocumentName = Attachments?.FirstOrDefault().fileName,
+                File = attachment.fileContent,
+                userDocumentName = attachment.fileName,
             };
         }
 
