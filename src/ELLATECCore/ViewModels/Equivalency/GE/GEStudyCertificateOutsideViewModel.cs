@@ -341,6 +341,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 RequestTypes[0].IsSelected = false;
                 RequestTypes[1].IsSelected = true;
                 CertificateHolderName = MobileNumber = EmirateID = PassportNumber = Email = PhoneNumber = string.Empty;
+                Nationalities.ForEach(x => x.IsSelected = false);
                 SelectedNationality = null;
                 SelectedMobileCode = null;
             }
@@ -443,6 +444,12 @@ namespace JaldeZo.ViewModels.Equivalency
             if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
                 result = await SaveAsDraft(ServiceDetails.ServiceId, _equivalencySubmitModel);
+                if (result == null)
+                {
+                    CallApi.Hide();
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
+                    return;
+                }
                 _serviceDraft = result;
                 _equivalencySubmitModel.CrmApplicationId = _serviceDraft.CRM_Id;
             }
@@ -460,6 +467,12 @@ namespace JaldeZo.ViewModels.Equivalency
                 }
 
                 result = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, _equivalencySubmitModel, serviceStatus);
+                if (result == null)
+                {
+                    CallApi.Hide();
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
+                    return;
+                }
                 _serviceDraft = result;
             }
             if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id) && obj != null)
@@ -992,7 +1005,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 }
             }
             MobileNumber = UpdateMobileNumberWithCode(model.MobileNumber);
-            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode.ToString());
+            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode?.ToString()) ?? SelectedMobileCode;
             if (SelectedMobileCode != null)
             {
                 SelectedMobileCodeChanged(SelectedMobileCode);
@@ -1076,12 +1089,12 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     if (mobileNumber.StartsWith(x.Name))
                     {
-                        extractCode = mobileNumber.Replace(x.Name, string.Empty);
+                        extractCode = mobileNumber.Substring(x.Name.Length);
                         SelectedMobileCode = x;
                     }
                     else if (mobileNumber.StartsWith(x.id))
                     {
-                        extractCode = mobileNumber.Replace(x.id, string.Empty);
+                        extractCode = mobileNumber.Substring(x.id.Length);
                         SelectedMobileCode = x;
                     }
                 });
@@ -1102,6 +1115,8 @@ namespace JaldeZo.ViewModels.Equivalency
             var nationality = Nationalities.FirstOrDefault(x => x.id == nationalityId);
             if (nationality != null)
             {
+                Nationalities.ForEach(x => x.IsSelected = false);
+                nationality.IsSelected = true;
                 SelectedNationality = nationality;
             }
         }
