@@ -174,6 +174,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 RequestTypes[1].IsSelected = true;
                 CertificateHolderName = EmirateID = PassportNumber = Email = MobileNumber = PhoneNumber = string.Empty;
                 MobileNumber = string.Empty;
+                Nationalities.ForEach(x => x.IsSelected = false);
                 SelectedNationality = null;
                 SelectedMobileCode = null;
             }
@@ -287,7 +288,7 @@ namespace JaldeZo.ViewModels.Equivalency
             if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
                 saveDraftResponse = await SaveAsDraft(ServiceDetails.ServiceId, _equivalencySubmitModel);
-                _serviceDraft = saveDraftResponse;
+                _serviceDraft = saveDraftResponse ?? _serviceDraft;
                 _equivalencySubmitModel.CrmApplicationId = _serviceDraft.CRM_Id;
             }
             else
@@ -301,7 +302,7 @@ namespace JaldeZo.ViewModels.Equivalency
                     status = ServiceStatusEnum.PendingPayment;
                 }
                 saveDraftResponse = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, _equivalencySubmitModel, status);
-                _serviceDraft = saveDraftResponse;
+                _serviceDraft = saveDraftResponse ?? _serviceDraft;
             }
             if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id) && obj != null)
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Success, ApplicationResource.SuccessMessage, ApplicationResource.ApplicationSuccessfullySavedInDraft, ApplicationResource.OK);
@@ -816,7 +817,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 }
             }
             MobileNumber = UpdateMobileNumberWithCode(model.MobileNumber);
-            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode.ToString());
+            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode?.ToString()) ?? SelectedMobileCode;
             if (SelectedMobileCode != null)
                 SelectedMobileCodeChanged(SelectedMobileCode);
             if (model.CertificateDetail == null)
@@ -906,12 +907,12 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     if (mobileNumber.StartsWith(x.Name))
                     {
-                        extractCode = mobileNumber.Replace(x.Name, string.Empty);
+                        extractCode = mobileNumber.Substring(x.Name.Length);
                         SelectedMobileCode = x;
                     }
                     else if (mobileNumber.StartsWith(x.id))
                     {
-                        extractCode = mobileNumber.Replace(x.id, string.Empty);
+                        extractCode = mobileNumber.Substring(x.id.Length);
                         SelectedMobileCode = x;
                     }
                 });
@@ -927,6 +928,8 @@ namespace JaldeZo.ViewModels.Equivalency
             var nationality = this.Nationalities.FirstOrDefault(x => x.id == nationalityId);
             if (nationality != null)
             {
+                Nationalities.ForEach(x => x.IsSelected = false);
+                nationality.IsSelected = true;
                 SelectedNationality = nationality;
             }
         }
