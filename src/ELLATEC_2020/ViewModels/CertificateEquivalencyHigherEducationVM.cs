@@ -114,6 +114,10 @@ namespace JaldeZo.ViewModels
                     CertificateEquivalencyHigherEducationUi.CountOfYears_HoursTransfered = CountOfYears_HoursTransfered;
 
                 }
+                else
+                {
+                    CertificateEquivalencyHigherEducationUi.CountOfYears_HoursTransfered = null;
+                }
 
             }
         }
@@ -132,6 +136,10 @@ namespace JaldeZo.ViewModels
                 {
                     CertificateEquivalencyHigherEducationUi.University_College = University_College;
 
+                }
+                else
+                {
+                    CertificateEquivalencyHigherEducationUi.University_College = null;
                 }
 
             }
