@@ -296,9 +296,10 @@ namespace JaldeZo.Helpers
             {
                 if (Instance.IsTableExists())
                 {
+                    var Key = Guid.Parse(Id);
                     lock (SyncObject)
                     {
-                        var Model = Instance.dbConn.Table<DataManagerModel>().Where(x => x.TableName == typeof(T).FullName).FirstOrDefault();
+                        var Model = Instance.dbConn.Table<DataManagerModel>().Where(x => x.TableName == typeof(T).FullName && x.Id == Key).FirstOrDefault();
                         if (Model != null && Model.TableValue != null)
                             return JsonConvert.DeserializeObject<T>(Model.TableValue);
 
