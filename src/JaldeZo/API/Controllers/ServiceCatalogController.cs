@@ -38,7 +38,9 @@ namespace JaldeZo.API.Controllers
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await SaveDraft(serviceId, draftJSON, status));
+                ServiceDraftResponse retried = null;
+                await AccountController.Run(async () => retried = await SaveDraft(serviceId, draftJSON, status));
+                return retried;
             }
 
             if (response.ResponseStatus == ResponseStatus.Error)
@@ -73,7 +75,9 @@ namespace JaldeZo.API.Controllers
 
             if (response.StatusCode == HttpStatusCode.Unauthorized)
             {
-                await AccountController.Run(async () => await UpdateDraft(crmId, serviceId, orderNumber, draftJSON, status));
+                ServiceDraftResponse retried = null;
+                await AccountController.Run(async () => retried = await UpdateDraft(crmId, serviceId, orderNumber, draftJSON, status));
+                return retried;
             }
 
             if (response.ResponseStatus == ResponseStatus.Error)
@@ -100,7 +104,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetServices(isPopular));
+                    List<NewServiceUIModel> retried = null;
+                    await AccountController.Run(async () => retried = await GetServices(isPopular));
+                    return retried;
                 }
 
                 if (!response.IsSuccessful)
@@ -181,7 +187,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetServiceDetails(serviceId));
+                    ServiceDetailsModel retried = null;
+                    await AccountController.Run(async () => retried = await GetServiceDetails(serviceId));
+                    return retried;
                 }
 
                 if (response.ResponseStatus == ResponseStatus.Error)
@@ -211,7 +219,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetAttachmentsConfig(serviceId, applicationId, selectedConfig?.ToLower()));
+                    List<DocumentUIModel> retried = null;
+                    await AccountController.Run(async () => retried = await GetAttachmentsConfig(serviceId, applicationId, selectedConfig?.ToLower(), order, isEditWithoutSave));
+                    return retried;
                 }
 
                 if (!response.IsSuccessful)
@@ -301,7 +311,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetDraft(applicationId));
+                    ServiceDraftResponse retried = null;
+                    await AccountController.Run(async () => retried = await GetDraft(applicationId));
+                    return retried;
                 }
 
                 if (!response.IsSuccessful)
