@@ -131,13 +131,13 @@ namespace JaldeZo.API.Controllers
                 }
             }
 
-            return null;
+            return Task.FromResult(false);
         }
         public static async Task<ProfileUAEPassModel> CreateOrUpdateProfileUAEPass(ProfileUAEPassModel model)
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                System.Console.WriteLine(" Update SharePoint " + model.Serialize());
+                System.Console.WriteLine(" Update SharePoint ");
                 var request = new RestRequest("UAEPass/update-profile-uaepass")
                     .AddJsonBody(model);
 
