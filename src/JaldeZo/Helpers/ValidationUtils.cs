@@ -41,7 +41,7 @@ namespace JaldeZo.Helpers
 
 		static string EQUIVALENCY_DOCUMENT_NO = @"^[\d\-]+$";
 
-		static string NUMERIC = @"[\d]+";
+		static string NUMERIC = @"^[\d]+$";
 
 		public static bool isValidName(string name)
 		{
