@@ -191,7 +191,7 @@ namespace JaldeZo
                 string store_Version = await Plugin.LatestVersion.CrossLatestVersion.Current.GetLatestVersionNumber();
                 if (!string.IsNullOrEmpty(store_Version))
                 {
-                    if (Convert.ToDouble(store_Version) > Convert.ToDouble(installedVersion))
+                    if (ParseVersionNumber(store_Version) > ParseVersionNumber(installedVersion))
                     {
                         Console.WriteLine("Check the update version ==> " + store_Version + " <= " + installedVersion + " = " + (store_Version == installedVersion));
                         if (store_Version != installedVersion)
@@ -212,6 +212,11 @@ namespace JaldeZo
         protected override void OnResume()
         {
             base.OnResume();
+        }
+        private static Version ParseVersionNumber(string version)
+        {
+            string trimmed = version.Trim();
+            return Version.Parse(trimmed.Contains(".") ? trimmed : trimmed + ".0");
         }
         private async void CheckForceUpdate()
         {
