@@ -15,6 +15,7 @@ namespace JaldeZo.Controls
             var title = new Label { HorizontalTextAlignment = TextAlignment.Center, TextColor = Color.White };
             title.SetBinding(Label.TextProperty, new Binding(nameof(TitleText), source: this));
             Content = new Frame { Content = title, CornerRadius = 20, Padding = new Thickness(10), HasShadow = false };
+            Content.SetDynamicResource(BackgroundColorProperty, "themeColor");
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) => ButtonTapped?.Invoke(this, e);
             GestureRecognizers.Add(tap);
