@@ -46,7 +46,7 @@ namespace JaldeZo.Controls
             description.SetBinding(Label.TextProperty, new Binding(nameof(DescriptionText), source: this));
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) => ButtonTapped?.Invoke(this, EventArgs.Empty);
-            title.GestureRecognizers.Add(tap);
+            GestureRecognizers.Add(tap);
             Content = new StackLayout { BackgroundColor = Color.White, Padding = 10, Children = { title, description } };
         }
     }
