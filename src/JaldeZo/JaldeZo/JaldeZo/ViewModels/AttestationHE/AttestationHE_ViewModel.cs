@@ -755,6 +755,8 @@ namespace JaldeZo.ViewModels.AttestationHE
         private async Task Continue(object obj)
         {
             CallApi.Show();
+            try
+            {
 
             if (obj == null || !ServiceConfigs.Any(x => x.IsSelected))
             {
@@ -812,7 +814,11 @@ namespace JaldeZo.ViewModels.AttestationHE
                     break;
             }
 
-            CallApi.Hide();
+            }
+            finally
+            {
+                CallApi.Hide();
+            }
         }
 
         private void PaymentCallBack(bool isSuccess)
@@ -1134,6 +1140,8 @@ namespace JaldeZo.ViewModels.AttestationHE
         private async Task SaveDraftCommandExecute(object obj)
         {
             CallApi.Show();
+            try
+            {
 
             if (!ServiceConfigs.Any(x => x.IsSelected))
             {
@@ -1144,7 +1152,7 @@ namespace JaldeZo.ViewModels.AttestationHE
 
             if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
-                _serviceDraft = await SaveAsDraft(ServiceDetails.ServiceId, attestationHE_Submit);
+                _serviceDraft = await SaveAsDraft(ServiceDetails.ServiceId, attestationHE_Submit) ?? _serviceDraft;
 
                 attestationHE_Submit.CrmApplicationId = _serviceDraft.CRM_Id;
             }
@@ -1164,7 +1172,7 @@ namespace JaldeZo.ViewModels.AttestationHE
 
                 attestationHE_Submit.documentsConfig = SelectedConfig?.id;
 
-                _serviceDraft = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, attestationHE_Submit, serviceStatusEnum);
+                _serviceDraft = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, attestationHE_Submit, serviceStatusEnum) ?? _serviceDraft;
             }
 
             if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id) && obj != null)
@@ -1172,7 +1180,11 @@ namespace JaldeZo.ViewModels.AttestationHE
                 await CustomAlert.DisplayAlert(AlertTypeEnum.Success, ApplicationResource.Success, ApplicationResource.ApplicationSavedSuccessfully, ApplicationResource.OK);
             }
 
-            CallApi.Hide();
+            }
+            finally
+            {
+                CallApi.Hide();
+            }
         }
 
         private async Task<string> SubmitApplication(AttestationHE_SubmitModel attestationHE_Submit)
@@ -1484,6 +1496,9 @@ namespace JaldeZo.ViewModels.AttestationHE
 
             CallApi.Show();
 
+            Institutes.ForEach(x => x.IsSelected = false);
+            institute.IsSelected = true;
+
             var items = await AttestationHEController.GetStudyLevels(institute.id);
 
             if (items == null || !items.Any())
@@ -1607,6 +1622,8 @@ namespace JaldeZo.ViewModels.AttestationHE
                 return;
 
             CallApi.Show();
+
+            Concentrates.ForEach(x => x.IsSelected = false);
 
             concentrate.IsSelected = true;
             CallApi.Hide();
@@ -1798,10 +1815,10 @@ namespace JaldeZo.ViewModels.AttestationHE
                 PassportNumber = profileModel.PassportNo;
                 UnifiedNumber = profileModel.UnifiedNo;
                 Email = profileModel.Email;
-                MobileNumber = UpdateMobileNumberWithCode(profileModel.MobileNumber.ToString());
+                MobileNumber = UpdateMobileNumberWithCode(profileModel.MobileNumber?.ToString());
                 PhoneCode = profileModel.PhoneCode;
                 PhoneNumber = profileModel.PhoneNumber;
-                SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == profileModel.MobileCode.ToString());
+                SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == profileModel.MobileCode?.ToString()) ?? SelectedMobileCode;
 
                 if (SelectedMobileCode != null)
                 {
@@ -2020,12 +2037,12 @@ namespace JaldeZo.ViewModels.AttestationHE
                 {
                     if (mobileNumber.StartsWith(x.Name))
                     {
-                        extractCode = mobileNumber.Replace(x.Name, string.Empty);
+                        extractCode = mobileNumber.Substring(x.Name.Length);
                         SelectedMobileCode = x;
                     }
                     else if (mobileNumber.StartsWith(x.id))
                     {
-                        extractCode = mobileNumber.Replace(x.id, string.Empty);
+                        extractCode = mobileNumber.Substring(x.id.Length);
                         SelectedMobileCode = x;
                     }
                 });
@@ -2047,6 +2064,8 @@ namespace JaldeZo.ViewModels.AttestationHE
 
             if (nationality != null)
             {
+                Nationalities.ForEach(x => x.IsSelected = false);
+                nationality.IsSelected = true;
                 this.SelectedNationality = nationality;
             }
         }
