@@ -108,6 +108,7 @@ namespace JaldeZo.ViewModels
         }
 
         private string _lastSavedDraftJson;
+        private bool _draftSaved;
         private string _fullNameInArabic;
         public string FullNameInArabic
         {
@@ -188,6 +189,9 @@ namespace JaldeZo.ViewModels
                     StudyLevels = new ObservableCollection<LookupsUiModel>();
                     Majors = new ObservableCollection<LookupsUiModel>();
                     SubMajors = new ObservableCollection<LookupsUiModel>();
+                    SelectedStudyLevel = new LookupsUiModel();
+                    SelectedMajor = new LookupsUiModel();
+                    SelectedSubMajor = new LookupsUiModel();
                     Device.BeginInvokeOnMainThread(async () => await GetStudyLevels(SelectedInstitute.id));
                 }
             }
@@ -648,6 +652,11 @@ namespace JaldeZo.ViewModels
                         else
                         {
                             await SaveOrUpdateDraft(true);
+                            if (!_draftSaved)
+                            {
+                                await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.servererror, ApplicationResource.TryAgain, null);
+                                return;
+                            }
                             var model = ReadAllInputData();
                             CallApi.Show(null);
                             result = await EquivalencyHEController.SubmitEquivalencyAndAttestationData(model);
@@ -905,6 +914,7 @@ namespace JaldeZo.ViewModels
             {
                 return;
             }
+            _draftSaved = false;
             if (string.IsNullOrWhiteSpace(_serviceDraft.CRM_Id))
             {
                 //draft does not exist. save new one.
@@ -925,15 +935,21 @@ namespace JaldeZo.ViewModels
                 var _model = ReadAllInputData();
                 string draftJson = JsonConvert.SerializeObject(_model);
                 CallApi.Show(null);
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceid, draftJson, cRMApplicationStatus);
+                var serviceDraft = await ServiceCatalogController.SaveDraft(_serviceid, draftJson, cRMApplicationStatus);
                 CallApi.Hide();
-                if (_serviceDraft != null)
+                if (serviceDraft != null)
                 {
+                    _serviceDraft = serviceDraft;
                     if (!silent)
                     {
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Success, ApplicationResource.Success, ApplicationResource.ApplicationSavedSuccessfully, ApplicationResource.OK, null);
                     }
                     _lastSavedDraftJson = draftJson;
+                    _draftSaved = true;
+                }
+                else if (!silent)
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.servererror, ApplicationResource.TryAgain, null);
                 }
             }
             catch (Exception ex)
@@ -963,6 +979,7 @@ namespace JaldeZo.ViewModels
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Success, ApplicationResource.Success, ApplicationResource.ApplicationSavedSuccessfully, ApplicationResource.OK, null);
                     }
                     _lastSavedDraftJson = draftJson;
+                    _draftSaved = true;
                 }
             }
             catch (Exception ex)
@@ -1029,17 +1046,17 @@ namespace JaldeZo.ViewModels
             {
                 model.studyUnversity = UniversityName;
             }
-            if (!string.IsNullOrWhiteSpace(CreditHours))
+            if (!string.IsNullOrWhiteSpace(CreditHours) && Int32.TryParse(CreditHours, out int creditHours))
             {
-                model.CreditHours = Int32.Parse(CreditHours);
+                model.CreditHours = creditHours;
             }
-            if (!string.IsNullOrWhiteSpace(NumberofYears))
+            if (!string.IsNullOrWhiteSpace(NumberofYears) && Int32.TryParse(NumberofYears, out int noYears))
             {
-                model.NoYears = Int32.Parse(NumberofYears);
+                model.NoYears = noYears;
             }
-            if (!string.IsNullOrWhiteSpace(NumberofSemester))
+            if (!string.IsNullOrWhiteSpace(NumberofSemester) && Int32.TryParse(NumberofSemester, out int noSemester))
             {
-                model.NoSemester = Int32.Parse(NumberofSemester);
+                model.NoSemester = noSemester;
             }
             if (SelectedPrograme != null && !string.IsNullOrWhiteSpace(SelectedPrograme.id))
             {
