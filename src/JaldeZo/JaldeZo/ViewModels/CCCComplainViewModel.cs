@@ -582,7 +582,11 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
-                throw ex;
+                CallApi.Hide();
+                CommonUtils.ReportException(ex);
+                await CustomAlert.DisplayAlert(AlertTypeEnum.Error,
+                    ApplicationResource.AlertError, ApplicationResource.servererror,
+                    ApplicationResource.TryAgain);
             }
         }
 
@@ -636,6 +640,9 @@ namespace JaldeZo.ViewModels
                 }
                 await SaveDraft();
 
+                if (string.IsNullOrEmpty(CRMApplicationId))
+                    return;
+
                 if (AttachmentList == null || AttachmentList.Count == 0)
                 {
                     var attachments = await GetAttachmentDetails(_serviceid, CRMApplicationId);
@@ -647,7 +654,11 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
-                throw ex;
+                CallApi.Hide();
+                CommonUtils.ReportException(ex);
+                await CustomAlert.DisplayAlert(AlertTypeEnum.Error,
+                    ApplicationResource.AlertError, ApplicationResource.servererror,
+                    ApplicationResource.TryAgain);
             }
         }
 
@@ -814,17 +825,15 @@ namespace JaldeZo.ViewModels
             {
                 var email = Settings.email;
 
-                await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID,
+                return await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID,
                     ProfileModel.NationalityID, ProfileModel.EmirateID);
-
-                return true;
             }
             catch (Exception ex)
             {
                 CommonUtils.ReportException(ex);
             }
 
-            return true;
+            return false;
         }
     }
 }
