@@ -73,7 +73,7 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
         {
             get
             {
-                return new BaseCommandHandler<LookupsUiModel>(obj => { SelectedCategoryChanged(obj); }, null, ex =>
+                return new BaseCommandHandler<LookupsUiModel>(obj => SelectedCategoryChanged(obj), null, ex =>
                 {
                     CallApi.Hide();
                 });
@@ -84,7 +84,7 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
         {
             get
             {
-                return new BaseCommandHandler<LookupsUiModel>(obj => { SelectedEmirateChanged(obj); }, null, ex =>
+                return new BaseCommandHandler<LookupsUiModel>(obj => SelectedEmirateChanged(obj), null, ex =>
                 {
                     CallApi.Hide();
                 });
@@ -454,6 +454,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                 Emirates = new ObservableCollection<LookupsUiModel>(emirates.OrderBy(x => x.Name));
             }
 
+            SelectedEmirate = SelectedInstitue = null;
+            Institutes = new ObservableCollection<LookupsUiModel>();
             SelectedCurriculum = SelectedTrack = null;
             if (ShowAchieve12 is false)
             {
@@ -500,6 +502,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
 
             if (institutesList == null || !institutesList.Any())
             {
+                Institutes = new ObservableCollection<LookupsUiModel>();
+                SelectedInstitue = null;
                 CallApi.Hide();
                 return;
             }
