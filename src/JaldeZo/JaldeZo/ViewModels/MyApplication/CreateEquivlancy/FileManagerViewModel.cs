@@ -63,7 +63,8 @@ namespace JaldeZo.ViewModels.MyApplication
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.StorageNeeded, ApplicationResource.OK);
                         return false;
                     }
-                    await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>();
+                    if (await CrossPermissions.Current.RequestPermissionAsync<StoragePermission>() != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
+                        return false;
                 }
                 else
                 {
