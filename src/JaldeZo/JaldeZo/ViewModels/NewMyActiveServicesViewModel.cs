@@ -160,7 +160,7 @@ namespace JaldeZo.ViewModels
                         DependencyService.Get<IMessage>().ShortAlert(JaldeZo.Resources.ApplicationResource.StartDownload);
                         var bytesarraycertificate = Convert.FromBase64String(response.Item2.fileContent);
 
-                        DependencyService.Get<IViewPDF>().SaveViewFile(bytesarraycertificate, ServiceFileType.file, "EMSATCertificate" + DateTime.Now.ToString(), ".pdf");
+                        DependencyService.Get<IViewPDF>().SaveViewFile(bytesarraycertificate, ServiceFileType.file, "EMSATCertificate" + DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture), ".pdf");
                         await Task.Delay(3000);
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, JaldeZo.Resources.ApplicationResource.downloadedSuccessfully, ApplicationResource.OK);
 
