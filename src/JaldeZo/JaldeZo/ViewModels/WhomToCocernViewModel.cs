@@ -243,7 +243,7 @@ namespace JaldeZo.ViewModels
                 NotifyPropertyChanged(nameof(SelectEductionalInstitution));
                 if (_selectEductionalInstitution?.id != null)
                 {
-                    if (oldvalue?.id != whomtoConcernUi.StudyEducationalInstitutionId.ToString())
+                    if (_selectEductionalInstitution?.id != whomtoConcernUi.StudyEducationalInstitutionId.ToString())
                     {
                         whomtoConcernUi.StudyEducationalInstitutionId = int.Parse(_selectEductionalInstitution?.id);
                         Loadstudylevel(WhomtoConcernUi.StudyEducationalInstitutionId);
@@ -713,7 +713,7 @@ namespace JaldeZo.ViewModels
                     }
 
 
-                    if (SelectNationality == null)
+                    if (whomtoConcernUi.Nationality == 0)
                     {
                         await CustomAlert.DisplayAlert(
                               AlertTypeEnum.Error,
