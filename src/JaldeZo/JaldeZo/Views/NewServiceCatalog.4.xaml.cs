@@ -75,7 +75,7 @@ namespace JaldeZo.Views
             Grid.SetRow(serviceNameLabel, 2);
             Grid.SetColumn(serviceNameLabel, 1);
             serviceNameLabel.SetBinding(TouchEffect.LongPressCommandProperty, "TextToSpeechCommand");
-            serviceNameLabel.SetValue(TouchEffect.LongPressCommandParameterProperty, ApplicationResource.GeneralEducation);
+            serviceNameLabel.SetBinding(TouchEffect.LongPressCommandParameterProperty, "ServiceName");
             serviceNameLabel.SetValue(TouchEffect.LongPressDurationProperty, 500);
             serviceNameLabel.SetDynamicResource(Label.FontFamilyProperty, "MainFont");
             serviceNameLabel.SetDynamicResource(Label.FontSizeProperty, "FontSize12");
