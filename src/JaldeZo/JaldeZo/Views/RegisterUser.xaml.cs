@@ -143,7 +143,7 @@ namespace JaldeZo.Views
                                         }
                                     }
 
-                                    var nationalityId = (await ConfigurationController.GetCountries()).Where(x => x.CountryCode == Settings.UAEPassUserInfo.NationalityEn).FirstOrDefault().Id.ToString();
+                                    var nationalityId = (await ConfigurationController.GetCountries())?.Where(x => x.CountryCode == Settings.UAEPassUserInfo.NationalityEn).FirstOrDefault()?.Id.ToString();
 
                                     await UAEPassController.CreateOrUpdateProfileUAEPass(new UAEPass.ProfileUAEPassModel
                                     {
@@ -171,7 +171,7 @@ namespace JaldeZo.Views
                                         Mobile = mobile ?? "",
                                         MobileAreaCode = areaCode ?? "",
 
-                                        GenderId = Settings.UAEPassUserInfo.Gender.ToLower() != "unknown" ? Settings.UAEPassUserInfo.Gender.ToLower() == "male" ? 1 : 2 : 0,
+                                        GenderId = (Settings.UAEPassUserInfo.Gender ?? "unknown").ToLower() != "unknown" ? Settings.UAEPassUserInfo.Gender.ToLower() == "male" ? 1 : 2 : 0,
                                         UaePassEmail = Settings.UAEPassUserInfo.Email ?? "",
                                         UserName = Settings.UAEPassUserInfo.Email ?? "",
 
@@ -211,6 +211,7 @@ namespace JaldeZo.Views
             }
             finally
             {
+                CallApi.Hide();
                 vm.CheckClickable(800);
             }
         }
