@@ -191,6 +191,8 @@ namespace JaldeZo.Views
             {
                 return;
             }
+            try
+            {
 
                 if (serviceLevel == 6905 || serviceLevel == 1)
                 {
@@ -342,7 +344,15 @@ namespace JaldeZo.Views
 
                     title.Text = newServiceUIModel.ServiceName;
                 }
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
+            finally
+            {
                 vm.IsBusyTitle = false;
+            }
         }
         protected override void OnAppearing()
         {
