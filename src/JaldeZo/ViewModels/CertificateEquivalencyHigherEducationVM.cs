@@ -13,6 +13,7 @@ using RestSharp;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -332,7 +333,9 @@ namespace JaldeZo.ViewModels
                         DateTime date = DateTime.Now;
                         date = date.Date;
 
-                        if (date.ToString("MM/dd/yyyy HH:mm:ss").ToString().CompareTo(CertificateEquivalencyHigherEducationUi.DateOfBirth) <= 0)
+                        DateTime birthDate;
+                        bool isParsed = DateTime.TryParseExact(CertificateEquivalencyHigherEducationUi.DateOfBirth, new[] { "MM/dd/yyyy HH:mm:ss", "MM/dd/yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out birthDate);
+                        if (isParsed && birthDate.Date >= date)
                         {
                             await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Valid_DateOfbirth, ApplicationResource.OK);
                             return;
