@@ -226,6 +226,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
             Dates = new ObservableCollection<LookupsUiModel>(result);
             SelectedShift = null;
             SelectedZone = SelectedDate = SelectedCenter = null;
+            Centers = new ObservableCollection<LookupsUiModel>();
+            Shifts = new ObservableCollection<LookupsUiModel>();
             PageIsBusy = false;
         }
 
@@ -470,16 +472,32 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
         private async Task SaveDraftCommandExecute(object obj)
         {
             PageIsBusy = true;
+            _emsatExamSubmit.SubjectId = ParseLookupId(SelectedSubject);
+            _emsatExamSubmit.SubjectName = SelectedSubject?.Name;
+            _emsatExamSubmit.Zone = ParseLookupId(SelectedZone);
+            _emsatExamSubmit.ZoneName = SelectedZone?.Name;
+            _emsatExamSubmit.DateId = ParseLookupId(SelectedDate);
+            _emsatExamSubmit.DateName = SelectedDate?.Name;
+            _emsatExamSubmit.CenterId = ParseLookupId(SelectedCenter);
+            _emsatExamSubmit.CenterName = SelectedCenter?.Name;
+            _emsatExamSubmit.ShiftId = ParseLookupId(SelectedShift);
+            _emsatExamSubmit.ShiftName = SelectedShift?.Name;
+            _emsatExamSubmit.AcceptedTermsAndConditions = TermsChecked;
             if (string.IsNullOrEmpty(_emsatExamSubmit.CRMApplicationId) || string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
-                _serviceDraft = await SaveAsDraft(_emsatExamSubmit);
+                _serviceDraft = await SaveAsDraft(_emsatExamSubmit) ?? _serviceDraft;
                 _emsatExamSubmit.CRMApplicationId = _serviceDraft.CRM_Id;
             }
             else
             {
-                _serviceDraft = await UpdateDraft(_serviceDraft, _emsatExamSubmit);
+                _serviceDraft = await UpdateDraft(_serviceDraft, _emsatExamSubmit) ?? _serviceDraft;
             }
             PageIsBusy = false;
+        }
+
+        private static int ParseLookupId(LookupsUiModel lookup)
+        {
+            return lookup == null ? 0 : int.Parse(lookup.id);
         }
 
         # endregion [SaveDraft Methods]
