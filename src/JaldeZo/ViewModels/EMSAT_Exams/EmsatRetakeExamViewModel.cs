@@ -251,6 +251,8 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
                _emsatExamSubmit.EmiratesId, _emsatExamSubmit.Email, arg.id);
             Dates = new ObservableCollection<LookupsUiModel>(dates);
             SelectedZone = SelectedDate = SelectedCenter = SelectedShift = null;
+            Centers = new ObservableCollection<LookupsUiModel>();
+            Shifts = new ObservableCollection<LookupsUiModel>();
 
             PageIsBusy = false;
         }
@@ -518,14 +520,26 @@ namespace JaldeZo.ViewModels.EMSAT_Exams
         {
             PageIsBusy = true;
 
+            _emsatExamSubmit.SubjectName = SelectedSubject?.Name;
+            if (SelectedSubject != null) { _emsatExamSubmit.SubjectId = int.Parse(SelectedSubject.id); }
+            _emsatExamSubmit.ZoneName = SelectedZone?.Name;
+            if (SelectedZone != null) { _emsatExamSubmit.Zone = int.Parse(SelectedZone.id); }
+            _emsatExamSubmit.DateName = SelectedDate?.Name;
+            if (SelectedDate != null) { _emsatExamSubmit.DateId = int.Parse(SelectedDate.id); }
+            _emsatExamSubmit.CenterName = SelectedCenter?.Name;
+            if (SelectedCenter != null) { _emsatExamSubmit.CenterId = int.Parse(SelectedCenter.id); }
+            _emsatExamSubmit.ShiftName = SelectedShift?.Name;
+            if (SelectedShift != null) { _emsatExamSubmit.ShiftId = int.Parse(SelectedShift.id); }
+            _emsatExamSubmit.AcceptedTermsAndConditions = TermsChecked;
+
             if (string.IsNullOrEmpty(_emsatExamSubmit.CRMApplicationId) || string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
-                _serviceDraft = await SaveAsDraft(_emsatExamSubmit);
+                _serviceDraft = await SaveAsDraft(_emsatExamSubmit) ?? _serviceDraft;
                 _emsatExamSubmit.CRMApplicationId = _serviceDraft.CRM_Id;
             }
             else
             {
-                _serviceDraft = await UpdateDraft(_serviceDraft, _emsatExamSubmit);
+                _serviceDraft = await UpdateDraft(_serviceDraft, _emsatExamSubmit) ?? _serviceDraft;
             }
 
             PageIsBusy = false;
