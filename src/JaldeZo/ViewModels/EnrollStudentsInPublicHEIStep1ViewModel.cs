@@ -478,6 +478,10 @@ namespace JaldeZo.ViewModels
                     {
                         IsSchoolNameVisible = true;
                     }
+                    else
+                    {
+                        IsSchoolNameVisible = false;
+                    }
 
                     if (EnrollStudentsIPHEIModel.SchoolId != null && EnrollStudentsIPHEIModel.SchoolId != (School == null ? string.Empty : School.id))
                     {
