@@ -121,7 +121,7 @@ namespace JaldeZo.ViewModels
                                                             mobile = itemData.Mobile.Substring(5);
                                                         }
                                                     }
-                                                    string nationality = String.IsNullOrEmpty(itemData.NationalityEn) ? null : (await ConfigurationController.GetCountries()).FirstOrDefault(x => x.CountryCode == itemData.NationalityEn).Id.ToString();
+                                                    string nationality = String.IsNullOrEmpty(itemData.NationalityEn) ? null : (await ConfigurationController.GetCountries()).FirstOrDefault(x => x.CountryCode == itemData.NationalityEn)?.Id.ToString();
 
                                                     var response2 = await UAEPassController.CreateOrUpdateProfileUAEPass(new ProfileUAEPassModel()
                                                     {
@@ -186,7 +186,7 @@ namespace JaldeZo.ViewModels
                                             {
                                                 CrossSecureStorage.Current.SetValue(Settings.UserNameKey, getProfile.UserName);
                                             }
-                                            CrossSecureStorage.Current.SetValue(Settings.email, getProfile.Email);
+                                            Settings.email = getProfile.Email;
                                             CrossSecureStorage.Current.SetValue(Settings.PasswordKey, string.Empty);
                                             CallApi.Hide();
                                             MessagingCenter.Send<string>("Update", "UpdateDashboardPage");
@@ -215,7 +215,7 @@ namespace JaldeZo.ViewModels
                                     return;
 
                                 }
-                                Console.WriteLine($"UAE_Pass {response.UserInfo}");
+                                Console.WriteLine($"UAE_Pass {response?.UserInfo}");
                                 CallApi.Hide();
                                 if (await CustomAlert.DisplayAlert(AlertTypeEnum.Attention, ApplicationResource.AlertInfo, ApplicationResource.DoYouHaveAccountUAEPass, ApplicationResource.Yes, ApplicationResource.No))
                                 {
@@ -282,7 +282,7 @@ namespace JaldeZo.ViewModels
                                                                             mobile = itemData.Mobile;
                                                                         }
                                                                     }
-                                                                    string nationality = (await ConfigurationController.GetCountries()).FirstOrDefault(x => x.CountryCode == itemData.NationalityEn).Id.ToString();
+                                                                    string nationality = (await ConfigurationController.GetCountries()).FirstOrDefault(x => x.CountryCode == itemData.NationalityEn)?.Id.ToString();
 
                                                                     await UAEPassController.CreateOrUpdateProfileUAEPass(new ProfileUAEPassModel()
                                                                     {
@@ -896,7 +896,6 @@ namespace JaldeZo.ViewModels
             }
             set
             {
-                _isBiometricAvailable = value;
                 SetProperty(ref _isBiometricAvailable, value);
             }
         }
@@ -914,7 +913,6 @@ namespace JaldeZo.ViewModels
             }
             set
             {
-                _activateFingerPrintOrFaceText = value;
                 SetProperty(ref _activateFingerPrintOrFaceText, value);
                 if (ActivateFingerPrintOrFaceText == ApplicationResource.faceId)
                 {
@@ -939,7 +937,6 @@ namespace JaldeZo.ViewModels
             }
             set
             {
-                _BiometricImage = value;
                 SetProperty(ref _BiometricImage, value);
             }
         }
