@@ -39,6 +39,8 @@ namespace JaldeZo.ViewModels
         {
             CallApi.Show();
 
+            try
+            {
             await Task.Run(async () =>
             {
                 var response = await CallApi.GetPrivacyPolicy();
@@ -59,8 +61,15 @@ namespace JaldeZo.ViewModels
                         PrivatePolicyDetails = "<html dir=\"ltr\"><head></head><body style=\"font-size:18px;text-align: left;background: Transparent !important;direction:ltr;\">" + response.PrivatePolicy.content + "</body></html>";
                 }
             });
-
-            CallApi.Hide();
+            }
+            catch (Exception ex)
+            {
+                CommonUtils.ReportException(ex);
+            }
+            finally
+            {
+                CallApi.Hide();
+            }
         }
         void On_BackTapped()
         {
