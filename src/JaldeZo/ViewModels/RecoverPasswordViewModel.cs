@@ -111,20 +111,20 @@ namespace JaldeZo.ViewModels
                 SetProperty(ref _RecoverMethodID, value);
                 if (value == 1)
                 {
-                    _ShowPhonePart = false;
-                    _ShowEmailPart = true;
+                    ShowPhonePart = false;
+                    ShowEmailPart = true;
                 }
                 else
                 {
-                    _ShowPhonePart = true;
-                    _ShowEmailPart = false;
+                    ShowPhonePart = true;
+                    ShowEmailPart = false;
                 }
             }
         }
 
         public bool IsMailSelected
         {
-            get { return _ShowPhonePart; }
+            get { return _IsMailSelected; }
             set { SetProperty(ref _IsMailSelected, value); }
         }
 
@@ -349,8 +349,8 @@ namespace JaldeZo.ViewModels
 
         void radioBtnChanged()
         {
-            _ShowEmailPart = RecoverMethodID == 1 ? true : false;
-            _ShowPhonePart = RecoverMethodID == 1 ? false : true;
+            ShowEmailPart = RecoverMethodID == 1 ? true : false;
+            ShowPhonePart = RecoverMethodID == 1 ? false : true;
         }
 
         public static string  Language= Settings.SavedLanguage; 
