@@ -41,9 +41,10 @@ namespace JaldeZo.Views
 
             if (attachExtionsion.Contains("pdf") || attachExtionsion.Contains("txt"))
             {
-                string imageData = string.Format("data:application/pdf;base64,{0}", content);
+                string mimeType = attachExtionsion.Contains("txt") ? "text/plain" : "application/pdf";
+                string imageData = string.Format("data:{0};base64,{1}", mimeType, content);
                 webViewSource.Html = string.Format("<html><head></head><body>" +
-                    "<object src=\"{0}\" width=\"100%\" height=\"100%\" type=\"application/`````pdf\"></object></body></html>", WebUtility.HtmlEncode(imageData));
+                    "<object data=\"{0}\" width=\"100%\" height=\"100%\" type=\"{1}\"></object></body></html>", WebUtility.HtmlEncode(imageData), mimeType);
             }
             webView.Source = webViewSource;
         }
