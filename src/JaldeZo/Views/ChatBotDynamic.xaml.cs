@@ -29,6 +29,7 @@ namespace JaldeZo.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
             };
             browser.Navigating += Browser_Navigating;
+            browser.Navigated += (s, args) => isCurrentPage = args.Url;
            
 
             browser.VerticalOptions = LayoutOptions.FillAndExpand;
@@ -66,6 +67,7 @@ namespace JaldeZo.Views
         {
             if (e.Url.Contains("https://eservices.portal.example"))
             {
+                e.Cancel = true;
                 Browser.OpenAsync(e.Url, BrowserLaunchMode.SystemPreferred);
             }
         }
@@ -79,7 +81,7 @@ namespace JaldeZo.Views
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            if (isCurrentPage == MainURL)
+            if (isCurrentPage == MainURL || !browser.CanGoBack)
             {
                 Navigation.PopModalAsync();
             }
