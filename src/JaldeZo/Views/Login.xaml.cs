@@ -51,6 +51,7 @@ namespace JaldeZo.Views
                 {
 
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.NoConnectionMessage, ApplicationResource.OK);
+                    vm.CheckClickable();
                     return;
                 }
                 Device.BeginInvokeOnMainThread(() => {
@@ -73,6 +74,7 @@ namespace JaldeZo.Views
                 {
 
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.NoConnectionMessage, ApplicationResource.OK);
+                    vm.CheckClickable();
                     return;
                 }
 
