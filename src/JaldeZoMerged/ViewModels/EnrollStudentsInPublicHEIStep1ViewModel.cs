@@ -27,9 +27,16 @@ namespace JaldeZo.ViewModels
 
         private async void GetAreaOfResidence()
         {
-            LookUpModel AreaOfResidenceListData = await EnrollStudentsInPublicHEIController.GetAreaOfResidence(EnrollStudentsIPHEIModel.EmirateID);
-            if (AreaOfResidenceListData.list.Count > 0)
-                AreaOfResidenceList = new ObservableCollection<LookUpData>(AreaOfResidenceListData.list);
+            try
+            {
+                LookUpModel AreaOfResidenceListData = await EnrollStudentsInPublicHEIController.GetAreaOfResidence(EnrollStudentsIPHEIModel.EmirateID);
+                if (AreaOfResidenceListData.list.Count > 0)
+                    AreaOfResidenceList = new ObservableCollection<LookUpData>(AreaOfResidenceListData.list);
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
+            }
 
         }
 
