@@ -25,7 +25,7 @@ namespace JaldeZo.API.Controllers
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     var emsatClient = new RestClient(Constants.EmsatLogin);
-                    var request = new RestRequest($"api/api/sso/login/{email}/{password}");
+                    var request = new RestRequest($"api/api/sso/login/{Uri.EscapeDataString(email)}/{Uri.EscapeDataString(password)}");
                     
                     emsatClient.UseNewtonsoftJson();
                     emsatClient.RemoteCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
@@ -61,7 +61,7 @@ namespace JaldeZo.API.Controllers
                                 IsResidence = response.Data.EmsatApplication.EmiratesId != null && response.Data.EmsatApplication.Nationality.CountryCode == "ARE",
                                 UaerEmsateProfile = response.Data
                             };
-                            System.Console.WriteLine("Emsate login after change model " + data.Serialize());
+                            System.Console.WriteLine("Emsate login after change model");
                             return data;
                         }
                         return null;
@@ -104,8 +104,8 @@ namespace JaldeZo.API.Controllers
                         SchoolYearEnd = "",
                         ZoneId = 0
                     };
-                    Console.WriteLine("CraeteStudentProfile : "+studentProfile.Serialize());
-                    var request = new RestRequest(Constants.CreateStudentURL, Method.POST).AddJsonBody(model);
+                    Console.WriteLine("CraeteStudentProfile");
+                    var request = new RestRequest(Constants.CreateStudentURL, Method.POST);
 
                     request.AddHeader("Content-Type", "application/json");
                     request.AddParameter("application/json", studentProfile.Serialize(), ParameterType.RequestBody);
