@@ -29,13 +29,22 @@ namespace JaldeZo.API.Controllers
                     var response = await client.ExecuteGetAsync<UserProfile>(request);
                     if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        var nu = await AccountController.Run(()=> GetUserProfile());
+                        var nu = await AccountController.Run(async () =>
+                        {
+                            var retry = await client.ExecuteGetAsync<UserProfile>(new RestRequest("/Users/profile"));
+                            return retry.IsSuccessful && retry.StatusCode == HttpStatusCode.OK ? retry.Data : null;
+                        });
+                        if (nu != null)
+                        {
+                            Settings.UserProfile = nu;
+                        }
+                        return nu;
                     }
 
                     if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
                     {
                         Settings.UserProfile = response.Data;
-                        Console.WriteLine("Get Profile : " + response.Data.Serialize());
+                        Console.WriteLine("Get Profile");
                         return response.Data;
                     }
 
@@ -59,7 +68,7 @@ namespace JaldeZo.API.Controllers
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     
-                    Console.WriteLine("Data Update : "+model.Serialize());
+                    Console.WriteLine("Data Update");
                     var request = new RestRequest("/Users/profile", Method.PUT).AddJsonBody(model);
                     request.AddHeader("Content-Type", "application/json");
                     request.AddParameter("application/json", model.Serialize(), ParameterType.RequestBody);
@@ -122,7 +131,7 @@ namespace JaldeZo.API.Controllers
 
                     if (response.IsSuccessful && response.StatusCode == HttpStatusCode.OK)
                     {
-                        Console.WriteLine("Request Async Data : " + response.Data.Serialize());
+                        Console.WriteLine("Request Async Data");
                         return;
                     }
                     
