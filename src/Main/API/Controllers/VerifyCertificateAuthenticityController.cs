@@ -28,8 +28,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                   var nu =
-                            await AccountController.Run(() => Verify(businessId, verificationCode));
+                   return
+                            await AccountController.Run(() => Verify(businessId, verificationCode))
+                            ?? new VerifyCertificateAuthenticityResponseModel();
                 }
 
                 if (!response.IsSuccessful)
