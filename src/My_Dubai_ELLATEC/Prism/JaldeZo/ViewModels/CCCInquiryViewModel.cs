@@ -543,7 +543,9 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
-                throw ex;
+                CallApi.Hide();
+                CommonUtils.ReportException(ex);
+                ShowDialog(ApplicationResource.servererror);
             }
           
         }
@@ -591,6 +593,10 @@ namespace JaldeZo.ViewModels
                 }
 
                 await SaveDraft();
+                if (string.IsNullOrEmpty(CRMApplicationId))
+                {
+                    return;
+                }
                
                 if(AttachmentList == null || AttachmentList.Count == 0)
                 {
@@ -601,7 +607,9 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
-                throw ex;
+                CallApi.Hide();
+                CommonUtils.ReportException(ex);
+                ShowDialog(ApplicationResource.servererror);
             }
         }
         #endregion
@@ -772,13 +780,13 @@ namespace JaldeZo.ViewModels
                 var mail = Settings.email;
                 var profileCompleted = await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID, ProfileModel.NationalityID, ProfileModel.EmirateID);
 
-                return true;
+                return profileCompleted;
             }
             catch (Exception ex)
             {
                 CommonUtils.ReportException(ex);
             }
-            return true;
+            return false;
         }
 
        
