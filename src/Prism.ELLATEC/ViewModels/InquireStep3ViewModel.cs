@@ -183,7 +183,7 @@ namespace JaldeZo.ViewModels
                         else
                         {
 
-                            ErrorMessage = JaldeZo.Helpers.Settings.SavedLanguage == "ar" ? result.errors.FirstOrDefault().errorMessages.ar : result.errors.FirstOrDefault().errorMessages.en;
+                            ErrorMessage = (JaldeZo.Helpers.Settings.SavedLanguage == "ar" ? result.errors?.FirstOrDefault()?.errorMessages?.ar : result.errors?.FirstOrDefault()?.errorMessages?.en) ?? ApplicationResource.FailMessage;
 
                             Device.BeginInvokeOnMainThread(async () =>
                             {
