@@ -1270,6 +1270,7 @@ namespace JaldeZo.ViewModels
             {
                 Settings.IsUserLoggedInUsingBiometric = false;
                 CommonUtils.ReportException(ee);
+                return false;
             }
 
             return true;
