@@ -966,6 +966,7 @@ namespace JaldeZo.ViewModels
                 }
                 catch (Exception e)
                 {
+                    throw;
                 }
                 finally
                 {
@@ -975,6 +976,7 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception e)
             {
+                throw;
             }
         }
         #endregion
@@ -1303,10 +1305,11 @@ namespace JaldeZo.ViewModels
                 // Convert Model to json string
                 string data = JsonConvert.SerializeObject(AttestationJsonModel);
                 CallApi.Show();
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceid, data, cRMApplicationStatus);
+                var savedDraft = await ServiceCatalogController.SaveDraft(_serviceid, data, cRMApplicationStatus);
                 CallApi.Hide();
-                if (_serviceDraft != null)
+                if (savedDraft != null)
                 {
+                    _serviceDraft = savedDraft;
                     AttestationJsonModel.crmApplicationId = _serviceDraft.CRM_Id;
                     if (!silent)
                     {
