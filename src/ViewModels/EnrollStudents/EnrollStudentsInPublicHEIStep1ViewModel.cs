@@ -362,7 +362,14 @@ namespace JaldeZo.ViewModels
 
         private async void SaveDraftAsync(object step)
         {
-            await SaveDraft(true);
+            try
+            {
+                await SaveDraft(true);
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror, true);
+            }
         }
 
         private async Task SaveDraft(bool silent = true)
@@ -403,7 +410,7 @@ namespace JaldeZo.ViewModels
             {
                 CallApi.Hide();
                 Console.WriteLine(ex.Message);
-                throw new Exception(ex.Message);
+                throw;
             }
 
         }
