@@ -130,10 +130,12 @@ namespace JaldeZo.ViewModels
                         if (EnrollStudentsIPHEIModel.NationalityCategoryId == 1)
                         {
                             IsEmiratiVisible = false;
+                            IsMotherNationalVisible = true;
                         }
                         else
                         {
                             IsMotherNationalVisible = false;
+                            IsEmiratiVisible = true;
                         }
                     }
                 }
