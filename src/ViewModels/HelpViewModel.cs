@@ -9,6 +9,7 @@ using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Windows.Input;
@@ -558,7 +559,8 @@ namespace JaldeZo.ViewModels
 
         private async void SelectLocation()
         {
-            var geoUriStr = SelectedContact.Coordinate.Lat.ToString() + "," + SelectedContact.Coordinate.Lng.ToString();
+            if (SelectedContact?.Coordinate == null) return;
+            var geoUriStr = SelectedContact.Coordinate.Lat.ToString(CultureInfo.InvariantCulture) + "," + SelectedContact.Coordinate.Lng.ToString(CultureInfo.InvariantCulture);
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
