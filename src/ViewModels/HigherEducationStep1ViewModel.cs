@@ -129,6 +129,12 @@ namespace JaldeZo.ViewModels
         private void btn_Continue_click()
         {
            
+            string ErrorMsg;
+            if (!ValidateControls(out ErrorMsg))
+            {
+                _pageDialogService.DisplayAlertAsync(Title, ErrorMsg, "OK");
+                return;
+            }
             NavigationParameters parameters = new NavigationParameters();
             FillModel();
             parameters.Add("Step1", _Model);

@@ -9,6 +9,8 @@ namespace Prism.Services
     public interface IPageDialogService
     {
         Task<string> DisplayActionSheetAsync(string title, string cancelButton, string destroyButton, params string[] otherButtons);
+
+        Task DisplayAlertAsync(string title, string message, string cancelButton);
     }
 
     public class PageDialogService : IPageDialogService
@@ -23,6 +25,11 @@ namespace Prism.Services
                 Title = title,
                 Buttons = buttons.Where(b => b != null).ToList(),
             });
+        }
+
+        public Task DisplayAlertAsync(string title, string message, string cancelButton)
+        {
+            return Dialogs.Show(new DialogRequest { Kind = "alert", Title = title, Message = message, Buttons = new List<string> { cancelButton } });
         }
     }
 }
