@@ -322,6 +322,7 @@ namespace JaldeZo.ViewModels
 
                 if (! await ValidateAttachment()) return;
 
+                EmsatJsonModelNew = ReadAllData();
                 EmsatJsonModelNew.backendRequestId = _backendRequestId;
 
                 var response = await EmSATController.UpdateEmsatCertificateNonCurrentGrade12JsonModel(EmsatJsonModelNew);
@@ -655,6 +656,7 @@ namespace JaldeZo.ViewModels
             }
             catch (Exception ex)
             {
+                throw;
             }
             finally
             {
@@ -897,11 +899,12 @@ namespace JaldeZo.ViewModels
                 EmsatJsonModelNew = ReadAllData();
                 var jsonData = JsonConvert.SerializeObject(EmsatJsonModelNew);
                 CallApi.Show();
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceid, jsonData, cRMApplicationStatus);
+                var serviceDraft = await ServiceCatalogController.SaveDraft(_serviceid, jsonData, cRMApplicationStatus);
                 CallApi.Hide();
 
-                if (_serviceDraft != null)
+                if (serviceDraft != null)
                 {
+                    _serviceDraft = serviceDraft;
                     EmsatJsonModelNew.crmApplicationId = _serviceDraft.CRM_Id;
 
                     if (!silent)
