@@ -299,6 +299,8 @@ namespace JaldeZo.ViewModels
             if (Group == null || Group.Count == 0)
             {
                 IsBusy = true;
+                try
+                {
                 var rawData = await ServiceCatalogController.GetServices(false);
                 var services = rawData.GroupBy(x => x.ServiceGroupName).Select(x => x.Key);
                 Group = new ObservableCollection<ServicessLevelUIModel>(ServicessLevelUIModel.GetListUiFromJsonModel(services));
@@ -319,7 +321,11 @@ namespace JaldeZo.ViewModels
                 var allString = ApplicationResource.ResourceManager.GetString("All", new System.Globalization.CultureInfo(Settings.SavedLanguage));
                 KeyWordList.Insert(0, allString);
                 ChangeStatus(_serviceid);
-                IsBusy = false;
+                }
+                finally
+                {
+                    IsBusy = false;
+                }
             }
         }
 
