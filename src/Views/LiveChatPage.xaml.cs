@@ -84,6 +84,7 @@ namespace JaldeZo.Views
             if (e.Url.Contains("https://eservices.example"))
             {
                  Browser.OpenAsync(e.Url, BrowserLaunchMode.External);
+                e.Cancel = true;
                 return;
             }
             if (e.Url != MainURL)
