@@ -95,7 +95,7 @@ namespace JaldeZo.Views
 
         private void btn_search_Tapped(object sender, EventArgs e)
         {
-            var output = Math.Max(Math.Min(0, 1000), -Math.Abs(getProportionCoordinate(0.85)));
+            var output = Math.Min(Math.Min(0, 1000), -Math.Abs(getProportionCoordinate(0.85)));
             searchgrid.TranslateTo(searchgrid.X, output, 150, Easing.SpringIn);
         }
 
