@@ -39,7 +39,7 @@ namespace JaldeZo.ViewModels
         async public void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
 
-            if ((e.SelectedItem as MenuItemModel).Title== "Login")
+            if ((e.SelectedItem as MenuItemModel)?.Title == Resources.ApplicationResource.Login)
             {
                 await _navigationService.NavigateAsync("Login");
             }
