@@ -32,7 +32,12 @@ namespace JaldeZo.ViewModels
 
         public double DefaultWidth { set; get; }
 
-        public bool IsSlide { set; get; }
+        bool _isSlide;
+        public bool IsSlide
+        {
+            get { return _isSlide; }
+            set { _isSlide = value; NotifyPropertyChanged(nameof(IsSlide)); }
+        }
 
         SpecialNeedRegisterationUiModel _specialNeedRegisterationUi = new SpecialNeedRegisterationUiModel();
         public SpecialNeedRegisterationUiModel SpecialNeedRegisterationUi
@@ -120,6 +125,8 @@ namespace JaldeZo.ViewModels
         {
             TappedCommand = new Command(CloseMenu);
             SlideOpenCommand = new Command(SlideOpen);
+            SetupCommands();
+            timer.Elapsed += OnTimedEvent;
 
             DefaultHeight = App.Height;
             DefaultWidth = App.Width;
