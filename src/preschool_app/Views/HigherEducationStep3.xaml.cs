@@ -67,7 +67,7 @@ namespace JaldeZo.Views
                             }
                             else
                             {
-                                ErrorMessage = Settings.SavedLanguage == "ar" ? Return.errors.FirstOrDefault().errorMessages.ar : Return.errors.FirstOrDefault().errorMessages.en;
+                                ErrorMessage = (Settings.SavedLanguage == "ar" ? Return.errors?.FirstOrDefault()?.errorMessages?.ar : Return.errors?.FirstOrDefault()?.errorMessages?.en) ?? JaldeZo.Resources.ApplicationResource.FailMessage;
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, JaldeZo.Resources.ApplicationResource.AlertError, ErrorMessage, JaldeZo.Resources.ApplicationResource.OK);
