@@ -449,6 +449,7 @@ namespace JaldeZo.ViewModels
                 CCCLookups = await CCCServicesController.GetCCCLookups();
                 if (CCCLookups == null)
                 {
+                    CallApi.Hide();
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.servererror, ApplicationResource.OK);
                     return;
                 }
@@ -1085,8 +1086,7 @@ namespace JaldeZo.ViewModels
             try
             {
                 var email = Settings.email;
-                await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID, ProfileModel.NationalityID, ProfileModel.EmirateID);
-                return true;
+                return await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID, ProfileModel.NationalityID, ProfileModel.EmirateID);
 
             }
             catch (Exception ex)
@@ -1094,7 +1094,7 @@ namespace JaldeZo.ViewModels
                 CommonUtils.ReportException(ex);
             }
 
-            return true;
+            return false;
         }
         public void LoadBeneficaory()
         {
@@ -1120,7 +1120,7 @@ namespace JaldeZo.ViewModels
                 CallApi.Show();
                 if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
                 {
-                    _serviceDraft = await SaveAsDraft();
+                    _serviceDraft = await SaveAsDraft() ?? _serviceDraft;
                     if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id))
                     {
                         SuggestionModel.CRMApplicationId = _serviceDraft.CRM_Id;
@@ -1128,7 +1128,7 @@ namespace JaldeZo.ViewModels
                 }
                 else
                 {
-                    _serviceDraft = await UpdateDraft();
+                    _serviceDraft = await UpdateDraft() ?? _serviceDraft;
 
                 }
 
