@@ -115,7 +115,7 @@ namespace JaldeZo.API.Controllers
                     {
                         document.ParentId = item.Id;
                         document.FileName = item.DocumentNameEn;
-                        document.DocumentId = item.Annotation[0]?.Id.ToString();
+                        document.DocumentId = item.Annotation.FirstOrDefault()?.Id.ToString();
                         document.StatusCode = AttachmentStatusEnum._New;
                         document.IsReturned = item.Returned;
                     }
@@ -164,7 +164,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetDocuments(applicationId, documents), 1 ,TimeSpan.FromSeconds(5));
+                    IEnumerable<DocumentUIModel> retried = null;
+                    await AccountController.Run(async () => retried = await GetReturnedDocuments(applicationId, documents), 1 ,TimeSpan.FromSeconds(5));
+                    return retried ?? documents;
                 }
 
                 if (!response.IsSuccessful)
@@ -186,7 +188,7 @@ namespace JaldeZo.API.Controllers
                     {
                         document.ParentId = item.Id;
                         document.FileName = item.DocumentNameEn;
-                        document.DocumentId = item.Annotation[0]?.Id.ToString();
+                        document.DocumentId = item.Annotation.FirstOrDefault()?.Id.ToString();
                         document.StatusCode =(AttachmentStatusEnum) item.Status;
                         document.IsReturned = item.Status == 116020001;
                     }
@@ -241,7 +243,9 @@ namespace JaldeZo.API.Controllers
 
                 if (response.StatusCode == HttpStatusCode.Unauthorized)
                 {
-                    await AccountController.Run(async () => await GetDocuments(applicationId), 1, TimeSpan.FromSeconds(5));
+                    List<Result> retried = null;
+                    await AccountController.Run(async () => retried = await GetDocuments(applicationId), 1, TimeSpan.FromSeconds(5));
+                    return retried;
                 }
 
                 if (!response.IsSuccessful)
