@@ -149,6 +149,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 RequestTypes[0].IsSelected = false;
                 RequestTypes[1].IsSelected = true;
                 CertificateHolderName = MobileNumber = MobileNumber = Email = PassportNumber = EmirateID = PhoneNumber = string.Empty;
+                Nationalities.ForEach(x => x.IsSelected = false);
                 SelectedNationality = null;
                 SelectedMobileCode = null;
             }
@@ -277,7 +278,7 @@ namespace JaldeZo.ViewModels.Equivalency
             if (string.IsNullOrEmpty(_serviceDraft.CRM_Id))
             {
                 result = await SaveAsDraft(ServiceDetails.ServiceId, _equivalencySubmitModel);
-                _serviceDraft = result;
+                _serviceDraft = result ?? _serviceDraft;
                 _equivalencySubmitModel.CrmApplicationId = _serviceDraft.CRM_Id;
             }
             else
@@ -289,7 +290,7 @@ namespace JaldeZo.ViewModels.Equivalency
                     status = ServiceStatusEnum.PendingPayment;
                 }
                 result = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, _equivalencySubmitModel, status);
-                _serviceDraft = result;
+                _serviceDraft = result ?? _serviceDraft;
             }
 
             if (!string.IsNullOrEmpty(_serviceDraft.CRM_Id) && obj != null)
@@ -755,7 +756,7 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     var lookup = new LookupsUiModel { id = x.Id.ToString(), Name = Settings.SavedLanguage == "ar" ? x.NameAr : x.NameEn, IsArabicCountry = x.IsArabic };
                     Nationalities.Add(lookup);
-                    CountriesOfStudy.Add(lookup);
+                    CountriesOfStudy.Add(new LookupsUiModel { id = lookup.id, Name = lookup.Name, IsArabicCountry = lookup.IsArabicCountry });
                 });
                 Nationalities = new ObservableCollection<LookupsUiModel>(Nationalities.OrderBy(x => x.Name));
                 CountriesOfStudy = new ObservableCollection<LookupsUiModel>(CountriesOfStudy.OrderBy(x => x.Name));
@@ -839,7 +840,7 @@ namespace JaldeZo.ViewModels.Equivalency
             }
 
             MobileNumber = UpdateMobileNumberWithCode(model.MobileNumber);
-            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode.ToString());
+            SelectedMobileCode = MobileCodes.FirstOrDefault(x => x.id == model.MobileCode?.ToString()) ?? SelectedMobileCode;
             if(SelectedMobileCode != null)
             {
                 SelectedMobileCodeChanged(SelectedMobileCode);
@@ -940,12 +941,12 @@ namespace JaldeZo.ViewModels.Equivalency
                 {
                     if (mobileNumber.StartsWith(x.Name))
                     {
-                        extractCode = mobileNumber.Replace(x.Name, string.Empty);
+                        extractCode = mobileNumber.Substring(x.Name.Length);
                         SelectedMobileCode = x;
                     }
                     else if (mobileNumber.StartsWith(x.id))
                     {
-                        extractCode = mobileNumber.Replace(x.id, string.Empty);
+                        extractCode = mobileNumber.Substring(x.id.Length);
                         SelectedMobileCode = x;
                     }
                 });
@@ -964,6 +965,8 @@ namespace JaldeZo.ViewModels.Equivalency
             var nationality = Nationalities.FirstOrDefault(x => x.id == nationalityId);
             if (nationality != null)
             {
+                Nationalities.ForEach(x => x.IsSelected = false);
+                nationality.IsSelected = true;
                 SelectedNationality = nationality;
             }
         }
