@@ -1145,10 +1145,11 @@ namespace JaldeZo.ViewModels.InquireProgramNonUAE
                 draftModel.crmApplicationId = _serviceDraft.CRM_Id;
                 var model = JsonConvert.SerializeObject(draftModel);
                 CallApi.Show();
-                _serviceDraft = await ServiceCatalogController.SaveDraft(_serviceId, model, (int)cRMApplicationStatus);
+                var savedDraft = await ServiceCatalogController.SaveDraft(_serviceId, model, (int)cRMApplicationStatus);
                 CallApi.Hide();
-                if (_serviceDraft != null)
+                if (savedDraft != null)
                 {
+                    _serviceDraft = savedDraft;
                     this.SubmitModel.crmApplicationId = _serviceDraft.CRM_Id;
                     if (!silent)
                     {
