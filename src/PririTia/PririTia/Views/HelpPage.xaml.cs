@@ -129,6 +129,7 @@ namespace JaldeZo.Views
                     if (!CrossConnectivity.Current.IsConnected)
                     {
                         await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.NoConnectionMessage, ApplicationResource.OK);
+                        vm.CheckClickable();
                         return;
                     }
                     var menuitem = (sender as RoundedContentView).BindingContext as MenuItemModel;
