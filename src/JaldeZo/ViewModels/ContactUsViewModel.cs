@@ -450,7 +450,7 @@ namespace JaldeZo.ViewModels
         }
         void SelectLocation()
         {
-            var loc = SelectedContact.Coordinate.Lat.ToString() + "," + SelectedContact.Coordinate.Lng.ToString();
+            var loc = SelectedContact.Coordinate.Lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + SelectedContact.Coordinate.Lng.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             switch (Device.RuntimePlatform)
             {
