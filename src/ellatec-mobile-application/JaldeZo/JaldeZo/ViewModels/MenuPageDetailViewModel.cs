@@ -423,7 +423,7 @@ namespace JaldeZo.ViewModels
         {
             try
             {
-                var address = SelectedHomeContact.Coordinate.Lat.ToString() + "," + SelectedHomeContact.Coordinate.Lng.ToString();
+                var address = SelectedHomeContact.Coordinate.Lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + SelectedHomeContact.Coordinate.Lng.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                         switch (Device.OS)
                         {
