@@ -46,7 +46,7 @@ namespace JaldeZo.Views
 
         private async void MenuItemsListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            if ((e.Item as Model.MenuItemModel).Title == "Login")
+            if ((e.Item as Model.MenuItemModel)?.Title == JaldeZo.Resources.ApplicationResource.Login)
             {
                 await _navigationService.NavigateAsync("Login");
             }
