@@ -577,7 +577,7 @@ namespace JaldeZo.ViewModels
                             EMSATScheduleExamUi.TestDate = Settings.SavedLanguage == "ar" ? ViewData?.dateArabicName : ViewData?.dateEnglishName;
                             EMSATScheduleExamUi.TestShift = Settings.SavedLanguage == "ar" ? ViewData?.shiftArabicName : ViewData?.shiftEnglishName;
                             EMSATScheduleExamUi.Score = ViewData?.score;
-                            if (ViewData.scoreDetails != null)
+                            if (ViewData?.scoreDetails != null)
                             {
                                 ScoreList = new ObservableCollection<ScoreUIModel>(ScoreUIModel.GetListUiFromJsonModel(ViewData.scoreDetails));
                                 DataAvailable = true;
