@@ -241,7 +241,7 @@ namespace JaldeZo.ViewModels
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (IsViewMode)
+                    if (!IsViewMode)
                     {
                         await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
                     }
