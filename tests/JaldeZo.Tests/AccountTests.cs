@@ -133,7 +133,15 @@ namespace JaldeZo.Tests
                 AppSession.Store.AddAccount(email, "Old@12345");
             app.Do("tap btnEnglish", "tap lblLogin", "type entryEmail " + email, "type entryPassword Old@12345", "tap btn_login",
                 "tap Menu", "tap btnSecurity", "tap btnChangePassword", "type currentPasswordEntry Old@12345",
-                "type newPassEntry New@12345", "type txt_ConfirmPass New@12345", "tap 15");
+                "type newPassEntry New@12345", "type txt_ConfirmPass New@12345");
+            // Changed meanwhile on the website: the server's refusal is shown and the user stays signed in.
+            lock (AppSession.Store)
+                Find(email).Password = "Web@12345";
+            Assert.Contains("Something went wrong. Please try again.", app.Do("tap 15"));
+            Assert.Equal("Web@12345", Find(email).Password);
+            lock (AppSession.Store)
+                Find(email).Password = "Old@12345";
+            app.Do("tap btnConfirm", "tap 15");
             Assert.Equal("New@12345", Find(email).Password);
         }
 

@@ -169,13 +169,14 @@ namespace JaldeZo.Tests
             var app = AtService("To Whom It May Concern Certificate for Higher Education Students", out var email, out _);
             Assert.Contains("Please enter Current educational institution name", app.Do("tap btn_startservice", "tap 14"));
             app.Do("tap btnConfirm", "type 4 Zayed University", "type 6 Bachelor", "type 8 Computer Science", "pick 10 1", "type 13 2", "tap 14",
-                "pick studyType 1", "pick studyCountry 1", "pick institution 1", "pick studyLevel 1", "pick major 1", "pick subMajor 1", "type numberOfYears 4",
+                "pick studyType 1", "pick studyCountry 1", "pick institution 2", "pick institution 1", "pick studyLevel 1", "pick major 1", "pick subMajor 1", "type numberOfYears 4",
                 "type creditHours 120", "type semesters 8", "pick programme 1", "tap btn_continue", "pick mobileCode 1", "pick gender 2",
                 "type idNumber 784-2001-1234567-8", "pick nationality 1");
             Assert.Contains("HappinessMeterView", app.Do("tap btn_continue"));
             var sent = Sent(email, "submit:7582");
             Assert.Equal("Zayed University", Store.Text(sent.Body, "currentEducationalInstitutionName"));
             Assert.Equal("8", Store.Text(sent.Body, "studyNumberOfSemesters"));
+            Assert.Equal("1", Store.Text(sent.Body, "studyEducationalInstitutionId"));
         }
 
         [Fact]

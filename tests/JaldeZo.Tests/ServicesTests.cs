@@ -166,6 +166,10 @@ namespace JaldeZo.Tests
             screen = app.Do("tap headerList 2");
             Assert.Contains("Approved", screen);
             Assert.DoesNotContain("| Draft |", screen);
+            Assert.Contains("No data available.", app.Do("type searchBar ZZZ-404"));
+            screen = app.Do("type searchBar");
+            Assert.Contains("REQ-000002", screen);
+            Assert.DoesNotContain("No data available.", screen);
             Assert.Contains("applicationList: 0 items", app.Do("type searchBar ZZZ-404"));
             Assert.Contains("REQ-000002", app.Do("type searchBar REQ-000002"));
         }
