@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JaldeZo.Tests
 {
-    // Attestations: school certificates, higher-education certificates, continuing students, teaching staff (issue 14).
+    // Attestations: school certificates, higher-education certificates, continuing students, teaching staff.
     public class AttestationTests
     {
         // The demo user signs in, opens the service's card from the catalogue and starts the service.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace JaldeZo.Tests
 {
-    // Enrolment, home-track and special-needs registration, inquiries, HE licences and the academic record (issues 18, 19).
+    // Enrolment, home-track and special-needs registration, inquiries, HE licences and the academic record.
     public class EducationTests
     {
         const int Submitted = 116020001;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace JaldeZo.Tests
 {
-    // Scholarship application and EMSAT exams (issues 16, 17), as the EMSAT candidate Omar (an Emirati user once signed in).
+    // Scholarship application and EMSAT exams, as the EMSAT candidate Omar (an Emirati user once signed in).
     public class ScholarshipEmsatTests
     {
         const string Omar = "omar.student@edu.example";
