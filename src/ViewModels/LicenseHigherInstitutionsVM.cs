@@ -1,212 +1,500 @@
+using JaldeZo.Helpers;
+using JaldeZo.Resources;
+using JaldeZo.Views;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Prism.Navigation;
-using JaldeZo.Views;
-using Prism.Services.Dialogs;
-using JaldeZo.Models.ServiceAcquisition;
-using JaldeZo.Models.LicenseToPrictice;
+using System.Windows.Input;
+using JaldeZo.Abstractions.WebRequestAbstractions;
+using JaldeZo.Model.JsonModels;
+using JaldeZo.Model.UiModels;
+using Xamarin.Essentials;
 using Xamarin.Forms;
-using JaldeZo.Helpers;
-using JaldeZo.Services;
-using JaldeZo.Models;
-using AiForms.Dialogs.Abstractions;
-using JaldeZo.Popups.Loader;
-using JaldeZo.Popups;
-using JaldeZo.Resources;
-using JaldeZo.Services.LicenseToPrictice;
+using JaldeZo.WebRequests;
+using JaldeZo.Enums;
+using Prism.Ioc;
+using Prism.Unity;
+using Prism.Navigation;
+using Plugin.Media.Abstractions;
+using Plugin.Media;
 
 namespace JaldeZo.ViewModels
 {
     public class LicenseHigherInstitutionsVM : newBaseViewModel
     {
-        #region Model
-        private LicenseToPracticeProfession model;
 
-        public LicenseToPracticeProfession Model
+        private ApplicationofLicenseUiModel _EquivalencyAttestationVerification;
+        private bool _ShowDetailOfContractualRelationship;
+        private bool _YesButton;
+        private bool _NoButton;
+        private ObservableCollection<AttachmentJsonModel> _attachments = new ObservableCollection<AttachmentJsonModel>();
+
+        private readonly IApplicationofLicenseWebRequest _applicationofLicenseWebRequest;
+        
+        public ICommand ContinueCommand { get; set; }
+        public ICommand BackButton { get; set; }
+        public ICommand CloseService { get; set; }
+        public ICommand UploadFile { get; set; }
+        public ICommand DeleteFile { get; private set; }
+        public ICommand InstitutionHaveAContractualRelationship { get; private set; }
+
+        public ApplicationofLicenseUiModel EquivalencyAttestationVerification
         {
-            get { return model; }
-            set { model = value; }
-        }
-        #endregion
-
-        #region model
-        private LicenseToPracticeProfession Licenseclone;
-        #endregion
-
-        #region EquivalencyAttestationVerification
-
-        private CriminalRecordCertificate _LicenseToPracticeProfession;
-        public CriminalRecordCertificate LicenseToPracticeProfession
-        {
-            get { return _LicenseToPracticeProfession; }
-            set { SetProperty(ref _LicenseToPracticeProfession, value); }
-        }
-        #endregion
-
-        #region Backproperty
-       
-
-        #endregion
-
-        #region Command
-        public Command BackButton { get; private set; }
-
-        public Command ContinueCommand { get; private set; }
-        #endregion
-        #region View
-        #endregion
-
-        #region L2P
-        public LicenseHigherInstitutionsVM(string _Title, LicenseToPracticeProfession _Model)
-        {
-            ServiceRepo = serviceRepo.Instance;
-
-            LicenseToPracticeProfession = new CriminalRecordCertificate();
-            Title = _Title;
-            ContinueCommand=new Command(ContinueExecute);
-            BackButton = new Command(BakToFirstStep);
-            
-            getLoginUserInfo();
-            getLocation();
-            getLoginUserInfo();
-
-            string applicationlog = "ProgramID: LicenseToPracticeProfession\nStepNunmber: 2";
-            int time = Settings.time3;
-            _ = Settings.UserTime - DateTime.Now.Millisecond;
-            Analytics.TrackEvent("StepTwo", new Dictionary<string, string> { { "ApplicationLog", applicationlog },
-                        { "Time", time.ToString() },});
-
-        }
-
-        async void BakToFirstStep(object parameter)
-        {             
-            ((Button)parameter).IsEnabled = false;
-            UserDialogs.Instance.ShowLoading(ApplicationResource.WaitMessageTitle, MaskType.Black);
-            GeneralFunction.ModelEntryToLicenseToPractice(LicenseToPracticeProfession);
-            await NavigationService.GoBackAsync(App.animationIsEnable);
-            ((Button)parameter).IsEnabled = true;
-            UserDialogs.Instance.HideLoading();
-
-        }
-
-
-       #endregion
-
-        #region Event
-
-        bool Checksamelocation()
-        {
-            if (Licenseclone.LicenseExpirationDate.ToString("MM/dd/yyyy") != LicenseToPracticeProfession.LicenseExpirationDate.ToString("MM/dd/yyyy") |
-            Licenseclone.EducationalInstitutionName != LicenseToPracticeProfession.EducationalInstitutionName |
-            Licenseclone.EducationalInstitutionAddress != LicenseToPracticeProfession.EducationalInstitutionAddress)
+            get { return _EquivalencyAttestationVerification; }
+            set
             {
-                return true;
+                _EquivalencyAttestationVerification = value;
+                NotifyPropertyChanged(nameof(EquivalencyAttestationVerification));
             }
-            return false;
         }
-        async void ContinueExecute(object parameter)
+
+        public bool ShowDetailOfContractualRelationship
         {
-            ((Button)parameter).IsEnabled = false;
-            Connectivity.Current.ConnectivityChanged += Connectivity_ConnectivityChangedAsync;
-            if (!Connectivity.Current.IsConnected)
+            get
             {
-                ErrorMSG = ApplicationResource.CheckYourInternet;
-                IsErrorMsg = true;
-                Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
-                ((Button)parameter).IsEnabled = true;
-                return;
+                return _ShowDetailOfContractualRelationship;
             }
-            else
+            set
             {
-           
-                if (string.IsNullOrEmpty(LicenseToPracticeProfession.EducationalInstitutionName))
-                {
-                    ErrorMSG = ApplicationResource.EnterEducationalEstablishment;
-                    IsErrorMsg = true;
-                    Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
-                    ((Button)parameter).IsEnabled = true;
+                _ShowDetailOfContractualRelationship = value;
+                NotifyPropertyChanged(nameof(ShowDetailOfContractualRelationship));
 
-                    return;
+            }
+        }
+
+        public bool YesButton
+        {
+            get
+            {
+                return _YesButton;
+            }
+            set
+            {
+                _YesButton = value;
+                NotifyPropertyChanged(nameof(YesButton));
+
+            }
+        }
+
+        public bool NoButton
+        {
+            get
+            {
+                return _NoButton;
+            }
+            set
+            {
+                _NoButton = value;
+                NotifyPropertyChanged(nameof(NoButton));
+
+            }
+        }
+        public ObservableCollection<AttachmentJsonModel> Attachments
+        {
+            get { return _attachments; }
+            set
+            {
+                _attachments = value;
+                NotifyPropertyChanged(nameof(Attachments));
+            }
+        }
+
+        public LicenseHigherInstitutionsVM(string title, IApplicationofLicenseWebRequest applicationofLicenseWebRequest = null)
+        {
+            _applicationofLicenseWebRequest = applicationofLicenseWebRequest ?? ApplicationofLicenseWebRequest.Instance;
+            EquivalencyAttestationVerification = new ApplicationofLicenseUiModel();
+            Title = title;
+            SetupCommands();
+        }
+
+        private void SetupCommands()
+        {
+            ContinueCommand = new Command(NavigateToSteps);
+            BackButton = new Command(GoToPreviousPage);
+            CloseService = new Command(CloseServiceMethod);
+            UploadFile = new Command(UploadFileMethod);
+            DeleteFile = new Command(DeleteFromList);
+            InstitutionHaveAContractualRelationship = new Command(RadioButtonCommand);
+        }
+
+        private void RadioButtonCommand(object obj)
+        {
+            try
+            {
+                if (obj.Equals("0")) // Yes button selected
+                {
+                    YesButton = true;
+                    NoButton = false;
+                    ShowDetailOfContractualRelationship = true;
+                    EquivalencyAttestationVerification.IsHasRelationship = true;
                 }
-                if (LicenseToPracticeProfession.EducationalInstitutionName.Any(char.IsDigit))
+                else // NO button is selected
                 {
-                    ErrorMSG = ApplicationResource.EnterEducationalEstablishment;
-                    IsErrorMsg = true;
-                    Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
-                    ((Button)parameter).IsEnabled = true;
-
-                    return;
+                    YesButton = false;
+                    NoButton = true;
+                    ShowDetailOfContractualRelationship = false;
+                    EquivalencyAttestationVerification.IsHasRelationship = false;
                 }
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
+            }
+        }
 
+        private async void DeleteFromList(object obj)
+        {
+            try
+            {
 
-                if (string.IsNullOrEmpty(LicenseToPracticeProfession.EducationalInstitutionAddress))
+                if (obj is string id)
                 {
-                    ErrorMSG = ApplicationResource.EnterInstitutionLocation;
-                    IsErrorMsg = true;
-                    Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
-                    ((Button)parameter).IsEnabled = true;
-
-                    return;
-                }
-
-                if (Checksamelocation() == true)
-                {
-                    //waiting message                                         
-                    UserDialogs.Instance.ShowLoading();
-                    await System.Threading.Tasks.Task.Delay(1000);
-                    UserDialogs.Instance.HideLoading();
-                    if (Settings.Location == Settings.LocationService2)
+                    var result = await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.DeleteMessageConfirmation, ApplicationResource.Yes, ApplicationResource.No);
+                    if (result)
                     {
-                        //First Time
-                        if (Settings.CompleteFlag2 == false)
+                        var item = Attachments?.FirstOrDefault(x => x.fileName == id);
+                        Attachments?.Remove(item);
+                    }
+                }
+
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
+            }
+
+        }
+
+        private async void UploadFileMethod(object obj)
+        {
+            try
+            {
+                if(Attachments.Count <= 12)
+                {
+                    ChangeBusyStatus(true, ApplicationResource.Loading);
+
+                    string action = await Application.Current.MainPage
+                           .DisplayActionSheet("", ApplicationResource.OK, ApplicationResource.Cancel,
+                               ApplicationResource.ScanDocument, ApplicationResource.Gallery, ApplicationResource.Files);
+                    if (action is null
+                        || action == ApplicationResource.Cancel)
+                    {
+                        ChangeBusyStatus(false);
+                        return;
+                    }
+
+                    if (action == ApplicationResource.ScanDocument) // Take Picture from Camera
+                    {
+                        ChangeBusyStatus(true, ApplicationResource.Loading);
+
+                        await CrossMedia.Current.Initialize();
+
+                        var photoOption = new StoreCameraMediaOptions
                         {
-                            await Service2.SaveLocationFirstTime("LicenseHigherInstitutions1");
-                            Settings.Location = "Service2/LicenseHigherInstitutions1";
-                        }
-                        else
+                            PhotoSize = PhotoSize.Small,
+                            Name = "PickedImage.jpg",
+                            SaveToAlbum = true,
+                        };
+                            var photo = await CrossMedia.Current.TakePhotoAsync(photoOption);
+                            if (photo is null)
+                            {
+                                ChangeBusyStatus(false);
+                                return;
+                            }
+
+                            // limit the uploaded size to 1 MB
+                            var photoStream = photo.GetStream();
+                            if (photoStream.Length > 1048576)
+                            {
+                                ChangeBusyStatus(false);
+                                await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
+                                return;
+                            }
+
+                            byte[] bytes = new byte[photoStream.Length];
+                            await photoStream.ReadAsync(bytes, 0, (int)photoStream.Length);
+                            var photoBase64 = Convert.ToBase64String(bytes);
+                            Device.BeginInvokeOnMainThread(() =>
+                                Attachments.Add(new AttachmentJsonModel
+                                { fileContent = photoBase64, fileName = Path.GetFileName(photo.Path) }));
+                            ChangeBusyStatus(false);
+
+                    }
+                    else if (action == ApplicationResource.Gallery) // Browse image from File explorer
+                    {
+
+                        try
                         {
-                            await Service2.SaveLocation("LicenseHigherInstitutions1");
-                            Settings.Location = "Service2/LicenseHigherInstitutions1";
+                            ChangeBusyStatus(true, ApplicationResource.Loading);
+                            await CrossMedia.Current.Initialize();
+                            var photo = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+                            {
+                                PhotoSize = PhotoSize.Small,
+
+                            });
+                            if (photo is null)
+                            {
+                                ChangeBusyStatus(false);
+                                return;
+                            }
+
+
+
+                            var photoStream = photo.GetStream();
+                            if (photoStream.Length > 2097152)
+                            {
+                                ChangeBusyStatus(false);
+                                await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
+
+                                return;
+                            }
+
+                            byte[] bytes = new byte[photoStream.Length];
+                            await photoStream.ReadAsync(bytes, 0, (int)photoStream.Length);
+                            var photoBase64 = Convert.ToBase64String(bytes);
+                            Device.BeginInvokeOnMainThread(() => Attachments.Add(new AttachmentJsonModel { fileContent = photoBase64, fileName = Path.GetFileName(photo.Path) }));
+                            ChangeBusyStatus(false);
+
                         }
+                        catch (Exception)
+                        {
+                            ChangeBusyStatus(false);
+                            return;
+                        }
+
+                    }
+
+                    // Browse file from device File Manager
+                    else if (action == ApplicationResource.Files)
+                    {
+                        PickFile();
+                    }
+                    ChangeBusyStatus(false);
+                }
+                else
+                {
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.AttachmentValidationNumber, ApplicationResource.OK);
+                }
+               
+            }
+            catch (Exception)
+            {
+                ChangeBusyStatus(false);
+                ShowDialog(ApplicationResource.servererror);
+            }
+
+        }
+        private async void PickFile()
+        {
+
+            try
+            {
+                FileResult fileData = await UploadMedia.PickFile();
+                if (fileData is null)
+                {
+                    return;
+                }
+                if (UploadMedia.IsValidFormat(fileData))
+                {
+
+                    var fileToUpload = await UploadMedia.Filebase64(fileData);
+                    if (!string.IsNullOrEmpty(fileToUpload))
+                    {
+                        Attachments.Add(
+                             new AttachmentJsonModel
+                             {
+                                 fileContent = fileToUpload,
+                                 fileName = fileData.FileName
+                             });
                     }
                     else
                     {
-                        //First Time
-                        if (Settings.CompleteFlag2 == false)
-                        {
-                            Settings.Location = TrakingSaveLocationService.SaveLocationFirstTime(Settings.Location,"Service2/LicenseHigherInstitutions1");
-                        }
-                        else
-                        {
-                            //Not First Time
-                            Settings.Location = TrakingSaveLocationService.SaveLocation(Settings.Location,"Service2/LicenseHigherInstitutions1");
-                        }
+                        ChangeBusyStatus(false);
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.TooLargeFileSize, ApplicationResource.OK);
+                        return;
                     }
                 }
-                GeneralFunction.ModelEntryToLicenseToPractice(LicenseToPracticeProfession);
-                await NavigationService.NavigateAsync(nameof(LicenseHigherInstitutions2), new NavigationParameters
+                else
                 {
-                    { "Title", ApplicationResource.ServicesMenuHeader}
-                }, useModalNavigation: false, App.animationIsEnable);
-                Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
-                ((Button)parameter).IsEnabled = true;
+                    ChangeBusyStatus(false);
+                    await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.Invalidformat, ApplicationResource.OK);
+                }
 
             }
-        }
-
-
-        async void Connectivity_ConnectivityChangedAsync(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e)
-        {
-            if (!Connectivity.Current.IsConnected)
+            catch (Exception)
             {
-                ErrorMSG = ApplicationResource.CheckYourInternet;
-                IsErrorMsg = true;
-                Connectivity.Current.ConnectivityChanged -= Connectivity_ConnectivityChangedAsync;
+                ShowDialog(ApplicationResource.servererror);
+
+            }
+        }
+        private async void GoToPreviousPage(object step)
+        {
+            try
+            {
+                if (step.Equals("FirstStep"))
+                {
+
+                    if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.exitmessage, ApplicationResource.Yes, ApplicationResource.No))
+                    {
+
+                        await Navigation.PopModalAsync();
+                    }
+
+                }
+                else
+                {
+                    await Navigation.PopModalAsync();
+                }
+
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
             }
         }
 
-        #endregion
+        private void CloseServiceMethod()
+        {
+            try
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.exitmessage, ApplicationResource.Yes, ApplicationResource.No))
+                    {
+                        await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new Uri("/DashboardPage", UriKind.Absolute));
+                    }
+                });
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
+            }
+        }
+
+        private async void NavigateToSteps(object step)
+        {
+            try
+            {
+                if (step.Equals("GoToStepTwo"))
+                {
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.EducationalInstitutionName))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.EducationalInstitutionName, ApplicationResource.OK);
+                        return;
+                    }
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.EducationalInstitutionAddress))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.LocationInstitution, ApplicationResource.OK);
+                        return;
+                    }
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.LicenseExpirationDate))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.LicenseExpirationDate, ApplicationResource.OK);
+                        return;
+                    }
+                    await Navigation.PushModalAsync(new LicenseHigherInstitutions2(this));
+                }
+
+                else if (step.Equals("GoToStepThree"))
+                {
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.ApplicantName))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_ApplicantName, ApplicationResource.OK);
+                        return;
+                    }
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.ApplicantJob))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.ApplicantJob, ApplicationResource.OK);
+                        return;
+                    }
+
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.PhoneNumber))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.PhoneNumber, ApplicationResource.OK);
+                        return;
+                    }
+                    if (EquivalencyAttestationVerification.PhoneNumber.Length < 10)
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_ValidmobileNumber, ApplicationResource.OK);
+                        return;
+                    }
+                    if (!ValidationUtils.IsUAEMobileNumber(EquivalencyAttestationVerification.PhoneNumber))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.validation_Mobile, ApplicationResource.OK);
+                        return;
+                    }
+                    if (string.IsNullOrEmpty(EquivalencyAttestationVerification.Email))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.Email, ApplicationResource.OK);
+                        return;
+                    }
+                    if (!ValidationUtils.isServiceValidEmail(EquivalencyAttestationVerification.Email))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_correctEmail, ApplicationResource.OK);
+                        return;
+                    }
+                    if ((ShowDetailOfContractualRelationship) && string.IsNullOrEmpty(EquivalencyAttestationVerification.RelationshipDetails))
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.GmMessage + " " + ApplicationResource.RelationshipDetails, ApplicationResource.OK);
+                        return;
+                    }
+                    await Navigation.PushModalAsync(new LicenseHigherInstitutions3(this));
+                }
+
+                else
+                {
+
+                    if (Attachments.Count == 0)
+                    {
+                        await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Validation_Attached, ApplicationResource.OK);
+                        return;
+                    }
+
+                    if (PageIsBusy)
+                    {
+                        return;
+                    }
+                    var model = GetCreateJsonModel();
+                    if (model is null)
+                    {
+                        return;
+                    }
+                    Task<ReceiveJsonModel> webRequest = _applicationofLicenseWebRequest
+                        .PostRenewApplicationLicense(model);
+                    (bool isSuccess, ReceiveJsonModel data) = await HandleWebRequest(webRequest, true, ApplicationResource.Loading);
+                    if (isSuccess)
+                    {
+                        await Navigation.PushModalAsync(new HappinessMeterView("7476", data?.applicationId));
+                    }
+                }
+
+            }
+            catch (Exception)
+            {
+                ShowDialog(ApplicationResource.servererror);
+            }
+
+        }
+
+        // method for ApplicationofLicenseJsonModel for create
+        private ApplicationofLicenseJsonModel GetCreateJsonModel()
+        {
+
+            return new ApplicationofLicenseJsonModel()
+            {
+                applicantName = EquivalencyAttestationVerification.ApplicantName,
+                applicantJob = EquivalencyAttestationVerification.ApplicantJob,
+                educationalInstitutionAddress = EquivalencyAttestationVerification.EducationalInstitutionAddress,
+                educationalInstitutionName = EquivalencyAttestationVerification.EducationalInstitutionName,
+                isHasRelationship = EquivalencyAttestationVerification.IsHasRelationship,
+                licenseExpirationDate = EquivalencyAttestationVerification.LicenseExpirationDate,
+                phoneNumber = EquivalencyAttestationVerification.PhoneNumber,
+                relationshipDetails = EquivalencyAttestationVerification.RelationshipDetails,
+                attachments = Attachments?.ToList()
+            };
+        }
     }
 }
