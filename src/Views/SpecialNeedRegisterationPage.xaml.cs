@@ -1,60 +1,74 @@
 using System;
+using JaldeZo.Enums;
+using JaldeZo.Helpers;
+using JaldeZo.Resources;
 using JaldeZo.ViewModels;
-using Plugin.LatestVersion;
-using Prism.Navigation;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Prism.AppModel;
+using JaldeZo.Interfaces;
 
 namespace JaldeZo.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SpecialNeedRegisterationPage : BaseView
     {
-        public SpecialNeedRegisterationPage()
+        int firstNavigation = 0;
+        public SpecialNeedRegisterationPage(string Title, string Requestid = null, bool iseditable = false)
         {
-            Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Application.SetWindowSoftInputModeAdjust(this,
-                Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Pan);
-
             InitializeComponent();
-
-            lblHeader.Text = LocalizationResourceManager.Current["SpecialNeed"];
-        }
-
-        protected override async void OnAppearing()
+            FlowDirection = Settings.SavedLanguage == "ar" ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
+            newBaseViewModel.WireViewModel(this, new SpecialNeedRegisterationViewModel(Title, null, null, Requestid, iseditable));
+            dateofBirthEntry.MaximumDate = DateTime.Now;
+		}
+        protected override void OnDisappearing()
         {
-            base.OnAppearing();
-
-            if (On<iOS>().GetIsNavigationBarTranslucent() == false)
-            {
-                Detail.Padding = 0;
-                Detail.Margin = new Thickness(0, -20, 0, 0);
-            }
-
-            if (await CrossLatestVersion.Current.IsUpdateAvailable())
-            {
-                ((RegisterSpecialNeedPageVM)BindingContext)?.ShowUpdatePopup();
-            }
+            base.OnDisappearing();
+            DependencyService.Get<ITextToSpeech>().Stop();
         }
 
         protected override bool OnBackButtonPressed()
         {
-            ((RegisterSpecialNeedPageVM)BindingContext)?.ShowMessagePopup();
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+
+                if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.exitmessage, ApplicationResource.Yes, ApplicationResource.No))
+                {
+                    await Navigation.PopModalAsync();
+                }
+                
+                
+            });
             return true;
         }
 
-        private async void HeaderView_OnBackButtonTapped(object sender, System.EventArgs e)
+        private async void BackButton_Tapped(object sender, EventArgs e)
         {
-            if (((RegisterSpecialNeedPageVM) BindingContext).HasData())
+
+            if (await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertError, ApplicationResource.exitmessage, ApplicationResource.Yes, ApplicationResource.No))
             {
-                ((RegisterSpecialNeedPageVM) BindingContext)?.ShowMessagePopup();
+                await Navigation.PopModalAsync();
             }
-            else
+            
+        }
+
+
+        private void ScrollView_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            try
             {
-                await ((RegisterSpecialNeedPageVM) BindingContext)._navigationService.GoBackAsync(null, true, false);
+                gridHeaderView.OnCornerChangeing((float)e.ScrollY);
             }
+            catch (Exception ex)
+            {
+                gridHeaderView.OnCornerChangeing(0);
+                System.Console.WriteLine(ex.Message);
+            }
+        }
+
+        private void Btn_continue_ButtonTapped(object sender, EventArgs e)
+        {
+            
         }
     }
 }
