@@ -249,7 +249,7 @@ namespace JaldeZo.Views
             ListLayout.SeparatorVisibility = SeparatorVisibility.None;
 
             var attachmentTemplate = new DataTemplate();
-            var attachmentTemplateHolder = new ll
+            var attachmentTemplateHolder = new AttachmentTemplate
             {
                 parentValues = new object[] {
                     attachmentTemplate,

@@ -22,7 +22,7 @@ namespace JaldeZo.Views
         }
 
         // The attachment row template of the list built in InitializeComponent.
-        class ll
+        class AttachmentTemplate
         {
             public object[] parentValues;
             public AttestationsTeachingStaffHEStep3 root;

@@ -7,7 +7,7 @@ namespace JaldeZo.Views
 {
 	public partial class CertificateEquivalencyHigherEducation3 : BaseView
 	{
-		private sealed partial class me
+		private sealed partial class TransferHourTemplate
 		{
 			internal object[] parentValues;
 			internal object LoadDataTemplate()

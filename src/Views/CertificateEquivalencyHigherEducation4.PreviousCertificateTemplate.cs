@@ -8,7 +8,7 @@ namespace JaldeZo.Views
 {
     public partial class CertificateEquivalencyHigherEducation4 : BaseView
     {
-        private sealed partial class mg
+        private sealed partial class PreviousCertificateTemplate
         {
             internal object[] parentValues;
             internal object LoadDataTemplate()

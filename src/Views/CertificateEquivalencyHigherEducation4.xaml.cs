@@ -14,7 +14,7 @@ namespace JaldeZo.Views
         public CertificateEquivalencyHigherEducation4(CertificateEquivalencyHigherEducationVM certificateEquivalencyHigherEducationVM)
         {
             InitializeComponent();
-            TransferHourListLayout.ItemTemplate = new DataTemplate(() => new mg { parentValues = new object[] { this } }.LoadDataTemplate());
+            TransferHourListLayout.ItemTemplate = new DataTemplate(() => new PreviousCertificateTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
             FlowDirection = (Helpers.Settings.SavedLanguage == "ar") ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
             newBaseViewModel.WireViewModel(this, certificateEquivalencyHigherEducationVM);
 

@@ -7,7 +7,7 @@ namespace JaldeZo.Views
 {
     public partial class EquivalencyApplicationFollowUp : BaseView
     {
-        private sealed partial class nb
+        private sealed partial class ApplicationItemTemplate
         {
             internal object LoadDataTemplate()
             {

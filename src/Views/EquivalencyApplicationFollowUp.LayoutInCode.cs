@@ -12,7 +12,7 @@ namespace JaldeZo.Views
         GridHeaderView gridHeaderView;
         ListView ListLayout;
 
-        private sealed partial class nb
+        private sealed partial class ApplicationItemTemplate
         {
             internal EquivalencyApplicationFollowUp root;
         }
@@ -44,7 +44,7 @@ namespace JaldeZo.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(new nb { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new ApplicationItemTemplate { root = this }.LoadDataTemplate)
             };
             ListLayout.SetBinding(ListView.ItemsSourceProperty, "FollowUpList");
 

@@ -8,7 +8,7 @@ namespace JaldeZo.Views;
 
 public partial class MenuPageDetailLogged : ContentPage, IPageLifeCycle
 {
-	private sealed partial class qp
+	private sealed partial class ServiceItemTemplate
 	{
 		internal object LoadDataTemplate()
 		{

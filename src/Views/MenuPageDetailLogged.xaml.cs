@@ -39,7 +39,7 @@ namespace JaldeZo.Views
             scroll_view.Margin = new Thickness(0, -20, 0, 0);
             vm = AppClient.CurrentContainer.Resolve<MenuPageDetailLoggedViewModel>();
             BindingContext = vm;
-            CVPopularServices.ItemTemplate = new DataTemplate(() => new qp().LoadDataTemplate());
+            CVPopularServices.ItemTemplate = new DataTemplate(() => new ServiceItemTemplate().LoadDataTemplate());
             CVFavoriteServices.ItemTemplate = new ServiceDataTemplateSelector { ServiceTemplate = CVPopularServices.ItemTemplate, AddServiceTemplate = CreateAddServiceItemTemplate() };
 
             if (Settings.SavedLanguage == "ar")

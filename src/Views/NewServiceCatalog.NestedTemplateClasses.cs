@@ -5,7 +5,7 @@ namespace JaldeZo.Views
 {
     public partial class NewServiceCatalog : BaseView
     {
-        private sealed class rc
+        private sealed class HeaderNameTemplate
         {
             internal object[] parentValues;
             internal NewServiceCatalog root;
@@ -29,7 +29,7 @@ namespace JaldeZo.Views
             }
         }
 
-        private sealed partial class rd
+        private sealed partial class VerticalItemTemplate
         {
             internal object[] parentValues;
             internal NewServiceCatalog root;

@@ -6,7 +6,7 @@ using JaldeZo.Resources;
 
 namespace JaldeZo.Views {
 	public partial class NewServiceCatalog : BaseView {
-		private sealed partial class rd {
+		private sealed partial class VerticalItemTemplate {
 			internal object LoadDataTemplate() {
 				object serviceLayout = FindByName("VerticalServiceLayout");
 

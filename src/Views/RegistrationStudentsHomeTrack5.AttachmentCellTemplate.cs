@@ -7,9 +7,9 @@ namespace JaldeZo.Views
 {
     public partial class RegistrationStudentsHomeTrack5 : BaseView
     {
-        private object CreateAttachmentCell() => new sg { parentValues = new object[] { this } }.LoadDataTemplate();
+        private object CreateAttachmentCell() => new AttachmentCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private sealed partial class sg
+        private sealed partial class AttachmentCellTemplate
         {
             internal object[] parentValues;
 

@@ -7,7 +7,7 @@ namespace JaldeZo.Views
 {
     public partial class RegistrationStudentsHomeTrack6 : BaseView
     {
-        private sealed partial class sh
+        private sealed partial class AttachmentCellTemplate
         {
             internal object[] parentValues;
 

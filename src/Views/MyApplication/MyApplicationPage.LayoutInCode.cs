@@ -25,7 +25,7 @@ namespace JaldeZo.Views.MyApplication
         StackLayout actionMenu;
         BoxView boxShadowView;
 
-        private sealed partial class xz
+        private sealed partial class HeaderTabTemplate
         {
             internal object[] parentValues;
         }
@@ -145,7 +145,7 @@ namespace JaldeZo.Views.MyApplication
                 VerticalOptions = LayoutOptions.Start,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal),
-                ItemTemplate = new DataTemplate(new xz { parentValues = TemplateParents() }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new HeaderTabTemplate { parentValues = TemplateParents() }.LoadDataTemplate)
             };
             Grid.SetRow(headerList, 0);
             headerList.SetDynamicResource(VisualElement.BackgroundColorProperty, "themeColor");

@@ -3,7 +3,7 @@ using Xamarin.Forms.Internals;
 
 namespace JaldeZo.Views.MyApplication {
 	public partial class MyApplicationPage : global::Xamarin.Forms.ContentPage {
-		private sealed partial class xz {
+		private sealed partial class HeaderTabTemplate {
 			internal object LoadDataTemplate()
 			{
 				DataTrigger selectedLabelTrigger;
