@@ -326,7 +326,6 @@ namespace JaldeZo.ViewModels
 
 
 
-                        IsBusy = false;
                     }
                     IsBusy = false;
                 }

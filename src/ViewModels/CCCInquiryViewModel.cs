@@ -778,9 +778,7 @@ namespace JaldeZo.ViewModels
             {
 
                 var mail = Settings.email;
-                var profileCompleted = await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID, ProfileModel.NationalityID, ProfileModel.EmirateID);
-
-                return profileCompleted;
+                return await CCCServicesController.UpdateCCCProfile(ProfileModel.CustomerID, ProfileModel.GenderID, ProfileModel.NationalityID, ProfileModel.EmirateID);
             }
             catch (Exception ex)
             {

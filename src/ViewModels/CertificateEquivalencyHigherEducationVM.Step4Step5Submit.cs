@@ -89,8 +89,7 @@ namespace JaldeZo.ViewModels
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Style = GetResourceValue("ResizablePickerServices") as Style,
                     ItemDisplayBinding = new Binding("Name"),
-                    ItemsSource = CountryList,
-                    SelectedItem = SelectCountry4
+                    ItemsSource = CountryList
                 };
                 countryPicker.SetBinding(Picker.SelectedItemProperty, new Binding(nameof(SelectCountry4), BindingMode.TwoWay, source: this));
                 stackLayout.Children.Add(countryPicker);

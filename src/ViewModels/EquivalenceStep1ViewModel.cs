@@ -568,7 +568,7 @@ namespace JaldeZo.ViewModels
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                if (IsViewMode == true)
+                if (IsShowMode)
                 {
                     var dashboard = await AppClient.CurrentContainer.Resolve<PageNavigationService>().NavigateAsync(new System.Uri("/DashboardPage", UriKind.Absolute));
                 }
@@ -915,7 +915,6 @@ namespace JaldeZo.ViewModels
         {
             try
             {
-                IsViewMode = true;
                 IsVisibleMode = false;
                 IsShowMode = true;
                 var getdatarequest = _certificateEquivelance.GetServiceViewData(Requestid);
@@ -1058,7 +1057,7 @@ namespace JaldeZo.ViewModels
             }
             else
             {
-                this.IsViewMode = false;
+                this.IsViewMode = true;
                 this.IsVisibleMode = true;
                 this.IsShowMode = false;
                 if (UserProfileData.userProfile == null)

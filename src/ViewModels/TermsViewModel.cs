@@ -56,15 +56,7 @@ namespace JaldeZo.ViewModels
             CallApi.Show();
             await Task.Run(() =>
             {
-                string response = null;
-                try
-                {
-                    response = CallApi.GetTermsAndConditions()?.TermsConditions?.Content;
-                }
-                catch (System.Exception)
-                {
-                    response = null;
-                }
+                var response = CallApi.GetTermsAndConditions()?.TermsConditions?.Content;
                 if (string.IsNullOrWhiteSpace(response))
                 {
                     CustomAlert.DisplayAlert(AlertTypeEnum.Error,

@@ -254,7 +254,7 @@ namespace JaldeZo.API.Controllers
                     if (!response.IsSuccessful)
                     {
                         ApiClient.LogError(response);
-                        if (response.StatusCode == HttpStatusCode.Unauthorized || response.StatusCode == HttpStatusCode.Forbidden)
+                        if (response.StatusCode == HttpStatusCode.Forbidden)
                         {
                             await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.AlertInfo, ApplicationResource.Unauthorized,  ApplicationResource.OK);
                             App.PopToRootModal();

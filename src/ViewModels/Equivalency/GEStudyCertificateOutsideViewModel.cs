@@ -446,7 +446,6 @@ namespace JaldeZo.ViewModels.Equivalency
                 result = await SaveAsDraft(ServiceDetails.ServiceId, _equivalencySubmitModel);
                 if (result == null)
                 {
-                    CallApi.Hide();
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
                     return;
                 }
@@ -469,7 +468,6 @@ namespace JaldeZo.ViewModels.Equivalency
                 result = await UpdateDraft(_serviceDraft.CRM_Id, ServiceDetails.ServiceId, _serviceDraft.OrderNumber, _equivalencySubmitModel, serviceStatus);
                 if (result == null)
                 {
-                    CallApi.Hide();
                     await CustomAlert.DisplayAlert(AlertTypeEnum.Error, ApplicationResource.ErrorTitle, ApplicationResource.servererror, ApplicationResource.OK);
                     return;
                 }
