@@ -68,7 +68,8 @@ namespace JaldeZo.Helpers
                     Model.TableName = typeof(T).FullName;
                     Model.TableValue = entity.Serialize();
 
-                    return Instance.dbConn.Insert(Model);
+                    lock (SyncObject)
+                        return Instance.dbConn.InsertOrReplace(Model);
                 }
                 return 0;
 

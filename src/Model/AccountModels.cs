@@ -5,6 +5,7 @@ namespace JaldeZo.Model
         public string Email { get; set; }
         public string NewPassword { get; set; }
         public string ConfirmNewPassword { get; set; }
+        public string Token { get; set; }
     }
 
     public class EmailResponse

@@ -1126,21 +1126,21 @@ namespace JaldeZo.ViewModels
                         , ApplicationResource.Yes, ApplicationResource.No))
                     {
                         //Get specific file
-                        AttestationGEJsonAttachment file = Attachments?.FirstOrDefault(x => x.fileName == id);
-                        string FileExtension = Path.GetExtension(file.fileName);
+                        DocumentUIModel file = AttachmentList?.FirstOrDefault(x => x.FileName == id);
+                        string FileExtension = Path.GetExtension(file.FileName);
                         if (string.IsNullOrEmpty(FileExtension))
                         {
-                            FileExtension = Path.GetExtension(file.fileName);
+                            FileExtension = Path.GetExtension(file.FileName);
                         }
-                        var FileName = file.fileName.Replace(FileExtension, "");
+                        var FileName = file.FileName.Replace(FileExtension, "");
                         if (FileExtension.ToLower() == ".jpg" || FileExtension.ToLower() == ".png" ||
                             FileExtension.ToLower() == ".jpeg")
                         {
-                            ShowFile(ServiceFileType.image, FileName, FileExtension, file.fileContent);
+                            ShowFile(ServiceFileType.image, FileName, FileExtension, file.Content);
                         }
                         else
                         {
-                            ShowFile(ServiceFileType.file, FileName, FileExtension, file.fileContent);
+                            ShowFile(ServiceFileType.file, FileName, FileExtension, file.Content);
                         }
                     }
                 }

@@ -484,11 +484,11 @@ namespace JaldeZo.ViewModels
 
                 if (_iseditmode)
                 {
-                    UpdateMethodStep2(IsSave);
+                    await UpdateMethodStep2(IsSave);
                 }
                 else
                 {
-                    SubmitMethodStep2(IsSave);
+                    await SubmitMethodStep2(IsSave);
                 }
                 if (CountryList?.Count == 0)
                 {
@@ -579,7 +579,7 @@ namespace JaldeZo.ViewModels
             return doc;
         }
 
-        private async void SubmitMethodStep2(bool _IsSave)
+        private async Task SubmitMethodStep2(bool _IsSave)
         {
             if (CheckValidation)
             {
@@ -613,7 +613,7 @@ namespace JaldeZo.ViewModels
 
         }
 
-        private async void UpdateMethodStep2(bool _IsSave)
+        private async Task UpdateMethodStep2(bool _IsSave)
         {
             var doc = UpdateStep2JsonModel();
             if (doc == null)

@@ -246,6 +246,7 @@ namespace JaldeZo.ViewModels
                 NewPassword = Password,
                 ConfirmNewPassword = Confirmpassword,
                 Email = Email,
+                Token = UserToken,
             };
         }
     }

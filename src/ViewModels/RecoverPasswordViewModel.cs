@@ -195,7 +195,8 @@ namespace JaldeZo.ViewModels
             {
                 ConfirmNewPassword = ConfirmPassword,
                 Email = Email,
-                NewPassword = Password
+                NewPassword = Password,
+                Token = TokenCode
             };
             return resetPassword;
         }

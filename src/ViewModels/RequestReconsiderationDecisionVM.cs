@@ -180,7 +180,7 @@ namespace JaldeZo.ViewModels
                 applicationId = RequestReconsiderationDecisionUi?.ApplicationNumber,
                 objectionType = SelectedObjectionType?.id,
                 obectionReason = RequestReconsiderationDecisionUi?.ObectionReason,
-                attachments = RequestReconsiderationDecisionUi?.Attachments?.FirstOrDefault(),
+                attachments = RequestReconsiderationDecisionUi?.Attachments,
                 certificateId = RequestReconsiderationDecisionUi?.CertificateId
             };
             return request;

@@ -32,8 +32,8 @@ namespace JaldeZo.Views
                         if (mapcontrol.Pins.Count > 0)
                         {
                             mapcontrol.Pins.RemoveAt(0);
-                            mapcontrol.Pins.Add(pin);
                         }
+                        mapcontrol.Pins.Add(pin);
 
                         if (!string.IsNullOrEmpty(vm.AddressText))
                         {

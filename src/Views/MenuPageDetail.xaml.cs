@@ -91,8 +91,8 @@ namespace JaldeZo.Views
                                 {
 
                                     mapcontrol.Pins.RemoveAt(0);
-                                    mapcontrol.Pins.Add(pin2);
                                 }
+                                mapcontrol.Pins.Add(pin2);
 
                                 if (!string.IsNullOrEmpty(vm.AddressText))
                                 {

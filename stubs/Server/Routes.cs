@@ -180,11 +180,12 @@ namespace JaldeZo.Server
                     : Ok(new { status = 200, message = "", Token = store.IssueOtp(account.Email) });
             });
 
-            // GeneralController.PasswordReset: allowed once a recovery code was sent to that e-mail.
+            // GeneralController.PasswordReset: {Email, NewPassword, ConfirmNewPassword, Token}, allowed with the last recovery code sent to that e-mail.
             On("POST", Api + "/MobileGeneral/password/reset", Need.None, c =>
             {
                 var account = store.FindAccount(c["Email"]);
                 var bad = account == null || !store.Otps.ContainsKey(account.Email) ? "No password recovery was requested for this e-mail."
+                    : store.Otps[account.Email] != c["Token"] ? "The verification code is wrong."
                     : PasswordProblem(c["NewPassword"], c["ConfirmNewPassword"]);
                 if (bad != null)
                 {

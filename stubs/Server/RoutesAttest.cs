@@ -209,7 +209,7 @@ namespace JaldeZo.Server
                 Submit(c, "109.12.025.000", c["CrmApplicationId"], Reconsiderable(c.User, c["ApplicationId"]) == null ? "This equivalency can't be reconsidered."
                     : Missing(c, "ObjectionTypeId", "ObjectionReasons")));
 
-            // The legacy request (cert-equiv-he): the equivalency behind an application number, then the objection with one attachment.
+            // The legacy request (cert-equiv-he): the equivalency behind an application number, then the objection with its attachments.
             r.On("GET", Ms + "/cert-equiv-he/api/v1/Lookups/objectiontypes", Need.None, c => Ok(Root(Lookups("objectionTypes"))));
             r.On("GET", Ms + "/cert-equiv-he/api/v1/Reconsideration/{number}", Need.User, c =>
             {

@@ -106,6 +106,13 @@ namespace JaldeZo.Tests
             lock (AppSession.Store)
                 AppSession.Store.AddAccount(email, "Old@12345");
             app.Do("tap btnEnglish", "tap lblLogin", "tap lbl_forgetpass", "type TXTEmail " + email, "tap btn_Recover", "tap btnConfirm");
+            // A newer code was sent meanwhile: the server refuses the older one that the app holds.
+            var older = Otp(email);
+            lock (AppSession.Store)
+                while (AppSession.Store.IssueOtp(email) == older) { }
+            app.Do("type txt_Code " + older, "type txt_password New@12345", "type txt_ConfirmPass New@12345", "tap btn_Confirm");
+            Assert.Equal("Old@12345", Find(email).Password);
+            app.Do("tap btn_back", "tap lbl_forgetpass", "type TXTEmail " + email, "tap btn_Recover", "tap btnConfirm");
             app.Do("type txt_Code " + Otp(email), "type txt_password New@12345", "type txt_ConfirmPass New@12345", "tap btn_Confirm");
             Assert.Equal("New@12345", Find(email).Password);
             app.Do("tap btnConfirm", "tap lblLogin", "type entryEmail " + email, "type entryPassword New@12345");

@@ -138,8 +138,11 @@ namespace JaldeZo.Tests
             app.Do("tap btnConfirm", "pick 3 1", "type 6 The study level is wrong.", "tap 8");
             Assert.Contains("Please attach the required documents.", app.Do("tap 7"));
             Assert.Contains("objection.pdf", app.Do("tap btnConfirm", "tap 3", "answer Files", "file " + Pdf(app, "objection.pdf")));
+            Assert.Contains("transcript.pdf", app.Do("tap 3", "answer Files", "file " + Pdf(app, "transcript.pdf")));
             Assert.Contains("HappinessMeterView", app.Do("tap 7"));
-            Assert.Equal("The study level is wrong.", Store.Text(Sent(email, "submit:7577").Body, "obectionReason"));
+            var sent = Sent(email, "submit:7577").Body;
+            Assert.Equal("The study level is wrong.", Store.Text(sent, "obectionReason"));
+            Assert.Equal(new[] { "objection.pdf", "transcript.pdf" }, sent["attachments"].AsArray().Select(x => Store.Text(x.AsObject(), "fileName")));
         }
 
         [Fact]

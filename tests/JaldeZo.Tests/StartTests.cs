@@ -1,4 +1,7 @@
+using System.Linq;
 using JaldeZo.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Maps;
 using Xunit;
 
 namespace JaldeZo.Tests
@@ -24,6 +27,10 @@ namespace JaldeZo.Tests
             var screen = app.Do("tap btnEnglish");
             Assert.Contains("Home", screen);
             Assert.Contains("Equivalency of Higher Education Certificates", screen);
+            // The home page's contact part: the city picked shows its office and is pinned on the map.
+            Assert.Contains("txtaddress \"Al Garhoud, Dubai\"", app.Do("pick city_picker 2"));
+            var map = Application.Current.MainPage.Descendants().OfType<Map>().First();
+            Assert.Equal("Dubai", Assert.Single(map.Pins).Label);
             Assert.Contains("EmSAT winter session", app.Do("tap Media"));
 
             var again = app.Restart();

@@ -357,7 +357,7 @@ namespace JaldeZo.API.Controllers
                     TestCenterId = x.TestCenterId,
                     TestCenterName = isArabic ? x.TestCenterNameArabic : x.TestCenterNameEnglish,
                     TestDateId = x.TestDateId,
-                    TestDateName = isArabic ? x.TestCenterNameArabic : x.TestCenterNameEnglish,
+                    TestDateName = isArabic ? x.TestDateNameArabic : x.TestDateNameEnglish,
                     ZoneId = x.ZoneId
                 });
             });

@@ -157,9 +157,7 @@ namespace JaldeZo.API.Controllers
                 }
                 if (response.StatusCode == HttpStatusCode.InternalServerError)
                 {
-                    var jsonObject = JObject.Parse(response.Content);
-                    var errorMessage = jsonObject["ErrorMessage"];
-                    errorMessage.ToString();
+                    ApiClient.LogError(response);
                     return null;
                 }
                 if (!response.IsSuccessful)
@@ -191,9 +189,7 @@ namespace JaldeZo.API.Controllers
                 }
                 if (response.StatusCode == HttpStatusCode.InternalServerError)
                 {
-                    var jsonObject = JObject.Parse(response.Content);
-                    var errorMessage = jsonObject["ErrorMessage"];
-                    errorMessage.ToString();
+                    ApiClient.LogError(response);
                     return null;
                 }
                 if (!response.IsSuccessful)
@@ -243,9 +239,7 @@ namespace JaldeZo.API.Controllers
                 }
                 if (response.StatusCode == HttpStatusCode.InternalServerError)
                 {
-                    var jsonObject = JObject.Parse(response.Content);
-                    var errorMessage = jsonObject["ErrorMessage"];
-                    errorMessage.ToString();
+                    ApiClient.LogError(response);
                     return null;
                 }
                 if (!response.IsSuccessful)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace JaldeZo.Model.JsonModels
 {
     public class EquivalencyReconsiderationJsonModel
@@ -11,7 +13,7 @@ namespace JaldeZo.Model.JsonModels
         public string applicationId { get; set; }
         public string objectionType { get; set; }
         public string obectionReason { get; set; }
-        public AttachmentJsonModel attachments { get; set; }
+        public List<AttachmentJsonModel> attachments { get; set; }
         public string certificateId { get; set; }
     }
 
