@@ -6,7 +6,6 @@ using JaldeZo.Helpers;
 using JaldeZo.Model;
 using JaldeZo.Model.EquivalencyHE;
 using JaldeZo.Model.JsonModels;
-using Newtonsoft.Json.Linq;
 using Plugin.Connectivity;
 using RestSharp;
 using System.Collections.Generic;
